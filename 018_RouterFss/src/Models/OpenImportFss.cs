@@ -1,0 +1,12 @@
+namespace Router.Fss.Models
+{
+    public class OpenImportFss
+    {
+        public long Id { get; }
+
+        public OpenImportFss(long id)
+        {
+            Id = id;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using FCRenamer.Abstractions;
+
+namespace FCRenamer.InternalModels
+{
+    /// <summary>
+    /// Pairs the result file details with the IsFizik flag, false by default.
+    /// </summary>
+    internal class NewFileInfo
+    {
+        public bool IsFizik { get; set; }
+        public ModifiedFile ModifyFileInfo { get; set; } = new ModifiedFile();
+    }
+}

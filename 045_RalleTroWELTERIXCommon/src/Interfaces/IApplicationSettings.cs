@@ -1,0 +1,9 @@
+namespace RalleTro.WELTERIX.Common.Interfaces
+{
+    public interface IApplicationSettings
+    {
+        bool IsJalmevoFilerModeOn();
+
+        bool IsFreeRegistrationModeOn();
+    }
+}

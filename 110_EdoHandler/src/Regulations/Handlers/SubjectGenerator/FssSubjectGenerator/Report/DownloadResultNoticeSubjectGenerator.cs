@@ -1,0 +1,24 @@
+using EdoHandler.Regulations.Interfaces.Handlers.SubjectGenerator;
+using ZalneTro.Abstractions.Abstract;
+
+namespace EdoHandler.Regulations.Handlers.SubjectGenerator.FssSubjectGenerator.Report
+{
+    /// <summary>
+    /// This class inherits the FSS format, so the subject is the format version and transaction
+    /// name, and the document name is omitted.
+    /// </summary>
+    class DownloadResultNoticeSubjectGenerator : BaseFssSubjectGenerator
+    {
+
+        /// <summary>
+        /// Поддерживаемый тип транзакций данным классом
+        /// </summary>
+        public override TransactionType SupportTransactionType
+        {
+            get
+            {
+                return ZalneTro.Departments.FSS.DocFlow.Report.TransactionType.DownloadResultNotice;
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using ZalneTro.Abstractions.Abstract;
+using ZalneTro.Abstractions.Factories.Container;
+using ZalneTro.Abstractions.Temp;
+using ZalneTro.ContainerGenerators.Internal;
+using FssReport = ZalneTro.Departments.FSS.DocFlow.Report;
+
+namespace ZalneTro.ContainerGenerators.FssContainerGenerator
+{
+    /// <inheritdoc cref="IAnswerContainerGeneratorTransaction" />
+    // ReSharper disable once ClassNeverInstantiated.Global
+    internal class FssDownloadResultAnswerContainerGenerator : FssAnswerContainerGeneratorBase
+    {
+        /// <summary>
+        /// Registered for DownloadResult; the answer is built entirely by the base class.
+        /// </summary>
+        public override TransactionType SupportTransactionType { get; } = FssReport.TransactionType.DownloadResult;
+
+        public FssDownloadResultAnswerContainerGenerator(
+            IDocumentFactory documentFactory,
+            ITempManager tempManager) : 
+            base(documentFactory, tempManager)
+        {
+        }
+    }
+}

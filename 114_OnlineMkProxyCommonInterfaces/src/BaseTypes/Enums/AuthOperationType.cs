@@ -1,0 +1,18 @@
+namespace OnlineMkProxy.CommonInterfaces.BaseTypes.Enums
+{
+    /// <summary>
+    /// Тип операции в сервисе авторизации
+    /// </summary>
+    public enum AuthOperationType
+    {
+        /// <summary>
+        /// Базовая авторизация
+        /// </summary>
+        Auth,
+
+        /// <summary>
+        /// Обновление токена
+        /// </summary>
+        RefreshToken,
+    }
+}

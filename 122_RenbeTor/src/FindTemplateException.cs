@@ -1,0 +1,15 @@
+using System;
+
+namespace RenbeTor
+{
+	/// <summary>
+	/// Carries only a message, with no inner exception.
+	/// </summary>
+	internal class FindTemplateException : Exception
+	{
+		public FindTemplateException(string message)
+			: base(message)
+		{
+		}
+	}
+}

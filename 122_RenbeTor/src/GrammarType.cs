@@ -1,0 +1,11 @@
+namespace RenbeTor
+{
+    /// <summary>
+    /// Only two grammars: Control, and a separate PeriodClause grammar.
+    /// </summary>
+    public enum GrammarType
+    {
+        Control,
+        PeriodClause
+    }
+}

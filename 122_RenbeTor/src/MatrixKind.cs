@@ -1,0 +1,9 @@
+namespace RenbeTor
+{
+    public enum MatrixKind
+    {
+        Scalar,
+        Vector,
+        Matrix
+    }
+}

@@ -1,0 +1,13 @@
+namespace RenbeTor
+{
+    /// <summary>
+    /// Declared in order; Ok is the last stage.
+    /// </summary>
+    public enum ParserStage
+    {
+        Attributes, 
+        Parsing, 
+        Validate, 
+        Ok
+    }
+}

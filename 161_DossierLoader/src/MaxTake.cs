@@ -1,0 +1,10 @@
+namespace DossierLoader
+{
+    /// <summary>
+    /// Single-field holder for a row limit, kept as text.
+    /// </summary>
+    internal class MaxTake
+    {
+        public string MaxRows { get; set; }
+    }
+}
