@@ -35,7 +35,7 @@ public static class JsonSerializerHelper
         return JsonSerializer.Serialize(source, serializerSettings);
     }
 
-    public static async Task JsonSerialize<TValue>(Stream sourceStream, TValue value,
+    public static async Task JsonSerialize<TValue>(System.IO.Stream sourceStream, TValue value,
         JsonSerializerOptions serializerOptions = null) where TValue : class
     {
         // The stream is left open and its position is not reset.
@@ -56,7 +56,7 @@ public static class JsonSerializerHelper
         return someData == null ? null : JsonSerializer.Deserialize<TDestination>(someData, options);
     }
 
-    public static async Task<TDestination> JsonDeserialize<TDestination>(Stream jsonStream,
+    public static async Task<TDestination> JsonDeserialize<TDestination>(System.IO.Stream jsonStream,
         JsonSerializerOptions options = null)
         where TDestination : class
     {
