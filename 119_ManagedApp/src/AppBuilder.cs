@@ -67,7 +67,7 @@ namespace ManagedApp
             //Само-регистрация
             RegAllAboutRegInfo.RegAllInfo(Services);
 
-            Services.AddSingleton(_appSettings);
+            Services.AddSingleton<IAppSettings>(_appSettings);
 
             // Arguments are evaluated left to right, so the logger is resolved before the modules
             // are built. ToList builds each module exactly once here; the lazy iterator would

@@ -1,0 +1,7 @@
+namespace Config.Interfaces
+{
+    public interface IWebAppConfigBuilder
+    {
+        IWebAppConfig BuildWebAppConfig();
+    }
+}

@@ -1,0 +1,19 @@
+namespace Config.Interfaces.Parts
+{
+    public interface IFolderSettings
+    {
+        string PathToRootRefDir { get; }
+
+        string PathToDbFolder { get; }
+
+        string PathToStorageFolder { get; }
+
+        string StartUpFolder { get; }
+
+        string PathToTempFolder { get; }
+
+        string PathToStatFolder { get; }
+
+        bool IsNetWorkFolder { get; }
+    }
+}

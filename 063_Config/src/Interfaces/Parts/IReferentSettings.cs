@@ -1,0 +1,7 @@
+namespace Config.Interfaces.Parts
+{
+    public interface IReferentSettings
+    {
+        bool TellarixMode { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Config.Interfaces.Parts.MkSettings
+{
+    public interface ICacheSettings
+    {
+        bool IsCacheEnabled { get; }
+
+        string CacheDbName { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Config.Interfaces.Parts.MkSettings
+{
+    public interface IMitaTroSettings
+    {
+        bool SendWithStorage { get; }
+
+        bool SendWithZipIfError { get; }
+    }
+}

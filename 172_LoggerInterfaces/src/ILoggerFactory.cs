@@ -1,0 +1,7 @@
+namespace Logger.Interfaces
+{
+    public interface ILoggerFactory
+    {
+        ILogger<TCategoryName> CreateLogger<TCategoryName>();
+    }
+}
