@@ -1,0 +1,9 @@
+namespace Settings.Interfaces.Sub
+{
+    public interface ICryptoSettings
+    {
+        bool CheckChain { get; }
+
+        bool CheckCrl { get; }
+    }
+}
