@@ -7,6 +7,7 @@ namespace PackContainer.Dep
     using System.Xml.Serialization;
 
     using Common.Interfaces.Enums;
+    using Common.Interfaces.Support;
     using CommonModule.Interfaces.MsgInterfaces;
     using CommonModule.Interfaces.PackageDesc;
     using CommonModule.Interfaces.PackageDesc.DocDesc;

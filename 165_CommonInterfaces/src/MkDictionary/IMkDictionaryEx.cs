@@ -1,0 +1,9 @@
+namespace Common.Interfaces.MkDictionary
+{
+    /// <summary>
+    /// Значения справочника по паре кодов.
+    /// </summary>
+    public interface IMkDictionaryEx
+    {
+    }
+}

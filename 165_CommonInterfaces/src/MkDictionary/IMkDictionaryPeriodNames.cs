@@ -1,0 +1,9 @@
+namespace Common.Interfaces.MkDictionary
+{
+    /// <summary>
+    /// Названия периодов отчетности по кодам справочника.
+    /// </summary>
+    public interface IMkDictionaryPeriodNames
+    {
+    }
+}

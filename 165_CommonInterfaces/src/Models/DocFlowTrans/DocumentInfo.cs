@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using Common.Interfaces.Models.Common;
+
+namespace Common.Interfaces.Models.DocFlowTrans
+{
+    /// <summary>
+    /// Описание документа транзакции.
+    /// </summary>
+    public class DocumentInfo
+    {
+        public string IdIntoContainer { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string FileName { get; set; }
+
+        public List<SignInfo> SignInfos { get; set; }
+
+        /// <summary>
+        /// Код типа документа.
+        /// </summary>
+        public int Code { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Interfaces.Models.ProgressContainer
+{
+    /// <summary>
+    /// Статус сохранения контейнера.
+    /// </summary>
+    public enum ContainerStatus
+    {
+    }
+}
