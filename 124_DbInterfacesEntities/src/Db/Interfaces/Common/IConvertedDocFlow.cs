@@ -1,0 +1,9 @@
+namespace Db.Interfaces.Common
+{
+    /// <summary>
+    /// Документооборот старой таблицы, который переносится конвертером
+    /// </summary>
+    public interface IConvertedDocFlow : IConverted
+    {
+    }
+}

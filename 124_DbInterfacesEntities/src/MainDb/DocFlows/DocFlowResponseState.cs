@@ -1,0 +1,13 @@
+namespace Db.Interfaces.Entities.MainDb.DocFlows
+{
+    public enum DocFlowResponseState
+    {
+        New,
+        Created,
+        Halfway,
+        Wait,
+        Received,
+        Answered,
+        Responded
+    }
+}
