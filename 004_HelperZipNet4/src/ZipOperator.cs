@@ -11,7 +11,6 @@ using Helper.Static.Common.Stream;
 using Helper.Zip.Net4.Model;
 using Ionic.Crc;
 using Ionic.Zip;
-using Newtonsoft.Json;
 using TempFldOperator.Interfaces;
 
 namespace Helper.Zip.Net4
@@ -54,6 +53,7 @@ namespace Helper.Zip.Net4
             // The temp file stays open as the archive's saved stream and is disposed by CloseZip.
             TxFileStream stream = new TxFileStream(file: _tempFldOperator.GetPathToTempFile(), mode: FileMode.OpenOrCreate, access: FileAccess.ReadWrite);
             stream.Write(buffer: zipInfo, offset: 0, count: zipInfo.Length);
+            stream.SeekToBeginIfCan();
             IZipIArchiveSourceInfo newZip = new ZipIArchiveSourceInfo
             {
                 ZipArchiveInfo = ZipFile.Read(zipStream: stream),
@@ -67,6 +67,7 @@ namespace Helper.Zip.Net4
             TxFileStream stream = new TxFileStream(file: _tempFldOperator.GetPathToTempFile(), mode: FileMode.OpenOrCreate, access: FileAccess.ReadWrite);
             // Copies from the input's current position; the input is not rewound.
             zipInfo.CopyTo(destination: stream);
+            stream.SeekToBeginIfCan();
             IZipIArchiveSourceInfo newZip = new ZipIArchiveSourceInfo
             {
                 ZipArchiveInfo = ZipFile.Read(zipStream: stream),
@@ -103,8 +104,6 @@ namespace Helper.Zip.Net4
             ZipEntry entryInfo = GetZipEntry(sourceOfZip, entryName);
             using (CrcCalculatorStream result = entryInfo.OpenReader())
             {
-                entryInfo.Extract(stream: result);
-
                 var bytesResult = result.GetBytesFromStream();
 
                 return bytesResult;
@@ -120,7 +119,7 @@ namespace Helper.Zip.Net4
             // Reads the entry directly, without a temp file.
             using (CrcCalculatorStream stream = GetZipEntry(sourceOfZip, entryName).OpenReader())
             {
-                return JsonSerializerHelper.JsonDeserialize<TValue>(stream);
+                return JsonSerializerHelper.JsonDeserialize<TValue>(new StreamReader(stream).ReadToEnd());
             }
         }
 
@@ -136,8 +135,8 @@ namespace Helper.Zip.Net4
         where TValue : class
         {
             // Uses default serializer settings; the JSON text is stored as UTF-8.
-            sourceOfZip.ZipArchiveInfo.AddEntry(fileName: entryName,
-                content: JsonSerializerHelper.JsonSerialize(typeOfDataToSend, new JsonSerializerSettings()),
+            sourceOfZip.ZipArchiveInfo.AddEntry(entryName: entryName,
+                content: JsonSerializerHelper.JsonSerialize(typeOfDataToSend, false),
             encoding: Encoding.UTF8);
         }
         

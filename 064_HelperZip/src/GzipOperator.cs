@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using Common.Interfaces.Support;
-using Helper.Interfaces.Module;
+using Helper.Module.Interfaces;
 using Logger.Interfaces;
 using TempFldOperator.Interfaces;
 

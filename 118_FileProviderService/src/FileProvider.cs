@@ -4,7 +4,7 @@ using Common.Interfaces.Support;
 using FileProvider.Common;
 using FileProvider.Common.Interfaces;
 using FileProvider.Interfaces;
-using Helper.Interfaces.Module;
+using Helper.Module.Interfaces;
 using Logger.Interfaces;
 
 namespace FileProvider.Service

@@ -12,7 +12,7 @@ using FileProvider.DataBases.Firebird;
 using FileProvider.FileSystem;
 using FileProvider.Interfaces;
 using FileProvider.Service;
-using Helper.Interfaces.Module;
+using Helper.Module.Interfaces;
 using Helper.Zip;
 using Logger.Interfaces;
 using Logger.NLog.DepInj;

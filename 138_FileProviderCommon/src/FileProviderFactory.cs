@@ -8,7 +8,7 @@ using FileProvider.Common.Model;
 using FileProvider.Common.Support;
 using FileProvider.Interfaces;
 using FileProvider.Interfaces.Enum;
-using Helper.Interfaces.Module;
+using Helper.Module.Interfaces;
 using Logger.Interfaces;
 
 namespace FileProvider.Common

@@ -14,8 +14,8 @@ namespace PackContainer.Dep
 
     using FileProvider.Interfaces;
 
-    using Helper.Interfaces.Module;
-    using Helper.Interfaces.Module.Support;
+    using Helper.Module.Interfaces;
+    using Helper.Module.Interfaces.Support;
 
     using FssXmlDecl;
 

@@ -5,8 +5,8 @@ namespace PackContainer.Support
     using CommonModule.Interfaces.PackageDesc;
     using CommonModule.Interfaces.PackageDesc.DocDesc;
 
-    using Helper.Interfaces.Module;
-    using Helper.Interfaces.Module.Support;
+    using Helper.Module.Interfaces;
+    using Helper.Module.Interfaces.Support;
 
     using FileProvider.Interfaces;
 

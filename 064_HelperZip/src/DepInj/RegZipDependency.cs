@@ -11,7 +11,7 @@ namespace Helper.Zip.DepInj
     {
         public static IServiceCollection AddGzipOperations(this IServiceCollection collection)
         {
-            collection.AddSingleton<IGzipOperator, GzipOperator>();
+            collection.AddSingleton<Helper.Module.Interfaces.IGzipModuleOperator, GzipOperator>();
 
             return collection;
         }

@@ -1,5 +1,5 @@
 using System.IO;
-using Helper.Interfaces.Module.Support;
+using Helper.Module.Interfaces.Support;
 
 namespace Helper.Zip.Model
 {

@@ -1,5 +1,5 @@
 using System.IO;
-using Helper.Interfaces.Module.Support;
+using Helper.Module.Interfaces.Support;
 using Logger.Interfaces;
 
 namespace Helper.Zip.Model

@@ -2,7 +2,7 @@ using FileProvider.DataBases.Firebird;
 using FileProvider.FileSystem;
 using FileProvider.Interfaces;
 using FileProvider.Service;
-using Helper.Interfaces.Module;
+using Helper.Module.Interfaces;
 using Helper.Zip;
 using MessageBroker.Interfaces;
 using MessageBroker.Memory;

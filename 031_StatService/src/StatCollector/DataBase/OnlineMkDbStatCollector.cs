@@ -11,7 +11,7 @@ using StatService.StatItemsPart;
 using Logger.Interfaces;
 using Common;
 using Common.Interfaces.Support;
-using Helper.Interfaces.Module;
+using Helper.Module.Interfaces;
 using Helper.Static;
 
 namespace StatService.StatCollector.DataBase

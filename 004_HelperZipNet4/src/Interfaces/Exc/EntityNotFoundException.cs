@@ -1,0 +1,15 @@
+// The module-system twin of 177_HelperInterfaces: the same names in the synchronous DotNetZip form that this part implements.
+using System;
+
+namespace Helper.Interfaces.Exc
+{
+    /// <summary>
+    /// Искомая сущность (например, элемент архива) не найдена; сообщение - её имя.
+    /// </summary>
+    public class EntityNotFoundException : Exception
+    {
+        public EntityNotFoundException(string entityName) : base(entityName)
+        {
+        }
+    }
+}
