@@ -5,6 +5,7 @@ using Common.View.ViewModels;
 using System;
 using System.Windows;
 using System.Windows.Interop;
+using IxdeTro.Interface.Impl.Config;
 
 namespace View.Adapter.Factory.Adapters
 {

@@ -8,7 +8,6 @@ using System.Security.Cryptography.X509Certificates;
 using IxdeTro.DepInjSupport;
 using IxdeTro.Helper;
 using IxdeTro.Interface.Base;
-using IxdeTro.Interface.Cert;
 using IxdeTro.Interface.Data.InternalAbstract;
 using IxdeTro.Interface.Exceptions;
 using IxdeTro.Interface.Support.CertInfo;

@@ -13,5 +13,11 @@ namespace IxdeTro.Helper
             logger.LogError(exception.Message);
             return exception;
         }
+
+        /// <summary>
+        /// The same, callable by its simple name where LoggerHelper is imported with "using static".
+        /// </summary>
+        public static T LogException<T>(T exception, ILoggerAdapter logger) where T : Exception =>
+            (T)LogException((Exception)exception, logger);
     }
 }

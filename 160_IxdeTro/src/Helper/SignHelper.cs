@@ -13,6 +13,7 @@ using Org.BouncyCastle.Asn1.Ess;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.X509;
+using AlgorithmIdentifier = Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier;
 using IxdeTro.Helper.ReenroleManager;
 using IxdeTro.Helper.Static;
 using IxdeTro.Helper.StreamHelper;

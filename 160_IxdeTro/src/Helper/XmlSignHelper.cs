@@ -12,7 +12,7 @@ using IxdeTro.InternalInterfaces;
 using IxdeTro.InternalInterfaces.Enums;
 using IxdeTro.Interface.Exceptions;
 using IxdeTro.Model;
-using static NativeLibs.Interfaces.CommonObject.CommonStructure;
+using NativeLibs.Interfaces.CommonObject.CommonStructure;
 
 /// <summary>
 /// Содержит вспомогательные функции для работы в СтПодписьXML

@@ -50,14 +50,14 @@ namespace IxdeTro.InternalInterfaces
         void CryptEncryptProcessForStream(SafeKeyHandle hSessionKey, Stream sourceStream, Stream destenyStream);
 
         /// <summary>
-        /// nameOf and the similar string parameters name the operation in error messages.
+        /// nameOfFunc and the similar string parameters name the operation in error messages.
         /// </summary>
-        byte[] CryptExportKeySupport(SafeKeyHandle hKey, SafeKeyHandle hExpKey, CryptExportKeyBlobType dwBlobType, CryptExportKeyTypes dwFlags, string nameOf);
-        void CryptSetKeyParamSupport(SafeKeyHandle hKey, CryptGetKeyParamFlags dwParam, byte[] pbData, uint dwFlags, string nameOfParametr);
+        byte[] CryptExportKeySupport(SafeKeyHandle hKey, SafeKeyHandle hExpKey, CryptExportKeyBlobType dwBlobType, CryptExportKeyTypes dwFlags, string nameOfFunc);
+        void CryptSetKeyParamSupport(SafeKeyHandle hKey, CryptGetKeyParamFlags dwParam, byte[] pbData, uint dwFlags, string nameOfValue);
 
         byte[] CryptGetKeyParamSupport(SafeKeyHandle hKey, CryptGetKeyParamFlags dwParam, int dwFlags, string nameOfPrametr);
 
-        byte[] CryptMsgGetParamSupport(SafeCryptMsgHandle hCryptMsg, CryptMsgParamType dwParamType, int dwIndex, string nameOfForError);
-        byte[] CryptGetProvParamSupport(SafeCryptProvHandle hProv, uint dwParam, uint dwFlags);
+        byte[] CryptMsgGetParamSupport(SafeCryptMsgHandle hMsg, CryptMsgParamType paramType, int index, string nameOfValue);
+        byte[] CryptGetProvParamSupport(SafeCryptProvHandle hProv, uint dwParam, uint dwFlags = 0);
     }
 }

@@ -12,7 +12,6 @@ using IxdeTro.Interface.Data;
 using IxdeTro.Interface.Data.InternalAbstract;
 using IxdeTro.Interface.Exceptions;
 using IxdeTro.InternalInterfaces;
-using IxdeTro.Internal.Data;
 using IxdeTro.Model;
 using IxdeTro.Model.Internal;
 using NativeLibs.Interfaces;

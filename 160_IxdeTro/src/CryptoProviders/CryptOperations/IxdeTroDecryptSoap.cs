@@ -8,7 +8,6 @@ using IxdeTro.Interface.Data;
 using IxdeTro.Interface.Data.InternalAbstract;
 using IxdeTro.Interface.Enums;
 using IxdeTro.Interface.Exceptions;
-using IxdeTro.Interface.Store;
 using IxdeTro.InternalInterfaces;
 using IxdeTro.Model;
 using NativeLibs.Interfaces.Handles;

@@ -8,7 +8,6 @@ using IxdeTro.Interface.Crypt.DecryptOperations;
 using IxdeTro.Interface.Data;
 using IxdeTro.Interface.Enums;
 using IxdeTro.Interface.Exceptions;
-using IxdeTro.Interface.Store;
 using IxdeTro.InternalInterfaces;
 using IxdeTro.Model;
 using IxdeTro.Model.Internal.EncryptXmlElements;

@@ -96,7 +96,7 @@ using NativeLibs.Interfaces.CommonObject.Enums;
             {
                 // Every failure after validation, including a missing provider, surfaces as
                 // IxdeTroException with the original kept as inner exception.
-                throw new IxdeTroException(ex, IxdeTro.Interface.Exceptions.ErrorCodes.IxdeTroCryptException, $"Ошибка при шифровании данных [{ex}]").LogException(_logger);
+                throw new IxdeTroException(ex, ErrorCodes.IxdeTroCryptException, $"Ошибка при шифровании данных [{ex}]").LogException(_logger);
             }
             #endregion
         }

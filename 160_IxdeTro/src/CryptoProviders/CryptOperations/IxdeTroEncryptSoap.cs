@@ -52,7 +52,7 @@ namespace IxdeTro.CryptoProviders.CryptOperations
             #region Обработка исключений
             catch (Exception ex)
             {
-                throw new IxdeTroException(ex, IxdeTro.Interface.Exceptions.ErrorCodes.IxdeTroCryptException, $"Ошибка при шифровании xml soap данных [{ex}]").LogException(_logger);
+                throw new IxdeTroException(ex, ErrorCodes.IxdeTroCryptException, $"Ошибка при шифровании xml soap данных [{ex}]").LogException(_logger);
             }
             #endregion
         }

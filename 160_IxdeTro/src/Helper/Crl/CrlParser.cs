@@ -8,7 +8,7 @@ using IxdeTro.InternalInterfaces;
 using IxdeTro.InternalInterfaces.Crl;
 using NativeLibs.Interfaces;
 using NativeLibs.Interfaces.CommonObject;
-using static NativeLibs.Interfaces.CommonObject.CommonStructure;
+using CommonStructure = NativeLibs.Interfaces.CommonObject.CommonStructure;
 using static NativeLibs.Interfaces.CommonObject.StructMapping;
 using IxdeTro.Interface.Exceptions;
 

@@ -19,7 +19,7 @@ namespace IxdeTro.Helper.ReenroleManager
         /// bSkipQM false the CN value keeps its quotes. Names are kept as written, apart from
         /// whitespace skipped after each comma.
         /// </summary>
-        internal static List<(string key, string value)> SplitDN(string strDN, bool bSkipQM = true)
+        internal static List<(string key, string value)> SplitDN(this string strDN, bool bSkipQM = true)
         {
             var list = new List<(string key, string value)>();
             var nPos = 0;

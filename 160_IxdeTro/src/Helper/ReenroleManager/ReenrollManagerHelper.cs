@@ -19,7 +19,7 @@ namespace IxdeTro.Helper.ReenroleManager
         /// Unknown categories return default, i.e. (0, null), so callers must check the name for
         /// null.
         /// </summary>
-        public static (int crg_key_spec, string szProviderName) TranslateCryptoProviderCategory(CspType localCspType)
+        public static (int ProviderType, string ProviderName) TranslateCryptoProviderCategory(this CspType localCspType)
         {
             switch (localCspType)
             {
@@ -45,7 +45,7 @@ namespace IxdeTro.Helper.ReenroleManager
         /// Takes the second non-empty part around "||": "a||b" and "a||b||c" give "b", "||b" gives
         /// "b", "a||" gives "a". Strings without "||", and "||" itself, are returned unchanged.
         /// </summary>
-        public static string ParseContainerName(string containerName)
+        public static string ParseContainerName(this string containerName)
         {
             if (containerName.Length > 2 && containerName.Contains("||"))
             {
@@ -90,7 +90,7 @@ namespace IxdeTro.Helper.ReenroleManager
         /// Key pair algorithm, with the same category grouping as the hash and signature OIDs.
         /// Unknown categories throw instead of returning a default.
         /// </summary>
-        public static int KeyAlgorithmByCryptoProviderCategory(CspType localCspType, InternalInterfaces.ILoggerAdapter logger)
+        public static int KeyAlgorithmByCryptoProviderCategory(this CspType localCspType, InternalInterfaces.ILoggerAdapter logger)
         {
             switch (localCspType)
             {
@@ -112,7 +112,7 @@ namespace IxdeTro.Helper.ReenroleManager
         /// <summary>
         /// The 2001 group maps to one value, and every 2012 category maps to the other.
         /// </summary>
-        public static int ExchangeKeyAlgorithmByCryptoProviderCategory(CspType localCspType, InternalInterfaces.ILoggerAdapter logger)
+        public static int ExchangeKeyAlgorithmByCryptoProviderCategory(this CspType localCspType, InternalInterfaces.ILoggerAdapter logger)
         {
             switch (localCspType)
             {

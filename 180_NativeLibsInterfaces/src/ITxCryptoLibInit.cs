@@ -1,0 +1,11 @@
+using System;
+
+namespace NativeLibs.Interfaces
+{
+    /// <summary>
+    /// Инициализированное криптоядро; Dispose завершает работу ядра.
+    /// </summary>
+    public interface ITxCryptoLibInit : IDisposable
+    {
+    }
+}
