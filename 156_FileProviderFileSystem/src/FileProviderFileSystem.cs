@@ -3,9 +3,9 @@ namespace FileProvider.FileSystem
     #region references
 
     using System.IO;
-    using Common.Interfaces.Support;
-    using FileProvider.Interfaces;
-    using FileProvider.Interfaces.Enum;
+    using global::Common.Interfaces.Support;
+    using global::FileProvider.Interfaces;
+    using global::FileProvider.Interfaces.Enum;
     using Logger.Interfaces;
     using Settings.Interfaces;
 
