@@ -55,7 +55,8 @@ namespace MessageBroker.Memory
             var socket = _subscriberSockets.GetOrAdd(topic, _ => new ConcurrentQueue<string>());
             // This polls every millisecond. Cancellation surfaces as OperationCanceledException
             // from either the check or the delay.
-            while (!socket.TryDequeue(out var message))
+            string message;
+            while (!socket.TryDequeue(out message))
             {
                 token.ThrowIfCancellationRequested();
                 await Task.Delay(TimeSpan.FromMilliseconds(1), token);

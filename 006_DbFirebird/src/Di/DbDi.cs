@@ -9,8 +9,8 @@ namespace Db.Firebird.Di;
 public static class DbDi
 {
     public static IServiceCollection AddPoAdb(this IServiceCollection serviceCollection)=> serviceCollection.AddSingleton<IPoARawQuery, PoARawQuery>()
-            .AddDbContext<PoAContext>(contextLifetime: ServiceLifetime.Scoped);
+            .AddDbContext<PoAContext>(ServiceLifetime.Scoped);
 
     public static IServiceCollection AddMainDb(this IServiceCollection serviceCollection)=> 
-        serviceCollection.AppendCommonDbService().AddDbContext<MainDbContext>(contextLifetime:ServiceLifetime.Scoped);
+        serviceCollection.AppendCommonDbService().AddDbContext<MainDbContext>(ServiceLifetime.Scoped);
 }

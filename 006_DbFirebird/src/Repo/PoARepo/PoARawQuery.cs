@@ -6,8 +6,8 @@ namespace Db.Firebird.Repo.PoARepo
     {
        
         /// <summary>
-        /// [0] - DateTime.Now
-        /// [1] - DateTime.Now.AddDays
+        /// [0] - DateTime.Now.AddDays
+        /// [1] - DateTime.Now
         /// </summary>
         public string SelectAllPoAIdThatExpireDateLater =>
             "select \"ID\" from \"PROXY_PROXY\"" +
@@ -23,7 +23,8 @@ namespace Db.Firebird.Repo.PoARepo
             "  cast(\"DATES\" as DATE)>cast('{0}' As DATE))";
 
         /// <summary>
-        /// [0] - DateTime.Now
+        /// [0] - DateTime.Now.AddDays
+        /// [1] - DateTime.Now
         /// </summary>
         public string SelectNormalPoAId =>
             "select \"ID\" from \"PROXY_PROXY\" where cast(\"DATE_FIN\" as DATE)>=cast('{0}' As DATE)" +

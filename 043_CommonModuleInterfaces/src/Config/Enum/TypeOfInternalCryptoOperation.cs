@@ -3,8 +3,9 @@ using System;
 namespace CommonModule.Interfaces.Config.Enum
 {
     /// <summary>
-    /// Members have no explicit values, so reordering them changes their numbers. None is 0, so an
-    /// unset InternalCryptoType means no crypto preparation.
+    /// Members up to Unknown have no explicit values, so reordering them changes their numbers; the
+    /// last four are other names of earlier members. None is 0, so an unset InternalCryptoType means
+    /// no crypto preparation.
     /// </summary>
     public enum TypeOfInternalCryptoOperation
     {
@@ -36,6 +37,17 @@ namespace CommonModule.Interfaces.Config.Enum
         /// It is two step operation.
         /// First decrypt doc, then check
         /// </summary>
-        NeedDecrypt
+        NeedDecrypt,
+
+        Encrypt,
+        CheckHash,
+        SimpleOperation,
+        CreateEnvelope,
+        Unknown,
+
+        NoInternalCrypto = None,
+        CheckSign = NeedCheckSign,
+        SingDoc = NeedSign,
+        SingDocAndCheckSign = NeedSignAndCheck
     }
 }

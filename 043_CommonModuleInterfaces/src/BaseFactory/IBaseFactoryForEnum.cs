@@ -1,0 +1,13 @@
+using System;
+
+namespace CommonModule.Interfaces.BaseFactory
+{
+    /// <summary>
+    /// Registry keyed by an enum value.
+    /// </summary>
+    public interface IBaseFactoryForEnum<in TKey, TValue> : IBaseFactory<TKey, TValue>
+        where TKey : Enum
+        where TValue : class
+    {
+    }
+}
