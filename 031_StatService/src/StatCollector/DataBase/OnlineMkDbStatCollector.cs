@@ -26,7 +26,7 @@ namespace StatService.StatCollector.DataBase
         private readonly ILogger<OnlineMkDbStatCollector> _logger;
         private readonly IGzipModuleOperator _gzipModuleOperator;
 
-        public StatCollectableType StatType => StatCollectableType.OnlineMKStat;
+        public StatCollectableType StatType => StatCollectableType.OnlineMkProxy;
         public string VersionOfStat => "onlineInRef_1.0";
         public string FileMask => StatDbFileNames.OnlineMkProxyStat;
 

@@ -28,7 +28,7 @@ namespace StatService.Net.StatCollector.DataBase
         private readonly ILogger<OnlineMkDbStatCollector> _logger;
         private readonly IGzipModuleOperator _gzipModuleOperator;
 
-        public StatCollectableType StatType => StatCollectableType.OnlineMkDbOrLogStatProvider;
+        public StatCollectableType StatType => StatCollectableType.OnlineMkProxy;
         public string VersionOfStat => "onlineInRef_1.0";
         public string FileMask => StatDbFileNames.OnlineMkProxyStat;
 
