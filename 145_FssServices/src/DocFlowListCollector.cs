@@ -24,6 +24,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using DepartmentType = ZalneTro.Departments.DepartmentType;
 
 namespace Fss.Services
 {

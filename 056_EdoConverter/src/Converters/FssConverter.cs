@@ -19,6 +19,7 @@ using ZalneTro.Abstractions.Container;
 using ZalneTro.Departments;
 using ZalneTro.Departments.FSS.DocFlow;
 using Microsoft.Extensions.Logging;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoConverter.Converters
 {

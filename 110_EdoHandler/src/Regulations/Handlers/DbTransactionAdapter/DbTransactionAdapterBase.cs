@@ -36,6 +36,7 @@ using ZalneTro.Abstractions.Norm.EntityData.UtdInfo;
 using ZalneTro.Abstractions.Norm.EntityData.UtdInfo.Elements;
 using ZalneTro.Abstractions.Norm.TypesReferences;
 using ZalneTro.Abstractions.Signature;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.Regulations.Handlers.DbTransactionAdapter
 {

@@ -2,6 +2,7 @@ using Db.Interfaces.Entities.MainDb.DocFlows.Rpn;
 using Db.Interfaces.MainDb.Base;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Departments;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.Regulations.Handlers.DbTransactionAdapter
 {

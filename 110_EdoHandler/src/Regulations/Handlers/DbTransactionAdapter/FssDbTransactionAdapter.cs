@@ -19,6 +19,7 @@ using ZalneTro.Departments;
 using ZalneTro.Departments.FSS;
 using ZalneTro.Departments.FSS.DocFlow;
 using ZalneTro.Departments.FSS.DocFlow.Subscription;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.Regulations.Handlers.DbTransactionAdapter
 {

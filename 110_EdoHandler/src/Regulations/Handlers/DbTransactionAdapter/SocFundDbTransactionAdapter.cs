@@ -5,6 +5,7 @@ using ZalneTro.Departments;
 using System;
 using System.Threading.Tasks;
 using Common.Interfaces.Enums;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.Regulations.Handlers.DbTransactionAdapter
 {

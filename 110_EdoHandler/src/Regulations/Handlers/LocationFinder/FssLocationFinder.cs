@@ -2,6 +2,7 @@ using Db.Interfaces.Entities.MainDb.Fss;
 using Db.Interfaces.MainDb.Repo.Fss;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Departments;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.Regulations.Handlers.LocationFinder
 {

@@ -6,6 +6,7 @@ using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container.PackageDescription;
 using ZalneTro.Departments;
 using ZalneTro.PackageDescription;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.Regulations.Handlers.PackageSubject
 {

@@ -24,6 +24,12 @@ namespace ZalneTro.Abstractions.Models.RequiredDocs
             Or = or;
         }
         /// <summary>
+        /// Конструктор с перечнем необходимых документов
+        /// </summary>
+        public RequiredDocs(CheckRequiredDocsType checkType, params DocumentType[] requiredDocTypes) : this(checkType, requiredDocTypes, null, null)
+        {
+        }
+        /// <summary>
         /// Конструктор с ОДНИМ необходимым документом
         /// </summary>
         public RequiredDocs(DocumentType requiredDoc, RequiredDocs and = null, RequiredDocs or = null):this(CheckRequiredDocsType.All, requiredDocTypes: new[] { requiredDoc })

@@ -20,7 +20,7 @@ namespace ZalneTro.Departments.Cbr.DocFlow
         /// and InformationCbr types build their ids from these instances.
         /// </summary>
         private DocFlowType(string name, int code) : base(name,
-            new RegulationsTypeId<DepartmentType>(DepartmentType.Cbr, code), "")
+            new RegulationsTypeId<Abstractions.Abstract.DepartmentType>(DepartmentType.Cbr, code), "")
         {
         }
 

@@ -5,6 +5,7 @@ using EdoHandler.Regulations.Models.HeaderGenerator.Department;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using ZalneTro.Departments;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.MessageHandler.Preparer.Header.Data
 {

@@ -15,6 +15,7 @@ using ZalneTro.Abstractions.Extensions.Regulations;
 using EdoHandler.Regulations.Interfaces.Handlers.DbDocFlowsAdapter;
 using EdoHandler.Regulations.Interfaces.Handlers.MkResult;
 using EdoHandler.Regulations.Models.DbDocFlowsAdapter;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.Regulations.Handlers.DbDocFlowsAdapter.Base
 {

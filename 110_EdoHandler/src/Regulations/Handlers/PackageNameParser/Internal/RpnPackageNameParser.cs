@@ -3,6 +3,7 @@ using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using ZalneTro.Departments;
 using EdoHandler.Regulations.Models.Common;
+using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.Regulations.Handlers.PackageNameParser.Internal
 {

@@ -1,6 +1,5 @@
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.TypeIds;
-using ZalneTro.Departments.CYROVEL.DocFlow.Report.IncomingTransaction;
 
 namespace ZalneTro.Departments.CYROVEL.DocFlow.Report
 {

@@ -39,7 +39,7 @@ namespace ZalneTro.Departments.Cbr.DocFlow.InformationCbr
         /// steps.
         /// </summary>
         private DocumentType(string name, int code) : base(name,
-            new RegulationsTypeId<DocFlowType>(DocFlowType.InformationCbr, code))
+            new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.InformationCbr, code))
         {
             
         }

@@ -85,7 +85,7 @@ namespace ZalneTro.Departments.Cbr.DocFlow.InformationCbr
         /// DocFlowType.InformationCbr.
         /// </summary>
         private TransactionType(string name, int code) : base(name,
-            new RegulationsTypeId<DocFlowType>(DocFlowType.InformationCbr, code))
+            new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.InformationCbr, code))
         {
         }
 

@@ -26,7 +26,7 @@ namespace ZalneTro.Departments.Cbr.DocFlow.PackageProcessingError
         /// Codes must stay unique within DocFlowType.PackageProcessingError.
         /// </summary>
         private DocumentType(string name, int code) : base(name,
-            new RegulationsTypeId<DocFlowType>(DocFlowType.PackageProcessingError, code))
+            new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.PackageProcessingError, code))
         {
         }
 

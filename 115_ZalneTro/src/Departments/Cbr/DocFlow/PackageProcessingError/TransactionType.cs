@@ -30,7 +30,7 @@ namespace ZalneTro.Departments.Cbr.DocFlow.PackageProcessingError
         /// transaction. It is not marked IsOut, unlike the opening step of InformationCbr.
         /// </summary>
         private TransactionType(string name, int code) : base(name,
-            new RegulationsTypeId<DocFlowType>(DocFlowType.PackageProcessingError, code))
+            new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.PackageProcessingError, code))
         {
         }
 

@@ -43,7 +43,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.AppealNP
         /// the Declaration flow, while Application and ReceiptNotice have other codes there.
         /// </summary>
         private DocumentType(string name, int code) : base(name,
-            new RegulationsTypeId<DocFlowType>(DocFlowType.AppealNP, code))
+            new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.AppealNP, code))
         {
         }
 

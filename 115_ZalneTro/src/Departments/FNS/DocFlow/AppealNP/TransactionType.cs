@@ -79,7 +79,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.AppealNP
         /// Codes must stay unique within DocFlowType.AppealNP.
         /// </summary>
         private TransactionType(string name, int code) : base(name,
-            new RegulationsTypeId<DocFlowType>(DocFlowType.AppealNP, code))
+            new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.AppealNP, code))
         {
         }
 

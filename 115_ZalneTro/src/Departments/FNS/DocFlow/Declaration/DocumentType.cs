@@ -55,7 +55,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.Declaration
         /// codes in other flows: Application is 10 here and 3 in AppealNP.
         /// </summary>
         private DocumentType(string name, int code) : base(name,
-            new RegulationsTypeId<DocFlowType>(DocFlowType.Declaration, code))
+            new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.Declaration, code))
         {
         }
 

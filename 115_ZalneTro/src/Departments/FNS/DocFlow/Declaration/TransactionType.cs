@@ -157,7 +157,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.Declaration
         /// within DocFlowType.Declaration.
         /// </summary>
         private TransactionType(string name, int code) : base(name,
-            new RegulationsTypeId<DocFlowType>(DocFlowType.Declaration, code))
+            new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.Declaration, code))
         {
         }
 

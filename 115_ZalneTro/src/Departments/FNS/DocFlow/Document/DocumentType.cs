@@ -1,6 +1,7 @@
 using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Models;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.Document
 {
@@ -11,7 +12,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.Document
 		/// and AcceptanceQuittance is 6, the reverse of the ION flow (6 and 5), so numbers cannot
 		/// be copied between flows. Only DispatchDateConfirmation carries IsConfirmationOperator.
 		/// </summary>
-		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(Abstract.DocFlowType.Document, code))
+		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(DocFlowType.Document, code))
 		{
 		}
 

@@ -96,7 +96,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.Document
         /// tells them apart.
         /// </summary>
         private TransactionType(string name, int code) : base(name,
-            new RegulationsTypeId<DocFlowType>(DocFlowType.Document, code))
+            new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.Document, code))
         {
         }
 

@@ -1,6 +1,7 @@
 using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Models;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.ErrorPackageHandling
 {
@@ -10,7 +11,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.ErrorPackageHandling
 		/// ErrorMessage is flagged IsAlwaysError and ErrorMessageDescription is not. The only
 		/// transaction type here requires just ErrorMessage.
 		/// </summary>
-		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(Abstract.DocFlowType.ErrorPackageHandling, code))
+		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(DocFlowType.ErrorPackageHandling, code))
 		{
 		}
 

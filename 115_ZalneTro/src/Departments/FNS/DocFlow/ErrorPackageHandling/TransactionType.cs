@@ -2,6 +2,7 @@ using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.TypeIds;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Models.RequiredDocs;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.ErrorPackageHandling
 {
@@ -16,7 +17,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.ErrorPackageHandling
 		/// message that is not IsOut. It sets no AnswerTransactionType.
 		/// </summary>
 		private TransactionType(string name, int code) :
-			base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.ErrorPackageHandling, code))
+			base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.ErrorPackageHandling, code))
 		{
 		}
 

@@ -1,6 +1,7 @@
 using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Models;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.GroupMailing
 {
@@ -11,7 +12,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.GroupMailing
 		/// DispatchDateConfirmation (4), and the id comes only from DocFlowType.GroupMailing plus
 		/// the number passed here. ReceiptNotice is the document NoticeMailingNP requires.
 		/// </summary>
-		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(Abstract.DocFlowType.GroupMailing, code))
+		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(DocFlowType.GroupMailing, code))
 		{
 		}
 

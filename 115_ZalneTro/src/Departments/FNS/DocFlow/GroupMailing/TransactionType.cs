@@ -3,6 +3,7 @@ using ZalneTro.Abstractions.Models.RequiredDocs;
 using ZalneTro.Abstractions.TypeIds;
 using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Enums;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.GroupMailing
 {
@@ -18,7 +19,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.GroupMailing
 		/// flow, this incoming mailing names a hidden outgoing receipt notice as its reply.
 		/// </summary>
 		private TransactionType(string name, int code) :
-			base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.GroupMailing, code))
+			base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.GroupMailing, code))
 		{
 		}
 

@@ -1,6 +1,7 @@
 using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Models;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.ION
 {
@@ -17,7 +18,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.ION
 		/// combined with DocFlowType.ION in the id. ReceiptNotice is the one document every hidden
 		/// outgoing notice step requires.
 		/// </summary>
-		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(Abstract.DocFlowType.ION, code))
+		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(DocFlowType.ION, code))
 		{
 		}
 

@@ -3,6 +3,7 @@ using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Enums;
 using ZalneTro.Abstractions.Models.RequiredDocs;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.ION
 {
@@ -22,7 +23,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.ION
 		/// 10, 2, 6, 4, 9, 7.
 		/// </summary>
 		private TransactionType(string name, int code) :
-			base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.ION, code))
+			base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.ION, code))
 		{
 		}
 

@@ -1,6 +1,7 @@
 using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Models;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.Information2NDFL
 {
@@ -14,7 +15,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.Information2NDFL
 		/// needs both AcceptanceProtocol2NDFL and AcceptedDocumentsRegister under AndDocuments, so
 		/// neither one alone satisfies that step.
 		/// </summary>
-		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(Abstract.DocFlowType.Information2NDFL, code))
+		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(DocFlowType.Information2NDFL, code))
 		{
 		}
 

@@ -3,6 +3,7 @@ using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Enums;
 using ZalneTro.Abstractions.Models.RequiredDocs;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.Information2NDFL
 {
@@ -20,7 +21,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.Information2NDFL
 		/// opens the exchange, and the hidden notices. Codes: 1, 11, 10, 2, 6, 4.
 		/// </summary>
 		private TransactionType(string name, int code) :
-			base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.Information2NDFL, code))
+			base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.Information2NDFL, code))
 		{
 		}
 

@@ -1,6 +1,7 @@
 using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Models;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.LetterNO
 {
@@ -10,7 +11,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.LetterNO
 		/// The id scopes codes to the LetterNO flow, so code 2 here is not the Description of
 		/// another flow. Only DispatchDateConfirmation carries IsConfirmationOperator.
 		/// </summary>
-		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(Abstract.DocFlowType.LetterNO, code))
+		private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstract.DocFlowType>(DocFlowType.LetterNO, code))
 		{
 		}
 

@@ -3,6 +3,7 @@ using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Enums;
 using ZalneTro.Abstractions.Models.RequiredDocs;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.LetterNO
 {
@@ -18,7 +19,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.LetterNO
 		/// The letter is not IsOut, opens the exchange, and needs both letter and description.
 		/// </summary>
 		private TransactionType(string name, int code) :
-			base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.LetterNO, code))
+			base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.LetterNO, code))
 		{
 		}
 

@@ -3,6 +3,7 @@ using ZalneTro.Abstractions.Models.RequiredDocs;
 using ZalneTro.Abstractions.TypeIds;
 using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Enums;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.Mailing
 {
@@ -17,7 +18,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.Mailing
 		/// its description, and it sets no AnswerTransactionType.
 		/// </summary>
 		private TransactionType(string name, int code) :
-			base(name, new RegulationsTypeId<Abstract.DocFlowType>(Abstract.DocFlowType.Mailing, code))
+			base(name, new RegulationsTypeId<Abstract.DocFlowType>(DocFlowType.Mailing, code))
 		{
 		}
 

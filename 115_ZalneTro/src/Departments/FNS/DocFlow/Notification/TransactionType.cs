@@ -3,6 +3,7 @@ using ZalneTro.Abstractions.Attributes;
 using ZalneTro.Abstractions.Enums;
 using ZalneTro.Abstractions.Models.RequiredDocs;
 using ZalneTro.Abstractions.TypeIds;
+using Abstract = ZalneTro.Abstractions.Abstract;
 
 namespace ZalneTro.Departments.FNS.DocFlow.Notification
 {
@@ -20,7 +21,7 @@ namespace ZalneTro.Departments.FNS.DocFlow.Notification
 		/// read. Codes follow no declaration order: 1, 2, 6, 4, 8, 7.
 		/// </summary>
 		private TransactionType(string name, int code) :
-			base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.Notification, code))
+			base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.Notification, code))
 		{
 		}
 

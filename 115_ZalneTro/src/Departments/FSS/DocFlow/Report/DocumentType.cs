@@ -10,7 +10,7 @@ namespace ZalneTro.Departments.FSS.DocFlow.Report
     public sealed class DocumentType : Abstractions.Abstract.DocumentType
     {
         
-        private DocumentType(string name, int code) : base(name, new RegulationsTypeId<DocFlowType>(Abstractions.Abstract.DocFlowType.Report, code))
+        private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.Report, code))
         {
         }
 

@@ -10,7 +10,7 @@ namespace ZalneTro.Departments.FSS.DocFlow.RequestSickLeave
     public sealed class DocumentType : Abstractions.Abstract.DocumentType
     {
         
-        private DocumentType(string name, int code) : base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.RequestSickLeave, code))
+        private DocumentType(string name, int code) : base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.RequestSickLeave, code))
         {
         }
 

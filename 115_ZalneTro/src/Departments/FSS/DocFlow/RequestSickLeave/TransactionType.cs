@@ -14,7 +14,7 @@ namespace ZalneTro.Departments.FSS.DocFlow.RequestSickLeave
     /// </summary>
     public sealed class TransactionType : Abstractions.Abstract.TransactionType
     {
-        private TransactionType(string name, int code) : base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.RequestSickLeave, code))
+        private TransactionType(string name, int code) : base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.RequestSickLeave, code))
         {
         }
 

@@ -18,7 +18,7 @@ namespace ZalneTro.Departments.FSS.DocFlow.SickLeave
         /// Private, so the four static fields stay the only instances.
         /// </summary>
         private TransactionType(string name, int code)
-            : base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.SickLeave, code))
+            : base(name, new RegulationsTypeId<Abstractions.Abstract.DocFlowType>(DocFlowType.SickLeave, code))
         {
         }
 

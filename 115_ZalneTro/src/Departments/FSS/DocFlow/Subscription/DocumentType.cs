@@ -1,5 +1,4 @@
 using ZalneTro.Abstractions.Abstract;
-using ZalneTro.Abstractions.Interfaces;
 using ZalneTro.Abstractions.TypeIds;
 
 namespace ZalneTro.Departments.FSS.DocFlow.Subscription

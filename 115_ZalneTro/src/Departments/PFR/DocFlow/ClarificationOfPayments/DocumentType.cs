@@ -14,7 +14,7 @@ namespace ZalneTro.Departments.PFR.DocFlow.ClarificationOfPayments
         /// <param name="name">Наименование</param>
         /// <param name="code">Код</param>
         private DocumentType(string name, int code)
-            : base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.ClarificationOfPayments, code))
+            : base(name, new RegulationsTypeId<DocFlowType>(DocFlow.DocFlowType.ClarificationOfPayments, code))
         {
         }
 

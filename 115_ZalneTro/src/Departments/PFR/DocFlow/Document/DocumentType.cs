@@ -15,7 +15,7 @@ namespace ZalneTro.Departments.PFR.DocFlow.Document
         /// <param name="name">Наименование</param>
         /// <param name="code">Код</param>
         private DocumentType(string name, int code)
-            : base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.Document, code))
+            : base(name, new RegulationsTypeId<DocFlowType>(DocFlow.DocFlowType.Document, code))
         {
         }
 

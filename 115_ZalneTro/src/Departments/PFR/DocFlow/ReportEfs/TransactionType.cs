@@ -62,7 +62,7 @@ namespace ZalneTro.Departments.PFR.DocFlow.ReportEfs
         /// <param name="name">Наименование</param>
         /// <param name="code">Код</param>
         private TransactionType(string name, int code)
-            : base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.ReportEfs, code))
+            : base(name, new RegulationsTypeId<DocFlowType>(DocFlow.DocFlowType.ReportEfs, code))
         {
         }
 
@@ -101,21 +101,21 @@ namespace ZalneTro.Departments.PFR.DocFlow.ReportEfs
                             DocumentType.Description
                         })
                 ),
-                SignDocumentsStrategy = new Dictionary<DocumentType, Chooser<SignType, ISign>>
+                SignDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>
                 {
                     [DocumentType.ReportEfs] = new Chooser<SignType, ISign>(SignType.Xml),
                     [DocumentType.EncryptionCertificate] = new Chooser<SignType, ISign>(SignType.DetachedPkcs7)
                 },
-                CheckSignDocumentsStrategy = new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                CheckSignDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                 {
                     [DocumentType.ReportEfs] = new Chooser<SignType, ICheckSign>(SignType.Xml),
                     [DocumentType.EncryptionCertificate] = new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7)
                 },
-                EncryptDocumentsStrategy = new Dictionary<DocumentType, Chooser<EncryptionType, IEncrypt>>
+                EncryptDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<EncryptionType, IEncrypt>>
                 {
                     [DocumentType.ReportEfs] = new Chooser<EncryptionType, IEncrypt>(EncryptionType.Pkcs7Der)
                 },
-                DecryptDocumentsStrategy = new Dictionary<DocumentType, Chooser<EncryptionType, IDecrypt>>
+                DecryptDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<EncryptionType, IDecrypt>>
                 {
                     [DocumentType.ReportEfs] = new Chooser<EncryptionType, IDecrypt>(EncryptionType.Pkcs7Der)
                 },
@@ -127,7 +127,7 @@ namespace ZalneTro.Departments.PFR.DocFlow.ReportEfs
             OperatorConfirmation = new TransactionType("ПодтверждениеОператора", 2)
             {
                 RequiredDocs = new RequiredDocs(DocumentType.OperatorConfirmation),
-                CheckSignDocumentsStrategy = new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                CheckSignDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                 {
                     [DocumentType.OperatorConfirmation] = new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7)
                 },
@@ -143,11 +143,11 @@ namespace ZalneTro.Departments.PFR.DocFlow.ReportEfs
                 IsHideForUser = true,
                 RequiredDocs = new RequiredDocs(DocumentType.DeliveryNotification),    
                 UserReadableDescription = "Уведомление извещение",
-                SignDocumentsStrategy = new Dictionary<DocumentType, Chooser<SignType, ISign>>
+                SignDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>
                 {
                     [DocumentType.DeliveryNotification] = new Chooser<SignType, ISign>(SignType.DetachedPkcs7)
                 },
-                CheckSignDocumentsStrategy = new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                CheckSignDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                 {
                     [DocumentType.DeliveryNotification] = new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7)
                 }
@@ -159,7 +159,7 @@ namespace ZalneTro.Departments.PFR.DocFlow.ReportEfs
             {
                 AnswerTransactionType = NotificationNotice,
                 RequiredDocs = new RequiredDocs(DocumentType.DeliveryNotification),                
-                DecryptDocumentsStrategy = new Dictionary<DocumentType, Chooser<EncryptionType, IDecrypt>>
+                DecryptDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<EncryptionType, IDecrypt>>
                 {
                     [DocumentType.DeliveryNotification] = new Chooser<EncryptionType, IDecrypt>(EncryptionType.Pkcs7Der)
                 },
@@ -183,14 +183,14 @@ namespace ZalneTro.Departments.PFR.DocFlow.ReportEfs
                         DocumentType.RefusalNotification,
                         DocumentType.Attachment
                     }),                
-                SignDocumentsStrategy = new Dictionary<DocumentType, Chooser<SignType, ISign>>
+                SignDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>
                 {
                     [DocumentType.ChekingResult] = new Chooser<SignType, ISign>(SignType.DetachedPkcs7),
                     [DocumentType.ErrorsNotification] = new Chooser<SignType, ISign>(SignType.DetachedPkcs7),
                     [DocumentType.ConsiderationResult] = new Chooser<SignType, ISign>(SignType.DetachedPkcs7),
                     [DocumentType.RefusalNotification] = new Chooser<SignType, ISign>(SignType.DetachedPkcs7)
                 },
-                CheckSignDocumentsStrategy = new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                CheckSignDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                 {
                     [DocumentType.ChekingResult] = new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7),
                     [DocumentType.ErrorsNotification] = new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7),
@@ -217,7 +217,7 @@ namespace ZalneTro.Departments.PFR.DocFlow.ReportEfs
                         DocumentType.Attachment
                     }),                
                 UserReadableDescription = "Результат обработки",
-                DecryptDocumentsStrategy = new Dictionary<DocumentType, Chooser<EncryptionType, IDecrypt>>
+                DecryptDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<EncryptionType, IDecrypt>>
                 {
                     [DocumentType.ChekingResult] = new Chooser<EncryptionType, IDecrypt>(EncryptionType.Pkcs7Der),
                     [DocumentType.ErrorsNotification] = new Chooser<EncryptionType, IDecrypt>(EncryptionType.Pkcs7Der),
@@ -238,11 +238,11 @@ namespace ZalneTro.Departments.PFR.DocFlow.ReportEfs
                     {
                         DocumentType.DeliveryErrorNotification
                     }),
-                SignDocumentsStrategy = new Dictionary<DocumentType, Chooser<SignType, ISign>>
+                SignDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>
                 {
                     [DocumentType.DeliveryErrorNotification] = new Chooser<SignType, ISign>(SignType.DetachedPkcs7)
                 },
-                CheckSignDocumentsStrategy = new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                CheckSignDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                 {
                     [DocumentType.DeliveryErrorNotification] = new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7)
                 },
@@ -264,7 +264,7 @@ namespace ZalneTro.Departments.PFR.DocFlow.ReportEfs
                         DocumentType.DeliveryErrorNotification
                     }),
                 UserReadableDescription = "Уведомление о невозможности доставки",
-                DecryptDocumentsStrategy = new Dictionary<DocumentType, Chooser<EncryptionType, IDecrypt>>
+                DecryptDocumentsStrategy = new Dictionary<Abstractions.Abstract.DocumentType, Chooser<EncryptionType, IDecrypt>>
                 {
                     [DocumentType.DeliveryErrorNotification] = new Chooser<EncryptionType, IDecrypt>(EncryptionType.Pkcs7Der),
                     [DocumentType.Attachment] = new Chooser<EncryptionType, IDecrypt>(EncryptionType.Pkcs7Der)

@@ -1,7 +1,6 @@
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Models.RequiredDocs;
 using ZalneTro.Abstractions.TypeIds;
-using ZalneTro.Departments.RPN.DocFlow.ErrorMessage.IncomingTransaction;
 
 namespace ZalneTro.Departments.RPN.DocFlow.ErrorMessage
 {

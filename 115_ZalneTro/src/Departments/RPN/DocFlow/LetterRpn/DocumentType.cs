@@ -1,8 +1,5 @@
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.TypeIds;
-using ZalneTro.Departments.RPN.DocFlow.LetterRpn.IncomingTransaction;
-using ZalneTro.Departments.RPN.DocFlow.LetterRpn.OutgoingTransaction;
-using ZalneTro.Departments.RPN.DocFlow.LetterRpn.UpdateDocument;
 
 namespace ZalneTro.Departments.RPN.DocFlow.LetterRpn
 {

@@ -6,10 +6,6 @@ using ZalneTro.Abstractions.Models.RequiredDocs;
 using ZalneTro.Abstractions.Strategy.CheckSign;
 using ZalneTro.Abstractions.Strategy.Sign;
 using ZalneTro.Abstractions.TypeIds;
-using ZalneTro.Departments.RPN.DocFlow.LetterRpn.CheckSign;
-using ZalneTro.Departments.RPN.DocFlow.LetterRpn.IncomingTransaction;
-using ZalneTro.Departments.RPN.DocFlow.LetterRpn.OutgoingTransaction;
-using ZalneTro.Departments.RPN.DocFlow.LetterRpn.Sing;
 using ZalneTro.Helpers.Abstractions.Choosers;
 
 namespace ZalneTro.Departments.RPN.DocFlow.LetterRpn

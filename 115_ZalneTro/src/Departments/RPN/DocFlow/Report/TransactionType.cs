@@ -5,7 +5,6 @@ namespace ZalneTro.Departments.RPN.DocFlow.Report
     using System.Linq;
     using ZalneTro.Abstractions.Abstract;
     using ZalneTro.Abstractions.Enums;
-    using ZalneTro.Abstractions.Models.PolicyHandlerResultData;
     using ZalneTro.Abstractions.Models.RequiredDocs;
     using ZalneTro.Abstractions.Strategy.CheckSign;
     using ZalneTro.Abstractions.Strategy.Sign;
@@ -31,7 +30,7 @@ namespace ZalneTro.Departments.RPN.DocFlow.Report
         /// The code together with DocFlowType.Report forms the step's type id, so codes must stay
         /// distinct within this flow.
         /// </summary>
-        private TransactionType(string name, int code) : base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.Report, code))
+        private TransactionType(string name, int code) : base(name, new RegulationsTypeId<DocFlowType>(DocFlow.DocFlowType.Report, code))
         {
         }
 
@@ -52,14 +51,14 @@ namespace ZalneTro.Departments.RPN.DocFlow.Report
                             IsOut = true,
                             IsFirstTransaction = true,
                             RequiredDocs = new RequiredDocs(CheckRequiredDocsType.All, new Abstractions.Abstract.DocumentType[] { DocumentType.ReportRPN, DocumentType.Description }),
-                            CheckSignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                            CheckSignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                                                                                                                              {
                                                                                                                                  {
                                                                                                                                      DocumentType.ReportRPN,
                                                                                                                                      new Chooser<SignType, ICheckSign>(SignType.Xml)
                                                                                                                                  },
                                                                                                                              }),
-                            SignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ISign>>(new Dictionary<DocumentType, Chooser<SignType, ISign>>
+                            SignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>
                                                                                                                    {
                                                                                                                        {
                                                                                                                            DocumentType.ReportRPN,
@@ -77,14 +76,14 @@ namespace ZalneTro.Departments.RPN.DocFlow.Report
                             IsOut = true,
                             IsHideForUser = true,
                             RequiredDocs = new RequiredDocs(DocumentType.ReceiptPDONotice),
-                            CheckSignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                            CheckSignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                                                                                                                              {
                                                                                                                                  {
                                                                                                                                      DocumentType.ReceiptPDONotice,
                                                                                                                                      new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7)
                                                                                                                                  },
                                                                                                                              }),
-                            SignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ISign>>(new Dictionary<DocumentType, Chooser<SignType, ISign>>
+                            SignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>
                                                                                                                    {
                                                                                                                        {
                                                                                                                            DocumentType.ReceiptPDONotice,
@@ -101,7 +100,7 @@ namespace ZalneTro.Departments.RPN.DocFlow.Report
                                        UserReadableDescription = "Подтверждение оператора",
                                        AnswerTransactionType = NoticePDO,
                                        RequiredDocs = new RequiredDocs(DocumentType.OperatorConfirmation),
-                                       CheckSignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                                       CheckSignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                                                                                                                                         {
                                                                                                                                             {
                                                                                                                                                 DocumentType.OperatorConfirmation,
@@ -119,14 +118,14 @@ namespace ZalneTro.Departments.RPN.DocFlow.Report
                                                   IsOut = true,
                                                   IsHideForUser = true,
                                                   RequiredDocs = new RequiredDocs(DocumentType.ReceiptResultOfProcessingNotice),
-                                                  CheckSignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                                                  CheckSignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                                                                                                                                                    {
                                                                                                                                                        {
                                                                                                                                                            DocumentType.ReceiptResultOfProcessingNotice,
                                                                                                                                                            new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7)
                                                                                                                                                        },
                                                                                                                                                    }),
-                                                  SignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ISign>>(new Dictionary<DocumentType, Chooser<SignType, ISign>>
+                                                  SignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>
                                                                                                                                          {
                                                                                                                                              {
                                                                                                                                                  DocumentType.ReceiptResultOfProcessingNotice,
@@ -144,7 +143,7 @@ namespace ZalneTro.Departments.RPN.DocFlow.Report
                                    UserReadableDescription = "Результат обработки",
                                    AnswerTransactionType = ReceiptResultOfProcessingNotice,
                                    RequiredDocs = new RequiredDocs(CheckRequiredDocsType.One, new Abstractions.Abstract.DocumentType[] { DocumentType.UploadNotification, DocumentType.ErrorNotification }),
-                                   CheckSignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                                   CheckSignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                                                                                                                                     {
                                                                                                                                         { DocumentType.UploadNotification, new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7) },
                                                                                                                                         { DocumentType.ErrorNotification, new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7) },
@@ -160,14 +159,14 @@ namespace ZalneTro.Departments.RPN.DocFlow.Report
                                                   IsOut = true,
                                                   IsHideForUser = true,
                                                   RequiredDocs = new RequiredDocs(DocumentType.ReceiptResultOfAcceptanceNotice),
-                                                  CheckSignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                                                  CheckSignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                                                                                                                                                    {
                                                                                                                                                        {
                                                                                                                                                            DocumentType.ReceiptResultOfAcceptanceNotice,
                                                                                                                                                            new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7)
                                                                                                                                                        },
                                                                                                                                                    }),
-                                                  SignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ISign>>(new Dictionary<DocumentType, Chooser<SignType, ISign>>
+                                                  SignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ISign>>
                                                                                                                                          {
                                                                                                                                              {
                                                                                                                                                  DocumentType.ReceiptResultOfAcceptanceNotice,
@@ -185,7 +184,7 @@ namespace ZalneTro.Departments.RPN.DocFlow.Report
                                      UserReadableDescription = "Результат приема",
                                      AnswerTransactionType = ReceiptResultOfAcceptanceNotice,
                                      RequiredDocs = new RequiredDocs(DocumentType.ResultOfAcceptance),
-                                     CheckSignDocumentsStrategy = new ReadOnlyDictionary<DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<DocumentType, Chooser<SignType, ICheckSign>>
+                                     CheckSignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>
                                                                                                                                       {
                                                                                                                                           {
                                                                                                                                               DocumentType.ResultOfAcceptance,

@@ -22,7 +22,7 @@ namespace ZalneTro.Departments.RPN.DocFlow.ReportOld
         public static readonly DocumentType ReceiptAboutAdmission;
         public static readonly DocumentType Report;
 
-        private DocumentType(string name, int code) : base(name, new RegulationsTypeId<DocFlowType>(DocFlowType.ReportOld, code))
+        private DocumentType(string name, int code) : base(name, new RegulationsTypeId<DocFlowType>(DocFlow.DocFlowType.ReportOld, code))
         {
         }
 

@@ -6,8 +6,6 @@ using ZalneTro.Abstractions.Enums;
 using ZalneTro.Abstractions.Models.RequiredDocs;
 using ZalneTro.Abstractions.Strategy.CheckSign;
 using ZalneTro.Abstractions.TypeIds;
-using ZalneTro.Departments.RPN.DocFlow.ReportOld.CheckSign;
-using ZalneTro.Departments.RPN.DocFlow.ReportOld.Sing;
 using ZalneTro.Helpers.Abstractions.Choosers;
 
 namespace ZalneTro.Departments.RPN.DocFlow.ReportOld

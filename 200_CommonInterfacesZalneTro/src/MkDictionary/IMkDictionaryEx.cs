@@ -1,3 +1,5 @@
+using ZalneTro.Abstractions.Abstract;
+
 namespace Common.Interfaces.MkDictionary
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace Common.Interfaces.MkDictionary
     /// </summary>
     public interface IMkDictionaryEx
     {
+        string GetValue(DepartmentType department, string key, string key2);
     }
 }

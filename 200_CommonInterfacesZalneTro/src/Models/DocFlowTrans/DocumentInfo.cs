@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Common.Interfaces.Models.Common;
+using ZalneTro.Abstractions.Abstract;
 
 namespace Common.Interfaces.Models.DocFlowTrans
 {
@@ -15,6 +16,8 @@ namespace Common.Interfaces.Models.DocFlowTrans
         public string FileName { get; set; }
 
         public List<SignInfo> SignInfos { get; set; }
+
+        public DocumentType DocumentType { get; set; }
 
         /// <summary>
         /// Код типа документа.

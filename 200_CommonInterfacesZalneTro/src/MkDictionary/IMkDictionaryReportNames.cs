@@ -1,3 +1,5 @@
+using ZalneTro.Abstractions.Abstract;
+
 namespace Common.Interfaces.MkDictionary
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace Common.Interfaces.MkDictionary
     /// </summary>
     public interface IMkDictionaryReportNames
     {
+        string GetName(DepartmentType departmentType, string id);
     }
 }

@@ -1,0 +1,7 @@
+namespace ZalneTro.Abstractions.Container.PackageDescription
+{
+    public interface ICryptoProviderInfo
+    {
+        string CryptoProviderName { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZalneTro.Abstractions.Container.PackageDescription
+{
+    /// <summary>
+    ///     Участник обмена
+    /// </summary>
+    public interface ISubject
+    {
+        string Type { get; set; }
+
+        string Id { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZalneTro.Abstractions.Enums
+{
+    /// <summary>
+    ///     Откуда контейнер: создан или загружен
+    /// </summary>
+    public enum ContainerSource
+    {
+        New,
+        Existing
+    }
+}

@@ -1,0 +1,28 @@
+namespace ZalneTro.Abstractions.Enums
+{
+    /// <summary>
+    ///     Направление загружаемого контейнера
+    /// </summary>
+    public enum LoadContainerDirection
+    {
+        /// <summary>
+        ///     Входящий (получен из канала связи)
+        /// </summary>
+        In,
+        /// <summary>
+        ///     Исходящий (создан для отправки)
+        /// </summary>
+        Out,
+
+        Incoming = In,
+        Input = In,
+        FromTk = In,
+        FromSource = In,
+        ReadSign = In,
+        Request = In,
+        OwnFormat = In,
+        Send = Out,
+        ForSending = Out,
+        Forward = Out
+    }
+}
