@@ -12,7 +12,7 @@ namespace CommonModule.Reglament.CalcDesc.Support
         /// A missing key gives an empty string. One value is returned as is. Several values are
         /// joined by single spaces and trimmed, so ["a","b"] gives "a b".
         /// </summary>
-        public static string GetDataFromDict(Dictionary<string, List<string>> dictionaryData, string code)
+        public static string GetDataFromDict(this Dictionary<string, List<string>> dictionaryData, string code)
         {
             if (dictionaryData.ContainsKey(code))
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using CommonModule.Interfaces.MsgInterfaces.TransBuildInfo;
 using CommonModule.Interfaces.PackageDesc;
 using CommonModule.Interfaces.PackageDesc.DocDesc;
 using CommonModule.Reglament.Department.Fss.Edo.NotifyFss;
@@ -46,7 +47,7 @@ namespace TransactionBuilder.Dep.Fss.NotifyFss.NoticeFssDoc
         {
             try
             {
-                var docInfo = BaseDataBuilder.CreateDocCommonInfo();
+                var docInfo = BaseDataBuilder.CreateDocCommonInfo(CommonModule.Interfaces.Config.Enum.TypeOfInternalCryptoOperation.CreateEnvelope);
                 // Common fields are filled before the input type is checked. A wrong input type
                 // still throws, and the error is logged.
                 _docInfoFiller.FillDocInfo(docInfo, dataForFiller);
