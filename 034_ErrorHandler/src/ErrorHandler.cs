@@ -1,5 +1,4 @@
 using MessageBroker.Messages.Base;
-using MessageBroker.Messages.Dto.InfoAnswer.Result;
 using MessageBroker.Messages.Dto.TransInfo.Result;
 using ErrorHandler.Interfaces;
 using CommonModule.Interfaces.Base;

@@ -85,7 +85,7 @@ namespace ZalneTro.Factories
             {
                 return await CopyContainerData(container, async (newContainer, oldContainer) => await _answerContainerGeneratorFactory
                     .GetContainerGenerator(oldContainer.Package.TransactionType)
-                    .CopyContainerData(newContainer, oldContainer));
+                    .CopyContainerData(newContainer, oldContainer, null));
             }
 
             return await CreateAnswerContainer(container);

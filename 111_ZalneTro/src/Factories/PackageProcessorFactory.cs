@@ -4,7 +4,6 @@ using Microsoft.Extensions.DependencyInjection;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Container.PackageDescription;
-using ZalneTro.Abstractions.Exceptions.PackageProcessors;
 using ZalneTro.Abstractions.Factories.Container;
 
 namespace ZalneTro.Factories

@@ -6,21 +6,16 @@ using System.Threading.Tasks;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Factories.Strategy;
-using ZalneTro.Abstractions.Immutable;
-using ZalneTro.Abstractions.Immutable.Answer;
 using ZalneTro.Abstractions.Managers;
 using ZalneTro.Abstractions.Models.CheckSign;
-using ZalneTro.Abstractions.Repositories.Regulations;
 using ZalneTro.Abstractions.Strategy.CheckSign;
 using ZalneTro.Abstractions.Temp;
 using ZalneTro.Helpers.Abstractions.Choosers;
 using Helper.Static.Common.Stream;
 using IxdeTro.Interface.Data.CheckSignDto;
-using IxdeTro.Interface.Data.Exceptions.CryptoProvider.Verify;
 using IxdeTro.Interface.Data.InternalAbstract;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using ZalneTro.Abstractions.Container.PackageDescription;
-using ZalneTro.Abstractions.Abstract.Regulation;
 using ZalneTro.Abstractions.Enums;
 
 namespace ZalneTro.Managers

@@ -5,7 +5,6 @@ using ZalneTro.Abstractions.Container.PackageDescription;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using ZalneTro.Abstractions.Factories.Strategy;
 using ZalneTro.Abstractions.Managers;
-using ZalneTro.Abstractions.Managers.CryptoProviders;
 using ZalneTro.Abstractions.Strategy.Decrypt;
 using ZalneTro.Abstractions.Temp;
 using Helper.Static.Common.Stream;

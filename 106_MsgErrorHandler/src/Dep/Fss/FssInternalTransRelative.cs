@@ -28,7 +28,7 @@ namespace MsgErrorHandler.Dep.Fss
         readonly IFileProvider _fileProvider;
         readonly IDataPreparer<FssXmlPackageDescription> _dataPreparer;
 
-        public override DepartmentType DepType { get => DepartmentType.FSS; }
+        public override DepartmentType DepType { get => DepartmentType.Fss; }
 
         public FssInternalTransRelative(IDbOperation dbOperation, ILoggerFactory loggerFactory, ICalcOutTrans calcOutTrans, IDataPreparer<FssXmlPackageDescription> dataPreparer, IFileProvider fileProvider)
             : base(dbOperation, loggerFactory, calcOutTrans)

@@ -26,7 +26,7 @@ namespace MsgErrorHandler.Dep.Fss
             _operateWithTransStatus = operateWithTransStatus;
         }
 
-        public DepartmentType DepartmentType { get => DepartmentType.FSS; }
+        public DepartmentType DepartmentType { get => DepartmentType.Fss; }
 
         /// <summary>
         /// The departmentType argument is unused; this class's own FSS value goes to the status

@@ -113,6 +113,27 @@ namespace ZalneTro.PackageProcessors.Base
             }
         }
 
+        protected virtual TDoc FillDocFromXml<TDoc, TSign>(TDoc document, TXmlDocument xmlDoc, Func<TSign> createSignFunc)
+            where TDoc : IDocumentBase<TSign>
+            where TSign : IDigitalSignature
+        {
+            document.IdDoc = xmlDoc.IdDoc;
+            document.ContentType = xmlDoc.ContentType;
+            document.IsDocCompress = xmlDoc.IsDocCompress;
+            document.IsDocEncrypted = xmlDoc.IsDocEncrypted;
+            document.OriginalFileName = xmlDoc.OriginalFileName;
+            document.FileName = xmlDoc.Content?.FileName;
+            foreach (var xmlSign in xmlDoc.DigitalSignatures)
+            {
+                var sign = createSignFunc();
+                sign.FileName = xmlSign.FileName;
+                sign.SignerRole = xmlSign.Role;
+                document.DigitalSignatures.Add(sign);
+            }
+
+            return document;
+        }
+
         /// <summary>
         /// The name is tried first and the numeric code only after it. A missing or non-numeric
         /// code makes int.Parse throw a FormatException or ArgumentNullException, not a

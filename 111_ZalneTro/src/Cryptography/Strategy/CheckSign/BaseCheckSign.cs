@@ -13,7 +13,6 @@ using ZalneTro.Abstractions.Strategy.CheckSign;
 using ZalneTro.Cryptography.Exceptions.Sign;
 using IxdeTro.Interface.Base;
 using IxdeTro.Interface.Data.CheckSignDto;
-using IxdeTro.Interface.Data.Base.Exceptions;
 
 namespace ZalneTro.Cryptography.Strategy.CheckSign
 {

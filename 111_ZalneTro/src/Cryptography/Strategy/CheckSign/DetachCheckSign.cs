@@ -12,7 +12,6 @@ using ZalneTro.Abstractions.Strategy.CheckSign;
 using ZalneTro.Cryptography.Exceptions.Sign;
 using IxdeTro.Interface;
 using IxdeTro.Interface.Base;
-using IxdeTro.Interface.Data.Base.Exceptions;
 using IxdeTro.Interface.Data.InternalAbstract;
 
 namespace ZalneTro.Cryptography.Strategy.CheckSign

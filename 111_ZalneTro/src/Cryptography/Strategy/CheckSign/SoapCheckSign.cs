@@ -2,7 +2,6 @@ using Microsoft.Extensions.Logging;
 using System.IO;
 using ZalneTro.Abstractions.Managers;
 using ZalneTro.Abstractions.Strategy.CheckSign;
-using ZalneTro.Cryptography.Results.CheckSign;
 using IxdeTro.Interface.Base;
 using IxdeTro.Interface.Data.CheckSignDto;
 

@@ -10,9 +10,7 @@ using ZalneTro.Abstractions.Strategy.Encrypt;
 using ZalneTro.Abstractions.Temp;
 using ZalneTro.Cryptography.Exceptions.Encrypt;
 using IxdeTro.Interface.Base;
-using IxdeTro.Interface.Data.Base.Exceptions;
 using IxdeTro.Interface.Data.InternalAbstract;
-using IxdeTro.Interface.Tool.Base;
 
 namespace ZalneTro.Cryptography.Strategy.Encrypt
 {

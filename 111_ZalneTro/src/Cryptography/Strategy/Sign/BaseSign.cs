@@ -11,9 +11,7 @@ using ZalneTro.Abstractions.Strategy.Sign;
 using ZalneTro.Abstractions.Temp;
 using ZalneTro.Cryptography.Exceptions.Sign;
 using IxdeTro.Interface.Base;
-using IxdeTro.Interface.Data.Base.Exceptions;
 using IxdeTro.Interface.Data.InternalAbstract;
-using IxdeTro.Interface.Tool.Base;
 
 namespace ZalneTro.Cryptography.Strategy.Sign
 {

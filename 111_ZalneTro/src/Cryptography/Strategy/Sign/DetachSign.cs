@@ -9,9 +9,7 @@ using ZalneTro.Abstractions.Handlers.Requests;
 using ZalneTro.Abstractions.Managers;
 using ZalneTro.Abstractions.Temp;
 using IxdeTro.Interface.Base;
-using IxdeTro.Interface.Data.Base.Exceptions;
 using IxdeTro.Interface.Data.InternalAbstract;
-using IxdeTro.Interface.Tool.Base;
 
 namespace ZalneTro.Cryptography.Strategy.Sign
 {

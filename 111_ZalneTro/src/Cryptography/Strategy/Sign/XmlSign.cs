@@ -8,7 +8,6 @@ using ZalneTro.Abstractions.Handlers.Requests;
 using ZalneTro.Abstractions.Managers;
 using ZalneTro.Abstractions.Temp;
 using IxdeTro.Interface.Base;
-using IxdeTro.Interface.Data.Base.Exceptions;
 using IxdeTro.Interface.Data.InternalAbstract;
 
 namespace ZalneTro.Cryptography.Strategy.Sign

@@ -5,7 +5,7 @@ namespace ZalneTro.PackageDescription.Xml.Cyrovel
 {
     [System.Serializable]
     [XmlRoot(ElementName = "пакет")]
-    public class Package : Base.Package<Document>
+    public class Package : Base.Package<Base.Document>
     {
         /// <summary>
         /// Preset version "Стат:1.0". A parsed версияФормата attribute replaces it.

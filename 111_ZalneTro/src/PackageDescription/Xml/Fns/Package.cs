@@ -5,7 +5,7 @@ namespace ZalneTro.PackageDescription.Xml.Fns
 {
     [System.Serializable]
     [XmlRoot(ElementName = "ТрансИнф")]
-    public class Package : Base.Package<Document>
+    public class Package : Base.Package<Base.Document>
     {
         /// <summary>
         /// Root "ТрансИнф" with preset "ФНС:1.0". A parsed версияФормата replaces it.

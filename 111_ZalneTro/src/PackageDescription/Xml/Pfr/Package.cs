@@ -9,7 +9,7 @@ namespace ZalneTro.PackageDescription.Xml.Pfr
     /// </summary>
     [System.Serializable]
     [XmlRoot(ElementName = "пакет")]
-    public class Package : Base.Package<Document>
+    public class Package : Base.Package<Base.Document>
     {
         public Package()
         {

@@ -8,7 +8,7 @@ namespace ZalneTro.PackageDescription.Xml.Rpn
     /// </summary>
     [System.Serializable]
     [XmlRoot(ElementName = "ТрансИнф")]
-    public class OldPackage : Base.Package<Document>
+    public class OldPackage : Base.Package<Base.Document>
     {
         public OldPackage()
         {

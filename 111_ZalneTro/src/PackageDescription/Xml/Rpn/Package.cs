@@ -5,7 +5,7 @@ namespace ZalneTro.PackageDescription.Xml.Rpn
 {
     [System.Serializable]
     [XmlRoot(ElementName = "пакет")]
-    public class Package : Base.Package<Document>
+    public class Package : Base.Package<Base.Document>
     {
         /// <summary>
         /// Same version as OldPackage. The root element "пакет" distinguishes the two.
