@@ -31,7 +31,7 @@ namespace MK
 				// is.
 				InitProxy();
 				_logger.LogInfo("Проверяем доступность серверов онлайна!");
-				var result = _mkOnlineProxy.CheckMkOnlineAvailable();
+				var result = _mkOnlineProxy.CheckMkOnlineAvailable().GetAwaiter().GetResult();
 				_logger.LogInfo($"Результат проверки доступности [{result}]");
 				return result;
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CommonModule.Interfaces.MK;
 using CommonModule.Interfaces.MK.Support;
 using CommonModule.Interfaces.MessagesInterfaces.Base;
@@ -37,16 +38,16 @@ namespace MK
 			try
 			{
 				InitProxy();
-				// An undefined operation type is replaced with ExecuteControl on the request
+				// An undefined operation type is replaced with ExtractWithValidate on the request
 				// object itself, so the caller sees the changed value after the call.
-				if (request.OperationType == FcOperationType.Undefined)
+				if (request.OperationType == FcOperationType.Default)
 				{
-					_logger.LogWarn($"Ставим тип операции [{FcOperationType.ExecuteControl}]. До этого был [{request.OperationType}]");
-					request.OperationType = FcOperationType.ExecuteControl;
+					_logger.LogWarn($"Ставим тип операции [{FcOperationType.ExtractWithValidate}]. До этого был [{request.OperationType}]");
+					request.OperationType = FcOperationType.ExtractWithValidate;
 				}
 				// Login runs before every check. Any non-null result counts as a failed login: its
 				// fields are returned with the request id, and the check is not executed.
-				var authResult = _mkOnlineProxy.UpdateAuthInfo(ConvertAuthParams(request.AuthParams));
+				var authResult = _mkOnlineProxy.UpdateAuthInfo(ConvertAuthParams(request.AuthParams)).GetAwaiter().GetResult();
 				if (authResult != null)
 				{
 					_logger.LogWarn("При попытке авторизации были вернуты ошибочные результаты " +
@@ -65,8 +66,8 @@ namespace MK
 					};
 					return sameResult;
 				}
-				var validResult = _mkOnlineProxy.ExecuteFcOperation(request.OperationType, request.DocsToValidates,
-					request.CheckersSettings);
+				var validResult = _mkOnlineProxy.ExecuteFcOperation(request.OperationType, request.DocsToValidates.Select(q => q.DocInfo),
+					request.CheckersSettings).GetAwaiter().GetResult();
 				var resultDto = new ValidateResult
 				{
 					IsValidateSuccess = validResult.IsValidSuccess,

@@ -30,7 +30,7 @@ namespace MK
 			if (!_mkOnlineProxy.IsProxyInit)
 			{
 				_logger.LogInfo($"Инициализируем проксю к МкОнлайн с настройками [{_mkProxyCommonConfig}]");
-				_mkOnlineProxy.InitMkProxy();
+				_mkOnlineProxy.InitMkProxy().GetAwaiter().GetResult();
 				_logger.LogInfo("Инициализация закончена");
 			}
 		}

@@ -18,6 +18,7 @@ namespace Mk.Online
             return serviceCollection.AddSha256HashService().AddZipOperators()
                 .AddSingleton<IMkOnline>(s => s.GetService<MkOnlineProvider>())
                 .AddSingleton<MkOnlineProvider>()
+                .AddSingleton<Helper.Interfaces.Zip.IGzipOperator, ZipNetHelper.GzipOperator>()
                 .AddOnlineMKDescProxy(webAppConfig.ConvertToProxyConfig());
         }
 

@@ -11,7 +11,6 @@ using OnlineMK.Models.Common.Enum;
 using OnlineMkProxy.Config.Interfaces;
 using OnlineMkProxy.Interfaces.Base;
 using OnlineMkProxy.Interfaces.SupModel.Interfaces;
-using OnlineMkProxy.Interfaces.Enums;
 using OnlineMkProxy.CommonInterfaces.Impl;
 using System.Collections.Generic;
 using OnlineMkProxy.CommonInterfaces;
@@ -39,7 +38,7 @@ namespace Mk.Online
 
         public bool IsMkInit => _mkOnlineProxy.IsProxyInit;
 
-        public MkType TypeOf => MkType.MkOnline;
+        public MkType TypeOf => MkType.Online;
         public Task Init()
         {
             try

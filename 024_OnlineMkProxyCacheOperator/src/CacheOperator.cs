@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 
 namespace OnlineMkProxy.CacheOperator
 {
@@ -6,7 +7,7 @@ namespace OnlineMkProxy.CacheOperator
     using System.Linq;
 
     using Helper.Static.Common.Serialization;
-    using Logger.Interfaces;
+    using Microsoft.Extensions.Logging;
 
     using Newtonsoft.Json;
 
@@ -42,15 +43,15 @@ namespace OnlineMkProxy.CacheOperator
         /// key hash, file hash and version, and the result allows caching. Returns the caching
         /// decision read from the result.
         /// </summary>
-        public CacheResultFromOnline SaveDataToCache(ICommonHashData commonHashData, ICacheSavedData checkResult)
+        public async Task<CacheResultFromOnline> SaveDataToCache(ICommonHashData commonHashData, ICacheSavedData checkResult)
         {
             try
             {
                 // Проверяем что вообще есть запись о такой вресии
-                CheckVersionAndThrowExcNotFoundWithLog(commonHashData.VersionInfo, "получении данных");
+                await CheckVersionAndThrowExcNotFoundWithLog(commonHashData.VersionInfo, "получении данных");
 
                 // Ищем данные по связке <хеш ключей, версия мк, хеш файла>
-                var checkResultFromDb = _localDbOperation.OnlineMkResultCacheOperation.Any(
+                var checkResultFromDb = await _localDbOperation.OnlineMkResultCacheOperation.Any(
                     q => q.VersionInfo.Equals(commonHashData.VersionInfo)
                          && q.KeyHash.Equals(commonHashData.KeyHash) && q.FileHash.Equals(commonHashData.FileHash));
 
@@ -83,7 +84,7 @@ namespace OnlineMkProxy.CacheOperator
                     _onlineMkProxyStatistik.CollectCacheSetHistory(
                         false,
                         $"{nameof(cacheEnableInfo.HasTechnicalError)}:{cacheEnableInfo.HasTechnicalError} {nameof(cacheEnableInfo.IsCacheEnabled)}:{cacheEnableInfo.IsCacheEnabled}");
-                    _logger.LogWarn(
+                    _logger.LogWarning(
                         $"Необходимость сохранять данные в кеш для пачки с id [{checkResult.IdOfCheck}] отключена!");
 
                     return cacheEnableInfo;
@@ -94,7 +95,7 @@ namespace OnlineMkProxy.CacheOperator
                 _onlineMkProxyStatistik.CollectCacheSetHistory(true);
 
                 // Сохраняем данные в базу
-                _localDbOperation.OnlineMkResultCacheOperation.Insert(
+                await _localDbOperation.OnlineMkResultCacheOperation.Insert(
                     new OnlineMkResultCache
                         {
                             DateOfAdd = DateTime.Now, // Ставим точную дату добавления
@@ -138,28 +139,27 @@ namespace OnlineMkProxy.CacheOperator
         /// Пробует достать результат проверки переданных ключей на онлайн мк в прошлый раз
         /// </summary>
         /// <param name="commonHashData">Информация о ключах хеша</param>
-        /// <param name="checkResult">Результат проверки ключей</param>
         /// <returns>Успешно или неуспешно получены данные</returns>
-        public bool TryGetDataFromHash(ICommonHashData commonHashData, out ICacheSavedData checkResult)
+        public async Task<(bool, ICacheSavedData)> TryGetDataFromHash(ICommonHashData commonHashData)
         {
             // Every path that returns false leaves checkResult null.
-            checkResult = null;
+            ICacheSavedData checkResult = null;
             try
             {
                 // Ищем данные по связке <хеш ключей, версия мк, хеш файла>
-                var checkResultFromDb = _localDbOperation.OnlineMkResultCacheOperation.GetFirstWhere(
+                var checkResultFromDb = await _localDbOperation.OnlineMkResultCacheOperation.GetFirstWhere(
                     q => q.VersionInfo.Equals(commonHashData.VersionInfo)
                     && q.KeyHash.Equals(commonHashData.KeyHash) && q.FileHash.Equals(commonHashData.FileHash));
 
                 if (checkResultFromDb == null)
                 {
-                    return false;
+                    return (false, checkResult);
                 }
 
                 // A row with an empty result counts as a cache miss.
                 if (string.IsNullOrEmpty(checkResultFromDb.OnlineMkCheckResult))
                 {
-                    return false;
+                    return (false, checkResult);
                 }
 
                 // Отдаём наружу полученные данные
@@ -169,14 +169,14 @@ namespace OnlineMkProxy.CacheOperator
                                       IdOfCheck = Guid.Parse(checkResultFromDb.IdOnlineCheck)
                                   };
 
-                return true;
+                return (true, checkResult);
             }
             catch (Exception ex)
             {
                 // Any failure, including a stored id that is not a Guid or a database error, is
                 // logged and reported as a miss instead of being thrown.
                 _logger.LogError(ex, "Ошибка при попытке получить данные о хеше из БД!");
-                return false;
+                return (false, checkResult);
             }
         }
 
@@ -184,18 +184,18 @@ namespace OnlineMkProxy.CacheOperator
         /// Adds a version to the history. A version that is already present, compared ignoring
         /// case, throws VersionAlreadyExistException, which is rethrown without logging.
         /// </summary>
-        public void SaveVersionInfoToHistory(string version, DateTime dateOfUpdate)
+        public async Task SaveVersionInfoToHistory(string version, DateTime dateOfUpdate)
         {
             try
             {
-                if (CheckVersionExistLocal(version))
+                if (await CheckVersionExistLocal(version))
                 {
                     throw new VersionAlreadyExistException("Данные о версии уже записаны в базу данных [" + version + "]");
                 }
 
-                _localDbOperation.VersionHistoryOperation.Insert(
+                await _localDbOperation.VersionHistoryOperation.Insert(
                     new VersionHistory { DateOfVersionUpdate = dateOfUpdate, Version = version });
-                _logger.LogInfo($"Данные о версии сохранены локально [{version}/{dateOfUpdate:g}]");
+                _logger.LogInformation($"Данные о версии сохранены локально [{version}/{dateOfUpdate:g}]");
             }
             catch (VersionAlreadyExistException)
             {
@@ -211,11 +211,11 @@ namespace OnlineMkProxy.CacheOperator
         /// <summary>
         /// Checks whether the version is present, ignoring case. Failures are logged and rethrown.
         /// </summary>
-        public bool CheckVersionLocal(string version)
+        public async Task<bool> CheckVersionLocal(string version)
         {
             try
             {
-                return CheckVersionExistLocal(version);
+                return await CheckVersionExistLocal(version);
             }
             catch (Exception ex)
             {
@@ -229,19 +229,19 @@ namespace OnlineMkProxy.CacheOperator
         /// given one. That comparison is case-sensitive. Exceptions from this method are neither
         /// caught nor logged here.
         /// </summary>
-        public void DeleteNotEqualsVersionLocal(string mkOnlineVersion)
+        public async Task DeleteNotEqualsVersionLocal(string mkOnlineVersion)
         {
             if (
-                !_localDbOperation.VersionHistoryOperation.Any(q => !q.Version.Equals(mkOnlineVersion)))
+                !await _localDbOperation.VersionHistoryOperation.Any(q => !q.Version.Equals(mkOnlineVersion)))
             {
                 return;
             }
 
-            _logger.LogInfo("Удаляем данные о результатах проверок НЕ по версии " + mkOnlineVersion);
+            _logger.LogInformation("Удаляем данные о результатах проверок НЕ по версии " + mkOnlineVersion);
 
             _localDbOperation.VersionHistoryOperation.DeleteOldVersionCheck(mkOnlineVersion);
 
-            _logger.LogInfo("Удаление завершено!");
+            _logger.LogInformation("Удаление завершено!");
         }
 
         /// <summary>
@@ -273,20 +273,20 @@ namespace OnlineMkProxy.CacheOperator
         }
 
         /// <summary>
-        /// Matches ignoring case under the invariant culture, so "1.2.A" matches "1.2.a".
+        /// Matches ignoring case, so "1.2.A" matches "1.2.a".
         /// </summary>
-        private bool CheckVersionExistLocal(string mkOnlineVersion)
+        private Task<bool> CheckVersionExistLocal(string mkOnlineVersion)
         {
             return _localDbOperation.VersionHistoryOperation.Any(
-                q => q.Version.Equals(mkOnlineVersion, StringComparison.InvariantCultureIgnoreCase));
+                q => q.Version.ToLower() == mkOnlineVersion.ToLower());
         }
 
         /// <summary>
         /// from is used only in the message text.
         /// </summary>
-        private void CheckVersionAndThrowExcNotFoundWithLog(string mkOnlineVersion, string from)
+        private async Task CheckVersionAndThrowExcNotFoundWithLog(string mkOnlineVersion, string from)
         {
-            if (!CheckVersionExistLocal(mkOnlineVersion))
+            if (!await CheckVersionExistLocal(mkOnlineVersion))
             {
                 ThrowVersionNotFound(mkOnlineVersion, from);
             }

@@ -1,14 +1,16 @@
 using Common.Interfaces.Support;
+using Helper.Interfaces.Zip;
 using Helper.Module.Interfaces;
 using Microsoft.Extensions.Logging;
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Threading.Tasks;
 using TempFldOperator.Interfaces;
 
 namespace ZipNetHelper
 {
-    public class GzipOperator : IGzipModuleOperator
+    public class GzipOperator : IGzipModuleOperator, IGzipOperator
     {
         private readonly ILogger<GzipOperator> _logger;
         private readonly ITempFldOperator _tempFolderOperator;
@@ -83,5 +85,7 @@ namespace ZipNetHelper
                 throw;
             }
         }
+
+        public Task<Stream> Compress(Stream data) => Task.FromResult<Stream>(GetPacktedStream(data));
     }
 }

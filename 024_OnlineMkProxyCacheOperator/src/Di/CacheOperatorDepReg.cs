@@ -1,6 +1,6 @@
 namespace OnlineMkProxy.CacheOperator.Di
 {
-    using DepInj.Interfaces;
+    using Microsoft.Extensions.DependencyInjection;
     using OnlineMkProxy.CacheOperator.Interfaces;
 
     public static class CacheOperatorDepReg

@@ -3,7 +3,9 @@ namespace OnlineMkProxy.Interfaces.Base
   using global::OnlineMK.Models.Common.DocumentInfo.CheckerSettings;
   using System;
   using System.Collections.Generic;
+  using System.Threading.Tasks;
 
+  using OnlineMK.Models.Common.DocumentInfo;
   using OnlineMK.Models.Common.Enum;
 
   using OnlineMkProxy.CommonInterfaces;
@@ -25,14 +27,14 @@ namespace OnlineMkProxy.Interfaces.Base
     /// <summary>
     /// Initializes the mk proxy.
     /// </summary>
-    void InitMkProxy();
+    Task InitMkProxy();
 
     /// <summary>
     /// Updates authentication information.
     /// </summary>
     /// <param name="authParams">The authentication parameters.</param>
     /// <returns>Result of call (result OperationResult class).</returns>
-    IResultBase UpdateAuthInfo(List<IAuthParams> authParams);
+    Task<IResultBase> UpdateAuthInfo(List<IAuthParams> authParams);
 
     /// <summary>
     /// Tests the document.
@@ -41,14 +43,14 @@ namespace OnlineMkProxy.Interfaces.Base
     /// <param name="docToValidateInfo">The document to validate information.</param>
     /// <param name="bathCheckersSettings">The bath checkers settings.</param>
     /// <returns>Result of call (result ValidationResult class).</returns>
-    IValidResult ExecuteFcOperation(
+    Task<IValidResult> ExecuteFcOperation(
       FcOperationType operationType,
-      IEnumerable<IDocToValidate> docToValidateInfo, CheckersSettings bathCheckersSettings = null);
+      IEnumerable<Document> docToValidateInfo, CheckersSettings bathCheckersSettings = null);
 
     /// <summary>
     /// Checks the mk online available.
     /// </summary>
     /// <returns>true if microservice is available or false.</returns>
-    bool CheckMkOnlineAvailable();
+    Task<bool> CheckMkOnlineAvailable();
   }
 }

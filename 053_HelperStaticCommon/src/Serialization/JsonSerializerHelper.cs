@@ -45,7 +45,7 @@ public static class JsonSerializerHelper
     /// <summary>
     /// Десериализация объекта
     /// </summary>
-    public static TDestination JsonDeserialize<TDestination>(string someData,
+    public static TDestination JsonDeserialize<TDestination>(this string someData,
         JsonSerializerOptions options = null)
         where TDestination : class
     {

@@ -204,7 +204,7 @@ namespace OnlineMkProxy.Support
                     // document drops through to the zip path.
                     if (!string.IsNullOrEmpty(resultFileId))
                     {
-                        internalDoc.DocumentProviderType = SourceFileProviderType.MitaTroId;
+                        internalDoc.DocumentProviderType = SourceFileProviderType.MitaTro;
                         internalDoc.SourceOfFileToCheck=resultFileId;
                         continue;
                     }
@@ -215,7 +215,7 @@ namespace OnlineMkProxy.Support
 
                 // Entries are keyed by file name. For duplicate names, only the first IdDocument
                 // is kept.
-                internalDoc.DocumentProviderType = SourceFileProviderType.ProgramDataForMkId;
+                internalDoc.DocumentProviderType = SourceFileProviderType.Zip;
                 if (!batchGenInfo.PathToFilesToSendWithZip.ContainsKey(internalDoc.FileName))
                     batchGenInfo.PathToFilesToSendWithZip.Add(internalDoc.FileName, internalDoc.IdDocument);
             }

@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using OnlineMkProxy.Db.Abstr.Enums;
 
 namespace OnlineMkProxy.Db.Abstr.Entries.Statistik
 {

@@ -13,6 +13,6 @@ namespace OnlineMkProxy.CommonInterfaces.BaseTypes.Enums
         /// <summary>
         /// Обновление токена
         /// </summary>
-        RefreshToken,
+        Refresh,
     }
 }

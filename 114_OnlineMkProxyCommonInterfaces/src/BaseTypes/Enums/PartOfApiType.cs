@@ -8,16 +8,16 @@ namespace OnlineMkProxy.CommonInterfaces.BaseTypes.Enums
         /// <summary>
         /// Валидация
         /// </summary>
-        Validate =1,
+        PrimaryChecker =1,
 
         /// <summary>
         /// Авторизация
         /// </summary>
-        Auth =2,
+        Api_V3_Auth =2,
 
         /// <summary>
         /// Работа с облачным хранилищем
         /// </summary>
-        MitaTro = 3
+        ChangingNote = 3
     }
 }

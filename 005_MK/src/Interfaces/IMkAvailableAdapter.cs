@@ -1,0 +1,10 @@
+namespace MK.Interfaces
+{
+	/// <summary>
+	/// Проверка доступности МК-Онлайн
+	/// </summary>
+	public interface IMkAvailableAdapter
+	{
+		bool IsMkOnlineAvailable();
+	}
+}

@@ -1,0 +1,9 @@
+namespace OnlineMkProxy.Config.Interfaces.PartSett
+{
+    public interface ICommonStatConfig
+    {
+        bool NeedWorkWithStat { get; }
+        string FormatNameOfDb { get; }
+        string PathToDb { get; }
+    }
+}

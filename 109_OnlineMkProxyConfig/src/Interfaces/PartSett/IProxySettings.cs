@@ -1,0 +1,9 @@
+namespace OnlineMkProxy.Config.Interfaces.PartSett
+{
+    public interface IProxySettings
+    {
+        string Login { get; }
+        string Password { get; }
+        string Url { get; }
+    }
+}
