@@ -79,6 +79,6 @@ namespace UnpackContainer.Department.Fss.Edo.ErrorOperate
     /// распаковка документов из опписания пакеджа
     /// </summary>
     /// <param name="transInfo">транзакция</param>
-    public void UnpackDoc(ITransInfo transInfo) => _transErrorPreparer.GetInstance(transInfo.PackageDesc.TransactionType.TypeInCode).PrepareTransInfo(transInfo);
+    public void UnpackDoc(ITransInfo transInfo) => _transErrorPreparer.GetInstance((ErrorFssTransType)transInfo.PackageDesc.TransactionType.TypeInCode).PrepareTransInfo(transInfo);
   }
 }

@@ -13,7 +13,6 @@ using UnpackContainer.Interfaces.Base;
 using UnpackContainer.Interfaces.Specials;
 using FssXmlDecl;
 using CommonModule.CommonFactory;
-using CommonModule.Interfaces.PackageDesc.Addressee;
 using CommonModule.Interfaces.PackageDesc.Common;
 
 namespace UnpackContainer.Department.Fss.Edo.ReqMesFss
@@ -58,7 +57,7 @@ namespace UnpackContainer.Department.Fss.Edo.ReqMesFss
             try
             {
                 transInfo.PackageDesc = _dataPreparer.GetAllPackageDescByInputData<FssDocFlowType, ReqMesFssTransType, ReqMesFssDocType>(
-                    _dataPreparer.CheckThatObjIsNormalType<FssXmlPackageDescription>(packageDesc),
+                    _dataPreparer.CheckThatObjIsNormalType(packageDesc),
                     formatDetector,
                     pathToUnzipFolderWithDoc);
                 // PackageDesc must be assigned first, because both steps below read it.

@@ -5,7 +5,6 @@ using CommonModule.Interfaces.CalcInfo;
 using CommonModule.Interfaces.CalcInfo.DataPreparator;
 using CommonModule.Interfaces.MsgInterfaces;
 using CommonModule.Reglament.Department.Fss;
-using CommonModule.Reglament.Department.Fss.Edo.SignProtocol;
 using CommonModule.Reglament.Department.Fss.Edo.SubNotify;
 using CommonModule.CommonFactory;
 using FssXmlDecl;

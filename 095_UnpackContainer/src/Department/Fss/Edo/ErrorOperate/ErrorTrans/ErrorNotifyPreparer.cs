@@ -55,7 +55,7 @@ namespace UnpackContainer.Department.Fss.Edo.ErrorOperate.ErrorTrans
                 // later documents stay unprepared, and the exception is rethrown after logging.
                 foreach (var doc in transInfo.PackageDesc.PackageDocs)
                 {
-                    _erroDocPreparator.GetInstance(doc.DocType.TypeInCode).PrepareDocInfo(doc);
+                    _erroDocPreparator.GetInstance((ErrorFssDocType)doc.DocType.TypeInCode).PrepareDocInfo(doc);
                 }
             }
             catch (Exception e)

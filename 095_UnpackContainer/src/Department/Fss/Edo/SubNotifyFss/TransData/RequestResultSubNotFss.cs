@@ -9,7 +9,6 @@ using System;
 using UnpackContainer.Interfaces.Base;
 using UnpackContainer.Interfaces.Specials;
 using UnpackContainer.Interfaces.Support;
-using CommonModule.Interfaces.PackageDesc.DocDesc.DocTypeDesc;
 using System.Xml;
 using Common.Interfaces.Support;
 using FssXmlDecl.Pvso.PutMessageRequest;
