@@ -21,7 +21,7 @@ namespace DbAbstr.Firebird
         {
             // A null initializer stops Entity Framework from creating, checking or migrating the
             // schema. The tables and columns mapped below must already exist in the database.
-            Database.SetInitializer<ReferenDbContext>(initializer: null);
+            Database.SetInitializer<ReferenDbContext>(strategy: null);
         }
 
         public DbSet<FssData> Fss { get; set; }
