@@ -92,7 +92,7 @@ namespace MK
 					ErrorText = e.Message,
 					IsValidateSuccess = false,
 					MkResult = string.Empty,
-					ValidResultDesc = ValidResultSrc.Undefined,
+					ValidResultDesc = ValidResultSrc.Error,
 					OnMkValidationId = Guid.Empty,
 					DisableAnotherCallForSession = true
 				};

@@ -170,28 +170,28 @@ namespace Mk.Online
         {
             switch (source)
             {
-                case ProxyValidResultSrc.Unknown:
-                    return ValidResultSrc.Unknown;  
-                case ProxyValidResultSrc.ResultIsNotReady:
-                    return ValidResultSrc.ResultIsNotReady;
-                case ProxyValidResultSrc.Success:
-                    return ValidResultSrc.Success;
-                case ProxyValidResultSrc.ImproperRequest:
-                    return ValidResultSrc.ImproperRequest;
-                case ProxyValidResultSrc.AuthFailed:
-                    return ValidResultSrc.AuthFailed;
-                case ProxyValidResultSrc.NoOperationWasPerformed:
-                    return ValidResultSrc.NoOperationWasPerformed;
-                case ProxyValidResultSrc.ValidationIsNotCompleted:
-                    return ValidResultSrc.ValidationIsNotCompleted;
-                case ProxyValidResultSrc.IsNotReadyInAwaitTime:
-                    return ValidResultSrc.IsNotReadyInAwaitTime;
-                case ProxyValidResultSrc.AuthLimitForSessionReached:
-                    return ValidResultSrc.AuthLimitForSessionReached;
-                case ProxyValidResultSrc.BadCountOfReceivedResult:
-                    return ValidResultSrc.BadCountOfReceivedResult;
-                case ProxyValidResultSrc.FailedToMakeUnpackError:
-                    return ValidResultSrc.FailedToMakeUnpackError;
+                case ProxyValidResultSrc.Error:
+                    return ValidResultSrc.Error;  
+                case ProxyValidResultSrc.NoInternet:
+                    return ValidResultSrc.NoInternet;
+                case ProxyValidResultSrc.ServiceUnavailable:
+                    return ValidResultSrc.ServiceUnavailable;
+                case ProxyValidResultSrc.StreamProviderError:
+                    return ValidResultSrc.StreamProviderError;
+                case ProxyValidResultSrc.VersionCollectError:
+                    return ValidResultSrc.VersionCollectError;
+                case ProxyValidResultSrc.OriginalDataWithTechnicalError:
+                    return ValidResultSrc.OriginalDataWithTechnicalError;
+                case ProxyValidResultSrc.UserCancelRequest:
+                    return ValidResultSrc.UserCancelRequest;
+                case ProxyValidResultSrc.Cache:
+                    return ValidResultSrc.Cache;
+                case ProxyValidResultSrc.OriginalData:
+                    return ValidResultSrc.OriginalData;
+                case ProxyValidResultSrc.BadAuthInfo:
+                    return ValidResultSrc.BadAuthInfo;
+                case ProxyValidResultSrc.AccessDenied:
+                    return ValidResultSrc.AccessDenied;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(source), source, null);
             }

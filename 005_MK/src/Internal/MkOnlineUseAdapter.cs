@@ -46,10 +46,10 @@ namespace MK.Internal
 
         public bool CanUseMkOnlineResult(IResult resultBase)
         {
-            // This check runs before the temporary one, so MkOnlineUnreachable always ends in a
-            // session block.
+            // This check runs before the temporary one, so NoInternet always ends in a session
+            // block.
             if (resultBase.DisableAnotherCallForSession ||
-               resultBase.ValidResultDesc == ValidResultSrc.MkOnlineUnreachable)
+               resultBase.ValidResultDesc == ValidResultSrc.NoInternet)
             {
                 _logger.LogWarning("МК-Онлайн больше не будет вызван до конца сессии приложения из-за результатов " +
                                    $"[DisableAnotherCallForSession:{resultBase.DisableAnotherCallForSession}] или [ValidResultDesc:{resultBase.ValidResultDesc}]");
@@ -58,10 +58,10 @@ namespace MK.Internal
             }
 
             // These results reject the online answer and start a one-hour pause.
-            if (resultBase.ValidResultDesc == ValidResultSrc.BadReq ||
-               resultBase.ValidResultDesc == ValidResultSrc.MkOnlineUnreachable ||
-               resultBase.ValidResultDesc == ValidResultSrc.OnlyMkOnlineProvided ||
-               resultBase.ValidResultDesc == ValidResultSrc.MkdUnreachable)
+            if (resultBase.ValidResultDesc == ValidResultSrc.BadAuthInfo ||
+               resultBase.ValidResultDesc == ValidResultSrc.NoInternet ||
+               resultBase.ValidResultDesc == ValidResultSrc.AccessDenied ||
+               resultBase.ValidResultDesc == ValidResultSrc.ServiceUnavailable)
             {
                 _logger.LogInformation(
                     $"Отключаем МК-Онлайн на некоторое время [ValidResultDesc:{resultBase.ValidResultDesc}] "
@@ -70,21 +70,21 @@ namespace MK.Internal
                 return false;
             }
 
-            // Only MkdBasikInvalid and MkdResultInvalid let the online result through. The rest
+            // Only Cache and OriginalData let the online result through. The rest
             // fall back to the desktop checker without any block.
             switch (resultBase.ValidResultDesc)
             {
-                case ValidResultSrc.None:
-                case ValidResultSrc.OnlyMkdDocBaseProvided:
-                case ValidResultSrc.MkdDocNotFound:
-                case ValidResultSrc.MkdBasikUnreachable:
-                case ValidResultSrc.MkdBasikError:
+                case ValidResultSrc.Error:
+                case ValidResultSrc.StreamProviderError:
+                case ValidResultSrc.VersionCollectError:
+                case ValidResultSrc.OriginalDataWithTechnicalError:
+                case ValidResultSrc.UserCancelRequest:
                     _logger.LogWarning(
                         $"НЕ БУДЕМ использовать результат МК-Онлайн так как [ValidResultDesc:{resultBase.ValidResultDesc}]"
                     );
                     return false;
-                case ValidResultSrc.MkdBasikInvalid:
-                case ValidResultSrc.MkdResultInvalid:
+                case ValidResultSrc.Cache:
+                case ValidResultSrc.OriginalData:
                     _logger.LogInformation(
                         $"Будем использовать результат МК-Онлайн так как [ValidResultDesc:{resultBase.ValidResultDesc}]"
                     );

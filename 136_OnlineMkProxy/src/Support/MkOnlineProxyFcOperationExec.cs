@@ -81,7 +81,7 @@ namespace OnlineMkProxy.Support
             {
                 IdOfCheck = checkQueryId,
                 CheckResult = fcCheckResult
-            }, resultAnalysis.HasTechnicalError ? ValidResultSrc.MkOnlineTemprorary : ValidResultSrc.MkOnlineCache);
+            }, resultAnalysis.HasTechnicalError ? ValidResultSrc.OriginalDataWithTechnicalError : ValidResultSrc.OriginalData);
         }
 
         private async Task<IValidResult> CheckWithCache(IDataAfterGenBatch batchInfo)
@@ -95,7 +95,7 @@ namespace OnlineMkProxy.Support
 
             if (cacheResult)
             {
-                return _mkOnlineProxySupport.GetValidResult(cachedData, ValidResultSrc.LocalCache);
+                return _mkOnlineProxySupport.GetValidResult(cachedData, ValidResultSrc.Cache);
             }
 
             await _mkOnlineProxySupport.PrepareAndLoadDocToSend(batchInfo);

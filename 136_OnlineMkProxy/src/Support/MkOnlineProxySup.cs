@@ -288,7 +288,7 @@ namespace OnlineMkProxy.Support
             // source, which makes IsValidSuccess false.
             var cacheResult = cacheLocalFunc.Invoke(validateResultAsString);
             return GetValidResult(new CacheSavedData { IdOfCheck = idCheck, CheckResult = validateResultAsString },
-                cacheResult.HasTechnicalError ? ValidResultSrc.CacheWithTechnicalError : ValidResultSrc.CacheProxyResult);
+                cacheResult.HasTechnicalError ? ValidResultSrc.OriginalDataWithTechnicalError : ValidResultSrc.OriginalData);
         }
 
         public async Task<IValidResult> GetValidateResultWithFuncForCache(
@@ -297,7 +297,7 @@ namespace OnlineMkProxy.Support
             var validateResultAsString = await _omkApiProxy.GetValidateResult(idCheck);
             var cacheResult = await cacheLocalFunc.Invoke(validateResultAsString);
             return GetValidResult(new CacheSavedData { IdOfCheck = idCheck, CheckResult = validateResultAsString },
-                cacheResult.HasTechnicalError ? ValidResultSrc.CacheWithTechnicalError : ValidResultSrc.CacheProxyResult);
+                cacheResult.HasTechnicalError ? ValidResultSrc.OriginalDataWithTechnicalError : ValidResultSrc.OriginalData);
         }
 
         public ICommonHashData GenerateHashInfo(Batch batchInfo, string versionInfo,
@@ -355,12 +355,12 @@ namespace OnlineMkProxy.Support
         /// Only these two sources count as a successful validation.
         /// </summary>
         private bool IsValidSuccess(ValidResultSrc validResultSrc)
-            => validResultSrc is ValidResultSrc.OnlineMkResult or ValidResultSrc.CacheProxyResult;
+            => validResultSrc is ValidResultSrc.OriginalData or ValidResultSrc.Cache;
 
         /// <summary>
         /// These sources set DisableAnotherCallForSession on the result.
         /// </summary>
         private bool IsDisableProxy(ValidResultSrc validResultSrc)
-            => validResultSrc is ValidResultSrc.InternetNotExist or ValidResultSrc.ServiceUnavailable or ValidResultSrc.ConvertResultOnLoad;
+            => validResultSrc is ValidResultSrc.NoInternet or ValidResultSrc.ServiceUnavailable;
     }
 }

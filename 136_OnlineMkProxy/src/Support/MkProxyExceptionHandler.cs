@@ -74,13 +74,13 @@ namespace OnlineMkProxy.Support
 			{
 				await _onlineMkProxyStatistik.CollectException(streamProviderException, operationType);
 				_logger.LogError(streamProviderException, "При работе с источниками данных произошла ошибка!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.ErrorOfDataHandling, streamProviderException);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.StreamProviderError, streamProviderException);
 			}
 			catch (UserHasAccessDeniedException ex)
 			{
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Пользователю запрещен доступ к сервису!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.UserHasAccessDenied, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.AccessDenied, ex);
 			}
 			catch (OutOfCountBeforeGetResultException ex)
 			{
@@ -88,33 +88,33 @@ namespace OnlineMkProxy.Support
 				_logger.LogError(ex, "Данные о проверки не были получены так как не хватило времени!");
 				// Only this case passes saved data, so the result carries the id of the check
 				// whose result did not arrive in time.
-				return _mkOnlineProxySupport.GetValidResult(new CacheSavedData { IdOfCheck = ex.IdOfFailedResult }, ValidResultSrc.OtherProhibitedSituation, ex);
+				return _mkOnlineProxySupport.GetValidResult(new CacheSavedData { IdOfCheck = ex.IdOfFailedResult }, ValidResultSrc.Error, ex);
 			}
 			catch (InternetNotExistException ex)
 			{
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Не удалось получить информацию по причине отсутствия интернета!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.InternetNotExist, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.NoInternet, ex);
 			}
 			catch (VersionGettingException ex)
 			{
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Ошибка при получении версии!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.VersionGettingException, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.VersionCollectError, ex);
 			}
 			catch (ArgumentException ex)
 			{
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Не правильно заданы параметры для валидации!");
-				// Invalid validation arguments map to the same OtherProhibitedSituation as
+				// Invalid validation arguments map to the same Error as
 				// unexpected errors, so callers can tell them apart only by the exception.
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.OtherProhibitedSituation, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.Error, ex);
 			}
 			catch (AuthFailedException authError)
 			{
 				await _onlineMkProxyStatistik.CollectException(authError, operationType);
 				_logger.LogError(authError, "Не правильно заданы параметры для авторизации!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.AuthFailed, authError);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.BadAuthInfo, authError);
 			}
 			catch (Exception ex)
 			{
@@ -122,7 +122,7 @@ namespace OnlineMkProxy.Support
 				// cannot throw a second exception out of a catch block.
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Неожиданная ошибка при валидации пачки!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.OtherProhibitedSituation, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.Error, ex);
 			}
 		}
 
@@ -145,43 +145,43 @@ namespace OnlineMkProxy.Support
 			{
 				await _onlineMkProxyStatistik.CollectException(streamProviderException, operationType);
 				_logger.LogError(streamProviderException, "При работе с источниками данных произошла ошибка!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.ErrorOfDataHandling, streamProviderException);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.StreamProviderError, streamProviderException);
 			}
 			catch (UserHasAccessDeniedException ex)
 			{
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Пользователю запрещен доступ к сервису!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.UserHasAccessDenied, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.AccessDenied, ex);
 			}
 			catch (OutOfCountBeforeGetResultException ex)
 			{
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Данные о проверки не были получены так как не хватило времени!");
-				return _mkOnlineProxySupport.GetValidResult(new CacheSavedData { IdOfCheck = ex.IdOfFailedResult }, ValidResultSrc.OtherProhibitedSituation, ex);
+				return _mkOnlineProxySupport.GetValidResult(new CacheSavedData { IdOfCheck = ex.IdOfFailedResult }, ValidResultSrc.Error, ex);
 			}
 			catch (InternetNotExistException ex)
 			{
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Не удалось получить информацию по причине отсутствия интернета!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.InternetNotExist, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.NoInternet, ex);
 			}
 			catch (VersionGettingException ex)
 			{
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Ошибка при получении версии!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.VersionGettingException, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.VersionCollectError, ex);
 			}
 			catch (ArgumentException ex)
 			{
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Не правильно заданы параметры для валидации!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.OtherProhibitedSituation, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.Error, ex);
 			}
 			catch (AuthFailedException authError)
 			{
 				await _onlineMkProxyStatistik.CollectException(authError, operationType);
 				_logger.LogError(authError, "Не правильно заданы параметры для авторизации!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.AuthFailed, authError);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.BadAuthInfo, authError);
 			}
 			catch (Exception ex)
 			{
@@ -189,7 +189,7 @@ namespace OnlineMkProxy.Support
 				// return the same ValidResultSrc for the same exception.
 				await _onlineMkProxyStatistik.CollectException(ex, operationType);
 				_logger.LogError(ex, "Неожиданная ошибка при валидации пачки!");
-				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.OtherProhibitedSituation, ex);
+				return _mkOnlineProxySupport.GetValidResult(ValidResultSrc.Error, ex);
 			}
 		}
 	}

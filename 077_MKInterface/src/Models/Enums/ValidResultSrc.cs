@@ -18,29 +18,6 @@ namespace MK.Interface.Models.Enums
         Cache,
         OriginalData,
         BadAuthInfo,
-        AccessDenied,
-
-        Unknown,
-        ResultIsNotReady,
-        Success,
-        ImproperRequest,
-        AuthFailed,
-        NoOperationWasPerformed,
-        ValidationIsNotCompleted,
-        IsNotReadyInAwaitTime,
-        AuthLimitForSessionReached,
-        BadCountOfReceivedResult,
-        FailedToMakeUnpackError,
-        None,
-        MkOnlineUnreachable,
-        BadReq,
-        OnlyMkOnlineProvided,
-        MkdUnreachable,
-        OnlyMkdDocBaseProvided,
-        MkdDocNotFound,
-        MkdBasikUnreachable,
-        MkdBasikError,
-        MkdBasikInvalid,
-        MkdResultInvalid
+        AccessDenied
     }
 }

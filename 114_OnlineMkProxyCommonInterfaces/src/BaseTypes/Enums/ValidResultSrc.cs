@@ -58,32 +58,7 @@ namespace OnlineMkProxy.CommonInterfaces.BaseTypes.Enums
         /// <summary>
         /// Закрытая авторизация запрещена
         /// </summary>
-        AccessDenied,
-
-        Undefined,
-        Unknown,
-        ResultIsNotReady,
-        Success,
-        ImproperRequest,
-        AuthFailed,
-        NoOperationWasPerformed,
-        ValidationIsNotCompleted,
-        IsNotReadyInAwaitTime,
-        AuthLimitForSessionReached,
-        BadCountOfReceivedResult,
-        FailedToMakeUnpackError,
-        OnlineMkResult,
-        CacheProxyResult,
-        CacheWithTechnicalError,
-        LocalCache,
-        MkOnlineCache,
-        MkOnlineTemprorary,
-        InternetNotExist,
-        ConvertResultOnLoad,
-        ErrorOfDataHandling,
-        UserHasAccessDenied,
-        VersionGettingException,
-        OtherProhibitedSituation
+        AccessDenied
     }
 
 }
