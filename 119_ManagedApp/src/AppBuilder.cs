@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Common;
 using Common.Interfaces;
 using CommonModule.Reglament.CalcDesc;
@@ -44,6 +45,7 @@ namespace ManagedApp
 
         public AppBuilder(IAppSettings appSettings) : base(new ServiceCollection())
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             _appSettings = appSettings;
         }
 

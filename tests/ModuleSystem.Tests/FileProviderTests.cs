@@ -13,7 +13,6 @@ using Logger.NLog.DepInj;
 using Microsoft.Extensions.Logging.Abstractions;
 using NUnit.Framework;
 using Settings.Interfaces;
-using Settings.Interfaces.Sub;
 using TempFldOperator.Interfaces;
 using TempFldOperator.Interfaces.Settings.Impl;
 
@@ -35,7 +34,7 @@ namespace ModuleSystem.Tests
             // Joined as the managed app's InitZipOperator and InitFileProvider join 064, 156 and 118.
             _services = new ServiceCollection().AddLogger()
                 .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new AppSettings(_storage))
+                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = _storage })
                 .AddSingleton<IGzipModuleOperator, GzipOperator>()
                 .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
                 .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>();
@@ -161,24 +160,6 @@ namespace ModuleSystem.Tests
             public Stream Get(IContentInfo contentInfo) => new MemoryStream(_docs[contentInfo.InternalDocId]);
 
             public bool CheckThatExist(IContentInfo contentInfo) => _docs.ContainsKey(contentInfo.InternalDocId);
-        }
-
-        private class AppSettings : IAppSettings, IFolderSettings
-        {
-            public AppSettings(string localStorageFolder) => LocalStorageFolder = localStorageFolder;
-
-            public IFolderSettings FolderSettings => this;
-            public IDbSettings DbSettings => null;
-            public IStatSettings StatCommonSettings => null;
-            public IProxySettings ProxySettings => null;
-            public IMkSettings MkSettings => null;
-            public ICryptoSettings CryptoSettings => null;
-            public bool IsSettingsNormal() => true;
-
-            public string PathToRootRefDir => null;
-            public string TempFileFolder => null;
-            public string LocalStorageFolder { get; }
-            public string PathToStatFolder => null;
         }
     }
 }

@@ -28,7 +28,6 @@ using MessageBroker.Messages.Dto.PackageDesc.DocDesc;
 using MessageBroker.Messages.Dto.TransInfo;
 using NUnit.Framework;
 using Settings.Interfaces;
-using Settings.Interfaces.Sub;
 using Storage.Firebird;
 using Storage.Interfaces.Base;
 using TempFldOperator.Interfaces;
@@ -42,7 +41,6 @@ namespace ModuleSystem.Tests
     /// </summary>
     public class ModuleDatabaseTests
     {
-        private const string ServerSetting = "TX_FB_DATABASE";
         private string _root;
         private string _flowId;
         private IServiceCollection _services;
@@ -59,7 +57,7 @@ namespace ModuleSystem.Tests
         {
             _root = Path.Combine(Path.GetTempPath(), "moduledb-" + Guid.NewGuid());
             _flowId = Guid.NewGuid().ToString();
-            _services = Services(new AppSettings(Path.Combine(_root, "storage")))
+            _services = Services(HostSettings(Path.Combine(_root, "storage")))
                 .AddSingleton<ITempFldOperator>(new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
                     new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") }));
         }
@@ -68,7 +66,7 @@ namespace ModuleSystem.Tests
         public void TearDown()
         {
             if (Directory.Exists(_root)) Directory.Delete(_root, true);
-            using (var connection = new FbConnection(AppSettings.ConnectionString))
+            using (var connection = new FbConnection(TestAppSettings.FirebirdConnectionString))
             {
                 connection.Open();
                 Execute(connection, "DELETE FROM \"doc_flow_transactions\" WHERE \"doc_flow_id\" = @id", _flowId);
@@ -174,7 +172,13 @@ namespace ModuleSystem.Tests
         /// Operators over a context of their own, so rows are read from the database rather than from the tracker
         /// of the context that wrote them.
         /// </summary>
-        private IDbOperation FreshDb() => Services(new AppSettings(_root)).Resolve<IDbOperation>();
+        private IDbOperation FreshDb() => Services(HostSettings(_root)).Resolve<IDbOperation>();
+
+        /// <summary>
+        /// The host's settings: the local storage folder and the database that TX_FB_DATABASE names.
+        /// </summary>
+        private static TestAppSettings HostSettings(string localStorageFolder) =>
+            new TestAppSettings { LocalStorageFolder = localStorageFolder, ConnectionString = TestAppSettings.FirebirdConnectionString };
 
         private IFssData Fss()
         {
@@ -207,44 +211,6 @@ namespace ModuleSystem.Tests
                 command.Parameters.Add(new FbParameter("@id", id));
                 command.ExecuteNonQuery();
             }
-        }
-
-        /// <summary>
-        /// The host's settings: the local storage folder and the database that TX_FB_DATABASE names.
-        /// </summary>
-        private class AppSettings : IAppSettings, IFolderSettings, IDbSettings
-        {
-            public static string ConnectionString =>
-                Environment.GetEnvironmentVariable(ServerSetting)
-                ?? throw new InvalidOperationException($"{ServerSetting} is not set: .ci/run starts the Firebird server and sets it");
-
-            private readonly FbConnectionStringBuilder _db = new FbConnectionStringBuilder(ConnectionString);
-
-            public AppSettings(string localStorageFolder) => LocalStorageFolder = localStorageFolder;
-
-            public IFolderSettings FolderSettings => this;
-            public IDbSettings DbSettings => this;
-            public IStatSettings StatCommonSettings => null;
-            public IProxySettings ProxySettings => null;
-            public IMkSettings MkSettings => null;
-            public ICryptoSettings CryptoSettings => null;
-            public bool IsSettingsNormal() => true;
-
-            public string PathToRootRefDir => null;
-            public string TempFileFolder => null;
-            public string LocalStorageFolder { get; }
-            public string PathToStatFolder => null;
-
-            public string UserId => _db.UserID;
-            public string Password => _db.Password;
-            public string DataBaseName => _db.Database;
-            public string Role => _db.Role;
-            public string ClientLib => _db.ClientLibrary;
-            public int ConnectionLifeTime => _db.ConnectionLifeTime;
-            public string Charset => _db.Charset;
-            public bool IsNetwork => true;
-            public string NetworkAddress => _db.DataSource;
-            public int ServerPort => _db.Port;
         }
     }
 }

@@ -24,7 +24,6 @@ using MessageBroker.Messages.Dto.TransInfo.Result;
 using Microsoft.Extensions.Logging.Abstractions;
 using NUnit.Framework;
 using Settings.Interfaces;
-using Settings.Interfaces.Sub;
 using TempFldOperator.Interfaces;
 using TempFldOperator.Interfaces.Settings.Impl;
 using Topics = MessageBroker.Interfaces.Config.TopicsName;
@@ -61,7 +60,7 @@ namespace ModuleSystem.Tests
                 .AddSingleton<IZipModuleOperator, ZipModuleOperator>()
                 .AddSingleton<IGzipModuleOperator, GzipOperator>()
                 .AddSingleton<ITempFldOperator>(tempFld);
-            RegAllAboutRegInfo.RegAllInfo(services).AddSingleton<IAppSettings>(new AppSettings(Path.Combine(_root, "storage")));
+            RegAllAboutRegInfo.RegAllInfo(services).AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") });
             IManagedApp[] modules =
             {
                 UnpackContainer.Service.AppBuilder.Build(services), PackContainer.Service.AppBuilder.Build(services),
@@ -148,24 +147,6 @@ namespace ModuleSystem.Tests
             ms.Position = 0;
             _files.SaveDocToStorage(content, ms);
             return content;
-        }
-
-        private class AppSettings : IAppSettings, IFolderSettings
-        {
-            public AppSettings(string localStorageFolder) => LocalStorageFolder = localStorageFolder;
-
-            public IFolderSettings FolderSettings => this;
-            public IDbSettings DbSettings => null;
-            public IStatSettings StatCommonSettings => null;
-            public IProxySettings ProxySettings => null;
-            public IMkSettings MkSettings => null;
-            public ICryptoSettings CryptoSettings => null;
-            public bool IsSettingsNormal() => true;
-
-            public string PathToRootRefDir => null;
-            public string TempFileFolder => null;
-            public string LocalStorageFolder { get; }
-            public string PathToStatFolder => null;
         }
     }
 }

@@ -29,7 +29,6 @@ using PackContainer.Interfaces;
 using PackContainer.Interfaces.Support;
 using PackContainer.Support;
 using Settings.Interfaces;
-using Settings.Interfaces.Sub;
 using TempFldOperator.Interfaces;
 using TempFldOperator.Interfaces.Settings.Impl;
 using TransactionBuilder.Dep.Fss;
@@ -67,7 +66,7 @@ namespace ModuleSystem.Tests
             // the sub-notice part of 035 as TransactionBuildTests joins it, then 098's registrations.
             var services = new ServiceCollection().AddLogger()
                 .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new AppSettings(Path.Combine(_root, "storage")))
+                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") })
                 .AddSingleton<IZipModuleOperator, ZipModuleOperator>()
                 .AddSingleton<IGzipModuleOperator, GzipOperator>()
                 .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
@@ -234,24 +233,6 @@ namespace ModuleSystem.Tests
                         return copy.ToArray();
                     }
                 });
-        }
-
-        private class AppSettings : IAppSettings, IFolderSettings
-        {
-            public AppSettings(string localStorageFolder) => LocalStorageFolder = localStorageFolder;
-
-            public IFolderSettings FolderSettings => this;
-            public IDbSettings DbSettings => null;
-            public IStatSettings StatCommonSettings => null;
-            public IProxySettings ProxySettings => null;
-            public IMkSettings MkSettings => null;
-            public ICryptoSettings CryptoSettings => null;
-            public bool IsSettingsNormal() => true;
-
-            public string PathToRootRefDir => null;
-            public string TempFileFolder => null;
-            public string LocalStorageFolder { get; }
-            public string PathToStatFolder => null;
         }
     }
 }

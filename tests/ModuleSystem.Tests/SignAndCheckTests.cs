@@ -31,7 +31,6 @@ using MessageBroker.Messages.Dto.PackageDesc.Input.Crypto;
 using Microsoft.Extensions.Logging.Abstractions;
 using NUnit.Framework;
 using Settings.Interfaces;
-using Settings.Interfaces.Sub;
 using TempFldOperator.Interfaces;
 using TempFldOperator.Interfaces.Settings.Impl;
 using ContentInfo = System.Security.Cryptography.Pkcs.ContentInfo;
@@ -75,7 +74,7 @@ namespace ModuleSystem.Tests
                 new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") });
             var services = new ServiceCollection().AddLogger()
                 .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new AppSettings(Path.Combine(_root, "storage")))
+                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") })
                 .AddSingleton<IGzipModuleOperator, GzipOperator>()
                 .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
                 .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>()
@@ -193,27 +192,6 @@ namespace ModuleSystem.Tests
         {
             using (var reader = new StreamReader(_files.GetDocStream(content)))
                 return reader.ReadToEnd();
-        }
-
-        private class AppSettings : IAppSettings, IFolderSettings, ICryptoSettings
-        {
-            public AppSettings(string localStorageFolder) => LocalStorageFolder = localStorageFolder;
-
-            public IFolderSettings FolderSettings => this;
-            public IDbSettings DbSettings => null;
-            public IStatSettings StatCommonSettings => null;
-            public IProxySettings ProxySettings => null;
-            public IMkSettings MkSettings => null;
-            public ICryptoSettings CryptoSettings => this;
-            public bool IsSettingsNormal() => true;
-
-            public string PathToRootRefDir => null;
-            public string TempFileFolder => null;
-            public string LocalStorageFolder { get; }
-            public string PathToStatFolder => null;
-
-            public bool CheckChain => false;
-            public bool CheckCrl => false;
         }
     }
 }

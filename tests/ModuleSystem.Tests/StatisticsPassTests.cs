@@ -14,7 +14,6 @@ using Logger.NLog.DepInj;
 using Microsoft.Extensions.Logging.Abstractions;
 using NUnit.Framework;
 using Settings.Interfaces;
-using Settings.Interfaces.Sub;
 using StatService.Di;
 using StatService.Interfaces;
 using TempFldOperator.Interfaces;
@@ -52,7 +51,7 @@ namespace ModuleSystem.Tests
         }
 
         // Joined as the managed app's AppBuilder joins them: InitZipOperator, AddStat, AddTxCommunicationService.
-        private IStatCommonOperator Operator(AppSettings settings)
+        private IStatCommonOperator Operator(TestAppSettings settings)
         {
             var tempFld = new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
                 new TempFldSettings { TempFolderPath = Path.Combine(_root, "Temp") });
@@ -72,7 +71,7 @@ namespace ModuleSystem.Tests
             var old2 = WriteDayFile(DateTime.Now.AddDays(-3), "третьего дня;2");
             var today = WriteDayFile(DateTime.Now, "сегодня");
 
-            using (var statOperator = Operator(new AppSettings(_statFolder, _receiver.Uri.ToString())))
+            using (var statOperator = Operator(new TestAppSettings { PathToStatFolder = _statFolder, ServiceSendUri = _receiver.Uri.ToString() }))
                 statOperator.CollectAllStat();
 
             Assert.AreEqual(2, _receiver.Files.Count);
@@ -94,7 +93,7 @@ namespace ModuleSystem.Tests
         {
             var old = WriteDayFile(DateTime.Now.AddDays(-1), "вчера");
 
-            using (var statOperator = Operator(new AppSettings(_statFolder, _receiver.Uri.ToString()) { NeedOperateWithStat = false }))
+            using (var statOperator = Operator(new TestAppSettings { PathToStatFolder = _statFolder, ServiceSendUri = _receiver.Uri.ToString(), NeedOperateWithStat = false }))
                 statOperator.CollectAllStat();
 
             Assert.IsEmpty(_receiver.Files);
@@ -110,39 +109,10 @@ namespace ModuleSystem.Tests
             var closedPort = ((IPEndPoint)closed.LocalEndpoint).Port;
             closed.Stop();
 
-            using (var statOperator = Operator(new AppSettings(_statFolder, _receiver.Uri.ToString()) { Url = $"http://127.0.0.1:{closedPort}/" }))
+            using (var statOperator = Operator(new TestAppSettings { PathToStatFolder = _statFolder, ServiceSendUri = _receiver.Uri.ToString(), Url = $"http://127.0.0.1:{closedPort}/" }))
                 statOperator.CollectAllStat();
 
             Assert.IsEmpty(_receiver.Files, "no direct send once a proxy is set");
-        }
-
-        /// <summary>
-        /// The host's settings: the stat folder, statistics on, the send pointed at the stand-in, an optional proxy.
-        /// </summary>
-        private class AppSettings : IAppSettings, IFolderSettings, IStatSettings, IProxySettings
-        {
-            public AppSettings(string statFolder, string sendUri) => (PathToStatFolder, ServiceSendUri) = (statFolder, sendUri);
-
-            public IFolderSettings FolderSettings => this;
-            public IDbSettings DbSettings => null;
-            public IStatSettings StatCommonSettings => this;
-            public IProxySettings ProxySettings => this;
-            public IMkSettings MkSettings => null;
-            public ICryptoSettings CryptoSettings => null;
-            public bool IsSettingsNormal() => true;
-
-            public string PathToRootRefDir => null;
-            public string TempFileFolder => null;
-            public string LocalStorageFolder => null;
-            public string PathToStatFolder { get; }
-
-            public bool NeedOperateWithStat { get; set; } = true;
-            public TimeSpan TimeBetweenStatSend => TimeSpan.FromHours(24);
-            public string ServiceSendUri { get; }
-
-            public string Url { get; set; }
-            public string Login => null;
-            public string Password => null;
         }
     }
 }

@@ -36,7 +36,6 @@ using MessageBroker.Messages.Dto.PackageDesc.PackageCommunication;
 using MessageBroker.Messages.Dto.TransInfo;
 using NUnit.Framework;
 using Settings.Interfaces;
-using Settings.Interfaces.Sub;
 using TempFldOperator.Interfaces;
 using TempFldOperator.Interfaces.Settings.Impl;
 using TransactionBuilder.Dep.Fss;
@@ -78,7 +77,7 @@ namespace ModuleSystem.Tests
                 new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") });
             var services = new ServiceCollection().AddLogger()
                 .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new AppSettings(Path.Combine(_root, "storage")))
+                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") })
                 .AddSingleton<IGzipModuleOperator, GzipOperator>()
                 .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
                 .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>()
@@ -346,24 +345,6 @@ namespace ModuleSystem.Tests
             public IDocFlowStorageOperator GetDocFlowTranOperator { get; }
             public IContentStorageOperator GetContentStorageOperator => null;
             public IFssStorageOperator GetFssStorageOperator => null;
-        }
-
-        private class AppSettings : IAppSettings, IFolderSettings
-        {
-            public AppSettings(string localStorageFolder) => LocalStorageFolder = localStorageFolder;
-
-            public IFolderSettings FolderSettings => this;
-            public IDbSettings DbSettings => null;
-            public IStatSettings StatCommonSettings => null;
-            public IProxySettings ProxySettings => null;
-            public IMkSettings MkSettings => null;
-            public ICryptoSettings CryptoSettings => null;
-            public bool IsSettingsNormal() => true;
-
-            public string PathToRootRefDir => null;
-            public string TempFileFolder => null;
-            public string LocalStorageFolder { get; }
-            public string PathToStatFolder => null;
         }
     }
 }

@@ -26,7 +26,6 @@ using MessageBroker.Messages.Dto.PackageDesc.DocDesc;
 using Microsoft.Extensions.Logging.Abstractions;
 using NUnit.Framework;
 using Settings.Interfaces;
-using Settings.Interfaces.Sub;
 using TempFldOperator.Interfaces;
 using TempFldOperator.Interfaces.Settings.Impl;
 using UnpackContainer;
@@ -66,7 +65,7 @@ namespace ModuleSystem.Tests
             // registrations, then the unpack module's own (052 AddSupport and AddFss).
             var services = new ServiceCollection().AddLogger()
                 .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new AppSettings(Path.Combine(_root, "storage")))
+                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") })
                 .AddSingleton<IZipModuleOperator, ZipModuleOperator>()
                 .AddSingleton<IGzipModuleOperator, GzipOperator>()
                 .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
@@ -279,24 +278,6 @@ namespace ModuleSystem.Tests
                 stream.CopyTo(ms);
                 return ms.ToArray();
             }
-        }
-
-        private class AppSettings : IAppSettings, IFolderSettings
-        {
-            public AppSettings(string localStorageFolder) => LocalStorageFolder = localStorageFolder;
-
-            public IFolderSettings FolderSettings => this;
-            public IDbSettings DbSettings => null;
-            public IStatSettings StatCommonSettings => null;
-            public IProxySettings ProxySettings => null;
-            public IMkSettings MkSettings => null;
-            public ICryptoSettings CryptoSettings => null;
-            public bool IsSettingsNormal() => true;
-
-            public string PathToRootRefDir => null;
-            public string TempFileFolder => null;
-            public string LocalStorageFolder { get; }
-            public string PathToStatFolder => null;
         }
     }
 }

@@ -18,4 +18,14 @@ public static class TmpFldOperatorReg
         => serviceCollection
             .AddSingleton(settings)
             .AddSingleton<ITempFldOperator, TempFldOperator>();
+
+    /// <summary>
+    /// Регистрация сервиса ITempFldOperator в контейнере модульной системы; у неё нет логгера
+    /// Microsoft.Extensions.Logging, поэтому оператор пишет в NullLogger.
+    /// </summary>
+    public static DepInj.Interfaces.IServiceCollection AddTempFldOperator(
+        this DepInj.Interfaces.IServiceCollection serviceCollection,
+        ITempFldSettings settings)
+        => serviceCollection.AddSingleton<ITempFldOperator>(
+            new TempFldOperator(Microsoft.Extensions.Logging.Abstractions.NullLogger<TempFldOperator>.Instance, settings));
 }
