@@ -3,18 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using Common.Interfaces.Support;
 using DepInj.Interfaces;
-using DepInj.Unity;
-using FileProvider.FileSystem;
 using FileProvider.Interfaces;
 using FileProvider.Interfaces.Enum;
-using Helper.Module.Interfaces;
-using Helper.Zip;
-using Logger.NLog.DepInj;
-using Microsoft.Extensions.Logging.Abstractions;
 using NUnit.Framework;
-using Settings.Interfaces;
-using TempFldOperator.Interfaces;
-using TempFldOperator.Interfaces.Settings.Impl;
 
 namespace ModuleSystem.Tests
 {
@@ -29,15 +20,7 @@ namespace ModuleSystem.Tests
         {
             _root = Path.Combine(Path.GetTempPath(), "fileprov-" + Guid.NewGuid());
             _storage = Path.Combine(_root, "storage");
-            var tempFld = new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
-                new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") });
-            // Joined as the managed app's InitZipOperator and InitFileProvider join 064, 156 and 118.
-            _services = new ServiceCollection().AddLogger()
-                .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = _storage })
-                .AddSingleton<IGzipModuleOperator, GzipOperator>()
-                .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
-                .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>();
+            _services = ModuleServices.Build(_root);
         }
 
         [TearDown]
@@ -55,7 +38,7 @@ namespace ModuleSystem.Tests
             provider.SaveDocToStorage(doc, new MemoryStream(Content));
 
             Assert.IsTrue(provider.CheckThatExist(doc));
-            CollectionAssert.AreEqual(Content, Read(provider, doc));
+            CollectionAssert.AreEqual(Content, provider.ReadBytes(doc));
             var stored = File.ReadAllBytes(Path.Combine(_storage, doc.InternalDocId.ToString()));
             CollectionAssert.AreEqual(new byte[] { 0x1f, 0x8b }, new[] { stored[0], stored[1] }, "gzip on disk");
         }
@@ -80,7 +63,7 @@ namespace ModuleSystem.Tests
             var local = Path.Combine(_storage, doc.InternalDocId.ToString());
             File.Delete(local);
 
-            CollectionAssert.AreEqual(Content, Read(provider, doc));
+            CollectionAssert.AreEqual(Content, provider.ReadBytes(doc));
             Assert.IsTrue(File.Exists(local));
         }
 
@@ -92,7 +75,7 @@ namespace ModuleSystem.Tests
             var doc = NewDoc();
 
             provider.SaveDocToStorage(doc, new MemoryStream(Content));
-            CollectionAssert.AreEqual(Content, Read(provider, doc));
+            CollectionAssert.AreEqual(Content, provider.ReadBytes(doc));
 
             Directory.Delete(_storage, true);
             File.WriteAllText(_storage, "not a folder");
@@ -112,22 +95,12 @@ namespace ModuleSystem.Tests
             var doc = NewDoc();
             provider.SaveDocToStorage(doc, source, true);
             Assert.IsFalse(File.Exists(source));
-            CollectionAssert.AreEqual(Content, Read(provider, doc));
+            CollectionAssert.AreEqual(Content, provider.ReadBytes(doc));
         }
 
         private static readonly byte[] Content = { 1, 2, 3, 0, 255, 42 };
 
         private static ContentInfo NewDoc() => new ContentInfo { InternalDocId = Guid.NewGuid(), FileExtention = "xml" };
-
-        private static byte[] Read(IFileProvider provider, IContentInfo doc)
-        {
-            using (var stream = provider.GetDocStream(doc))
-            using (var copy = new MemoryStream())
-            {
-                stream.CopyTo(copy);
-                return copy.ToArray();
-            }
-        }
 
         private class ContentInfo : IContentInfo
         {

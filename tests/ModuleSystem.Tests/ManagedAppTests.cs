@@ -166,25 +166,7 @@ namespace ModuleSystem.Tests
             "<документ идентификаторДокумента=\"d1.bin\" типДокумента=\"ИзвещениеОПрочтении\" кодТипаДокумента=\"03\" " +
             "типСодержимого=\"xml\" сжат=\"false\" зашифрован=\"false\"><содержимое имяФайла=\"d1.bin\"/></документ></пакет>";
 
-        /// <summary>
-        /// An incoming container as ModulePipelineTests builds it: the description (when given) and one document.
-        /// </summary>
-        private Content Container(string description)
-        {
-            var ms = new MemoryStream();
-            using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
-            {
-                if (description != null)
-                    using (var entry = zip.CreateEntry("packageDescription.xml").Open())
-                        entry.Write(CodePagesEncodingProvider.Instance.GetEncoding(1251).GetBytes(description));
-                using (var entry = zip.CreateEntry("d1.bin").Open())
-                    entry.WriteByte(1);
-            }
-            var content = new Content { InternalDocId = Guid.NewGuid(), FileExtention = ".zip", OriginalFileName = "in.zip" };
-            ms.Position = 0;
-            _files.SaveDocToStorage(content, ms);
-            return content;
-        }
+        private Content Container(string description) => _files.SaveContainer(description, ("d1.bin", new byte[] { 1 }));
 
         private static List<object[]> Query(string sql, object parameter)
         {

@@ -8,18 +8,12 @@ using DbAbstr.Firebird;
 using DbAbstr.Interfaces;
 using DbAbstr.Interfaces.TblDecl;
 using DepInj.Interfaces;
-using DepInj.Unity;
 using DocFlowBuilder;
 using DocFlowBuilder.Interfaces;
 using FileProvider.DataBases.Firebird;
-using FileProvider.FileSystem;
 using FileProvider.Interfaces;
 using FirebirdSql.Data.FirebirdClient;
-using Helper.Module.Interfaces;
 using Helper.Static.Serialization;
-using Helper.Zip;
-using Logger.NLog.DepInj;
-using Microsoft.Extensions.Logging.Abstractions;
 using MessageBroker.Messages;
 using MessageBroker.Messages.Base;
 using MessageBroker.Messages.Dto.PackageDesc;
@@ -27,11 +21,8 @@ using MessageBroker.Messages.Dto.PackageDesc.Common;
 using MessageBroker.Messages.Dto.PackageDesc.DocDesc;
 using MessageBroker.Messages.Dto.TransInfo;
 using NUnit.Framework;
-using Settings.Interfaces;
 using Storage.Firebird;
 using Storage.Interfaces.Base;
-using TempFldOperator.Interfaces;
-using TempFldOperator.Interfaces.Settings.Impl;
 
 namespace ModuleSystem.Tests
 {
@@ -57,9 +48,7 @@ namespace ModuleSystem.Tests
         {
             _root = Path.Combine(Path.GetTempPath(), "moduledb-" + Guid.NewGuid());
             _flowId = Guid.NewGuid().ToString();
-            _services = Services(HostSettings(Path.Combine(_root, "storage")))
-                .AddSingleton<ITempFldOperator>(new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
-                    new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") }));
+            _services = Services(Path.Combine(_root, "storage"));
         }
 
         [TearDown]
@@ -113,12 +102,7 @@ namespace ModuleSystem.Tests
 
             var stored = FreshDb().GetContentStorageOperator.GetContentFromStore(_flowId).Content;
             CollectionAssert.AreEqual(new byte[] { 0x1f, 0x8b }, stored.Take(2), "gzip in the database");
-            using (var stream = provider.GetDocStream(doc))
-            using (var copy = new MemoryStream())
-            {
-                stream.CopyTo(copy);
-                CollectionAssert.AreEqual(data, copy.ToArray());
-            }
+            CollectionAssert.AreEqual(data, provider.ReadBytes(doc));
         }
 
         [Test]
@@ -149,18 +133,16 @@ namespace ModuleSystem.Tests
         }
 
         /// <summary>
-        /// The registrations of the managed app (068 RegisterDb, the file providers) and of the storage and
-        /// doc-flow modules (022, 123).
+        /// The registrations of the managed app (the common container over the host's settings: the local storage
+        /// folder and the database that TX_FB_DATABASE names; 068 RegisterDb, the Firebird file provider) and of the
+        /// storage and doc-flow modules (022, 123).
         /// </summary>
-        private static IServiceCollection Services(IAppSettings settings)
+        private IServiceCollection Services(string localStorageFolder)
         {
-            var services = new ServiceCollection().AddLogger()
-                .AddSingleton<IAppSettings>(settings)
+            var services = ModuleServices.Build(_root,
+                    new TestAppSettings { LocalStorageFolder = localStorageFolder, ConnectionString = TestAppSettings.FirebirdConnectionString })
                 .RegisterDb()
-                .AddSingleton<IGzipModuleOperator, GzipOperator>()
-                .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
                 .AddSingleton<IFileProviderInternal, FileProviderFireBird>("FB")
-                .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>()
                 .AddSingleton<IStorage, FbStorage>()
                 .AddSingleton<IDocFlowBuilder, DocFlowBuilder.DocFlowBuilder>()
                 .AddSingleton<IDocFlowDepBuilder, FssDocFlowBuilder>();
@@ -172,13 +154,7 @@ namespace ModuleSystem.Tests
         /// Operators over a context of their own, so rows are read from the database rather than from the tracker
         /// of the context that wrote them.
         /// </summary>
-        private IDbOperation FreshDb() => Services(HostSettings(_root)).Resolve<IDbOperation>();
-
-        /// <summary>
-        /// The host's settings: the local storage folder and the database that TX_FB_DATABASE names.
-        /// </summary>
-        private static TestAppSettings HostSettings(string localStorageFolder) =>
-            new TestAppSettings { LocalStorageFolder = localStorageFolder, ConnectionString = TestAppSettings.FirebirdConnectionString };
+        private IDbOperation FreshDb() => Services(_root).Resolve<IDbOperation>();
 
         private IFssData Fss()
         {

@@ -1,31 +1,20 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Common.Interfaces;
 using Common.Interfaces.Enums;
 using CommonModule.Interfaces.Config;
 using CommonModule.Reglament.CalcDesc;
-using DepInj.Unity;
-using FileProvider.FileSystem;
 using FileProvider.Interfaces;
-using Helper.Module.Interfaces;
-using Helper.Zip;
-using Logger.NLog.DepInj;
+using ManagedApp.BuiderExt;
 using MessageBroker.Interfaces;
-using MessageBroker.Memory;
 using MessageBroker.Messages;
 using MessageBroker.Messages.Base;
 using MessageBroker.Messages.Dto.PackageDesc.DocDesc;
 using MessageBroker.Messages.Dto.TransInfo.Result;
-using Microsoft.Extensions.Logging.Abstractions;
 using NUnit.Framework;
-using Settings.Interfaces;
-using TempFldOperator.Interfaces;
-using TempFldOperator.Interfaces.Settings.Impl;
 using Topics = MessageBroker.Interfaces.Config.TopicsName;
 
 namespace ModuleSystem.Tests
@@ -48,19 +37,9 @@ namespace ModuleSystem.Tests
         [SetUp]
         public void StartModules()
         {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             _root = Path.Combine(Path.GetTempPath(), "pipeline-" + Guid.NewGuid());
-            var tempFld = new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
-                new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") });
-            var services = new ServiceCollection()
-                .AddSingleton<IMessageBroker, MemMessageBroker>()
-                .AddLogger()
-                .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
-                .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>()
-                .AddSingleton<IZipModuleOperator, ZipModuleOperator>()
-                .AddSingleton<IGzipModuleOperator, GzipOperator>()
-                .AddSingleton<ITempFldOperator>(tempFld);
-            RegAllAboutRegInfo.RegAllInfo(services).AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") });
+            var services = ModuleServices.Build(_root).InitTransportAbstr();
+            RegAllAboutRegInfo.RegAllInfo(services);
             IManagedApp[] modules =
             {
                 UnpackContainer.Service.AppBuilder.Build(services), PackContainer.Service.AppBuilder.Build(services),
@@ -129,24 +108,6 @@ namespace ModuleSystem.Tests
                 }
             });
 
-        /// <summary>
-        /// An incoming container as UnpackContainerTests builds it: the description (when given) and one document.
-        /// </summary>
-        private Content Container(string description)
-        {
-            var ms = new MemoryStream();
-            using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
-            {
-                if (description != null)
-                    using (var entry = zip.CreateEntry("packageDescription.xml").Open())
-                        entry.Write(CodePagesEncodingProvider.Instance.GetEncoding(1251).GetBytes(description));
-                using (var entry = zip.CreateEntry("d1.bin").Open())
-                    entry.WriteByte(1);
-            }
-            var content = new Content { InternalDocId = Guid.NewGuid(), FileExtention = ".zip", OriginalFileName = "in.zip" };
-            ms.Position = 0;
-            _files.SaveDocToStorage(content, ms);
-            return content;
-        }
+        private Content Container(string description) => _files.SaveContainer(description, ("d1.bin", new byte[] { 1 }));
     }
 }

@@ -9,28 +9,16 @@ using CommonModule.Interfaces.MsgInterfaces;
 using CommonModule.Interfaces.PackageDesc.DocDesc;
 using CommonModule.Reglament.Department.Fss;
 using CommonModule.Reglament.Department.Fss.Edo.SubNotify;
-using DepInj.Unity;
-using FileProvider.FileSystem;
 using FileProvider.Interfaces;
 using FssXmlDecl;
-using Helper.Module.Interfaces;
 using Helper.Static.Serialization;
-using Helper.Zip;
-using Logger.NLog.DepInj;
-using Microsoft.Extensions.Logging.Abstractions;
+using ManagedApp.BuiderExt;
 using MessageBroker.Messages.Dto.PackageDesc.DocDesc;
 using MessageBroker.Messages.Dto.PackageDesc.Input;
 using MessageBroker.Messages.Dto.PackageDesc.Input.Crypto;
 using MessageBroker.Messages.Dto.TransInfo;
 using NUnit.Framework;
-using PackContainer;
-using PackContainer.Dep;
 using PackContainer.Interfaces;
-using PackContainer.Interfaces.Support;
-using PackContainer.Support;
-using Settings.Interfaces;
-using TempFldOperator.Interfaces;
-using TempFldOperator.Interfaces.Settings.Impl;
 using TransactionBuilder.Dep.Fss;
 using TransactionBuilder.Dep.Fss.SubNoticeFss;
 using TransactionBuilder.Dep.Fss.SubNoticeFss.Docs;
@@ -58,19 +46,10 @@ namespace ModuleSystem.Tests
         [SetUp]
         public void SetUp()
         {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             _root = Path.Combine(Path.GetTempPath(), "pack-" + Guid.NewGuid());
-            var tempFld = new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
-                new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") });
-            // The managed app's logger, temp folder, zip operator and file provider (118 over 156),
-            // the sub-notice part of 035 as TransactionBuildTests joins it, then 098's registrations.
-            var services = new ServiceCollection().AddLogger()
-                .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") })
-                .AddSingleton<IZipModuleOperator, ZipModuleOperator>()
-                .AddSingleton<IGzipModuleOperator, GzipOperator>()
-                .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
-                .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>()
+            // The managed app's common container, the sub-notice part of 035 as TransactionBuildTests joins it,
+            // then 098's AppBuilder.
+            var services = ModuleServices.Build(_root).InitTransportAbstr()
                 .AddSingleton<ITransactionBuilder, TransactionBuilder.TransactionBuilder>()
                 .AddSingleton<IDocInfoFiller, DocInfoFiller>()
                 .AddSingleton<ITransPackageDescBuilder>(new TransPackageDescBuilder(null, new[] { new FssDocSourceFiller() }))
@@ -80,10 +59,8 @@ namespace ModuleSystem.Tests
                 .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, BaseDataForDescDocSubNotice>(nameof(BaseDataForDescDocSubNotice))
                 .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, SubNoticeElnDocBaseData>(nameof(SubNoticeElnDocBaseData))
                 .AddSingleton<IDocBuilder<SubNotifyFssDocType>, SubNotifyElnDocBuilder>(nameof(SubNotifyElnDocBuilder))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, SubNoticeFssDesc>(nameof(SubNoticeFssDesc))
-                .AddSingleton<ICreatePack, Packer>()
-                .AddSingleton<IPrepareDoc, PrepareDoc>()
-                .AddSingleton<ICreatePackDep, CreatePackFss>();
+                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, SubNoticeFssDesc>(nameof(SubNoticeFssDesc));
+            PackContainer.Service.AppBuilder.Build(services);
             _fileProvider = services.Resolve<IFileProvider>();
             _builder = services.Resolve<ITransactionBuilder>();
             _createPack = services.Resolve<ICreatePack>();
@@ -100,7 +77,7 @@ namespace ModuleSystem.Tests
         {
             var form = Encoding.UTF8.GetBytes("<form>подписка</form>");
             var trans = BuildSubNotice(form);
-            var soapBytes = ReadBytes(trans.PackageDesc.PackageDocs.First().OriginalContent);
+            var soapBytes = _fileProvider.ReadBytes(trans.PackageDesc.PackageDocs.First().OriginalContent);
 
             var result = (TransBuildResult)_createPack.CreateTransResult(trans);
 
@@ -112,7 +89,7 @@ namespace ModuleSystem.Tests
             Assert.AreEqual(trans.InputContainerInfo.MsgId, result.MsgId);
             Assert.AreEqual(".zip", result.ResPackage.FileExtention);
 
-            var entries = ReadZip(ReadBytes(result.ResPackage));
+            var entries = ReadZip(_fileProvider.ReadBytes(result.ResPackage));
             Assert.AreEqual(3, entries.Count);
             var descXml = Win1251.GetString(entries["packageDescription.xml"]);
             StringAssert.StartsWith("<?xml version=\"1.0\" encoding=\"windows-1251\"?>", descXml);
@@ -160,7 +137,7 @@ namespace ModuleSystem.Tests
 
             var result = _createPack.CreateTransResult(trans);
 
-            var entries = ReadZip(ReadBytes(result.ResPackage));
+            var entries = ReadZip(_fileProvider.ReadBytes(result.ResPackage));
             Assert.AreEqual(4, entries.Count);
             var desc = XmlSerializationHelper.XmlDeserialize<FssXmlPackageDescription>(
                 Win1251.GetString(entries["packageDescription.xml"]));
@@ -209,16 +186,6 @@ namespace ModuleSystem.Tests
             var content = new Content { InternalDocId = Guid.NewGuid(), FileExtention = ".xml", OriginalFileName = "" };
             _fileProvider.SaveDocToStorage(content, new MemoryStream(data));
             return content;
-        }
-
-        private byte[] ReadBytes(Common.Interfaces.Support.IContentInfo content)
-        {
-            using (var stream = _fileProvider.GetDocStream(content))
-            using (var copy = new MemoryStream())
-            {
-                stream.CopyTo(copy);
-                return copy.ToArray();
-            }
         }
 
         private static Dictionary<string, byte[]> ReadZip(byte[] zip)

@@ -10,29 +10,16 @@ using Common.Interfaces.Enums;
 using CommonModule.Interfaces.Config.Enum;
 using CommonModule.Interfaces.Input.SignSoapData;
 using CommonModule.Interfaces.PackageDesc.DocDesc;
-using CryptoOperations;
-using CryptoOperations.CryptoAxPlugin;
-using CryptoOperations.Interfaces;
 using CryptoOperations.Interfaces.Base;
-using CryptoOperations.Interfaces.Support;
-using CryptoOperations.Support;
 using DepInj.Interfaces;
-using DepInj.Unity;
-using FileProvider.FileSystem;
 using FileProvider.Interfaces;
-using Helper.Module.Interfaces;
-using Helper.Zip;
-using Logger.NLog.DepInj;
+using ManagedApp.BuiderExt;
 using MessageBroker.Messages.Base;
 using MessageBroker.Messages.Dto.PackageDesc;
 using MessageBroker.Messages.Dto.PackageDesc.DocDesc;
 using MessageBroker.Messages.Dto.PackageDesc.Input;
 using MessageBroker.Messages.Dto.PackageDesc.Input.Crypto;
-using Microsoft.Extensions.Logging.Abstractions;
 using NUnit.Framework;
-using Settings.Interfaces;
-using TempFldOperator.Interfaces;
-using TempFldOperator.Interfaces.Settings.Impl;
 using ContentInfo = System.Security.Cryptography.Pkcs.ContentInfo;
 
 namespace ModuleSystem.Tests
@@ -70,18 +57,8 @@ namespace ModuleSystem.Tests
                 store.Add(_cert);
             }
 
-            var tempFld = new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
-                new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") });
-            var services = new ServiceCollection().AddLogger()
-                .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") })
-                .AddSingleton<IGzipModuleOperator, GzipOperator>()
-                .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
-                .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>()
-                // As 054's AppBuilder.AddCryptoAxPlagin registers them.
-                .AddSingleton<ICryptoOperations, CryptoAxCrypto>()
-                .AddSingleton<ICryptoSupport, CryptoSupport>()
-                .AddSingleton<ICrypto, CryptoCommon>();
+            var services = ModuleServices.Build(_root).InitTransportAbstr();
+            CryptoOperations.Service.AppBuilder.Build(services);
             _files = services.Resolve<IFileProvider>();
             _crypto = services.Resolve<ICrypto>();
         }

@@ -8,16 +8,12 @@ using System.Text;
 using Common;
 using DepInj.Interfaces;
 using DepInj.Unity;
-using Helper.Module.Interfaces;
-using Helper.Zip;
 using Logger.NLog.DepInj;
-using Microsoft.Extensions.Logging.Abstractions;
+using ManagedApp.BuiderExt;
 using NUnit.Framework;
 using Settings.Interfaces;
 using StatService.Di;
 using StatService.Interfaces;
-using TempFldOperator.Interfaces;
-using TempFldOperator.Interfaces.Settings.Impl;
 using TxCommunicationService.Di;
 
 namespace ModuleSystem.Tests
@@ -50,14 +46,12 @@ namespace ModuleSystem.Tests
             return path;
         }
 
-        // Joined as the managed app's AppBuilder joins them: InitZipOperator, AddStat, AddTxCommunicationService.
+        // Joined as the managed app's AppBuilder joins them: InitTempFolderOperator, InitZipOperator, AddStat, AddTxCommunicationService.
         private IStatCommonOperator Operator(TestAppSettings settings)
         {
-            var tempFld = new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
-                new TempFldSettings { TempFolderPath = Path.Combine(_root, "Temp") });
             return new ServiceCollection().AddLogger()
-                .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IGzipModuleOperator, GzipOperator>()
+                .InitTempFolderOperator(Path.Combine(_root, "Temp"))
+                .InitZipOperator()
                 .AddStat()
                 .AddTxCommunicationService()
                 .AddSingleton<IAppSettings>(settings)

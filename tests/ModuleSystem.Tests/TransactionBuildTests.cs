@@ -7,7 +7,6 @@ using Common.Interfaces.Enums;
 using CommonModule.Interfaces.Config.Enum;
 using CommonModule.Interfaces.MsgInterfaces;
 using CommonModule.Interfaces.PackageDesc.DocDesc;
-using CommonModule.Reglament.Department.Fss;
 using CommonModule.Reglament.Department.Fss.Edo.NotifyFss;
 using CommonModule.Reglament.Department.Fss.Edo.SubNotify;
 using DbAbstr.Interfaces;
@@ -15,17 +14,12 @@ using DbAbstr.Interfaces.Exception;
 using DbAbstr.Interfaces.TblDecl;
 using DbAbstr.Interfaces.TblOpertator;
 using DepInj.Interfaces;
-using DepInj.Unity;
-using FileProvider.FileSystem;
 using FileProvider.Interfaces;
 using FssXmlDecl.Pvso.PutMessageRequest;
 using FssXmlDecl.ReadRequest;
 using SubNoticeFssDescXml = FssXmlDecl.SubNoticeFss.SubNoticeFssDesc;
-using Helper.Module.Interfaces;
 using Helper.Static.Serialization;
-using Helper.Zip;
-using Logger.NLog.DepInj;
-using Microsoft.Extensions.Logging.Abstractions;
+using ManagedApp.BuiderExt;
 using MessageBroker.Messages.Base;
 using MessageBroker.Messages.Dto.PackageDesc;
 using MessageBroker.Messages.Dto.PackageDesc.Common;
@@ -35,24 +29,7 @@ using MessageBroker.Messages.Dto.PackageDesc.Input.Crypto;
 using MessageBroker.Messages.Dto.PackageDesc.PackageCommunication;
 using MessageBroker.Messages.Dto.TransInfo;
 using NUnit.Framework;
-using Settings.Interfaces;
-using TempFldOperator.Interfaces;
-using TempFldOperator.Interfaces.Settings.Impl;
-using TransactionBuilder.Dep.Fss;
-using TransactionBuilder.Dep.Fss.NotifyFss;
-using TransactionBuilder.Dep.Fss.NotifyFss.NoticeFssDoc;
-using TransactionBuilder.Dep.Fss.NotifyFss.NoticeFssDoc.DataForDoc;
-using TransactionBuilder.Dep.Fss.ReqMess;
-using TransactionBuilder.Dep.Fss.SubNoticeFss;
-using TransactionBuilder.Dep.Fss.SubNoticeFss.Docs;
-using TransactionBuilder.Dep.Fss.SubNoticeFss.Docs.DocDesc;
-using TransactionBuilder.DocInfoFillers;
-using TransactionBuilder.DocInfoFillers.DocSourceFiller;
-using TransactionBuilder.Interfaces;
 using TransactionBuilder.Interfaces.Base;
-using TransactionBuilder.Interfaces.Dto.AppendData;
-using TransactionBuilder.Interfaces.Filler;
-using TransactionBuilder.Support;
 
 namespace ModuleSystem.Tests
 {
@@ -68,52 +45,12 @@ namespace ModuleSystem.Tests
         [SetUp]
         public void SetUp()
         {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             _root = Path.Combine(Path.GetTempPath(), "transbuild-" + Guid.NewGuid());
             _docFlows = new DocFlowStore();
-            // The module system's logger, file provider (118 over 156) and database, then the
-            // transaction builder module's own registrations (027 AddTransactionBuilder).
-            var tempFld = new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
-                new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") });
-            var services = new ServiceCollection().AddLogger()
-                .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") })
-                .AddSingleton<IGzipModuleOperator, GzipOperator>()
-                .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
-                .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>()
-                .AddSingleton<IDbOperation>(new DbOperation(_docFlows))
-                .AddSingleton<ITransactionBuilder, TransactionBuilder.TransactionBuilder>()
-                .AddSingleton<IDocInfoFiller, DocInfoFiller>()
-                .AddSingleton<ITransPackageDescBuilder, TransPackageDescBuilder>()
-                .AddSingleton<ISoapDataFiller, SoapDataFiller>()
-                .AddSingleton<ITransBuilderDep, FssCommonTransBuilder>()
-                .AddSingleton<IDocSourceFiller, FssDocSourceFiller>("Fss")
-                .AddSingleton<ITranDocBuilderForEdo<FssDocFlowType>, SubNoticeFssTransBuilder>(nameof(SubNoticeFssTransBuilder))
-                .AddSingleton<ITranDocBuilderForEdo<FssDocFlowType>, NoticeFssTransDocBuild>(nameof(NoticeFssTransDocBuild))
-                .AddSingleton<ITranDocBuilderForEdo<FssDocFlowType>, ReqMesFssSubs>(nameof(ReqMesFssSubs))
-                .AddSingleton<IDocBuilder<NotifyFssDocType>, FssNotifyDocInfoFiller>()
-                .AddSingleton<IBaseDataForDoc<NotifyFssDocType>, BaseDataForDocConfirmRead>();
-            services
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, BaseDataForDescDocSubNotice>(nameof(BaseDataForDescDocSubNotice))
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, DaForDocSubNotifyEmplEln>(nameof(DaForDocSubNotifyEmplEln))
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, UnSubNotifyEmlEln>(nameof(UnSubNotifyEmlEln))
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, TransactionBuilder.Dep.Fss.SubNoticeFss.Docs.DocDesc.UnSubNotifyElnDocBuilder>(nameof(TransactionBuilder.Dep.Fss.SubNoticeFss.Docs.DocDesc.UnSubNotifyElnDocBuilder))
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, InformationAboutTheInsured>(nameof(InformationAboutTheInsured))
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, InformationAboutLifeEvents>(nameof(InformationAboutLifeEvents))
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, AnswerToRequestCheck>(nameof(AnswerToRequestCheck))
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, NoticeAboutTerminationAvailAboutCare>(nameof(NoticeAboutTerminationAvailAboutCare))
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, SubNoticeElnDocBaseData>(nameof(SubNoticeElnDocBaseData))
-                .AddSingleton<IBaseDataForDoc<SubNotifyFssDocType>, RequestStatusPayment>(nameof(RequestStatusPayment))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, SubNotifyElnDocBuilder>(nameof(SubNotifyElnDocBuilder))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, SubNoticeFssDesc>(nameof(SubNoticeFssDesc))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, SubNotifyEmplElnDocBuilder>(nameof(SubNotifyEmplElnDocBuilder))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, TransactionBuilder.Dep.Fss.SubNoticeFss.Docs.UnSubNotifyElnDocBuilder>(nameof(TransactionBuilder.Dep.Fss.SubNoticeFss.Docs.UnSubNotifyElnDocBuilder))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, UnSubNotifyEmlpElnDocBuilder>(nameof(UnSubNotifyEmlpElnDocBuilder))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, InformationAboutTheInsuredDocBuilder>(nameof(InformationAboutTheInsuredDocBuilder))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, AnswerToRequestCheckDocBuilder>(nameof(AnswerToRequestCheckDocBuilder))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, InformationAboutLifeEventsDocBuilder>(nameof(InformationAboutLifeEventsDocBuilder))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, RequestStatusPaymentDocBuilder>(nameof(RequestStatusPaymentDocBuilder))
-                .AddSingleton<IDocBuilder<SubNotifyFssDocType>, NoticeAboutTerminationAvailAboutCareBuilder>(nameof(NoticeAboutTerminationAvailAboutCareBuilder));
+            // The module system's common container and database, then the transaction builder module's own (027).
+            var services = ModuleServices.Build(_root).InitTransportAbstr()
+                .AddSingleton<IDbOperation>(new DbOperation(_docFlows));
+            TransactionBuilder.Service.AppBuilder.Build(services);
             _fileProvider = services.Resolve<IFileProvider>();
             _builder = services.Resolve<ITransactionBuilder>();
         }

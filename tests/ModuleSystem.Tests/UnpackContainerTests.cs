@@ -1,48 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using Common.Interfaces.Enums;
-using CommonModule.Interfaces.CalcInfo;
 using CommonModule.Interfaces.PackageDesc.DocDesc;
 using CommonModule.Reglament.CalcDesc;
-using CommonModule.Reglament.Department.Fss;
-using CommonModule.Reglament.Department.Fss.Edo.ErrorFss;
 using CommonModule.Reglament.Department.Fss.Edo.NotifyFss;
-using CommonModule.Reglament.Department.Fss.Edo.ReqMesFss;
-using CommonModule.Reglament.Department.Fss.Edo.SubNotify;
 using DepInj.Interfaces;
-using DepInj.Unity;
-using FileProvider.FileSystem;
 using FileProvider.Interfaces;
-using Helper.Module.Interfaces;
-using Helper.Zip;
-using Logger.NLog.DepInj;
+using ManagedApp.BuiderExt;
 using MessageBroker.Messages;
 using MessageBroker.Messages.Base;
 using MessageBroker.Messages.Dto.PackageDesc.DocDesc;
-using Microsoft.Extensions.Logging.Abstractions;
 using NUnit.Framework;
-using Settings.Interfaces;
-using TempFldOperator.Interfaces;
-using TempFldOperator.Interfaces.Settings.Impl;
-using UnpackContainer;
-using UnpackContainer.Department.Fss;
-using UnpackContainer.Department.Fss.Edo.ErrorOperate;
-using UnpackContainer.Department.Fss.Edo.ErrorOperate.ErrorDoc;
-using UnpackContainer.Department.Fss.Edo.ErrorOperate.ErrorTrans;
-using UnpackContainer.Department.Fss.Edo.NotifyFss;
-using UnpackContainer.Department.Fss.Edo.NotifyFss.TransData;
-using UnpackContainer.Department.Fss.Edo.ReqMesFss;
-using UnpackContainer.Department.Fss.Edo.ReqMesFss.DocPreparator;
-using UnpackContainer.Department.Fss.Edo.SubNotifyFss;
-using UnpackContainer.Department.Fss.Edo.SubNotifyFss.TransData;
 using UnpackContainer.Interfaces.Base;
-using UnpackContainer.Interfaces.Specials;
-using UnpackContainer.Interfaces.Support;
-using UnpackContainer.Support;
 
 namespace ModuleSystem.Tests
 {
@@ -57,43 +29,11 @@ namespace ModuleSystem.Tests
         [SetUp]
         public void SetUp()
         {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             _root = Path.Combine(Path.GetTempPath(), "unpack-" + Guid.NewGuid());
-            var tempFld = new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
-                new TempFldSettings { TempFolderPath = Path.Combine(_root, "tmp") });
-            // The managed app's logger, file provider (118 over 156), zip operator and reglament
-            // registrations, then the unpack module's own (052 AddSupport and AddFss).
-            var services = new ServiceCollection().AddLogger()
-                .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IAppSettings>(new TestAppSettings { LocalStorageFolder = Path.Combine(_root, "storage") })
-                .AddSingleton<IZipModuleOperator, ZipModuleOperator>()
-                .AddSingleton<IGzipModuleOperator, GzipOperator>()
-                .AddSingleton<IFileProviderInternal, FileProviderFileSystem>("FileSystem")
-                .AddSingleton<IFileProvider, FileProvider.Service.FileProvider>();
-            RegAllAboutRegInfo.RegAllInfo(services)
-                .AddSingleton<IUnpacker, Unpacker>()
-                .AddSingleton<IUnpackSupport, UnpackSupport>()
-                .AddSingleton<IDepartmentUnpacker, FssCommonDisturb>()
-                .AddSingleton<IFormatDetector<FssDocFlowType>, FssErrorFormatDetector>("FssErrorFormatDetector")
-                .AddSingleton<IPrepareTrans<ErrorFssTransType>, ErrorNotifyPreparer>("ErrorNotifyPreparator")
-                .AddSingleton<IPrepareDoc<ErrorFssDocType>, ErrorPackageDescPrepareDoc>("ErrorPackageDescPrepareDoc")
-                .AddSingleton<IPrepareDoc<ErrorFssDocType>, ErrorDescPrepareDoc>("ErorDescPrepareDoc")
-                .AddSingleton<ITypeOfEdoUnpacker<FssDocFlowType>, FssErrorCommon>("FssErrorCommon")
-                .AddSingleton<ITypeOfEdoUnpacker<FssDocFlowType>, SubNotifyFssCommon>("SubNotifyFssCommon")
-                .AddSingleton<IPrepareTrans<SubNotifyFssTransType>, PrepareTransSubNotify>("PrepareTransNotify")
-                .AddSingleton<IFormatDetector<FssDocFlowType>, ReqMesFssFormatDetector>("ReqMesFssFormatDetector")
-                .AddSingleton<IPrepareTrans<SubNotifyFssTransType>, DeliveryReceiptNotFssConfOperator>("DeliveryReceiptNotFssConfOperator")
-                .AddSingleton<IPrepareTrans<SubNotifyFssTransType>, RequestResultSubNotFss>("RequestResultSubNotFss")
-                .AddSingleton<IPrepareTrans<SubNotifyFssTransType>, SubNotFssConfOperator>("SubNotFssConfOperator")
-                .AddSingleton<ITypeOfEdoUnpacker<FssDocFlowType>, NotifyFssCommon>("NotifyFssCommon")
-                .AddSingleton<IFormatDetector<FssDocFlowType>, NotifyFssFormatDetector>("NotifyFssInfo")
-                .AddSingleton<IPrepareTrans<NotifyFssTransType>, PrepareTransNotify>("PrepareTransNotify")
-                .AddSingleton<IPrepareTrans<NotifyFssTransType>, PrepareTransConfResultRead>("PrepareTransConfResultRead")
-                .AddSingleton<IPrepareTrans<NotifyFssTransType>, PrepareTransConfirmReadDelRes>("PrepareTransConfirmReadDelRes")
-                .AddSingleton<IPrepareTrans<NotifyFssTransType>, PrepareTransConfirmRead>("PrepareTransConfirmRead")
-                .AddSingleton<ITypeOfEdoUnpacker<FssDocFlowType>, ReqMesFssCommon>("ReqMesFssCommon")
-                .AddSingleton<IFormatDetector<FssDocFlowType>, SubNoticeFssFormatDetector>("SubNoticeFssFormatDetector")
-                .AddSingleton<IPrepareTrans<ReqMesFssTransType>, PrepTransRequestMessageFss>("PrepTransRequestMessageFss");
+            // The managed app's common container and reglament registrations, then the unpack module's own (052).
+            var services = ModuleServices.Build(_root).InitTransportAbstr();
+            RegAllAboutRegInfo.RegAllInfo(services);
+            UnpackContainer.Service.AppBuilder.Build(services);
             _fileProvider = services.Resolve<IFileProvider>();
             _unpacker = services.Resolve<IUnpacker>();
         }
@@ -128,11 +68,11 @@ namespace ModuleSystem.Tests
             var doc = desc.PackageDocs.Single();
             Assert.AreEqual("ИзвещениеФСС.xml", doc.OriginalFileName);
             Assert.AreEqual(ZipContentType.ZipNoNested, doc.CompresFormat);
-            Assert.AreEqual(soap, Encoding.UTF8.GetString(Read(doc.UnpactedSourceContent)));
-            Assert.AreEqual(notice, Encoding.UTF8.GetString(Read(doc.OriginalContent)));
+            Assert.AreEqual(soap, Encoding.UTF8.GetString(_fileProvider.ReadBytes(doc.UnpactedSourceContent)));
+            Assert.AreEqual(notice, Encoding.UTF8.GetString(_fileProvider.ReadBytes(doc.OriginalContent)));
             Assert.AreEqual("B-77.pdf", doc.VisualizeContent.OriginalFileName);
-            CollectionAssert.AreEqual(pdf, Read(doc.VisualizeContent));
-            CollectionAssert.AreEqual(new byte[] { 9, 9 }, Read(doc.SignDocs.Single()));
+            CollectionAssert.AreEqual(pdf, _fileProvider.ReadBytes(doc.VisualizeContent));
+            CollectionAssert.AreEqual(new byte[] { 9, 9 }, _fileProvider.ReadBytes(doc.SignDocs.Single()));
             CollectionAssert.AreEqual(new[] { "u-1" }, desc.CommonPackageExtrData["uuid"]);
             CollectionAssert.AreEqual(new[] { Rns }, desc.CommonPackageExtrData["rnsRegNum"]);
             Assert.AreEqual("1", desc.CommonPackageExtrData[Common.ExtraKeys.NeedConfirm].First());
@@ -177,7 +117,7 @@ namespace ModuleSystem.Tests
                 ("d1.bin", Zip("r.xml", Encoding.UTF8.GetBytes(result)))));
 
             Assert.AreEqual(TransactionState.Failed, trans.PackageDesc.TransStatus);
-            Assert.AreEqual(result, Encoding.UTF8.GetString(Read(trans.PackageDesc.PackageDocs.Single().VisualizeContent)));
+            Assert.AreEqual(result, Encoding.UTF8.GetString(_fileProvider.ReadBytes(trans.PackageDesc.PackageDocs.Single().VisualizeContent)));
         }
 
         [Test]
@@ -199,7 +139,7 @@ namespace ModuleSystem.Tests
 
             CollectionAssert.AreEqual(new[] { Rns }, trans.PackageDesc.CommonPackageExtrData["rnsRegNum"]);
             var doc = trans.PackageDesc.PackageDocs.Single();
-            CollectionAssert.AreEqual(new byte[] { 7 }, Read(doc.OriginalContent));
+            CollectionAssert.AreEqual(new byte[] { 7 }, _fileProvider.ReadBytes(doc.OriginalContent));
         }
 
         [Test]
@@ -250,34 +190,9 @@ namespace ModuleSystem.Tests
             $"<v01:message>{Convert.ToBase64String(message)}</v01:message>" +
             "</v01:result></v01:getMessageResponse></soapenv:Body></soapenv:Envelope>";
 
-        private static byte[] Zip(string name, byte[] data) => ZipOf((name, data));
+        private static byte[] Zip(string name, byte[] data) => ModuleServices.Zip((name, data));
 
-        private static byte[] ZipOf(params (string Name, byte[] Data)[] files)
-        {
-            var ms = new MemoryStream();
-            using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
-                foreach (var file in files)
-                    using (var entry = zip.CreateEntry(file.Name).Open())
-                        entry.Write(file.Data, 0, file.Data.Length);
-            return ms.ToArray();
-        }
-
-        private Content Container(string description, params (string Name, byte[] Data)[] files)
-        {
-            var entries = description == null ? files : files.Prepend(("packageDescription.xml", Win1251.GetBytes(description))).ToArray();
-            var content = new Content { InternalDocId = Guid.NewGuid(), FileExtention = ".zip", OriginalFileName = "in.zip" };
-            _fileProvider.SaveDocToStorage(content, new MemoryStream(ZipOf(entries)));
-            return content;
-        }
-
-        private byte[] Read(Common.Interfaces.Support.IContentInfo content)
-        {
-            using (var stream = _fileProvider.GetDocStream(content))
-            using (var ms = new MemoryStream())
-            {
-                stream.CopyTo(ms);
-                return ms.ToArray();
-            }
-        }
+        private Content Container(string description, params (string Name, byte[] Data)[] files) =>
+            _fileProvider.SaveContainer(description, files);
     }
 }

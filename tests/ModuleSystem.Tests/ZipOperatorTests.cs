@@ -6,12 +6,10 @@ using System.Text;
 using DepInj.Interfaces;
 using DepInj.Unity;
 using Helper.Module.Interfaces;
-using Helper.Zip;
 using Logger.NLog.DepInj;
-using Microsoft.Extensions.Logging.Abstractions;
+using ManagedApp.BuiderExt;
 using NUnit.Framework;
 using TempFldOperator.Interfaces;
-using TempFldOperator.Interfaces.Settings.Impl;
 
 namespace ModuleSystem.Tests
 {
@@ -24,13 +22,8 @@ namespace ModuleSystem.Tests
         public void SetUp()
         {
             _root = Path.Combine(Path.GetTempPath(), "zipmod-" + Guid.NewGuid());
-            var tempFld = new TempFldOperator.TempFldOperator(NullLogger<TempFldOperator.TempFldOperator>.Instance,
-                new TempFldSettings { TempFolderPath = _root });
             // Joined as the managed app's InitZipOperator joins 064.
-            _services = new ServiceCollection().AddLogger()
-                .AddSingleton<ITempFldOperator>(tempFld)
-                .AddSingleton<IZipModuleOperator, ZipModuleOperator>()
-                .AddSingleton<IGzipModuleOperator, GzipOperator>();
+            _services = new ServiceCollection().AddLogger().InitTempFolderOperator(_root).InitZipOperator();
         }
 
         [TearDown]
