@@ -1,0 +1,12 @@
+namespace Router.PoA.Models.Enums
+{
+    /// <summary>
+    /// Состояние доверенности в списке.
+    /// </summary>
+    public enum PoACommonStatus
+    {
+        Valid,
+        DateExpired,
+        Revoked
+    }
+}
