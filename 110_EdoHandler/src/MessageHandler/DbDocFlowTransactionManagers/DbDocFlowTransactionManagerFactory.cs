@@ -13,7 +13,6 @@ using ZalneTro.Abstractions;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Container.PackageDescription;
-using ZalneTro.Abstractions.Container.PackageDescription.Base;
 using DocumentType = ZalneTro.Abstractions.Abstract.DocumentType;
 using NotificationDocumentType = ZalneTro.Departments.FSS.DocFlow.Notification.DocumentType;
 using SubscriptionDocumentType = ZalneTro.Departments.FSS.DocFlow.Subscription.DocumentType;

@@ -1,5 +1,4 @@
 using System;
-using EdoHandler.Regulations.Interfaces.Exceptions;
 using ZalneTro.Abstractions.Abstract;
 
 namespace EdoHandler.MessageHandler.Exceptions

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using EdoHandler.MessageHandler.Extension;
-using EdoHandler.MessageHandler.Interface.Exceptions;
 using EdoHandler.MessageHandler.Interface.Factories.InputHandler;
 using EdoHandler.MessageHandler.Interface.Factories.InputHandler.ConvertChecker;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.DocumentsProcessor;
@@ -10,17 +9,13 @@ using EdoHandler.MessageHandler.Interface.Models;
 using EdoHandler.MessageHandler.Models;
 using EdoHandler.Regulations.Interfaces.Handlers.MkResult;
 using EdoHandler.Regulations.Interfaces.Handlers.UserRequests;
-using EdoHandler.Regulations.Interfaces.Handlers.Validate;
 using EdoHandler.Regulations.Models.Common;
 using EdoHandler.Regulations.Models.DirectionsInfo;
-using FileProvider.Interfaces;
+using FileProvider.FileSystem.Interfaces;
 using Microsoft.Extensions.Logging;
-using MK.Interface.Methods;
 using ZalneTro.Abstractions.Container;
-using ZalneTro.Abstractions.Container.PackageDescription.TaxAttachments;
 using ZalneTro.Abstractions.Exceptions;
 using ZalneTro.Abstractions.Extensions.Regulations;
-using ZalneTro.Abstractions.Helpers.Container;
 using ZalneTro.Abstractions.Temp;
 using DirectionInfo = EdoHandler.Regulations.Models.DirectionsInfo.DirectionInfo;
 
@@ -113,7 +108,7 @@ namespace EdoHandler.MessageHandler.InputHandler
                 var customCertificates =
                     _decryptCertsGenerator.CreateListFromDirection(directionInfo, container.Package.DocFlowType);
 
-                await container.UnpackAndDecrypt(customCertificates);
+                await container.UnpackAndDecrypt(customCertificates, ZalneTro.Abstractions.Enums.LoadContainerDirection.Incoming);
 
                 // Order matters. Decryption comes first, then attachment unpacking, then document
                 // packing, and each step works on the container state the previous one left.

@@ -22,12 +22,7 @@ using EdoHandler.Regulations.Interfaces.Handlers.PackageSubject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EdoHandler.Regulations.Interfaces.Handlers.DocPackageGenerators;
-using EdoHandler.Regulations.Interfaces.Handlers.ExceptionResultHandlers;
-using EdoHandler.Regulations.Interfaces.Handlers.ExceptionResultHandlers.Exceptions;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.ContainerCertificateManager;
-using EdoHandler.MessageHandler.Interface.Factories.Staff;
-using ZalneTro.Abstractions.Container.FilesDescription;
 using ZalneTro.Abstractions.Container.PackageDescription;
 
 namespace EdoHandler.MessageHandler.OutputHandler

@@ -10,7 +10,6 @@ using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
 using Db.Interfaces.MainDb.Base;
 using Db.Interfaces.MainDb.Repo.Fss;
 using Helper.Static.Common.Serialization;
-using ZalneTro.Abstractions.Abstract.Extensions;
 
 namespace EdoHandler.Regulations.Handlers
 {

@@ -12,10 +12,11 @@ using MK.ResultAdapter.Const;
 using OnlineMK.Models.Out.Dict;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Extensions.Regulations;
-using Fss = ZalneTro.Departments.FSS.DocFlow;
 
 namespace EdoHandler.Services.Impl
 {
+    using Fss = ZalneTro.Departments.FSS.DocFlow;
+
     /// <summary>
     /// Turns an incoming FSS exchange document into the state and short text shown to users. Every
     /// handler has the same signature so that the table can dispatch them, even though most ignore

@@ -15,7 +15,6 @@ using ZalneTro.Abstractions.Extensions.Regulations;
 using Common.Interfaces.Enums;
 using MK.ResultAdapter;
 using MK.ResultAdapter.Const;
-using MK.ResultAdapter.Dto;
 using OnlineMK.Models.Out.Dict;
 using ZalneTro.Abstractions.Container.PackageDescription;
 

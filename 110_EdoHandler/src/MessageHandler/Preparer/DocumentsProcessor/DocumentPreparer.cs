@@ -29,7 +29,6 @@ using ZalneTro.Abstractions.Strategy.Sign;
 using ZalneTro.Abstractions.Temp;
 using ZalneTro.Helpers.Abstractions.Choosers;
 using ZalneTro.PackageDescription;
-using ZalneTro.Transactions.EncryptMethods.Base;
 using IxdeTro.Interface.Base;
 
 namespace EdoHandler.MessageHandler.Preparer.DocumentsProcessor

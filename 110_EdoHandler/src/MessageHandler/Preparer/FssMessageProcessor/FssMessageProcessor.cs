@@ -2,6 +2,7 @@ using EdoHandler.MessageHandler.Interface.Factories.Preparer.FssMessageProcessor
 using EdoHandler.MessageHandler.Models.DocumentPraparer;
 using FssXmlDecl.Pvso.PutMessageRequest;
 using FssXmlDecl.Pvso.PvsoSoapSedo;
+using CommonXmlDecl.SoapDecl.Support;
 using Helper.Static.Common.Stream;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +15,7 @@ using ZalneTro.Abstractions.Container.PackageDescription;
 using ZalneTro.Abstractions.Managers;
 using ZalneTro.Abstractions.Temp;
 using ZalneTro.Abstractions.Xml;
-using ZalneTro.Departments;
+using FSS = ZalneTro.Departments.FSS;
 
 namespace EdoHandler.MessageHandler.Preparer.FssMessageProcessor
 {

@@ -9,7 +9,7 @@ using EdoHandler.Regulations.JetBrains.Annotations;
 using MK.ResultAdapter;
 using MK.ResultAdapter.Const;
 using Microsoft.Extensions.Logging;
-using ZalneTro.Departments;
+using FSS = ZalneTro.Departments.FSS;
 
 namespace EdoHandler.MessageHandler.Preparer.FssSickLeaveInfoInserter
 {
@@ -18,7 +18,7 @@ namespace EdoHandler.MessageHandler.Preparer.FssSickLeaveInfoInserter
     /// message id, doc flow id, box name and RNS.
     /// </summary>
     [UsedImplicitly]
-    [TransactionHandlerType(FSS.DocFlow.RequestSickLeave.TransactionType.ResultOfRequestELN)]
+    [TransactionHandlerType(nameof(FSS.DocFlow.RequestSickLeave.TransactionType.ResultOfRequestELN))]
     internal class FssSickLeaveInfoInserter : IFssSickLeaveInfoInserter
     {
         private readonly IFssLnRepo _fssLnRepo;

@@ -1,7 +1,6 @@
 using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
 using Db.Interfaces.Entities.MainDb.Response;
 using Db.Interfaces.MainDb.Base;
-using EdoHandler.MessageHandler.Interface.Factories.Preparer.Clients;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.ReadingConfirmationContainerSender;
 using EdoHandler.MessageHandler.Interface.Models;
 using EdoHandler.MessageHandler.Models;
@@ -84,7 +83,7 @@ namespace EdoHandler.MessageHandler.Preparer.ReadingConfirmationContainerSender
                 // and the doc flow's Rns goes into the additional data under FcRns.
                 var containerCreateParam = new ContainerCreateParam
                 {
-                    AdditionalData = new()
+                    AdditionalData = new System.Collections.Generic.Dictionary<string, string>
                     {
                         { MkFlagsConst.FcRns, docFlow.Rns }
                     },

@@ -86,7 +86,7 @@ namespace EdoHandler.MessageHandler.Preparer.Reindexation
                     // end of each iteration.
                     using var stream = new MemoryStream(email.Content);
                     //реиндексируем полученный документ
-                    var container = await _containerLoader.LoadUnpackedContainer(email.FileName, stream);                    
+                    var container = await _containerLoader.LoadUnpackedContainer(email.FileName, stream, ZalneTro.Abstractions.Enums.LoadContainerDirection.Incoming);                 
                     var extractMk = await _mkResultBuilder.BuildAsync(container, withContent: true);
                     // The value read under FcPeriodCumulative replaces the stored ReportingRange,
                     // whatever it is.

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Common.Interfaces.Models.Big.Rabbit.Parameters;
 using Common.Interfaces.Models.DocFlowTrans;
 using Db.Interfaces.Entities.MainDb.DocFlows;
 using Db.Interfaces.MainDb.Base;
@@ -10,8 +9,6 @@ using Microsoft.Extensions.DependencyInjection;
 using EdoHandler.MessageHandler.Exceptions;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.Reindexation;
 using EdoHandler.Regulations.Interfaces.Handlers.MkResult;
-using FileProvider.Interfaces.Models;
-using MK.Interface.Methods.Param.Dict;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Container.PackageDescription;

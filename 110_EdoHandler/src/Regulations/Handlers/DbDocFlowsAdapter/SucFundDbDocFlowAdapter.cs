@@ -3,7 +3,6 @@ using Common.ProgressEdo;
 using Common.ProgressEdo.Interfaces;
 using Db.Interfaces.Entities.MainDb.DocFlows.SocFund;
 using Db.Interfaces.MainDb.Base;
-using EdoHandler.Regulations.Enums.Departments.PFR;
 using EdoHandler.Regulations.Handlers.DbDocFlowsAdapter.Base;
 using EdoHandler.Regulations.Models.DbDocFlowsAdapter;
 using EdoHandler.Regulations.Models.DbDocFlowsAdapter.Departments;

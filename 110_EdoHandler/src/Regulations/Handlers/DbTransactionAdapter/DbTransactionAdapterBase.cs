@@ -14,28 +14,7 @@ using EdoHandler.Regulations.Interfaces.Handlers.MkResult;
 using EdoHandler.Regulations.Models.DbTransAdapterInfo;
 using Helper.Static.Common.Serialization;
 using ZalneTro.Abstractions.Abstract;
-using ZalneTro.Abstractions.Account;
-using ZalneTro.Abstractions.Common;
-using ZalneTro.Abstractions.Edo;
-using ZalneTro.Abstractions.Edo.Document.ContainerElements;
-using ZalneTro.Abstractions.Edo.Special;
 using ZalneTro.Abstractions.Extensions.Regulations;
-using ZalneTro.Abstractions.Files;
-using ZalneTro.Abstractions.Norm;
-using ZalneTro.Abstractions.Norm.Answers;
-using ZalneTro.Abstractions.Norm.Entities;
-using ZalneTro.Abstractions.Norm.Entities.Elements;
-using ZalneTro.Abstractions.Norm.EntityData;
-using ZalneTro.Abstractions.Norm.EntityData.BillInfo;
-using ZalneTro.Abstractions.Norm.EntityData.BillInfo.Elements;
-using ZalneTro.Abstractions.Norm.EntityData.BillListInfo;
-using ZalneTro.Abstractions.Norm.EntityData.BillListInfo.Elements;
-using ZalneTro.Abstractions.Norm.EntityData.TorgDocInfo;
-using ZalneTro.Abstractions.Norm.EntityData.TorgDocInfo.Elements;
-using ZalneTro.Abstractions.Norm.EntityData.UtdInfo;
-using ZalneTro.Abstractions.Norm.EntityData.UtdInfo.Elements;
-using ZalneTro.Abstractions.Norm.TypesReferences;
-using ZalneTro.Abstractions.Signature;
 using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.Regulations.Handlers.DbTransactionAdapter
@@ -305,7 +284,7 @@ namespace EdoHandler.Regulations.Handlers.DbTransactionAdapter
                 MessageInfo = messageInfo.ToList()
             };
 
-            return msgDbInfo.JsonSerialize(true);
+            return JsonSerializerHelper.JsonSerialize(msgDbInfo, true);
         }
 
         private async Task<TTransInfo> GetTransaction(string docFlowId, TransactionType transactionType)
@@ -345,7 +324,7 @@ namespace EdoHandler.Regulations.Handlers.DbTransactionAdapter
         {
             // This sets Version on the caller's object before serializing it.
             docFlowTransInfo.Version = ActualVersion();
-            return docFlowTransInfo.JsonSerialize(true);
+            return JsonSerializerHelper.JsonSerialize(docFlowTransInfo, true);
         }
 
         /// <summary>

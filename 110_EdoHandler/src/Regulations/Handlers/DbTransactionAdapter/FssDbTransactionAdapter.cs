@@ -11,9 +11,7 @@ using System.Xml.Serialization;
 using System.Threading.Tasks;
 using Common.Interfaces.Enums;
 using Common.Interfaces.Models.DocFlowTrans;
-using Common.Interfaces.Models.DocFlowTrans.FromDbModels;
 using EdoHandler.Regulations.Interfaces.Handlers.MkResult;
-using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using ZalneTro.Departments;
 using ZalneTro.Departments.FSS;
@@ -61,7 +59,7 @@ namespace EdoHandler.Regulations.Handlers.DbTransactionAdapter
             // format it was written in.
             docFlowTransInfo.Version = ActualVersion();
 
-            return (docFlowTransInfo as FssDocFlowTransInfo).JsonSerialize(true);
+            return JsonSerializerHelper.JsonSerialize(docFlowTransInfo as FssDocFlowTransInfo, true);
         }
         
         /// <summary>

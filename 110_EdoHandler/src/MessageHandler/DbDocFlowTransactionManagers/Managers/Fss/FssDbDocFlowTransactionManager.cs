@@ -19,7 +19,6 @@ using EdoHandler.Regulations.Models.DbTransAdapterInfo;
 using EdoHandler.Regulations.Models.DirectionsInfo;
 using Microsoft.Extensions.Logging;
 using MK.ResultAdapter.Const;
-using MK.ResultAdapter.Extensions;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Extensions.Regulations;

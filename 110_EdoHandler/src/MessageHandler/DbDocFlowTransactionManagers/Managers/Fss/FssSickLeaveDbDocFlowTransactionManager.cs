@@ -10,7 +10,6 @@ using Db.Interfaces.Entities.MainDb.Response;
 using Db.Interfaces.Extensions;
 using Db.Interfaces.Interfaces.Dover.Repo;
 using Db.Interfaces.MainDb.Base;
-using Db.Interfaces.MainDb.Enums.DocFlow.DocumentTypes;
 using Db.Interfaces.PoADb.Repo;
 using EdoHandler.MessageHandler.DbDocFlowTransactionManagers.Abstract;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.DbDocFlowAdapter;
@@ -25,14 +24,10 @@ using Microsoft.Extensions.Logging;
 using MK.ResultAdapter;
 using MK.ResultAdapter.Const;
 using MK.ResultAdapter.Extensions;
-using Services.Shared.Extensions;
-using Services.Shared.Extensions.Codes;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using ZalneTro.Departments.FSS;
-
-using MkResultDictionaryExtension = Services.Shared.Extensions.MkDictionaryExtensions;
 
 using NaturalPersonExtension = Db.Interfaces.Extensions.NaturalPersonExtension;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Config.Interfaces.Hubs.EventQueue;
 using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
 using EdoHandler.MessageHandler.Common.XmlParser;
 using EdoHandler.MessageHandler.Common.XmlParser.Interfaces;
@@ -94,7 +93,7 @@ namespace EdoHandler.MessageHandler.Preparer.AttachmentsUnpacking.Fss
 
             // Subscription attachments become Attachment documents and Notification ones become
             // Application documents; by this point the doc flow is one of the two.
-            var attachmentDocumentType =
+            DocumentType attachmentDocumentType =
                 container.Package.DocFlowType.Equals(FssDocFlowType.Subscription)
                     ? DocTypeSubscription.Attachment
                     : DocTypeNotification.Application;

@@ -183,6 +183,11 @@ namespace EdoHandler.MessageHandler.Preparer.DbDocFlowAdapter.Data
                    documents.Contains(NotificationDocumentType.NoticeFSS);
         }
 
+        private bool IsRequirement(DocFlowType docFlowType, DocumentType[] documents)
+        {
+            return documents.Intersect(_tc300Documents).Any();
+        }
+
         /// <summary>
         /// Order matters: report flow types win before any document check, and sick leave is tested
         /// before notice. Anything unmatched still falls back to Report.
@@ -224,7 +229,7 @@ namespace EdoHandler.MessageHandler.Preparer.DbDocFlowAdapter.Data
             SubscriptionDocumentType.NoticeOfTerminationOfCareLeave, SubscriptionDocumentType.SalaryInformationRequest,
         };
 
-        private readonly DocumentType[] _tc300Documents = new[]
+        private readonly DocumentType[] _tc300Documents = new DocumentType[]
         {
             NotificationDocumentType.SettlementsCertificate, NotificationDocumentType.ActDeskAudit,
             NotificationDocumentType.DecisionBringingResponsibilityDeskAudit,

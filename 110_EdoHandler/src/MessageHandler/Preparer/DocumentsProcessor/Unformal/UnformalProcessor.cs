@@ -25,7 +25,7 @@ namespace EdoHandler.MessageHandler.Preparer.DocumentsProcessor.Unformal
         /// <summary>
         /// Фабрика типов документооборотов
         /// </summary>
-        protected readonly IUnformalDocFlowTypes nf;
+        protected readonly IUnformalDocFlowTypes _unformalDocFlowTypes;
         /// <summary>
         /// Конструктор
         /// </summary>
@@ -36,7 +36,7 @@ namespace EdoHandler.MessageHandler.Preparer.DocumentsProcessor.Unformal
         {
             _xmlWithCacheSerializer = xmlWithCacheSerializer;
             _letterDescriptionCreator = letterDescriptionCreator;
-            nf = unformalDocFlowTypes;
+            _unformalDocFlowTypes = unformalDocFlowTypes;
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using MK.ResultAdapter.Const;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using ZalneTro.Departments;
+using CYROVEL = ZalneTro.Departments.CYROVEL;
 using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
 namespace EdoHandler.MessageHandler.Preparer.Header.Data

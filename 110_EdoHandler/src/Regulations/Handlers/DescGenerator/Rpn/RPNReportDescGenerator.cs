@@ -6,7 +6,6 @@ using EdoHandler.Regulations.Models.DescGenerator.Department.Rpn.Report.Xml;
 using Microsoft.Extensions.Logging;
 using ZalneTro.Abstractions.Archive.Factory;
 using ZalneTro.Abstractions.Container.PackageDescription;
-using ZalneTro.Abstractions.Cross;
 using ZalneTro.Abstractions.Factories.Container;
 using ZalneTro.Abstractions.Temp;
 using ZalneTro.Abstractions.Xml;

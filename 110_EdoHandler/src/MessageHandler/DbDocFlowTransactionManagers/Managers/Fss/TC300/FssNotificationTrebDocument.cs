@@ -25,7 +25,7 @@ using Newtonsoft.Json.Linq;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Extensions.Regulations;
-using ZalneTro.Departments.FSS.DocFlow;
+using Notification = ZalneTro.Departments.FSS.DocFlow.Notification;
 
 namespace EdoHandler.MessageHandler.DbDocFlowTransactionManagers.Managers.Fss.TC300
 {
@@ -191,21 +191,19 @@ namespace EdoHandler.MessageHandler.DbDocFlowTransactionManagers.Managers.Fss.TC
             var documentType = _tc300DocumentsNotification.FirstOrDefault(x 
                 => x.GetCode() == fssDocFlow.MainDocumentType);
 
-            // The message is chosen by the document type found above. The only caller runs after
-            // the type check in PostProcessByDocFlow, so that type is always one of the flow 300
-            // types. Only the first content item of the container is read.
-            var message = await _messageProcessor.GetMessageAsync<FssMessage>(
-                (WorkContainer as IContainer<FssPackageDescription>)?.Package,
-                WorkContainer.ContentStorageItems.First().Value.Stream,
-                x => x.Documents.Any(q => q.DocumentType == documentType));
+            // The message is unpacked from the container document of the type found above. The
+            // only caller runs after the type check in PostProcessByDocFlow, so that type is always
+            // one of the flow 300 types.
+            var message = await _messageProcessor.UnpackFromMessage(
+                WorkContainer.Documents.First(x => x.DocumentType == documentType));
 
-            var idMessage = message.IdMessage;
+            var idMessage = MkResult?.MainDocumentDictionary?.FirstOrDefaultTx(MkFlagsConst.IdMessage);
 
             // пытаемся определить ответ, которому принадлежит ответ
             var response = await DocFlowResponseRepo
                 .GetFirstWhereAsync(x => x.IdDocFlow == fssDocFlow.Id
                     && x.State == DocFlowResponseState.Answered
-                    && x.AnswerDate <= message.DocumentInfoBase.CreateDt);
+                    && x.ResponseDate <= message.MessageDate);
 
             // The statistics are tied to the first answered response of this flow whose answer
             // date is not later than the message creation time. Without one, nothing is recorded.
@@ -215,12 +213,7 @@ namespace EdoHandler.MessageHandler.DbDocFlowTransactionManagers.Managers.Fss.TC
                 return;
             }
 
-            // согласно схеме док. треб-я 300-го потока имеет список PackageInfo, документ с типом 10 будет последним
-            var uuidNode = message
-                .Transport?.PackageInfo?.LastOrDefault(s => s.DocTypeCode == "10")?.UUID;
-            // Empty string when the package list is missing or has no entry with code "10"; the
-            // last matching entry wins.
-            var uuid = uuidNode != null ? uuidNode.ToString() : string.Empty;
+            var uuid = message.Uuid;
 
             // инфо документов треб-я 300-го т.ф. (timestamp срочного ответа)
             await AddTrebInfoToDbIfNeed(fssDocFlow, response, uuid, idMessage);

@@ -117,8 +117,8 @@ namespace EdoHandler.MessageHandler.DbDocFlowTransactionManagers.Managers.Fss.TC
         /// <returns></returns>
         protected async Task ProcessAnswerAsync(FssDocFlow fssDocFlow, TransInfo transInfo)
         {
-            // The first entry of the result is stored as ResponseOn on every answer row.
-            await AddTrebAnswerInfoToDbIfNeed(fssDocFlow, MkResult.TxFirstOrDefault(), transInfo.TransCommonInfo.TransactionInfo.MessageId);
+            // The main document's ResponseOn value is stored on every answer row.
+            await AddTrebAnswerInfoToDbIfNeed(fssDocFlow, MkResult.MainDocumentDictionary.FirstOrDefaultTx(MkFlagsConst.ResponseOn), MkResult.MainDocumentDictionary.FirstOrDefaultTx(MkFlagsConst.IdMessage));
         }
 
         protected override async Task<DocFlowStateEx> GetDocFlowState(DocumentType mainDocumentType, long transactionId)

@@ -175,7 +175,7 @@ namespace EdoHandler.Regulations.Handlers.UserRequests.Departments.Cyrovel
             // list.
             if (statDir!.TogsInfos == null || !statDir!.TogsInfos.Any())
             {
-                statDir.TogsInfos = new()
+                statDir.TogsInfos = new System.Collections.Generic.List<TogsInfo>
                 {
                     new ()
                     {

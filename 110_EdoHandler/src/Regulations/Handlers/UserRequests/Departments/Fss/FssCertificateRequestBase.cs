@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Common.Interfaces.Exceptions;
-using EdoHandler.Exceptions;
 using EdoHandler.Regulations.Handlers.UserRequests.Departments.Base.Interfaces;
 using EdoHandler.Regulations.Models.DirectionsInfo;
 using Microsoft.Extensions.Logging;
