@@ -16,7 +16,7 @@ namespace WebModule.Tests
     /// </summary>
     internal sealed class TestDatabases : IDisposable
     {
-        public TestDatabases(Action<IServiceCollection> repos)
+        public TestDatabases(Action<IServiceCollection> repos, Action<WebAppConfig> configure = null)
         {
             var name = Guid.NewGuid().ToString("N");
             var config = new WebAppConfig
@@ -24,6 +24,7 @@ namespace WebModule.Tests
                 MainRefDbSettings = Settings("Main" + name + ".fdb"),
                 DoverDbSettings = Settings("dover" + name + ".fdb")
             };
+            configure?.Invoke(config);
             Provider = Services.Build(s =>
             {
                 s.AddSingleton<IWebAppConfig>(config).AddMainDb().AddPoAdb();

@@ -11,7 +11,6 @@ using EdoConverter.Models;
 using EdoHandler.Regulations.Interfaces.Factories.Handlers;
 using EdoHandler.Regulations.Interfaces.Handlers.DbDocFlowsAdapter;
 using EdoHandler.Regulations.Interfaces.Handlers.DbTransactionAdapter;
-using EdoHandler.Regulations.Interfaces.Handlers.Helpers;
 using EdoHandler.Regulations.Interfaces.Handlers.MkResult;
 using EdoHandler.Regulations.Interfaces.Handlers.UserRequests;
 using EdoHandler.MessageHandler.Interface.DbDowFlowAdapterManagers;
@@ -220,7 +219,7 @@ namespace EdoConverter.Base
 
                 var transactionManager = DbDocFlowTransactionsManagerFactory.CreateTransactionManager(
                     container: container,
-                    mkResult: mkResult,
+                    resultAdapter: mkResult,
                     directionInfo: directionInfo);
 
                 // Transaction info is prepared from the email date before any transaction is

@@ -17,7 +17,7 @@ using EdoHandler.Regulations.Interfaces.Handlers.UserRequests;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Departments;
-using ZalneTro.Departments.CYROVEL.DocFlow;
+using DocFlow = ZalneTro.Departments.CYROVEL.DocFlow;
 using Microsoft.Extensions.Logging;
 using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 

@@ -17,7 +17,7 @@ using EdoHandler.Regulations.Interfaces.Handlers.UserRequests;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Departments;
-using ZalneTro.Departments.FSS.DocFlow;
+using DocFlow = ZalneTro.Departments.FSS.DocFlow;
 using Microsoft.Extensions.Logging;
 using DepartmentType = ZalneTro.Abstractions.Abstract.DepartmentType;
 
@@ -113,7 +113,7 @@ namespace EdoConverter.Converters
                 return;
             }
 
-            await DocFlowRepo.UpdateFolderId(container.Package.DocFlowId, container.Package.DocFlowType, item.Folder, boxName);
+            await DocFlowRepo.UpdateFolderId(container.Package.DocFlowId, (int)container.Package.DocFlowType, item.Folder, boxName);
         }
 
         protected override ICollection<TransactionType> GetTransactionsWithAnswer(DocFlowType docFlowType)

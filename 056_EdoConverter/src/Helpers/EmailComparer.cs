@@ -3,8 +3,6 @@ using Db.Interfaces.Entities.MainDb.Common;
 using System.Collections.Generic;
 using System.Linq;
 
-using ZalneTro.Abstractions.Typed;
-
 namespace EdoConverter.Helpers
 {
     /// <summary>

@@ -5,5 +5,6 @@ namespace Db.Interfaces.Common
     /// </summary>
     public interface IConvertedDocFlow : IConverted
     {
+        int Folder { get; }
     }
 }
