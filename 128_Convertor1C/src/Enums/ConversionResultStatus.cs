@@ -1,0 +1,8 @@
+namespace Convertor1C.Enums
+{
+	internal enum ConversionResultStatus
+	{
+		Succeded,
+		Failed
+	}
+}
