@@ -9,6 +9,7 @@ namespace XmlToPdfControlledDeals
         static void Main(string[] args)
         {
 
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             // Code page 1251 is needed so the Cyrillic messages print correctly.
             Console.OutputEncoding = System.Text.Encoding.GetEncoding(1251);
             try

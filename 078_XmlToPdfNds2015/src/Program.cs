@@ -13,6 +13,7 @@ namespace XmlToPdfNds2015
 
         static void Main(string[] args)
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             // Cyrillic code page, so the Russian messages print correctly.
             Console.OutputEncoding = Encoding.GetEncoding(1251);
             try

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using NUnit.Framework;
+
+namespace Programs.Tests
+{
+    /// <summary>
+    /// 128_Convertor1C: `Convertor1C input outputDir [counter]` on a sample of each input kind.
+    /// </summary>
+    public class Convertor1CTests
+    {
+        private string _folder;
+
+        [SetUp]
+        public void SetUp() => _folder = ProgramRun.TempFolder();
+
+        [TearDown]
+        public void TearDown() => Directory.Delete(_folder, true);
+
+        [TestCase("ReestrLN_1234567890_2024-05-17_sample.xml", @"LNDATAINS_1234567890_2024_05_17_sample_request\.xml")]
+        [TestCase("prParseReestrFile_1234567890_2024-05-17_v1.xml", @"LNDATAINS_1234567890_2024_05_17_v1_request\.xml")]
+        [TestCase("prParseReestrFile_1234567890_2024-05-17_v2.xml", @"LNDATAINS_1234567890_2024_05_17_v2_request\.xml")]
+        [TestCase("E_1234567890_2024_05_17_1.xml", @"E_1234567890_2024_05_17_0012\.xml")]
+        [TestCase("POVD_20240517_sample.xml", @"REQOVED_1234567890_2024_05_17_[0-9a-f-]{36}_request\.xml")]
+        [TestCase("1234567890_Y_2024.xml", @"REQOVED_1234567890_\d{4}_\d{2}_\d{2}_[0-9a-f-]{36}_request\.xml")]
+        public void EachInputKindIsConvertedUnderItsGeneratedName(string sample, string outputName)
+        {
+            var input = ProgramRun.CopySample(sample, _folder);
+            var outputDir = Directory.CreateDirectory(Path.Combine(_folder, "out")).FullName;
+
+            var (exitCode, output) = ProgramRun.RunMain("Convertor1C", input, outputDir, "0012");
+
+            var written = Directory.GetFiles(outputDir);
+            Assert.AreEqual(0, exitCode, output);
+            Assert.AreEqual(1, written.Length);
+            StringAssert.IsMatch("^" + outputName + "$", Path.GetFileName(written[0]));
+            Assert.AreEqual($"1/1\"{sample}\"\r\nSucceded:\"{written[0]}\"", output.TrimEnd('\r', '\n'));
+            StringAssert.Contains("Convertor1C", File.ReadAllText(written[0]), "the converter's software name is stamped");
+        }
+
+        [Test]
+        public void RequiredFieldLeftEmptyFailsWithTheCheckMessage()
+        {
+            var input = ProgramRun.CopySample("ReestrLN_1234567890_2024-05-17_sample.xml", _folder);
+            File.WriteAllText(input, File.ReadAllText(input).Replace("<SNILS>11223344595</SNILS>", "<SNILS></SNILS>"));
+
+            var (exitCode, output) = ProgramRun.RunMain("Convertor1C", input, _folder);
+
+            Assert.AreEqual(-1, exitCode);
+            StringAssert.Contains("Failed:\"Не удалось обработать файл [В документе не хватает сведений. " +
+                "В больничном 910123456789 не хватает сведений — СНИЛС. Отредактируйте документ в 1С и загрузите его снова]\"", output);
+            Assert.AreEqual(1, Directory.GetFiles(_folder).Length, "no output file besides the input");
+        }
+    }
+}
