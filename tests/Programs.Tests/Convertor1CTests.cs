@@ -39,18 +39,37 @@ namespace Programs.Tests
             StringAssert.Contains("Convertor1C", File.ReadAllText(written[0]), "the converter's software name is stamped");
         }
 
-        [Test]
-        public void RequiredFieldLeftEmptyFailsWithTheCheckMessage()
+        [TestCase("ReestrLN_1234567890_2024-05-17_sample.xml", "<SNILS>11223344595</SNILS>", "<SNILS></SNILS>",
+            "Не удалось обработать файл [В документе не хватает сведений. В больничном 910123456789 не хватает сведений — СНИЛС. " +
+            "Отредактируйте документ в 1С и загрузите его снова]")]
+        [TestCase("prParseReestrFile_1234567890_2024-05-17_v2.xml", "<form1Dt xsi:nil=\"true\"/>", "<form1Dt/>",
+            "Не удалось обработать файл [В документе не хватает сведений. В больничном 910123456789 не хватает сведений — " +
+            "дата акта формы Н-1. Отредактируйте документ в 1С и загрузите его снова]")]
+        [TestCase("E_1234567890_2024_05_17_1.xml", "email=\"buh@example.ru\"", "email=\"\"",
+            "В документе не хватает сведений. В целом по документу — электронная почта. Отредактируйте документ в 1С и загрузите его снова")]
+        public void RequiredFieldLeftEmptyFailsWithTheCheckMessage(string sample, string field, string emptyField, string message)
         {
-            var input = ProgramRun.CopySample("ReestrLN_1234567890_2024-05-17_sample.xml", _folder);
-            File.WriteAllText(input, File.ReadAllText(input).Replace("<SNILS>11223344595</SNILS>", "<SNILS></SNILS>"));
+            var input = ProgramRun.CopySample(sample, _folder);
+            File.WriteAllText(input, File.ReadAllText(input).Replace(field, emptyField));
+
+            var (exitCode, output) = ProgramRun.RunMain("Convertor1C", input, _folder, "0012");
+
+            Assert.AreEqual(-1, exitCode);
+            StringAssert.Contains($"Failed:\"{message}\"", output);
+            Assert.AreEqual(1, Directory.GetFiles(_folder).Length, "no output file besides the input");
+        }
+
+        [TestCase("E_1234567890_2024_05_17_1.xml", "Не удалось определить счётчик по данному РНС и дате")]
+        [TestCase("report.xml", "Имя файла \"report.xml\" не соответствует ни одной маске.")]
+        public void InputThatNoNameRuleFitsFails(string name, string message)
+        {
+            var input = Path.Combine(_folder, name);
+            File.WriteAllText(input, "<ROWSET/>");
 
             var (exitCode, output) = ProgramRun.RunMain("Convertor1C", input, _folder);
 
             Assert.AreEqual(-1, exitCode);
-            StringAssert.Contains("Failed:\"Не удалось обработать файл [В документе не хватает сведений. " +
-                "В больничном 910123456789 не хватает сведений — СНИЛС. Отредактируйте документ в 1С и загрузите его снова]\"", output);
-            Assert.AreEqual(1, Directory.GetFiles(_folder).Length, "no output file besides the input");
+            StringAssert.Contains($"Failed:\"{message}", output);
         }
     }
 }
