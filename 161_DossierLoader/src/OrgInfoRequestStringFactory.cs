@@ -40,7 +40,7 @@ namespace DossierLoader
             var requestParam = new RequestParam
             {
                 Url = url,
-                Method = "/organization/property/address",
+                Method = "organization/property/address",
                 NameParameter = "id",
                 ValueParameter = ogrn,
                 SkipValue = "",
@@ -51,9 +51,8 @@ namespace DossierLoader
 
         static string GetRequestString(RequestParam requestParam)
         {
-            // Port -1 drops any port given in url, so only the scheme's default port is used.
             // Assigning Path replaces any path already in url.
-            var urlBuilder = new UriBuilder(requestParam.Url ?? "") { Port = -1, Path = "api/" + requestParam.Method };
+            var urlBuilder = new UriBuilder(requestParam.Url ?? "") { Path = "api/" + requestParam.Method };
             // Keeps any query already in the base URL. The collection URL-encodes names and values
             // when turned back into text.
             var parameters = HttpUtility.ParseQueryString(urlBuilder.Query);

@@ -2,7 +2,6 @@ using System.Windows;
 using DocumentXmlDesc.PfrDocInfo.Zped;
 using PFR_EmplHistoryInterfaces;
 using PFR_EmplHistoryView.Service;
-using PFR_EmplHistoryView.ViewModel.Items;
 using PFR_EmplHistoryView.ViewModel.Window;
 
 namespace PFR_EmplHistoryView.Model.DataDesc

@@ -12,7 +12,7 @@ using FileMode = System.IO.FileMode;
 using Path = System.IO.Path;
 using PFR_EmplHistoryView.Model.DataDesc;
 using PFR_EmplHistoryView.Service;
-using DocumentXmlDesc.OperatorInfo;
+using static DocumentXmlDesc.OperatorInfo;
 namespace PFR_EmplHistoryView.Model.DocProxy
 {
     /// <summary>
