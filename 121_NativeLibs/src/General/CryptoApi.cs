@@ -1,21 +1,24 @@
 using System;
+using NativeLibs.Interfaces;
 using NativeLibs.Interfaces.CommonObject;
 using NativeLibs.Interfaces.Init;
 
 namespace NativeLibs.General
 {
     /// <summary>
-    /// Запуск и остановка криптоядра, подключенного в <see cref="CryptoInit.NativeApi"/>. Без ядра
-    /// инициализация не выполняется.
+    /// Криптоядро и его запуск и остановка. Ядро - замена нативной библиотеки stubs/TxCryptoEngine; при первом
+    /// обращении оно подключается в <see cref="CryptoInit.NativeApi"/>, если там еще нет другого.
     /// </summary>
     internal static class CryptoApi
     {
-        public static bool Tx_CryptoInitialized() => CryptoInit.NativeApi?.Tx_CryptoInitialized() ?? false;
+        public static ITxCryptoNativeApi NativeApi => CryptoInit.NativeApi ??= new TxCryptoEngine.CryptoEngine();
+
+        public static bool Tx_CryptoInitialized() => NativeApi.Tx_CryptoInitialized();
 
         public static bool Tx_InitializeCrypto(string configPath, IntPtr pvArg,
             CryptoNativeDelegate.WriteLogCallback writeLog, IntPtr reserved) =>
-            CryptoInit.NativeApi?.Tx_InitializeCrypto(configPath, pvArg, writeLog, reserved) ?? false;
+            NativeApi.Tx_InitializeCrypto(configPath, pvArg, writeLog, reserved);
 
-        public static void Tx_DeinitializeCrypto() => CryptoInit.NativeApi?.Tx_DeinitializeCrypto();
+        public static void Tx_DeinitializeCrypto() => NativeApi.Tx_DeinitializeCrypto();
     }
 }

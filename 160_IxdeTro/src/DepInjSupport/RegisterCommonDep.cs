@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using NativeLibs.General;
 using NativeLibs.Interfaces;
 using NativeLibs.Interfaces.Init;
 using IxdeTro.Helper;
@@ -13,14 +14,14 @@ namespace IxdeTro.DepInjSupport;
 internal static class RegisterCommonDep
 {
     /// <summary>
-    /// Журнал, криптоядро из <see cref="CryptoInit.NativeApi"/>, кэш хэшей по блокам и внутренние сервисы
+    /// Журнал, криптоядро (подключается в <see cref="CryptoInit.NativeApi"/> при первом обращении), кэш хэшей по блокам и внутренние сервисы
     /// </summary>
     /// <param name="services">коллекция сервисов</param>
     /// <param name="loggerFactory">фабрика логгеров (null - без журнала)</param>
     public static IServiceCollection AddCommonDepIng(this IServiceCollection services, ILoggerFactory loggerFactory)
     {
         services.AddSingleton<ILoggerAdapter>(new LoggerAdapter(loggerFactory));
-        services.AddSingleton<ITxCryptoNativeApi>(_ => CryptoInit.NativeApi);
+        services.AddSingleton<ITxCryptoNativeApi>(_ => CryptoApi.NativeApi);
         services.AddMemoryCache();
         return services.AddInternalDep();
     }
