@@ -44,7 +44,13 @@ namespace WebModule.Tests
         {
             var operations = _crypto.IxdeTroCertificateOperations;
             var store = operations.OpenStore(StoreLocation.CurrentUser);
-            var validator = operations.CreateValidator(new CommonValidatorParams { CheckTimeValidity = true });
+            // The checks of the EDO handler's sender certificate requests.
+            var validator = operations.CreateValidator(new CommonValidatorParams
+            {
+                ValidatePrivateKey = true,
+                CheckTimeValidity = true,
+                OnlyGost = true
+            });
 
             using var sender = store.FindByThumb(_store.SenderThumb, validator);
 
