@@ -61,7 +61,7 @@ namespace WebModule.Tests
             File.WriteAllBytes(Path.Combine(folder, name + ".cer"), cert.GetEncoded());
             if (key != null)
                 File.WriteAllBytes(Path.Combine(folder, name + ".key"), PrivateKeyInfoFactory.CreatePrivateKeyInfo(key).GetEncoded());
-            return new System.Security.Cryptography.X509Certificates.X509Certificate2(cert.GetEncoded()).Thumbprint;
+            return Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(cert.GetEncoded()));
         }
 
         private X509Certificate Issue(string subject, AsymmetricCipherKeyPair key, long serial, DateTime notAfter)
