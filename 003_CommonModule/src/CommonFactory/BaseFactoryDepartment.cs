@@ -1,4 +1,5 @@
 using Common.Interfaces.Enums;
+using Common.Interfaces.Impl.Factories;
 using CommonModule.Interfaces.BaseFactory;
 
 namespace CommonModule.CommonFactory

@@ -1,3 +1,4 @@
+using Common.Interfaces.Impl.Factories;
 using CommonModule.Interfaces.BaseFactory;
 
 namespace CommonModule.CommonFactory

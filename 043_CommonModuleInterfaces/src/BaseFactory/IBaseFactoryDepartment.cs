@@ -1,4 +1,5 @@
 using Common.Interfaces.Enums;
+using Common.Interfaces.Interfaces.Factory;
 
 namespace CommonModule.Interfaces.BaseFactory
 {

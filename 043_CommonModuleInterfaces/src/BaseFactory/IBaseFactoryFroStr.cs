@@ -1,3 +1,5 @@
+using Common.Interfaces.Interfaces.Factory;
+
 namespace CommonModule.Interfaces.BaseFactory
 {
     /// <summary>

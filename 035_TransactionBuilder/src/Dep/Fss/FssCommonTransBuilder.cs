@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Common.Interfaces.Enums;
-using CommonModule.CommonFactory;
-using CommonModule.Interfaces.BaseFactory;
+using Common.Interfaces.Impl.Factories;
+using Common.Interfaces.Interfaces.Factory;
 using CommonModule.Interfaces.MsgInterfaces;
 using CommonModule.Interfaces.MsgInterfaces.TransBuildInfo;
 using CommonModule.Reglament.Department.Fss;

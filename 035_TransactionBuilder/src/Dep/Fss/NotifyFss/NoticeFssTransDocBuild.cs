@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommonModule.CommonFactory;
-using CommonModule.Interfaces.BaseFactory;
+using Common.Interfaces.Impl.Factories;
+using Common.Interfaces.Interfaces.Factory;
 using CommonModule.Interfaces.MsgInterfaces;
 using CommonModule.Interfaces.MsgInterfaces.TransBuildInfo;
 using CommonModule.Reglament.Department.Fss;

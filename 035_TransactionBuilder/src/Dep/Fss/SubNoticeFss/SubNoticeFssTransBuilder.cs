@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommonModule.Interfaces.BaseFactory;
+using Common.Interfaces.Interfaces.Factory;
 using CommonModule.Interfaces.MsgInterfaces;
 using CommonModule.Interfaces.MsgInterfaces.TransBuildInfo;
 using CommonModule.Interfaces.PackageDesc.DocDesc;
 using CommonModule.Reglament.Department.Fss;
 using CommonModule.Reglament.Department.Fss.Edo.SubNotify;
-using CommonModule.CommonFactory;
+using Common.Interfaces.Impl.Factories;
 using Helper.Static.Serialization;
 using Helper.Static.Serialization.Converter;
 using Logger.Interfaces;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using CommonModule.CommonFactory;
-using CommonModule.Interfaces.BaseFactory;
+using Common.Interfaces.Impl.Factories;
+using Common.Interfaces.Interfaces.Factory;
 using CommonModule.Interfaces.CalcInfo.RegInfo;
 using CommonModule.Interfaces.CalcInfo.RegInfo.Base;
 using CommonModule.Interfaces.PackageDesc;

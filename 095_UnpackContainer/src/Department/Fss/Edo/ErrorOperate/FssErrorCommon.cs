@@ -2,8 +2,8 @@ namespace UnpackContainer.Department.Fss.Edo.ErrorOperate
 {
   using System;
   using System.Collections.Generic;
-  using global::CommonModule.CommonFactory;
-  using global::CommonModule.Interfaces.BaseFactory;
+  using global::Common.Interfaces.Impl.Factories;
+  using global::Common.Interfaces.Interfaces.Factory;
   using global::CommonModule.Interfaces.CalcInfo;
   using global::CommonModule.Interfaces.CalcInfo.DataPreparator;
   using global::CommonModule.Interfaces.MsgInterfaces;

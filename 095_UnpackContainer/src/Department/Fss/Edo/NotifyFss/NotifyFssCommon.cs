@@ -2,8 +2,8 @@ namespace UnpackContainer.Department.Fss.Edo.NotifyFss {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using CommonModule.CommonFactory;
-    using CommonModule.Interfaces.BaseFactory;
+    using Common.Interfaces.Impl.Factories;
+    using Common.Interfaces.Interfaces.Factory;
     using CommonModule.Interfaces.CalcInfo;
     using CommonModule.Interfaces.CalcInfo.DataPreparator;
     using CommonModule.Interfaces.MsgInterfaces;

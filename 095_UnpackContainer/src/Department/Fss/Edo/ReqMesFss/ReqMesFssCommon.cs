@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommonModule.Interfaces.BaseFactory;
+using Common.Interfaces.Interfaces.Factory;
 using CommonModule.Interfaces.CalcInfo;
 using CommonModule.Interfaces.CalcInfo.DataPreparator;
 using CommonModule.Interfaces.MsgInterfaces;
@@ -12,7 +12,7 @@ using Logger.Interfaces;
 using UnpackContainer.Interfaces.Base;
 using UnpackContainer.Interfaces.Specials;
 using FssXmlDecl;
-using CommonModule.CommonFactory;
+using Common.Interfaces.Impl.Factories;
 using CommonModule.Interfaces.PackageDesc.Common;
 
 namespace UnpackContainer.Department.Fss.Edo.ReqMesFss

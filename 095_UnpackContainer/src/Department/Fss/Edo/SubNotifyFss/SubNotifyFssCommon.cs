@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using CommonModule.Interfaces.BaseFactory;
+using Common.Interfaces.Interfaces.Factory;
 using CommonModule.Interfaces.CalcInfo;
 using CommonModule.Interfaces.CalcInfo.DataPreparator;
 using CommonModule.Interfaces.MsgInterfaces;
 using CommonModule.Reglament.Department.Fss;
 using CommonModule.Reglament.Department.Fss.Edo.SubNotify;
-using CommonModule.CommonFactory;
+using Common.Interfaces.Impl.Factories;
 using FssXmlDecl;
 using Logger.Interfaces;
 using UnpackContainer.Interfaces.Base;

@@ -2,8 +2,8 @@ namespace UnpackContainer.Department.Fss.Edo.ErrorOperate.ErrorTrans
 {
     using System;
     using System.Collections.Generic;
-    using CommonModule.CommonFactory;
-    using CommonModule.Interfaces.BaseFactory;
+    using Common.Interfaces.Impl.Factories;
+    using Common.Interfaces.Interfaces.Factory;
     using CommonModule.Interfaces.MsgInterfaces;
     using global::CommonModule.Reglament.Department.Fss.Edo.ErrorFss;
     using global::Helper.Static.Serialization.Converter;

@@ -1,4 +1,4 @@
-namespace CommonModule.Interfaces.BaseFactory
+namespace Common.Interfaces.Interfaces.Factory
 {
     /// <summary>
     /// TKey is contravariant, so a factory keyed by object can be used where narrower key types are

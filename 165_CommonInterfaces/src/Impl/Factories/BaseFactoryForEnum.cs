@@ -1,7 +1,7 @@
 using System;
-using CommonModule.Interfaces.BaseFactory;
+using Common.Interfaces.Interfaces.Factory;
 
-namespace CommonModule.CommonFactory
+namespace Common.Interfaces.Impl.Factories
 {
     /// <summary>
     /// Same registry restricted to enum keys; adds no behaviour of its own.

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using CommonModule.Interfaces.BaseFactory;
+using Common.Interfaces.Interfaces.Factory;
 
-namespace CommonModule.CommonFactory
+namespace Common.Interfaces.Impl.Factories
 {
     /// <summary>
     /// Keyed registry where each key may be registered once, and looking up an absent key throws

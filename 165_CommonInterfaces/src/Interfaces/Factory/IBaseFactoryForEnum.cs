@@ -1,6 +1,6 @@
 using System;
 
-namespace CommonModule.Interfaces.BaseFactory
+namespace Common.Interfaces.Interfaces.Factory
 {
     /// <summary>
     /// Registry keyed by an enum value.
