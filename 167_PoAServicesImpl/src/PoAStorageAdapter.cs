@@ -58,7 +58,7 @@ namespace PoA.Services.Impl
             return res;
         }
 
-        public async Task<(int allCount, List<PoADeclaration> list)> LoadByParams(IListOfPoARequestParams requestParams)
+        public async Task<(int total, List<PoADeclaration> data)> LoadByParams(IListOfPoARequestParams requestParams)
         {
             try
             {
@@ -98,21 +98,21 @@ namespace PoA.Services.Impl
 
         /// <summary>
         /// Electronic Guid ids are carried as strings here and parsed back in LoadNewElectronPoA.
-        /// SuccessProxy draws only from the power-of-attorney repository.
+        /// Allow draws only from the power-of-attorney repository.
         /// </summary>
         private async Task<List<KeyValuePair<TypeOfDb, string>>> LoadIdByType(DateTime timeAboutWarning, PoAType typeToLoad, string searchText = null)
         {
             switch (typeToLoad)
             {
-                case PoAType.SuccessProxy:
+                case PoAType.Allow:
                     return (await _powerOfAttorneyRepo.SelectIdNormal(timeAboutWarning, searchText, true)).Select(id => new KeyValuePair<TypeOfDb, string>(TypeOfDb.ProxyProxy, id)).ToList();
-                case PoAType.WillExpire:
+                case PoAType.Warning:
                 {
                     var resObj = (await _powerOfAttorneyRepo.SelectIdOfExpireTimeLater(timeAboutWarning, searchText, true)).Select(id => new KeyValuePair<TypeOfDb, string>(TypeOfDb.ProxyProxy, id)).ToList();
                     resObj.AddRange((await _electronPoARepo.SelectIdOfWarningWithSearchText(searchText)).Select(q => q.ToString()).Select(id => new KeyValuePair<TypeOfDb, string>(TypeOfDb.ElectronPoa, id)));
                     return resObj;
                 }
-                case PoAType.IsInvalid:
+                case PoAType.Deny:
                 {
                     var resObj = (await _powerOfAttorneyRepo.SelectIdOfExpired(searchText, true)).Select(id => new KeyValuePair<TypeOfDb, string>(TypeOfDb.ProxyProxy, id)).ToList();
                     resObj.AddRange((await _electronPoARepo.SelectIdOfErrorWithSearchText(searchText)).Select(q => q.ToString()).Select(id => new KeyValuePair<TypeOfDb, string>(TypeOfDb.ElectronPoa, id)));

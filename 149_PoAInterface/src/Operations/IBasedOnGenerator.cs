@@ -29,7 +29,7 @@ namespace PoA.Interface.Operations
         /// <param name="to"></param>
         /// <param name="existContent"></param>
         /// <returns></returns>
-        (IPoADocInfo poADocInfo, Stream content) CreateNew(FormatVersion fromType, FormatVersion to, byte[] existContent);
+        (IPoADocInfo docInfo, Stream Stream) CreateNew(FormatVersion fromType, FormatVersion to, byte[] existContent);
 
         /// <summary>
         /// Создает на основе существующей в определенном формате доверенность к нужному типу, в байт массиве

@@ -25,6 +25,6 @@ namespace PoA.Interface.StorageAdapter
         /// </summary>
         /// <param name="requestParams"></param>
         /// <returns></returns>
-        Task<(int All, List<PoADeclaration> Items)> LoadByParams(IListOfPoARequestParams requestParams);
+        Task<(int total, List<PoADeclaration> data)> LoadByParams(IListOfPoARequestParams requestParams);
     }
 }

@@ -95,21 +95,21 @@ namespace ExternalService.Services.OsIntegration
 
                     if (tempMainImagePath != null && mainImageName != null)
                     {
-                        fileInfos.Add(new OsExportedFile(OsImportType.OsMainFile, tempMainImagePath, mainImageName));
+                        fileInfos.Add(new OsExportedFile(OsImportType.MainImage, tempMainImagePath, mainImageName));
                     }
 
                     var (tempAttachmentPath, attachmentName) = await GetFileInfo(zip, documents?.Document?.Files?.AttachmentImage);
 
                     if (tempAttachmentPath != null && attachmentName != null)
                     {
-                        fileInfos.Add(new OsExportedFile(OsImportType.OsNotice, tempAttachmentPath, attachmentName));
+                        fileInfos.Add(new OsExportedFile(OsImportType.AttachmentImage, tempAttachmentPath, attachmentName));
                     }
 
                     var (mainFileSignaturePath, fileSignatureName)  = await GetFileInfo(zip, documents?.Document?.Files?.MainImageSignature);
                     
                     if (mainFileSignaturePath != null && fileSignatureName != null)
                     {
-                        fileInfos.Add(new OsExportedFile(OsImportType.OsSignature, mainFileSignaturePath, fileSignatureName));
+                        fileInfos.Add(new OsExportedFile(OsImportType.MainImageSignature, mainFileSignaturePath, fileSignatureName));
                     }
                 }
                 finally

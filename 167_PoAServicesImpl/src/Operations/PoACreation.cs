@@ -8,6 +8,7 @@ using PoA.Common.BaseTypes.Enums;
 using PoA.Interface.Models;
 using PoA.Interface.Operations;
 using PoA.Mapper.Models.Impl;
+using IdentityDoc = PoA.Mapper.Models.Impl.IdentityDoc;
 using Router.PoA.Models.Request;
 
 namespace PoA.Services.Impl.Operations

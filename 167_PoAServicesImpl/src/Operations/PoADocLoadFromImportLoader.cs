@@ -211,11 +211,11 @@ namespace PoA.Services.Impl.Operations
                 // the notice is saved before the signature step so the signature step knows
                 // whether one already exists.
                 await OperateWithMainDoc(electronPoA, attributes,
-                    resOfExport.FirstOrDefault(q => q.TypeOfOsImport == OsImportType.MainPackage));
+                    resOfExport.FirstOrDefault(q => q.TypeOfOsImport == OsImportType.MainImage));
                 var isSaveAttach = await SaveAttach(electronPoA,
-                    resOfExport.FirstOrDefault(q => q.TypeOfOsImport == OsImportType.Notice));
+                    resOfExport.FirstOrDefault(q => q.TypeOfOsImport == OsImportType.AttachmentImage));
                 await OperateWithSign(electronPoA,
-                    resOfExport.FirstOrDefault(q => q.TypeOfOsImport == OsImportType.Sign),
+                    resOfExport.FirstOrDefault(q => q.TypeOfOsImport == OsImportType.MainImageSignature),
                     isSaveAttach);
 
                 // Exported temporary files are removed one by one; a failed delete is only logged

@@ -93,7 +93,7 @@ namespace PoA.Services.Impl.Operations
             var importedIdOs = await _osImportProvider.ImportImage(authInfo.session, generatedContainerInfo);
 
             _logger.LogDebug($"Импортируем образ как черновик");
-            var resOfImport = await _osImportProvider.ImportFileToDraft(authInfo.session, importedIdOs, whitUse: false);
+            var resOfImport = await _osImportProvider.ImportFileToDraft(authInfo.session, importedIdOs, keepOriginalFileName: false);
 
             _logger.LogDebug($"Добавляем полученный данные для дальнейшего получения статусов");
             // Stores the ids returned by the draft import, which later status checks rely on.

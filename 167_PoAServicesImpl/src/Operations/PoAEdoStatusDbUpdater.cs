@@ -17,7 +17,6 @@ using PoA.Common.BaseTypes.Exceptions;
 using PoA.Interface.Operations;
 using PoA.Interface.Operations.EdoStatusDetector;
 using PoA.Interface.Operations.EdoStatusDetector.Sup;
-using PoA.Mapper.Services;
 
 namespace PoA.Services.Impl.Operations
 {

@@ -13,6 +13,24 @@ namespace PoA.Common.BaseTypes.Enums
         OnDov502RefType,
         NoDover503RefType,
         OnDov502,
-        OnDovel501
+        OnDovel501,
+
+        // The names under which the providers, mappers and services of 086, 096, 117, 167 and 075 ask for them.
+        NONE = Default,
+        ON_DOV502_REF = OnDov502RefType,
+        Dov502 = OnDov502RefType,
+        Схема_НО_502 = OnDov502RefType,
+        ON_NODOVER503_XML = NoDover503RefType,
+        Dov502Ref = NoDover503RefType,
+        NoDoverV503 = NoDover503RefType,
+        ON_DOV502_XML = OnDov502,
+        Схема_Doverster_502 = OnDov502,
+        Ver502POA = OnDov502,
+        Dovel5_10 = OnDov502,
+        ON_DOVEL501_XML = OnDovel501,
+        Электронный_НотЗаверение = OnDovel501,
+        Dover5_09 = OnDovel501,
+        Format5_04 = OnDovel501,
+        v72 = OnDovel501
     }
 }

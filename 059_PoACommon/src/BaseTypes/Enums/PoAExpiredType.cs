@@ -1,12 +1,19 @@
 namespace PoA.Common.BaseTypes.Enums
 {
     /// <summary>
-    /// No explicit values: the members are 0 to 2 in order, and Normal is the default.
+    /// The first four members have no explicit values: they are 0 to 3 in order, and Normal is the default.
     /// </summary>
     public enum PoAExpiredType
     {
         Normal,
         FutureExpire,
-        Expire
+        Expire,
+        Revoked,
+
+        // The names under which 086's PoADocInfo and OutDataMapper set and read them.
+        None = Normal,
+        ShortExpire = FutureExpire,
+        Expired = Expire,
+        DateExpired = Expire
     }
 }

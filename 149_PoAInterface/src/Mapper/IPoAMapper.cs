@@ -1,0 +1,9 @@
+namespace PoA.Interface.Mapper
+{
+    /// <summary>
+    /// The mapper that hands each format version on to the IPoAMapperByType registered for it.
+    /// </summary>
+    public interface IPoAMapper : IPoAMapperBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Router.PoA.Models.Response
+{
+    public class NewPoaResult
+    {
+        public Guid Id { get; set; }
+    }
+}
