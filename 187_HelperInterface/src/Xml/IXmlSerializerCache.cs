@@ -1,0 +1,10 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Helper.Interface.Xml
+{
+    public interface IXmlSerializerCache
+    {
+        XmlSerializer GetOrGenerateXmlSerializer(Type typeOf);
+    }
+}
