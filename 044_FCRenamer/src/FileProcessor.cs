@@ -25,8 +25,8 @@ namespace FCRenamer
             string assemblyFile = new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath;
             string sDirPath = Path.GetDirectoryName(assemblyFile);
             // открываем лист модификации
-            ModificateXML = XmlHelper.LoadDocByPath(sDirPath + @"\Metadata\listOfModifier.xml").Root;
-            TXTModificate = XmlHelper.LoadDocByPath(sDirPath + @"\Metadata\ModificationRulesTXT.xml").Root;
+            ModificateXML = XmlHelper.LoadDocByPath(sDirPath + "/Metadata/listOfModifier.xml").Root;
+            TXTModificate = XmlHelper.LoadDocByPath(sDirPath + "/Metadata/ModificationRulesTXT.xml").Root;
         }
 
 
@@ -158,7 +158,7 @@ namespace FCRenamer
                                 throw new Exception("Справочник содержит ошибку");
                             }
 
-                            var xPath = pathAttr.Value.SplitXpath();
+                            var xPath = XPathExpressionParser.SplitXpath(pathAttr.Value);
                             string node_value = "";
 
                             // Empty Item2 means the path selects an element; otherwise Item1

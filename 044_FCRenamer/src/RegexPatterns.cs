@@ -56,8 +56,8 @@ namespace FCRenamer
         {
             // CodeBase is a URI, and Uri.LocalPath turns it into a plain file-system path.
             var path = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
-            IdentificateXML = XmlHelper.LoadDocByPath(path + "\\Metadata\\identificate.xml").Root;
-            RenameXML = XmlHelper.LoadDocByPath(path + "\\Metadata\\ListOfModename.xml").Root;
+            IdentificateXML = XmlHelper.LoadDocByPath(path + "/Metadata/identificate.xml").Root;
+            RenameXML = XmlHelper.LoadDocByPath(path + "/Metadata/ListOfModename.xml").Root;
         }
 
         #endregion

@@ -9,7 +9,7 @@ namespace FCRenamer
     {
         public enum Condition
         {
-            Equal,
+            Equals,
             NotEqual,
             None
         }
@@ -32,7 +32,7 @@ namespace FCRenamer
         {
             switch (input)
             {
-                case "=": return XPathCondition.Condition.Equal;
+                case "=": return XPathCondition.Condition.Equals;
                 case "!=": return XPathCondition.Condition.NotEqual;
                 default: throw new Exception("Incorrect token in condition" + input);
             }

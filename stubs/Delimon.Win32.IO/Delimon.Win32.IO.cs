@@ -71,4 +71,13 @@ namespace Delimon.Win32.IO
     {
         public static void CreateDirectory(string path) => System.IO.Directory.CreateDirectory(path);
     }
+
+    public class FileInfo
+    {
+        private readonly System.IO.FileInfo _file;
+
+        public FileInfo(string path) => _file = new System.IO.FileInfo(path);
+
+        public long Length => _file.Length;
+    }
 }

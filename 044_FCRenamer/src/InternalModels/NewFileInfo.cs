@@ -8,6 +8,6 @@ namespace FCRenamer.InternalModels
     internal class NewFileInfo
     {
         public bool IsFizik { get; set; }
-        public ModifiedFile ModifyFileInfo { get; set; } = new ModifiedFile();
+        public Abstractions.ModifiedFile ModifyFileInfo { get; set; } = new Abstractions.ModifiedFile();
     }
 }

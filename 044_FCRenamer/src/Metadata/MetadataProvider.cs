@@ -56,7 +56,7 @@ namespace FCRenamer.Metadata
             return _fileNameFormatsProvider.GetFileNameFormat(id);
         }
 
-        public KndRenamerList GetFormsThatNeedRequisites()
+        public Abstractions.KndRenamerList GetFormsThatNeedRequisites()
         {
             return _kndRenamerDataProvider.FormsThatNeedRequisites;
         }

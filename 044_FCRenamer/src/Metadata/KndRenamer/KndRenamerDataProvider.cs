@@ -8,7 +8,7 @@ namespace FCRenamer.Metadata.KndRenamer
 {
     internal class KndRenamerDataProvider : IKndRenamerDataProvider
     {
-        public KndRenamerList FormsThatNeedRequisites { get; }
+        public Abstractions.KndRenamerList FormsThatNeedRequisites { get; }
 
         public string FileName => "kndRenamer.json";
 
@@ -17,7 +17,7 @@ namespace FCRenamer.Metadata.KndRenamer
             string pathToMetaFile = Path.Combine(pathToMetaDirectory, FileName);
             // Read once here; a missing or malformed file throws from the constructor, and a JSON
             // null leaves the property null.
-            FormsThatNeedRequisites = JsonConvert.DeserializeObject<KndRenamerList>(File.ReadAllText(pathToMetaFile));
+            FormsThatNeedRequisites = JsonConvert.DeserializeObject<Abstractions.KndRenamerList>(File.ReadAllText(pathToMetaFile));
         }
     }
 }
