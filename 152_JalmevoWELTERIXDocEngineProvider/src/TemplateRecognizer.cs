@@ -20,7 +20,7 @@ namespace Jalmevo.WELTERIX.DocEngineProviders
         private static System.Nullable<Jalmevo.WELTERIX.KndVersionIdentification.NamespaceManagerMode> _namespaceManagerMode;
         /// <summary>
         /// Read from config once and cached. A missing or unparsable setting gives
-        /// DefaultXmlNamespacePrefix.
+        /// Classic; true adds matching without namespaces (Both).
         /// </summary>
         private static Jalmevo.WELTERIX.KndVersionIdentification.NamespaceManagerMode NamespaceManagerMode
         {
@@ -28,7 +28,7 @@ namespace Jalmevo.WELTERIX.DocEngineProviders
             {
                 if (_namespaceManagerMode.HasValue) return _namespaceManagerMode.Value;
                 var b = bool.TryParse(System.Configuration.ConfigurationManager.AppSettings[RemoveNamespaceConfigParam], out var result);
-                _namespaceManagerMode = b && result ? Jalmevo.WELTERIX.KndVersionIdentification.NamespaceManagerMode.UseFullXmlNamespaces : Jalmevo.WELTERIX.KndVersionIdentification.NamespaceManagerMode.DefaultXmlNamespacePrefix;
+                _namespaceManagerMode = b && result ? Jalmevo.WELTERIX.KndVersionIdentification.NamespaceManagerMode.Both : Jalmevo.WELTERIX.KndVersionIdentification.NamespaceManagerMode.Classic;
                 return _namespaceManagerMode.Value;
             }
         }
