@@ -7,9 +7,10 @@ namespace ModuleSystem.Tests
 {
     /// <summary>
     /// The host's settings as the tests hand them in. The database settings are there once a connection string is
-    /// set, the statistics settings once a send address is set.
+    /// set, the statistics settings once a send address is set, the MK settings once the MK-Online address is set.
     /// </summary>
-    internal class TestAppSettings : IAppSettings, IFolderSettings, IDbSettings, IStatSettings, IProxySettings, ICryptoSettings
+    internal class TestAppSettings : IAppSettings, IFolderSettings, IDbSettings, IStatSettings, IProxySettings, ICryptoSettings,
+        IMkSettings, ICacheSettings, IMitaTroSettings
     {
         private const string ServerSetting = "TX_FB_DATABASE";
         private FbConnectionStringBuilder _db;
@@ -25,7 +26,7 @@ namespace ModuleSystem.Tests
         public IDbSettings DbSettings => _db == null ? null : this;
         public IStatSettings StatCommonSettings => ServiceSendUri == null ? null : this;
         public IProxySettings ProxySettings => this;
-        public IMkSettings MkSettings => null;
+        public IMkSettings MkSettings => ServiceConnectionAddress == null ? null : this;
         public ICryptoSettings CryptoSettings => this;
         public bool IsSettingsNormal() => true;
 
@@ -58,6 +59,21 @@ namespace ModuleSystem.Tests
         public string Url { get; set; }
         public string Login { get; set; }
         public string Password { get; set; }
+
+        public ICacheSettings CacheSettings => this;
+        public IMitaTroSettings CloudStorageSettings => this;
+        public string InitiatorName => "tests";
+        public string InitiatorVersion => "1";
+        public int CountOfTryGetResult => 5;
+        public TimeSpan TimeOut => TimeSpan.FromSeconds(10);
+        public TimeSpan TimeBtwReqRes => TimeSpan.FromMilliseconds(100);
+        public string TempQueueName => "";
+        public string ServiceConnectionAddress { get; set; }
+        public bool IsCacheEnabled => false;
+        public string CacheDbName => "mkcache";
+        public string PathToDbFolder => PathToRootRefDir;
+        public bool SendWithStorage => false;
+        public bool SendWithZipIfError => false;
 
         public bool CheckChain { get; set; }
         public bool CheckCrl { get; set; }

@@ -1,4 +1,7 @@
+using HashService.Sha256.Di.Microsoft.Di;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
 using OnlineMkProxy.Api.Di;
 using OnlineMkProxy.CacheOperator.Di;
 using OnlineMkProxy.CommonInterfaces.Services;
@@ -10,6 +13,8 @@ using OnlineMkProxy.Support;
 using OnlineMkProxy.Support.Statistik;
 using OnMkBatchCreationLite.Di;
 using Helper.Zip.DepInj;
+using StreamProvider.Abstraction;
+using StreamProvider.NetImpl;
 
 namespace OnlineMkProxy.Di
 {
@@ -45,6 +50,32 @@ namespace OnlineMkProxy.Di
 				.AddDbOperation()
 				.AddLiteBatchCreator()
 				.AddCacheOperator();
+		}
+
+		/// <summary>
+		/// Регистратор для контейнера модульной системы: сервисы прокси зарегистрированы для Microsoft DI и берут его
+		/// логгеры, которых у модульной системы нет. Прокси собирается своим контейнером (логгеры пишут в NullLogger)
+		/// с сервисами хэша, сжатия и хранилищем потоков, как их добавляет веб-модуль, и с оператором временной папки
+		/// модульной системы; в её контейнер попадают готовая прокси, её конфиг и хранилище потоков, в которое кладутся
+		/// проверяемые документы.
+		/// </summary>
+		public static DepInj.Interfaces.IServiceCollection AddOnlineMKDescProxy(
+			this DepInj.Interfaces.IServiceCollection serviceCollection,
+			IOnlineMkProxyCommonConfig onlineMkProxyCommonConfig
+		)
+		{
+			var proxy = new ServiceCollection()
+				.AddSingleton(typeof(ILogger<>), typeof(NullLogger<>))
+				.AddSha256HashService()
+				.AddStreamNetProvider()
+				.AddSingleton<Helper.Interfaces.Zip.IGzipOperator, ZipNetHelper.GzipOperator>()
+				.AddSingleton(serviceCollection.Resolve<TempFldOperator.Interfaces.ITempFldOperator>())
+				.AddOnlineMKDescProxy(onlineMkProxyCommonConfig)
+				.BuildServiceProvider();
+			return serviceCollection
+				.AddSingleton<IMkOnlineProxy>(proxy.GetRequiredService<IMkOnlineProxy>())
+				.AddSingleton<IStreamProvider>(proxy.GetRequiredService<IStreamProvider>())
+				.AddSingleton<IOnlineMkProxyCommonConfig>(onlineMkProxyCommonConfig);
 		}
 	}
 }
