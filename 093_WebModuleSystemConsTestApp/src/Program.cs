@@ -8,7 +8,6 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Windows.Threading;
-using ZalneTro.Abstractions.ZalneTro.Document;
 using ZalneTro.Departments.PFR.DocFlow.ReportEfs;
 using WebModuleSystem.Cons.TestApp.ImplNativeService;
 using WebModuleSystem.Interfaces;

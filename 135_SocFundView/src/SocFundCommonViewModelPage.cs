@@ -4,10 +4,7 @@ using Config.Interfaces;
 using Db.Interfaces.Entities.MainDb.DocFlows.SocFund;
 using Microsoft.Extensions.Logging;
 using Router.Interfaces;
-using Router.Interfaces.MessageProps;
 using Router.Interfaces.Results;
-using Router.Interfaces.RoutingRule;
-using Router.Shared.Enums;
 using Router.Shared.Models;
 
 namespace SocFund.View

@@ -4,7 +4,6 @@ using Db.Interfaces.Entities.MainDb.DocFlows.SocFund;
 using Microsoft.Extensions.Logging;
 using Router.Interfaces;
 using Router.Interfaces.Results;
-using Router.Interfaces.RoutingRule;
 using Router.Shared.Models;
 using System;
 using Microsoft.Web.WebView2.Core;

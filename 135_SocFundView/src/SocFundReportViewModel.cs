@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Common.View;
-using Common.View.Abstractions;
 using Common.View.Impl;
 using Common.View.ViewModels.Generics;
 using Config.Interfaces;
@@ -10,7 +9,6 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Web.WebView2.Core;
 using Router.Interfaces;
 using Router.Interfaces.Results;
-using Router.Interfaces.RoutingRule;
 using Router.Shared.Models;
 using Services.Shared.Interfaces;
 using System;

@@ -23,7 +23,7 @@ namespace Browser.Shared.Json
         /// <summary>
         /// A passed options object replaces the defaults entirely rather than merging with them.
         /// </summary>
-        public static string Serialize(object obj, JsonSerializerOptions options = null)
+        public static string Serialize(this object obj, JsonSerializerOptions options = null)
         {
             return JsonSerializer.Serialize(obj, options ?? JsonSerializerOptions);
         }
@@ -36,7 +36,7 @@ namespace Browser.Shared.Json
             return JsonSerializer.Deserialize<T>(json, JsonSerializerOptions);
         }
 
-        public static T To<T>(string message)
+        public static T To<T>(this string message)
         {
             return Deserialize<T>(message);
         }

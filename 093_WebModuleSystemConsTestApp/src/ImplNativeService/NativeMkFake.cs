@@ -24,7 +24,7 @@ namespace WebModuleSystem.Cons.TestApp.ImplNativeService
             _mkOnline = mkOnline;
         }
 
-        public MkType TypeOf => MkType.Native;
+        public MkType TypeOf => MkType.Desktop;
 
         public bool IsMkInit { get; set; }
 
@@ -44,7 +44,7 @@ namespace WebModuleSystem.Cons.TestApp.ImplNativeService
             return Task.FromResult<IResult>(new Result
             {
                 MkResult = _mkOnline.Extract(documentBatch).Result.MkResult,
-                ValidResultDesc = ValidResultSrc.NoValidates,
+                ValidResultDesc = ValidResultSrc.OriginalData,
                 IsValidSuccess = false
             });
         }
@@ -73,7 +73,7 @@ namespace WebModuleSystem.Cons.TestApp.ImplNativeService
             return Task.FromResult<IResult>(new Result
             {
                 MkResult = JsonSerializerHelper.JsonSerialize(new VisualizationResult() { ResultPath= "C:\\Program Files (x86)\\Adobe\\Acrobat Reader DC\\Reader\\1494870C-9912-C184-4CC9-B401-A53F4D8DE290.pdf" }, true),
-                ValidResultDesc = ValidResultSrc.Extract,
+                ValidResultDesc = ValidResultSrc.OriginalData,
                 IsValidSuccess = true
             });
         }

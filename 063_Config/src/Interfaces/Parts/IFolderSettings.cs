@@ -12,7 +12,7 @@ namespace Config.Interfaces.Parts
 
         string PathToTempFolder { get; }
 
-        string PathToStatFolder { get; }
+        string PathToStatFolder { get; set; }
 
         bool IsNetWorkFolder { get; }
     }
