@@ -51,6 +51,15 @@ namespace WebModule.Tests
             File.Delete(Path.Combine(Root, "CurrentUser", "My", name + ".key"));
         }
 
+        /// <summary>
+        /// A personal certificate and its key under the given subject (X509Name form); gives its thumbprint.
+        /// </summary>
+        public string AddPersonal(string name, string subject)
+        {
+            var key = NewKey();
+            return Write("My", name, Issue(subject, key, 5, DateTime.UtcNow.AddYears(1)), key.Private);
+        }
+
         private string Write(string store, string name, AsymmetricCipherKeyPair key, long serial, DateTime notAfter) =>
             Write(store, name, Issue("CN=" + name, key, serial, notAfter), key.Private);
 

@@ -1,5 +1,6 @@
 using System;
 using ExternalService.Interface.BaseTypes.Exceptions;
+using Helper.Static.Common;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using PoA.Common;
@@ -82,7 +83,7 @@ namespace Router.PoA.Support
                     break;
                 case FailedToResolveHttpClientException failEx:
                     errorCode = 400;
-                    errorMessage = string.Format(PoAErrorTextConst.PingFailedException, operationName, failEx.FailedToResolveUri, "failedTosCheckAddress.GetAllInnerExceptionMessage()");
+                    errorMessage = string.Format(PoAErrorTextConst.PingFailedException, operationName, failEx.FailedToResolveUri, failEx.GetAllInnerExceptionMessage());
                     break;
                 case SenderNotFoundException:
                     errorHeader = "Не можем отправить доверенность в ФНС";

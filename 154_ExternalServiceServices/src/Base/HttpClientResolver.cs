@@ -66,7 +66,7 @@ namespace ExternalService.Services.Base
       if (sw.Elapsed < _timeWaitTask)
       {
         var waitSpan = _timeWaitTask - sw.Elapsed;
-        if (!runningTask.CheckTask.Wait(waitSpan))
+        if (Task.WaitAny(new Task[] { runningTask.CheckTask }, waitSpan) == -1)
           throw new FailedToResolveHttpClientException(resOfWaitFirst.ResOfCheck.Exception, requestBaseUri);
       }
 
