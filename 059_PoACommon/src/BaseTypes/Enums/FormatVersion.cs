@@ -26,6 +26,8 @@ namespace PoA.Common.BaseTypes.Enums
         ON_DOV502_XML = OnDov502,
         Схема_Doverster_502 = OnDov502,
         Ver502POA = OnDov502,
+        // 167's import turns the main document (Dover5_09) into the ON_DOV copy it stores (Dovel5_10); signing (096)
+        // and sender identification (117) read the stored electronic PoA.
         Dovel5_10 = OnDov502,
         ON_DOVEL501_XML = OnDovel501,
         Электронный_НотЗаверение = OnDovel501,
