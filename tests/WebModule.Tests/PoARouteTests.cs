@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -13,6 +14,7 @@ using Config;
 using Config.Interfaces;
 using Config.Parts;
 using Db.Interfaces.Entities.DoverDb;
+using DocumentSenderService.Interfaces;
 using Db.Interfaces.Entities.MainDb.Common;
 using Db.Interfaces.Entities.MainDb.Directions;
 using Db.Interfaces.MainDb.Repo.Common;
@@ -27,7 +29,9 @@ using Router.Base;
 using Router.Interfaces;
 using Router.PoA.Support;
 using Router.Shared.Support.WebView;
+using SendToDepartmentService.Interfaces;
 using SenderIdentification.Interfaces;
+using SenderIdentification.Interfaces.Models;
 using SignFileService.Interfaces;
 
 namespace WebModule.Tests
@@ -35,11 +39,29 @@ namespace WebModule.Tests
     /// <summary>
     /// The api/poa routes of 075 through 092's router, with the PoA services, the online service's integration and the
     /// crypto service as 082 registers them, over the web module's databases, the OS stand-in and the crypto engine's
-    /// stand-in. The principal's head, Иванов Иван Иванович of INN 7701000001, has a certificate.
+    /// stand-in, and the host's sender to the departments as a double. The principal's head, Иванов Иван Иванович of INN
+    /// 7701000001, has a certificate in the store, listed among box1's personal certificates.
     /// </summary>
     public class PoARouteTests
     {
+        /// <summary>
+        /// The host's transport to the departments (082 takes it from its host), keeping what it is given.
+        /// </summary>
+        private sealed class HostSender : IDocumentSenderService
+        {
+            public List<(string Id, DepartmentsType Department, IInfoForSend Sender)> Sent { get; } = new();
+
+            public string SendDocumentGetDocFlowId(string idElectronPoa, DepartmentsType department, IInfoForSend senderOrgInfo)
+            {
+                Sent.Add((idElectronPoa, department, senderOrgInfo));
+                return "df-" + Sent.Count;
+            }
+
+            public void SendFssResponse(string containerPath, string headers, string boxname) => throw new NotSupportedException();
+        }
+
         private TestCertStore _store;
+        private HostSender _sender;
         private PoAHost _host;
         private IRouter _router;
 
@@ -52,7 +74,9 @@ namespace WebModule.Tests
             IxdeTroFactory.Initialize(null);
             _host = new PoAHost(s => s.AddRouter().AddPoAErrorHandler().AddSingleton<IIxdeTro>(crypto)
                 .AddScoped<ISenderIdentificationService, SenderIdentification.SenderIdentification>()
-                .AddScoped<ISignFileService, SignFileService.SignFileService>());
+                .AddScoped<ISignFileService, SignFileService.SignFileService>()
+                .AddScoped<ISendToDepartmentService, SendToDepartmentService.SendToDepartmentService>()
+                .AddSingleton<IDocumentSenderService>(_sender = new HostSender()));
             await _host.Get<IBoxesRepo>().InsertAsync(new Boxes { Id = "box1", Inn = "7701000001", Kpp = "770101001", Email = "user@os", Password = "secret" });
             await _host.Get<IBoxesRepo>().InsertAsync(new Boxes { Id = "box2", Inn = "7702000002", Email = "rep@os", Password = "secret" });
             await _host.Get<IDirectionsFnsRepo>().InsertAsync(new FnsDirection { BoxName = "box1", CodeIFns = "7701" });
@@ -239,6 +263,49 @@ namespace WebModule.Tests
             StringAssert.StartsWith("При попытке открытия на редактирование, не удалось проверить доступность адреса http://127.0.0.1:1/", text);
             StringAssert.Contains("При проверке адреса не удалось установить соединение! -->", text);
             Assert.IsNull((await Stored(poa.Id)).IdOs);
+        }
+        [Test]
+        public async Task SendHandsTheSignedPoAToTheHostsSenderAndStoresItsDocFlowId()
+        {
+            var poa = await Add(PoAStatus.ReadyToSend);
+
+            var answer = await Dispatch("/send?id=" + poa.Id);
+
+            Assert.AreEqual(200, answer.GetProperty("statusCode").GetInt32());
+            var (id, department, sender) = _sender.Sent.Single();
+            Assert.AreEqual((poa.Id.ToString(), DepartmentsType.Fns, "box1", "Иванов Иван Иванович"),
+                (id, department, sender.BoxName, sender.SignerOfContainer.GetFullName()));
+            var sent = await Stored(poa.Id);
+            Assert.AreEqual((PoAStatus.Sent, "df-1"), (sent.Status, sent.DocFlowId));
+        }
+
+        [Test]
+        public async Task SendRefusesAPoANotReadyToSend()
+        {
+            var poa = await Add(PoAStatus.Created);
+
+            var answer = await Dispatch("/send?id=" + poa.Id);
+
+            Assert.AreEqual(500, answer.GetProperty("statusCode").GetInt32());
+            Assert.AreEqual($"При попытке отправки произошла ошибка. Текст ошибки:\nДоверенность с id {poa.Id} не имеет статуса 'Ожидает отправки'!",
+                answer.GetProperty("result").GetProperty("errorText").GetString());
+            Assert.IsEmpty(_sender.Sent);
+            Assert.AreEqual(PoAStatus.OnSendError, (await Stored(poa.Id)).Status);
+        }
+
+        [Test]
+        public async Task SendWithoutTheSignersCertificateFindsNoSender()
+        {
+            _store.Remove("signer");
+            var poa = await Add(PoAStatus.ReadyToSend);
+
+            var answer = await Dispatch("/send?id=" + poa.Id);
+
+            Assert.AreEqual(500, answer.GetProperty("statusCode").GetInt32());
+            Assert.AreEqual(("Не можем отправить доверенность в ФНС", "Пожалуйста, обратитесь в техподдержку"),
+                (answer.GetProperty("result").GetProperty("header").GetString(), answer.GetProperty("result").GetProperty("errorText").GetString()));
+            Assert.IsEmpty(_sender.Sent);
+            StringAssert.StartsWith("Для документа " + poa.Id + " не удалось определить отправителя", (await Stored(poa.Id)).ErrorText);
         }
     }
 }
