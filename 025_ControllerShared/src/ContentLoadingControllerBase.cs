@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Db.Interfaces.Entities.MainDb.DocFlows;
 using Microsoft.AspNetCore.Mvc;
 using Router.Shared.Attributes;
-using Services.Shared.Exceptions.Transaction;
 using Services.Shared.Interfaces.Generics;
 using TempFldOperator.Interfaces;
 
@@ -58,7 +57,7 @@ namespace Controller.Shared
         
         /// <exception cref="NoPreloadedContentException">В случае,если в контейнере не найден контент. Возможно, для запрошенного документа предварительная десериализация не производилась</exception>
         /// <exception cref="NoPreloadedDocStreamException">В случае, если весь контейнер не предзагружался</exception>
-        [Route("content/{transId}/{idInContainer}")]
+        [Route("content/{messageId}/{idInContainer}")]
         [WebViewIgnoreRoute]
         public async Task<ActionResult> LoadContent([FromRoute] string messageId, [FromRoute] string idInContainer, [FromQuery] string fileName)
         {

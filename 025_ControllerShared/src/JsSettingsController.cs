@@ -72,7 +72,7 @@ namespace Controller.Shared
 
                                                                                             // A missing file is not an error. Ok with null means
                                                                                             // no layout has been saved for this EDO and group.
-                                                                                            if (!File.Exists(filePath))
+                                                                                            if (!System.IO.File.Exists(filePath))
                                                                                             {
                                                                                                 return OkResult(null);
                                                                                             }
@@ -81,7 +81,7 @@ namespace Controller.Shared
 
                                                                                             // The stored text is returned as is, without being
                                                                                             // parsed.
-                                                                                            var json = await File.ReadAllTextAsync(filePath);
+                                                                                            var json = await System.IO.File.ReadAllTextAsync(filePath);
 
                                                                                             return OkResult(json);
                                                                                         });
@@ -103,7 +103,7 @@ namespace Controller.Shared
                                                                                                     return BadRequestResult("Не переданы данные");
                                                                                                 }
 
-                                                                                                var columns = message.Body.Deserialize<DepartmentGroupColumns>();
+                                                                                                var columns = MessageJson.Deserialize<DepartmentGroupColumns>(message.Body);
 
                                                                                                 var edoName = columns.EdoName;
                                                                                                 var idGroup = columns.IdGroup;
@@ -145,11 +145,11 @@ namespace Controller.Shared
 
                                                                                                 // Only the columns array is written. EdoName and
                                                                                                 // IdGroup are carried by the file name.
-                                                                                                var json = jcolumns.Serialize();
+                                                                                                var json = MessageJson.Serialize(jcolumns);
                                                                                                 
                                                                                                 // Any earlier layout for the same EDO and group is
                                                                                                 // overwritten.
-                                                                                                await File.WriteAllTextAsync(filePath, json);
+                                                                                                await System.IO.File.WriteAllTextAsync(filePath, json);
 
                                                                                                 return OkResult();
                                                                                             });

@@ -11,7 +11,6 @@ using Router.Interfaces.Results;
 using Router.Shared;
 using Router.Shared.Attributes;
 using Router.Shared.Support.WebView;
-using Services.Shared.Exceptions.Container;
 using Services.Shared.Interfaces;
 using Services.Shared.Models;
 

@@ -12,7 +12,6 @@ using Microsoft.Extensions.Logging;
 using Services.Shared.Interfaces;
 using TempFldOperator.Interfaces;
 using ZalneTro;
-using ZalneTro.DocTypes.SgnDoc;
 
 namespace Services.Shared
 {

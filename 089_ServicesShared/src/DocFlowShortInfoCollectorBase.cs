@@ -150,7 +150,7 @@ namespace Services.Shared
             var progress = resObj.TransStates;
 
             var unknownState = progress
-                .FirstOrDefault(q => q.TransactionState == TransactionState.Unknown);
+                .FirstOrDefault(q => q.TransactionState == Common.Interfaces.Enums.DocFlowState.NotDefined);
 
             // With no Unknown step, the error exchange leaves the summary unchanged, its message
             // included. Only the first Unknown step takes the error state.

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Common.Components;
-using Common.Interfaces.Common;
 using Common.Interfaces.Models.DocFlowTrans;
 using Common.ProgressEdo;
 using Db.Interfaces.Common;
@@ -22,7 +20,7 @@ using Microsoft.Extensions.Logging;
 using Services.Shared.Interfaces;
 using Services.Shared.Interfaces.Generics;
 using Services.Shared.Models;
-using Services.Shared.Utils;
+using Services.Shared;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using ZalneTro.Departments;
 using ZalneTro.Departments.FSS.DocFlow;
@@ -47,7 +45,7 @@ namespace Fss.Services
             ITransactionsRepo<FssDocFlow, FssTransInfo> transactionsRepo,
             IDocFlowsRepo<FssDocFlow> docFlowsRepo,
             ITransactionOrderFactory transactionOrderFactory,
-            ProgressEdo.Interfaces.IProgressFactory progressFactory,
+            Common.ProgressEdo.Interfaces.IProgressFactory progressFactory,
             IDocFlowResponseRepo<FssResponse> fssResponseRepo,
             INaturalPersonRepo personRepo,
             IChildrenDocFlowCollector<FssDocFlow> childrenCollector)
@@ -72,10 +70,10 @@ namespace Fss.Services
             // True only for a notification whose main document type equals the
             // ApplicationCertificateSettlements request code.
             resObject.ResponseRequestCheck = docFlow.DocFlowType == (int)DocFlowType.Notification
-                                             && docFlow.MainDocumentType == (int)FSS.DocFlow.Subscription.DocumentType.ApplicationCertificateSettlements;
+                                             && docFlow.MainDocumentType == (int)RequestTypes.ApplicationCertificateSettlements;
             
             // Only the active response sets the deadline; without one, AnswerTill stays unset.
-            var response = await _fssResponseRepo.GetFirstWhereAsync(r => r.IdDocFlow == docFlow.Id && r.State == FssResponseState.IS_ACTIVE);
+            var response = await _fssResponseRepo.GetFirstWhereAsync(r => r.IdDocFlow == docFlow.Id && r.State == Db.Interfaces.Entities.MainDb.DocFlows.DocFlowResponseState.Created);
 
             if (response != null)
             {
@@ -93,19 +91,19 @@ namespace Fss.Services
 
             await AddRelatedDocFlows(docFlow, resObject);
 
-            // Cancellation details are read only for payment requests and for notifications of any
+            // Request details are read only for payout status requests and for notifications of any
             // type; everything else stops here.
             if ((docFlow.DocFlowType != (int)DocFlowType.Subscription
-                 || docFlow.MainDocumentType != (int) RequestTypes.RequestForPayment)
+                 || docFlow.MainDocumentType != (int) RequestTypes.PayoutStatusRequest)
                 && docFlow.DocFlowType != (int)DocFlowType.Notification)
             {
                 return;
             }
 
-            // The first cancelled-by-user transaction found is used; no ordering is applied here.
+            // The flow's first transaction (code 1 in both flows) holds the request's registry number and ids.
             var lastAnnulment = await TransactionsRepo.GetFirstWhereAsync(r => r.DocFlowId == docFlow.Id
                                                                                && r.TransCode
-                                                                               == (int)TransInfo.TransactionType.CanceledByUser);
+                                                                               == 1);
 
             if (lastAnnulment == null)
             {
@@ -123,7 +121,7 @@ namespace Fss.Services
             // The registry number is copied only for payment requests and only when non-empty, so
             // an empty value never overwrites it.
             if (docFlow.DocFlowType == (int)DocFlowType.Subscription
-                && docFlow.MainDocumentType == (int) RequestTypes.RequestForPayment 
+                && docFlow.MainDocumentType == (int) RequestTypes.PayoutStatusRequest 
                 && !string.IsNullOrEmpty(transInfo.ReestrNumber))
             {
                 resObject.ReestrNumber = transInfo.ReestrNumber;
@@ -135,9 +133,9 @@ namespace Fss.Services
 
         protected override void BuildProgress(FssDocFlow docFlow, List<FssTransInfo> trans, DocFlowShortInfo resObject)
         {
-            // For notifications other than error protocols, the states come from the flow's stored
+            // For notifications, the states come from the flow's stored
             // progress, ordered for the department, and the passed transactions are not used.
-            if (docFlow.DocFlowType == (int) DocFlowType.Notification && docFlow.MainDocumentType != (int)NotificationTypes.ErrorProtocol)
+            if (docFlow.DocFlowType == (int) DocFlowType.Notification)
             {
                 var progress = ProgressFactory.CreateProgress(docFlow.Progress);
                 var transactionOrder = TransactionOrderFactory.GetTransactionOrder(DepartmentType);
@@ -271,9 +269,9 @@ namespace Fss.Services
                 // one is due only while the Accepted state is still Awaiting.
                 if (progress?.TransStates != null && progress.TransStates.Count > 1)
                 {
-                    var currentState = progress.TransStates.FirstOrDefault(r => r.TransCode == (int) TransInfo.TransactionType.Accepted);
+                    var currentState = progress.TransStates.FirstOrDefault(r => r.TransCode == (int) ZalneTro.Departments.FSS.DocFlow.Notification.TransactionType.ReadingConfirmation);
 
-                    if (currentState != null && currentState.TransactionState == TransactionState.Awaiting)
+                    if (currentState != null && currentState.TransactionState == Common.Interfaces.Enums.DocFlowState.NotDefined)
                     {
                         return true;
                     }

@@ -1,4 +1,3 @@
-using CommonHandler.Interface.Constants;
 using CommonHandler.Interface.ContentLoader;
 using CommonHandler.Interface.DocCircInfo;
 using CommonHandler.Interface.DocCircInfo.Models;
@@ -12,7 +11,6 @@ using Db.Interfaces.MainDb.Repo.Common;
 using Db.Interfaces.PoADb.Repo;
 using EdoHandler.Regulations.Interfaces.Handlers.MkResult;
 using EdoHandler.Regulations.Models.Common;
-using Helper.Static.Common.Extensions;
 using Helper.Static.Common.Serialization;
 using Helper.Static.Common.Stream;
 using MK.Interface;
@@ -446,7 +444,7 @@ namespace Services.Shared.Generics
         /// <param name="documentCode">Код документа</param>
         /// <param name="content">Файл для визуализации</param>
         /// <returns>Поток со скрытыми данными + тип файла</returns>
-        protected virtual Task<(string, Stream)> GetVisualizeContent(DocFlowType docFlowType, TransactionType transactionType, int documentCode, Stream content)
+        protected virtual Task<(string name, Stream stream)> GetVisualizeContent(DocFlowType docFlowType, TransactionType transactionType, int documentCode, Stream content)
         {
             // The default returns the content unchanged with an empty name, which keeps the
             // document's own file name.
@@ -526,7 +524,7 @@ namespace Services.Shared.Generics
 
                 result.Add(param);
             }
-            return result.JsonSerializeWithSettings(new JsonSerializerOptions()
+            return JsonSerializerHelper.JsonSerializeWithSettings(result, new JsonSerializerOptions()
             {
                 Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
                 WriteIndented = false,

@@ -12,7 +12,6 @@ using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Container.PackageDescription;
 using ZalneTro.Abstractions.Enums;
 using ZalneTro.Abstractions.Temp;
-using ZalneTro.Abstractions.Unpack;
 
 namespace CommonHandler.Service.ContentLoader
 {

@@ -12,6 +12,7 @@ using CommonHandler.Service.DocCircInfo.InternalModel.Enums;
 using Microsoft.Extensions.Logging;
 using OnlineMK.Models.Common.DocumentInfo;
 using StreamProvider.Abstraction;
+using IStreamProvider = StreamProvider.Abstraction.IStreamProvider;
 using ZalneTro.Abstractions.Xml;
 
 namespace CommonHandler.Service.DocCircInfo
