@@ -154,7 +154,7 @@ namespace WebModule.Tests
         /// A transport container as the department formats lay it out: packageDescription.xml naming each
         /// document's content and signature files, and those files beside it in one zip.
         /// </summary>
-        private sealed class ContainerBuilder
+        internal sealed class ContainerBuilder
         {
             private readonly XElement _package;
             private readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
@@ -175,7 +175,7 @@ namespace WebModule.Tests
                 return this;
             }
 
-            public ContainerBuilder Doc(string type, string file, string text, bool compress = false, string signature = null, string pkcs7 = null, string code = null)
+            public ContainerBuilder Doc(string type, string file, string text, bool compress = false, string signature = null, string pkcs7 = null, string code = null, string id = null)
             {
                 var content = Encoding.UTF8.GetBytes(text);
                 if (compress)
@@ -187,7 +187,7 @@ namespace WebModule.Tests
 
                 _files[file] = content;
                 var doc = new XElement("документ",
-                    new XAttribute("идентификаторДокумента", Guid.NewGuid()),
+                    new XAttribute("идентификаторДокумента", id ?? Guid.NewGuid().ToString()),
                     new XAttribute("типДокумента", type),
                     new XAttribute("сжат", compress ? "true" : "false"),
                     new XAttribute("зашифрован", "false"),

@@ -208,7 +208,7 @@ namespace WebModule.Tests
         /// <summary>
         /// The desktop checker that the web module's host hands in; there is none on this machine.
         /// </summary>
-        private sealed class NoDesktopMk : IMkProvider
+        internal sealed class NoDesktopMk : IMkProvider
         {
             public const string Answer = "No desktop checker on this machine";
             public MkType TypeOf => MkType.Desktop;

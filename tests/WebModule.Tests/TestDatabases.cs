@@ -49,7 +49,7 @@ namespace WebModule.Tests
             Provider.Dispose();
         }
 
-        private static DbSettings Settings(string file) => new()
+        internal static DbSettings Settings(string file) => new()
         {
             UserId = "sysdba",
             Password = "masterkey",
