@@ -44,7 +44,7 @@ namespace Rpn.Services
         /// The caller's file name is returned unchanged. Only the stream is replaced, using the
         /// transaction type and the document type.
         /// </summary>
-        protected override async Task<(string FileName, Stream File)> GetDocumentContentAsync(
+        protected override async Task<(string fileName, Stream stream)> GetDocumentContentAsync(
             DocumentContentParams signDetacherParams)
         {
             var stream = signDetacherParams.FileName;

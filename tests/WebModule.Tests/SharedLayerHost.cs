@@ -25,6 +25,9 @@ using MK;
 using MK.Interface;
 using Router.Base;
 using Router.Interfaces;
+using Router.Rpn;
+using Rpn.Services;
+using Common.MkHandler;
 using Router.Shared.Support.WebView;
 using Services.Shared;
 using StreamProvider.NetImpl;
@@ -57,6 +60,7 @@ namespace WebModule.Tests
                 .ConfigureServices(s => s
                     .AddSingleton<IWebAppConfig>(Config).AddRouter().AddMainDb().AddPoAdb().AddEdoHandler()
                     .AddSharedService().AddCommonHandler().AddFssService()
+                    .AddRpnService().AddRpnRouter().AddMkHandler()
                     .AddMkProxy(Config).AddSingleton<IMkProvider, MkOnlineTests.NoDesktopMk>()
                     .AddSingleton<IIxdeTro>(IxdeTroFactory.Create(null, null, null))
                     .AddTempFldOperator(new TempFldSettings { TempFolderPath = Config.FoldersSettings.PathToTempFolder })

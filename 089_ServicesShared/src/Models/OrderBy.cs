@@ -15,6 +15,9 @@ namespace Services.Shared.Models
         Inn,
         Kpp,
         Rns,
-        Filename
+        Filename,
+        // RPN's names of the name and file name columns
+        DocFlowName = Name,
+        FileName = Filename
     }
 }
