@@ -3,7 +3,6 @@ using Db.Interfaces.Entities.MainDb.DocFlows;
 using Db.Interfaces.Entities.MainDb.DocFlows.Cyrovel;
 using Microsoft.Extensions.DependencyInjection;
 using Cyrovel.Services.Models;
-using Services.Shared.Cache;
 using Services.Shared.Generics;
 using Services.Shared.Interfaces;
 using Services.Shared.Interfaces.Generics;
@@ -33,6 +32,7 @@ namespace Cyrovel.Services
             return serviceCollection
                     .AddSingleton<ICache<CyrovelDocFlow>, CyrovelCache>()
                     .AddScoped<ITransactionOrder<CyrovelDocFlow>, TransactionOrder>()
+                    .AddScoped<ITransactionOrder, TransactionOrder>()
                     .AddScoped<IContentLoader<CyrovelDocFlow>, ContentLoader>()
                     .AddScoped<IContentPreparer<CyrovelDocFlow>, ContentPreparer>()
                     .AddScoped<IContentPreFetcher<CyrovelDocFlow>, ContentPreFetcher>()

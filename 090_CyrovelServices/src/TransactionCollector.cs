@@ -8,6 +8,7 @@ using Services.Shared;
 using Services.Shared.Interfaces;
 using LetterRespondent = ZalneTro.Departments.CYROVEL.DocFlow.LetterRespondent;
 using Report = ZalneTro.Departments.CYROVEL.DocFlow.Report;
+using DocFlowType = ZalneTro.Departments.CYROVEL.DocFlow.DocFlowType;
 
 namespace Cyrovel.Services
 {

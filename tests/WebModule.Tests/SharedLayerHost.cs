@@ -7,11 +7,13 @@ using System.Threading.Tasks;
 using AspNetBackgroundService;
 using Browser.Shared.Json;
 using CommonHandler.Service;
+using Common.MkHandler;
 using Common.ProgressEdo;
 using Config;
 using Config.Interfaces;
 using Config.Parts;
 using Config.Parts.MkSetting;
+using Cyrovel.Services;
 using Db.Firebird.Contexts;
 using Db.Firebird.Di;
 using EdoHandler;
@@ -24,6 +26,7 @@ using Microsoft.Extensions.Hosting;
 using MK;
 using MK.Interface;
 using Router.Base;
+using Router.Cyrovel;
 using Router.Interfaces;
 using Router.Shared.Support.WebView;
 using Services.Shared;
@@ -34,10 +37,10 @@ using TempFldOperator.Interfaces.Settings.Impl;
 namespace WebModule.Tests
 {
     /// <summary>
-    /// The web module's host as 082's AppBuilder makes it, with the parts of the department screens' shared layer and
-    /// FSS's services: 082's registrations that these parts use (fresh main and PoA databases on the PostgreSQL
-    /// stand-in, the EDO handler, the MK check, the crypto service on the crypto engine's stand-in, the session temp
-    /// folder) and AddAspNetService on a free port of this machine.
+    /// The web module's host as 082's AppBuilder makes it, with the parts of the department screens' shared layer,
+    /// FSS's services and Cyrovel's services and router: 082's registrations that these parts use (fresh main and PoA
+    /// databases on the PostgreSQL stand-in, the EDO handler, the MK check and dictionaries, the crypto service on the
+    /// crypto engine's stand-in, the session temp folder) and AddAspNetService on a free port of this machine.
     /// </summary>
     internal sealed class SharedLayerHost : IAsyncDisposable
     {
@@ -57,6 +60,7 @@ namespace WebModule.Tests
                 .ConfigureServices(s => s
                     .AddSingleton<IWebAppConfig>(Config).AddRouter().AddMainDb().AddPoAdb().AddEdoHandler()
                     .AddSharedService().AddCommonHandler().AddFssService()
+                    .AddCyrovelService().AddCyrovelRouter().AddMkHandler()
                     .AddMkProxy(Config).AddSingleton<IMkProvider, MkOnlineTests.NoDesktopMk>()
                     .AddSingleton<IIxdeTro>(IxdeTroFactory.Create(null, null, null))
                     .AddTempFldOperator(new TempFldSettings { TempFolderPath = Config.FoldersSettings.PathToTempFolder })

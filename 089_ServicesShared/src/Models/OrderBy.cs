@@ -15,6 +15,15 @@ namespace Services.Shared.Models
         Inn,
         Kpp,
         Rns,
-        Filename
+        Filename,
+
+        // Cyrovel's sort columns, by the names that its list collector (090) matches
+        DocFlowNameOrderBy,
+        SendDateOrderBy,
+        ReportingYearOrderBy,
+        ReportingPeriodOrderBy,
+        DepartmentCodeOrderBy,
+        CodeOrderBy,
+        FileNameOrderBy
     }
 }
