@@ -18,6 +18,15 @@ namespace Services.Shared.Models
         Filename,
         // RPN's names of the name and file name columns
         DocFlowName = Name,
-        FileName = Filename
+        FileName = Filename,
+
+        // Cyrovel's sort columns, by the names that its list collector (090) matches
+        DocFlowNameOrderBy,
+        SendDateOrderBy,
+        ReportingYearOrderBy,
+        ReportingPeriodOrderBy,
+        DepartmentCodeOrderBy,
+        CodeOrderBy,
+        FileNameOrderBy
     }
 }
