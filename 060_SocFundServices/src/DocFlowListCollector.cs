@@ -137,9 +137,9 @@ namespace SocFund.Services
 
         private async Task<DocFlows<SocFundDocFlowItem>> GetEfsResult(DocFlowFetchParams param)
         {
-            var query = await AppendSearchParams(DocFlowsRepo.Queryable, param);
-            query = param.OrderBy.HasValue
-                ? ApplyOrderBy(query, param.OrderBy.Value, param.OrderByDesc)
+            var query = await AppendSearchParams(DocFlowsRepo.DbSet, param);
+            query = param.OrderColumn != OrderBy.None
+                ? ApplyOrderBy(query, param.OrderColumn, param.IsSortDescending)
                 : query.OrderByDescending(x => x.SendDate).ThenByDescending(q => q.Filename.ToLower());
 
 
@@ -150,7 +150,7 @@ namespace SocFund.Services
                 // When any ids match, rows are read again from the whole repository by DocFlowId,
                 // so every row sharing a matched id is loaded, newest first. With no matches the
                 // empty query is kept.
-                query = (from docFlow in DocFlowsRepo.Queryable
+                query = (from docFlow in DocFlowsRepo.DbSet
                     where docFlowIds.Contains(docFlow.DocFlowId)
                     orderby docFlow.SendDate descending
                     select docFlow);
@@ -162,22 +162,24 @@ namespace SocFund.Services
             {
                 // The unread count is taken from the search query, before the reload by id and the
                 // deduplication.
-                var q = await AppendSearchParams(DocFlowsRepo.Queryable, param);
-                if (param.OrderBy.HasValue)
-                    q = ApplyOrderBy(q, param.OrderBy.Value, param.OrderByDesc);
-                item.UnreadCount = await q.CountUnread();
+                var q = await AppendSearchParams(DocFlowsRepo.DbSet, param);
+                if (param.OrderColumn != OrderBy.None)
+                    q = ApplyOrderBy(q, param.OrderColumn, param.IsSortDescending);
+                item.UnreadCount = await q.CountAsync(x => !x.IsRead);
             }
 
             // Rows sharing a DocFlowId collapse to the first one in send-date order.
             foreach (var d in docflows)
             {
-                if (item.Items.Any(x => x.DocFlowId == d.DocFlowId))
+                if (item.Data.Any(x => x.DocFlowId == d.DocFlowId))
                     continue;
-                item.Items.Add(await Convert(d));
+                item.Data.Add(await Convert(d));
             }
             
+            // The rows follow the page's order, which the matched ids keep.
+            item.Data = item.Data.OrderBy(x => docFlowIds.IndexOf(x.DocFlowId)).ToList();
             // Total counts the distinct items returned, and no paging is applied on this path.
-            item.Total = item.Items.Count;
+            item.AllCount = item.Data.Count;
             return item;
         }
 

@@ -27,6 +27,8 @@ using Router.Base;
 using Router.Interfaces;
 using Router.Shared.Support.WebView;
 using Services.Shared;
+using SocFund.Services;
+using Router.SocFund;
 using StreamProvider.NetImpl;
 using TempFldOperator.Di;
 using TempFldOperator.Interfaces.Settings.Impl;
@@ -35,7 +37,7 @@ namespace WebModule.Tests
 {
     /// <summary>
     /// The web module's host as 082's AppBuilder makes it, with the parts of the department screens' shared layer and
-    /// FSS's services: 082's registrations that these parts use (fresh main and PoA databases on the PostgreSQL
+    /// FSS's and SocFund's services: 082's registrations that these parts use (fresh main and PoA databases on the PostgreSQL
     /// stand-in, the EDO handler, the MK check, the crypto service on the crypto engine's stand-in, the session temp
     /// folder) and AddAspNetService on a free port of this machine.
     /// </summary>
@@ -57,6 +59,7 @@ namespace WebModule.Tests
                 .ConfigureServices(s => s
                     .AddSingleton<IWebAppConfig>(Config).AddRouter().AddMainDb().AddPoAdb().AddEdoHandler()
                     .AddSharedService().AddCommonHandler().AddFssService()
+                    .AddSocFundService().AddSocFundRouter()
                     .AddMkProxy(Config).AddSingleton<IMkProvider, MkOnlineTests.NoDesktopMk>()
                     .AddSingleton<IIxdeTro>(IxdeTroFactory.Create(null, null, null))
                     .AddTempFldOperator(new TempFldSettings { TempFolderPath = Config.FoldersSettings.PathToTempFolder })

@@ -18,5 +18,7 @@ namespace Services.Shared.Models
         public int Offset { get; set; }
 
         public SearchModel SearchModel { get; set; }
+
+        public bool IncludeUnreadCount { get; set; }
     }
 }

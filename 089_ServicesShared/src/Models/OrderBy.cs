@@ -15,6 +15,7 @@ namespace Services.Shared.Models
         Inn,
         Kpp,
         Rns,
-        Filename
+        Filename,
+        Date
     }
 }
