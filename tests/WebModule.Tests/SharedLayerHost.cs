@@ -32,6 +32,8 @@ using Router.Rpn;
 using Rpn.Services;
 using Router.Shared.Support.WebView;
 using Services.Shared;
+using SocFund.Services;
+using Router.SocFund;
 using StreamProvider.NetImpl;
 using TempFldOperator.Di;
 using TempFldOperator.Interfaces.Settings.Impl;
@@ -39,10 +41,10 @@ using TempFldOperator.Interfaces.Settings.Impl;
 namespace WebModule.Tests
 {
     /// <summary>
-    /// The web module's host as 082's AppBuilder makes it, with the parts of the department screens' shared layer,
-    /// FSS's services and Cyrovel's services and router: 082's registrations that these parts use (fresh main and PoA
-    /// databases on the PostgreSQL stand-in, the EDO handler, the MK check and dictionaries, the crypto service on the
-    /// crypto engine's stand-in, the session temp folder) and AddAspNetService on a free port of this machine.
+    /// The web module's host as 082's AppBuilder makes it, with the parts of the department screens' shared layer and
+    /// the departments' services and routers: 082's registrations that these parts use (fresh main and PoA databases on
+    /// the PostgreSQL stand-in, the EDO handler, the MK check and dictionaries, the crypto service on the crypto engine's
+    /// stand-in, the session temp folder) and AddAspNetService on a free port of this machine.
     /// </summary>
     internal sealed class SharedLayerHost : IAsyncDisposable
     {
@@ -64,6 +66,7 @@ namespace WebModule.Tests
                     .AddSharedService().AddCommonHandler().AddFssService()
                     .AddRpnService().AddRpnRouter().AddMkHandler()
                     .AddCyrovelService().AddCyrovelRouter()
+                    .AddSocFundService().AddSocFundRouter()
                     .AddMkProxy(Config).AddSingleton<IMkProvider, MkOnlineTests.NoDesktopMk>()
                     .AddSingleton<IIxdeTro>(IxdeTroFactory.Create(null, null, null))
                     .AddTempFldOperator(new TempFldSettings { TempFolderPath = Config.FoldersSettings.PathToTempFolder })

@@ -27,6 +27,9 @@ namespace Services.Shared.Models
         ReportingPeriodOrderBy,
         DepartmentCodeOrderBy,
         CodeOrderBy,
-        FileNameOrderBy
+        FileNameOrderBy,
+
+        // SocFund's name of the send-date column
+        Date
     }
 }
