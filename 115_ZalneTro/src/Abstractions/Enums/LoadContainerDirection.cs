@@ -13,9 +13,12 @@ namespace ZalneTro.Abstractions.Enums
         ///     Исходящий (создан для отправки)
         /// </summary>
         Out,
+        /// <summary>
+        ///     Входящий, уже расшифрованный входным обработчиком: о шифровании документа говорит его признак
+        /// </summary>
+        Input,
 
         Incoming = In,
-        Input = In,
         FromTk = In,
         FromSource = In,
         ReadSign = In,
