@@ -5,6 +5,8 @@ using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
+using Common.Interfaces.Enums;
+using Db.Common.Helpers;
 using Db.Interfaces.Entities.MainDb.Common;
 using Db.Interfaces.Entities.MainDb.Directions;
 using Db.Interfaces.Entities.MainDb.DocFlows.Cyrovel;
@@ -79,14 +81,109 @@ namespace WebModule.Tests
             await Receive(path);
 
             var docFlow = await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<CyrovelDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId));
-            Assert.IsNotNull(docFlow);
-            TestContext.Out.WriteLine(Newtonsoft.Json.JsonConvert.SerializeObject(docFlow, Newtonsoft.Json.Formatting.Indented));
-            var trans = await _host.InScope(p => p.GetRequiredService<ITransactionsRepo<CyrovelDocFlow, CyrovelTransInfo>>().FindAllByWhereAsync(q => q.DocFlowId == docFlow.Id));
-            foreach (var t in trans) TestContext.Out.WriteLine(Newtonsoft.Json.JsonConvert.SerializeObject(t, Newtonsoft.Json.Formatting.Indented, new Newtonsoft.Json.JsonSerializerSettings{ReferenceLoopHandling=Newtonsoft.Json.ReferenceLoopHandling.Ignore}));
+            Assert.AreEqual((DocFlowState.Approved, true, "4500", "12345678", "Тема"), (docFlow.DocFlowState, docFlow.IsVisible, docFlow.DepartmentCode, docFlow.Okpo, docFlow.DocFlowName));
+            await _host.InScope(async p =>
+            {
+                var transactions = p.GetRequiredService<ITransactionsRepo<CyrovelDocFlow, CyrovelTransInfo>>();
+                var letter = await transactions.GetFirstWhereAsync(q => q.DocFlowId == docFlow.Id);
+                var document = await transactions.GetMainDocument(letter.Id);
+                Assert.AreEqual((1, "letter.txt"), (letter.TransCode, document.FileName));
+                Assert.AreEqual((true, _certs.SenderThumb), (document.SignInfos.Single().SignOk, document.SignInfos.Single().CertThumb));
+                // The department's certificate is kept for the answers.
+                Assert.IsTrue(await p.GetRequiredService<ICertRepo>().CertExistByThumb(_certs.SenderThumb));
+            });
         }
 
         [Test]
         public async Task FssReportIsBuiltSignedAndEncryptedToTheFund()
+        {
+            var (result, saved) = await SendFssReport();
+
+            var sent = File.ReadAllBytes(saved);
+            var name = Header(result.MailHeader, "FileName");
+            var parsed = _host.Provider.GetRequiredService<IPackageNameParser>().ParseName(name);
+            Assert.AreSame(Departments.FSS.DocFlow.Report.TransactionType.Report, parsed.TransactionType);
+            Assert.AreEqual("tax.7701000001", parsed.SenderId);
+            Assert.AreEqual("fss@mail", Header(result.MailHeader, "To"));
+
+            var docFlowId = await ReceiveSent(saved, name);
+            var docFlow = await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<FssDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId));
+            Assert.AreEqual(("7701000001", "report.xml", "4-ФСС"), (docFlow.Rns, docFlow.Filename, docFlow.DocFlowName));
+            var report = await _host.InScope(p => p.GetRequiredService<ITransactionsRepo<FssDocFlow, FssTransInfo>>().GetFirstWhereAsync(q => q.DocFlowId == docFlow.Id));
+            Assert.AreEqual((1, DocFlowState.Approved), (report.TransCode, report.State));
+
+            // Only the fund's key is left: the report still opens, so it was encrypted to the fund's certificate.
+            _certs.Remove("recipient");
+            await _host.InScope(async p =>
+            {
+                var container = await p.GetRequiredService<IContainerLoader>().LoadContainerOriginal(name, new MemoryStream(sent));
+                Assert.IsTrue(container.Documents.Single(q => q.DocumentType == Departments.FSS.DocFlow.Report.DocumentType.Report).IsDocEncrypted);
+                await container.UnpackAndDecrypt(null, LoadContainerDirection.In);
+                var signer = (await p.GetRequiredService<ICheckSignManager>().CheckSign(container)).SelectMany(q => q.Signs).First().VerifyResult.Signers.Single();
+                Assert.IsTrue(signer.IsValidSign);
+                Assert.AreEqual(_certs.RecipientThumb, signer.SignerCert.Thumbprint);
+            });
+        }
+
+        [Test]
+        public async Task FssResultOfTheReportIsStoredOnItsDocFlow()
+        {
+            var (result, saved) = await SendFssReport();
+            var docFlowId = await ReceiveSent(saved, Header(result.MailHeader, "FileName"));
+
+            var path = await Incoming(Departments.FSS.DocFlow.Report.TransactionType.DownloadResult, docFlowId,
+                new Subject { Type = "фсс", Id = "fss" }, new Subject { Type = "страхователь", Id = "tax.7701000001" },
+                (Departments.FSS.DocFlow.Report.DocumentType.AcceptanceForProcessingNotification, "protocol.xml", "<протокол>принят</протокол>"));
+            await Receive(path);
+
+            var docFlow = await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<FssDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId));
+            Assert.AreEqual(DocFlowState.Approved, docFlow.DocFlowState);
+            var answer = await _host.InScope(p => p.GetRequiredService<ITransactionsRepo<FssDocFlow, FssTransInfo>>().GetFirstWhereAsync(q => q.DocFlowId == docFlow.Id && q.TransCode == 5));
+            Assert.AreEqual(DocFlowState.Approved, answer.State);
+            var protocol = await _host.InScope(p => p.GetRequiredService<ITransactionsRepo<FssDocFlow, FssTransInfo>>().GetMainDocument(answer.Id));
+            Assert.AreEqual("protocol.xml", protocol.FileName);
+            Assert.AreEqual((true, _certs.SenderThumb), (protocol.SignInfos.Single().SignOk, protocol.SignInfos.Single().CertThumb));
+        }
+
+        [Test]
+        public async Task FssDeliveryNoticeIsResignedByTheSubscriber()
+        {
+            var (result, saved) = await SendFssReport();
+            var docFlowId = await ReceiveSent(saved, Header(result.MailHeader, "FileName"));
+            var path = await Incoming(Departments.FSS.DocFlow.Report.TransactionType.DownloadNotice, docFlowId,
+                new Subject { Type = "фсс", Id = "fss" }, new Subject { Type = "страхователь", Id = "tax.7701000001" },
+                (Departments.FSS.DocFlow.Report.DocumentType.DownloadNotice, "notice.xml", "<извещение>доставлен</извещение>"));
+            await Receive(path, "mid-3");
+            var answer = Path.Combine(_host.Root, "answer.zip");
+
+            var header = (await _host.InScope(p => p.GetRequiredService<IOutputHandlerFacade>().CreateResign(new ResignCreateParamBasedOn
+            {
+                BaseContainerName = Path.GetFileName(path), BaseContainerPath = path, BaseContainerMid = "mid-3", DocFlowId = docFlowId,
+                Info = new BaseCreateInfo { TransactionType = Departments.FSS.DocFlow.Report.TransactionType.DownloadNotice, BoxName = Box, SavePath = answer }
+            }))).MailHeader;
+
+            Assert.AreEqual("mid-3", Header(header, "X-Parent-Mid"));
+            await _host.InScope(async p =>
+            {
+                var loader = p.GetRequiredService<IContainerLoader>();
+                var notice = await loader.LoadContainer("notice.zip", File.OpenRead(path), LoadContainerDirection.Out);
+                var container = await loader.LoadContainer(Header(header, "FileName"), File.OpenRead(answer), LoadContainerDirection.Out);
+                Assert.AreSame(Departments.FSS.DocFlow.Report.TransactionType.DownloadNoticeNotice, container.Package.TransactionType);
+                Assert.AreEqual(docFlowId, container.Package.DocFlowId);
+                // The subscriber signs the fund's signature of the notice; the answer carries the signature alone.
+                var signature = container.Documents.Single().DigitalSignatures.Single().Content;
+                var signed = notice.Documents.Single().DigitalSignatures.Single().Content;
+                signed.Position = signature.Position = 0;
+                var signer = p.GetRequiredService<IIxdeTro>().VerifySign.Pkcs7.VerifyDetached(signed, signature, null).Signers.Single();
+                Assert.AreEqual((true, _certs.RecipientThumb), (signer.IsValidSign, signer.SignerCert.Thumbprint));
+            });
+        }
+
+        /// <summary>
+        /// A 4-FSS report from its form file, as the host asks for it; the request gives the insurer's registration
+        /// number.
+        /// </summary>
+        private async Task<(IOutputHandlerResult Result, string Saved)> SendFssReport()
         {
             await Seed(async p =>
             {
@@ -112,31 +209,7 @@ namespace WebModule.Tests
                 AttachmentsInfo = new List<IRegulationDocumentInfo>(),
                 AdditionalData = new Dictionary<string, string> { ["fc_rns"] = "7701000001" }
             }));
-
-            var sent = File.ReadAllBytes(saved);
-            var name = Header(result.MailHeader, "FileName");
-            var parsed = _host.Provider.GetRequiredService<IPackageNameParser>().ParseName(name);
-            Assert.AreSame(Departments.FSS.DocFlow.Report.TransactionType.Report, parsed.TransactionType);
-            Assert.AreEqual("tax.7701000001", parsed.SenderId);
-            Assert.AreEqual("fss@mail", Header(result.MailHeader, "To"));
-
-            var docFlowId = await ReceiveSent(saved, name);
-            var docFlow = await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<FssDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId));
-            Assert.AreEqual("7701000001", docFlow.Rns);
-            TestContext.Out.WriteLine(Newtonsoft.Json.JsonConvert.SerializeObject(docFlow, Newtonsoft.Json.Formatting.Indented));
-
-            // Only the fund's key is left: the report still opens, so it was encrypted to the fund's certificate.
-            _certs.Remove("recipient");
-            await _host.InScope(async p =>
-            {
-                var container = await p.GetRequiredService<IContainerLoader>().LoadContainerOriginal(name, new MemoryStream(sent));
-                var report = container.Documents.Single(q => q.DocumentType == Departments.FSS.DocFlow.Report.DocumentType.Report);
-                Assert.IsTrue(report.IsDocEncrypted);
-                await container.UnpackAndDecrypt(null, LoadContainerDirection.In);
-                var signer = (await p.GetRequiredService<ICheckSignManager>().CheckSign(container)).SelectMany(q => q.Signs).First().VerifyResult.Signers.Single();
-                Assert.IsTrue(signer.IsValidSign);
-                Assert.AreEqual(_certs.RecipientThumb, signer.SignerCert.Thumbprint);
-            });
+            return (result, saved);
         }
 
         private static string Header(string header, string name) =>

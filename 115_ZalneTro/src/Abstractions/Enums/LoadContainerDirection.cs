@@ -21,7 +21,7 @@ namespace ZalneTro.Abstractions.Enums
         Incoming = In,
         FromTk = In,
         FromSource = In,
-        ReadSign = In,
+        ReadSign = Input,
         Request = In,
         OwnFormat = In,
         Send = Out,

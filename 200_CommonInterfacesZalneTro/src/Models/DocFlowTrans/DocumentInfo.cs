@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 using Common.Interfaces.Models.Common;
 using ZalneTro.Abstractions.Abstract;
 
@@ -17,6 +18,10 @@ namespace Common.Interfaces.Models.DocFlowTrans
 
         public List<SignInfo> SignInfos { get; set; }
 
+        /// <summary>
+        /// Тип документа; в описании транзакции в БД хранится его код (<see cref="Code"/>).
+        /// </summary>
+        [JsonIgnore]
         public DocumentType DocumentType { get; set; }
 
         /// <summary>
