@@ -1,7 +1,8 @@
 // Stand-in for the MK-Online service's checker: reads the batch zip that 051_OnMkBatchCreationLite builds
 // (batch_desc.json plus the documents sent inside the zip; documents sent through the content storage are taken from
 // there), checks every document that is not ignored by the kind its file name declares (.xml: well-formed XML whose
-// ИдФайл, where given, is the file's name; .txt: plain text) and answers with the protocol and the dictionaries of
+// ИдФайл, where given, is the file's name; .txt: plain text; one that the client sends no content for, by its rule
+// for kinds that are not checked, is listed unchecked) and answers with the protocol and the dictionaries of
 // OnlineMkResultDto (195): per document its main flag, the codes the batch declared for it, the КНД found and each error.
 using System;
 using System.Collections.Generic;
@@ -69,13 +70,13 @@ namespace MkOnlineServer
                     SourceFileProviderType.MitaTro => storedContent(document.SourceOfFileToCheck),
                     _ => null
                 };
-                string error;
-                if (content == null)
+                string error = null;
+                if (content == null && document.DocumentProviderType != SourceFileProviderType.None)
                 {
                     result.HasTechnicalError = true;
                     error = "The document's content was not received";
                 }
-                else
+                else if (content != null)
                 {
                     error = CheckKind(document.FileName, content, pairs);
                 }

@@ -11,6 +11,8 @@ using Db.Interfaces.Entities.MainDb.Common;
 using Db.Interfaces.Entities.MainDb.Directions;
 using Db.Interfaces.Entities.MainDb.DocFlows.Cyrovel;
 using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
+using Db.Interfaces.Entities.MainDb.DocFlows.Rpn;
+using Db.Interfaces.Entities.MainDb.DocFlows.SocFund;
 using Db.Interfaces.MainDb.Base;
 using Db.Interfaces.MainDb.Repo.Common;
 using Db.Interfaces.MainDb.Repo.Directions;
@@ -18,7 +20,10 @@ using EdoHandler.MessageHandler.Interface.Factories.Preparer.Container.Container
 using EdoHandler.MessageHandler.Interface.Models;
 using EdoHandler.MessageHandler.Models;
 using EdoHandler.MessageHandlerFacade.Interface;
+using EdoHandler.Regulations.Interfaces.Factories.Handlers;
 using EdoHandler.Regulations.Interfaces.Handlers.PackageNameParser;
+using EdoHandler.Regulations.Models.DbDocFlowsAdapter;
+using EdoHandler.Regulations.Models.DbDocFlowsAdapter.Departments;
 using IxdeTro.Interface.Base;
 using IxdeTro.Interface.Data.InternalAbstract;
 using Microsoft.Extensions.DependencyInjection;
@@ -95,6 +100,30 @@ namespace WebModule.Tests
         }
 
         [Test]
+        public async Task RpnLetterIsStored()
+        {
+            await Seed(p => p.GetRequiredService<IDirectionsRpnRepo>().InsertAsync(new RpnDirection
+            {
+                BoxName = Box, AbonentId = "7701000001770101001", AbonentCertificateThumb = _certs.RecipientThumb, OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(1)
+            }));
+            var docFlowId = Guid.NewGuid().ToString();
+            var path = await Incoming(Departments.RPN.DocFlow.LetterRpn.TransactionType.LetterRpn, docFlowId,
+                new Subject { Type = "РПН", Id = "rpn" }, new Subject { Type = "природопользователь", Id = "np.7701000001770101001" },
+                (Departments.RPN.DocFlow.LetterRpn.DocumentType.LetterRpn, "letter.txt", "Письмо природопользователю"));
+
+            await Receive(path);
+
+            var docFlow = await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<RpnDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId));
+            Assert.AreEqual((DocFlowState.Approved, true, "Входящее письмо"), (docFlow.DocFlowState, docFlow.IsVisible, docFlow.DocFlowName));
+            var document = await _host.InScope(async p =>
+            {
+                var transactions = p.GetRequiredService<ITransactionsRepo<RpnDocFlow, RpnTransInfo>>();
+                return await transactions.GetMainDocument((await transactions.GetFirstWhereAsync(q => q.DocFlowId == docFlow.Id && q.TransCode == 1)).Id);
+            });
+            Assert.AreEqual(("letter.txt", true), (document.FileName, document.SignInfos.Single().SignOk));
+        }
+
+        [Test]
         public async Task FssReportIsBuiltSignedAndEncryptedToTheFund()
         {
             var (result, saved) = await SendFssReport();
@@ -112,17 +141,50 @@ namespace WebModule.Tests
             var report = await _host.InScope(p => p.GetRequiredService<ITransactionsRepo<FssDocFlow, FssTransInfo>>().GetFirstWhereAsync(q => q.DocFlowId == docFlow.Id));
             Assert.AreEqual((1, DocFlowState.Approved), (report.TransCode, report.State));
 
-            // Only the fund's key is left: the report still opens, so it was encrypted to the fund's certificate.
-            _certs.Remove("recipient");
-            await _host.InScope(async p =>
+            await SentToTheDepartment(sent, name, Departments.FSS.DocFlow.Report.DocumentType.Report);
+        }
+
+        [Test]
+        public async Task StatReportIsBuiltSignedAndEncryptedToTheTogs()
+        {
+            await Seed(async p =>
             {
-                var container = await p.GetRequiredService<IContainerLoader>().LoadContainerOriginal(name, new MemoryStream(sent));
-                Assert.IsTrue(container.Documents.Single(q => q.DocumentType == Departments.FSS.DocFlow.Report.DocumentType.Report).IsDocEncrypted);
-                await container.UnpackAndDecrypt(null, LoadContainerDirection.In);
-                var signer = (await p.GetRequiredService<ICheckSignManager>().CheckSign(container)).SelectMany(q => q.Signs).First().VerifyResult.Signers.Single();
-                Assert.IsTrue(signer.IsValidSign);
-                Assert.AreEqual(_certs.RecipientThumb, signer.SignerCert.Thumbprint);
+                await p.GetRequiredService<IDirectionsPfrRepo>().InsertAsync(new PfrDirections
+                {
+                    BoxName = Box, Type = 3, Destination = "4500", RegNo = "12345678", OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(1)
+                });
+                await p.GetRequiredService<IOrgCertRepo>().InsertAsync(new OrgCert { BoxName = Box, Destination = "4500", Thumb = _certs.SenderThumb });
+                await DepartmentCertificate(p);
             });
+            var form = Path.Combine(_host.Root, "stat.xml");
+            File.WriteAllText(form, "<?xml version=\"1.0\" encoding=\"utf-8\"?><report><title><item name=\"okpo\" value=\"12345678\"/></title></report>");
+            var saved = Path.Combine(_host.Root, "stat-out.zip");
+
+            var result = await _host.InScope(p => p.GetRequiredService<IOutputHandlerFacade>().CreateOutputMessageFiles(new ContainerCreateParam
+            {
+                Info = new BaseCreateInfo { TransactionType = Departments.CYROVEL.DocFlow.Report.TransactionType.Report, BoxName = Box, SavePath = saved },
+                MainDocumentInfo = new RegulationDocumentInfo
+                {
+                    Info = new EdoHandler.MessageHandler.Models.FileInfo { FilePath = form, OriginalFileName = "stat.xml" },
+                    Type = Departments.CYROVEL.DocFlow.Report.DocumentType.Report
+                },
+                AttachmentsInfo = new List<IRegulationDocumentInfo>(),
+                AdditionalData = new Dictionary<string, string> { ["fc_togs"] = "4500", ["fc_okpo"] = "12345678", ["fc_okud"] = "0601013", ["fc_form_name"] = "П-1" }
+            }));
+
+            var sent = File.ReadAllBytes(saved);
+            var name = Header(result.MailHeader, "FileName");
+            var parsed = _host.Provider.GetRequiredService<IPackageNameParser>().ParseName(name);
+            Assert.AreEqual((Departments.CYROVEL.DocFlow.Report.TransactionType.Report, "jalmevo.12345678", "4500"),
+                ((ZalneTro.Abstractions.Abstract.TransactionType)parsed.TransactionType, parsed.SenderId, parsed.ReceiverId));
+            Assert.AreEqual(("stat@mail", "П-1"), (Header(result.MailHeader, "To"), Header(result.MailHeader, "X-File-Type")));
+
+            var docFlowId = await ReceiveSent(saved, name);
+            var docFlow = await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<CyrovelDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId));
+            Assert.AreEqual(("4500", "stat.xml"), (docFlow.DepartmentCode, docFlow.Filename));
+            var report = await _host.InScope(p => p.GetRequiredService<ITransactionsRepo<CyrovelDocFlow, CyrovelTransInfo>>().GetFirstWhereAsync(q => q.DocFlowId == docFlow.Id));
+            Assert.AreEqual(1, report.TransCode);
+            await SentToTheDepartment(sent, name, Departments.CYROVEL.DocFlow.Report.DocumentType.Report);
         }
 
         [Test]
@@ -210,6 +272,59 @@ namespace WebModule.Tests
                 AdditionalData = new Dictionary<string, string> { ["fc_rns"] = "7701000001" }
             }));
             return (result, saved);
+        }
+
+        [Test]
+        public async Task SocFundProcessingResultIsStoredOnTheEfsDocFlow()
+        {
+            var docFlowId = Guid.NewGuid().ToString();
+            await Seed(async p =>
+            {
+                await p.GetRequiredService<IDirectionsPfrRepo>().InsertAsync(new PfrDirections
+                {
+                    BoxName = Box, Type = 2, RegNo = "087001000001", Etk = 1, Destination = "PFR-001", OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(1)
+                });
+                await p.GetRequiredService<IOrgCertRepo>().InsertAsync(new OrgCert { BoxName = Box, Destination = "PFR-001", Thumb = _certs.SenderThumb });
+                // The EFS-1 report's doc flow as its sending left it (the format check that describes an EFS report
+                // is the host's MK, which the stand-in does not stand in for).
+                await p.GetRequiredService<IDbDocFlowsAdapterFactory>().GetProvider(Departments.DepartmentType.Pfr).SaveContentToDb(new DbDocFlowsAdapterData
+                {
+                    BoxName = Box, DocFlowId = docFlowId, DocFlowType = Departments.PFR.DocFlow.DocFlowType.ReportEfs, Description = "ЕФС-1",
+                    FileName = "efs.xml", SendDate = DateTime.Now, SupportObject = new SocFundDocFlowAdapterData { Rns = "087001000001" }
+                });
+            });
+            var path = await Incoming(Departments.PFR.DocFlow.ReportEfs.TransactionType.ProcessingResult, docFlowId,
+                new Subject { Type = "ПФР", Id = "PFR-001" }, new Subject { Type = "страхователь", Id = "087001000001" },
+                (Departments.PFR.DocFlow.ReportEfs.DocumentType.ChekingResult, "protocol.xml", "<протокол>принят</протокол>"));
+
+            await Receive(path);
+
+            var docFlow = await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<SocFundDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId));
+            Assert.AreEqual(DocFlowState.Approved, docFlow.DocFlowState);
+            var protocol = await _host.InScope(async p =>
+            {
+                var transactions = p.GetRequiredService<ITransactionsRepo<SocFundDocFlow, SocFundTransInfo>>();
+                return await transactions.GetMainDocument((await transactions.GetFirstWhereAsync(q => q.DocFlowId == docFlow.Id && q.TransCode == 5)).Id);
+            });
+            Assert.AreEqual("protocol.xml", protocol.FileName);
+        }
+
+        /// <summary>
+        /// With only the department's key left the document still opens, so it was encrypted to the department's
+        /// certificate; it is signed by the subscriber's.
+        /// </summary>
+        private async Task SentToTheDepartment(byte[] sent, string name, DocumentType type)
+        {
+            _certs.Remove("recipient");
+            await _host.InScope(async p =>
+            {
+                var container = await p.GetRequiredService<IContainerLoader>().LoadContainerOriginal(name, new MemoryStream(sent));
+                Assert.IsTrue(container.Documents.Single(q => q.DocumentType == type).IsDocEncrypted);
+                await container.UnpackAndDecrypt(null, LoadContainerDirection.In);
+                var document = container.Documents.Single(q => q.DocumentType == type);
+                var signer = (await p.GetRequiredService<ICheckSignManager>().CheckSign(container.Package.TransactionType, document)).Single().VerifyResult.Signers.Single();
+                Assert.AreEqual((true, _certs.RecipientThumb), (signer.IsValidSign, signer.SignerCert.Thumbprint));
+            });
         }
 
         private static string Header(string header, string name) =>
