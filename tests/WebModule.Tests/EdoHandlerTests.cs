@@ -16,9 +16,13 @@ using Db.Interfaces.Entities.MainDb.DocFlows.SocFund;
 using Db.Interfaces.MainDb.Base;
 using Db.Interfaces.MainDb.Repo.Common;
 using Db.Interfaces.MainDb.Repo.Directions;
+using EdoHandler.MessageHandler.Exceptions;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.Container.ContainerHandler;
+using EdoHandler.MessageHandler.Interface.Factories.Preparer.Reindexation;
 using EdoHandler.MessageHandler.Interface.Models;
+using EdoHandler.MessageHandler.Interface.Models.Unformal;
 using EdoHandler.MessageHandler.Models;
+using EdoHandler.MessageHandler.Models.Unformal;
 using EdoHandler.MessageHandlerFacade.Interface;
 using EdoHandler.Regulations.Interfaces.Factories.Handlers;
 using EdoHandler.Regulations.Interfaces.Handlers.PackageNameParser;
@@ -26,6 +30,7 @@ using EdoHandler.Regulations.Models.DbDocFlowsAdapter;
 using EdoHandler.Regulations.Models.DbDocFlowsAdapter.Departments;
 using IxdeTro.Interface.Base;
 using IxdeTro.Interface.Data.InternalAbstract;
+using IxdeTro.Interface.Exceptions;
 using Microsoft.Extensions.DependencyInjection;
 using NUnit.Framework;
 using ZalneTro.Abstractions.Abstract;
@@ -55,12 +60,14 @@ namespace WebModule.Tests
         private const string Box = "box1";
         private TestCertStore _certs;
         private EdoHost _host;
+        private (string Name, string Text) _changedAfterSigning;
 
         [SetUp]
         public void SetUp()
         {
             _certs = new TestCertStore();
             _host = new EdoHost();
+            _changedAfterSigning = default;
         }
 
         [TearDown]
@@ -73,15 +80,7 @@ namespace WebModule.Tests
         [Test]
         public async Task CyrovelLetterIsStored()
         {
-            await Seed(p => p.GetRequiredService<IDirectionsPfrRepo>().InsertAsync(new PfrDirections
-            {
-                BoxName = Box, Type = 3, Destination = "4500", RegNo = "12345678", OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(1)
-            }));
-            var docFlowId = Guid.NewGuid().ToString();
-            var path = await Incoming(Departments.CYROVEL.DocFlow.LetterAgencyFSGS.TransactionType.Letter, docFlowId,
-                new Subject { Type = "ТОГС", Id = "4500" }, new Subject { Type = "респондент", Id = "1.12345678" },
-                (Departments.CYROVEL.DocFlow.LetterAgencyFSGS.DocumentType.Letter, "letter.txt", "Письмо респонденту"),
-                (Departments.CYROVEL.DocFlow.LetterAgencyFSGS.DocumentType.LetterDescription, "desc.xml", "<описание><тема>Тема</тема></описание>"));
+            var (path, docFlowId) = await CyrovelLetter();
 
             await Receive(path);
 
@@ -149,11 +148,7 @@ namespace WebModule.Tests
         {
             await Seed(async p =>
             {
-                await p.GetRequiredService<IDirectionsPfrRepo>().InsertAsync(new PfrDirections
-                {
-                    BoxName = Box, Type = 3, Destination = "4500", RegNo = "12345678", OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(1)
-                });
-                await p.GetRequiredService<IOrgCertRepo>().InsertAsync(new OrgCert { BoxName = Box, Destination = "4500", Thumb = _certs.SenderThumb });
+                await StatDirection(p);
                 await DepartmentCertificate(p);
             });
             var form = Path.Combine(_host.Root, "stat.xml");
@@ -185,6 +180,45 @@ namespace WebModule.Tests
             var report = await _host.InScope(p => p.GetRequiredService<ITransactionsRepo<CyrovelDocFlow, CyrovelTransInfo>>().GetFirstWhereAsync(q => q.DocFlowId == docFlow.Id));
             Assert.AreEqual(1, report.TransCode);
             await SentToTheDepartment(sent, name, Departments.CYROVEL.DocFlow.Report.DocumentType.Report);
+        }
+
+        [Test]
+        public async Task UnformalLetterIsBuiltWithItsAttachment()
+        {
+            await Seed(StatDirection);
+            var attachment = Path.Combine(_host.Root, "scan.pdf");
+            File.WriteAllBytes(attachment, Encoding.ASCII.GetBytes("%PDF-1.4 scan"));
+            var saved = Path.Combine(_host.Root, "unformal.zip");
+
+            await _host.InScope(p => p.GetRequiredService<IOutputHandlerFacade>().CreateUnformalPackage(new UnformalContainerParams
+            {
+                TransactionType = Departments.CYROVEL.DocFlow.LetterRespondent.TransactionType.Letter, BoxName = Box, SavePath = saved,
+                AdditionalData = new Dictionary<string, string> { ["fc_togs"] = "4500", ["fc_okpo"] = "12345678" },
+                MailFiles = new List<IMailFile>
+                {
+                    new MailFile { DocumentType = Departments.CYROVEL.DocFlow.LetterRespondent.DocumentType.LetterDescription, FileContent = "Запрос" },
+                    new MailFile { DocumentType = Departments.CYROVEL.DocFlow.LetterRespondent.DocumentType.Letter, FileContent = "Текст письма" }
+                },
+                AttachmentsInfo = new List<IRegulationDocumentInfo>
+                {
+                    new RegulationDocumentInfo
+                    {
+                        Info = new EdoHandler.MessageHandler.Models.FileInfo { FilePath = attachment, OriginalFileName = "scan.pdf" },
+                        Type = Departments.CYROVEL.DocFlow.LetterRespondent.DocumentType.LetterApplication
+                    }
+                }
+            }));
+
+            await _host.InScope(async p =>
+            {
+                var container = await p.GetRequiredService<IContainerLoader>().LoadContainer("unformal.zip", File.OpenRead(saved), LoadContainerDirection.Out);
+                Assert.AreSame(Departments.CYROVEL.DocFlow.LetterRespondent.TransactionType.Letter, container.Package.TransactionType);
+                Assert.AreEqual(("jalmevo.12345678", "4500"), (container.Package.Sender.Id, container.Package.Receiver.Id));
+                string Text(DocumentType type) => new StreamReader(container.Documents.Single(q => q.DocumentType == type).Content, Encoding.GetEncoding(1251)).ReadToEnd();
+                Assert.AreEqual("%PDF-1.4 scan", Text(Departments.CYROVEL.DocFlow.LetterRespondent.DocumentType.LetterApplication));
+                Assert.AreEqual("Текст письма", Text(Departments.CYROVEL.DocFlow.LetterRespondent.DocumentType.Letter));
+                StringAssert.Contains("<тема>Запрос</тема>", Text(Departments.CYROVEL.DocFlow.LetterRespondent.DocumentType.LetterDescription));
+            });
         }
 
         [Test]
@@ -239,6 +273,17 @@ namespace WebModule.Tests
                 var signer = p.GetRequiredService<IIxdeTro>().VerifySign.Pkcs7.VerifyDetached(signed, signature, null).Signers.Single();
                 Assert.AreEqual((true, _certs.RecipientThumb), (signer.IsValidSign, signer.SignerCert.Thumbprint));
             });
+        }
+
+        [Test]
+        public async Task FssDocFlowsHaveNoReindexation()
+        {
+            var (result, saved) = await SendFssReport();
+            await ReceiveSent(saved, Header(result.MailHeader, "FileName"));
+
+            // Only the statistics agency's reports are reindexed.
+            Assert.ThrowsAsync<NotSupportedReindexationException>(() =>
+                _host.InScope(p => p.GetRequiredService<IReindexateCaller>().ReindexateAsync(Departments.DepartmentType.Fss, Box)));
         }
 
         /// <summary>
@@ -342,6 +387,18 @@ namespace WebModule.Tests
         }
 
         /// <summary>
+        /// The box's exchange with TOGS 4500 as respondent 12345678, with the TOGS's certificate.
+        /// </summary>
+        private async Task StatDirection(IServiceProvider p)
+        {
+            await p.GetRequiredService<IDirectionsPfrRepo>().InsertAsync(new PfrDirections
+            {
+                BoxName = Box, Type = 3, Destination = "4500", RegNo = "12345678", OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(1)
+            });
+            await p.GetRequiredService<IOrgCertRepo>().InsertAsync(new OrgCert { BoxName = Box, Destination = "4500", Thumb = _certs.SenderThumb });
+        }
+
+        /// <summary>
         /// The department's certificate as the main database holds it for a direction.
         /// </summary>
         private async Task DepartmentCertificate(IServiceProvider p)
@@ -351,6 +408,51 @@ namespace WebModule.Tests
             {
                 Thumb = _certs.SenderThumb.ToLower(), Cn = "sender", Content = cert.RawData, Before = cert.NotBefore, After = cert.NotAfter, CodeImns = "-"
             });
+        }
+
+        [Test]
+        public async Task ContainerNotEncryptedToTheSubscriberIsRefusedAndNothingStored()
+        {
+            var (path, docFlowId) = await CyrovelLetter();
+            var original = File.ReadAllBytes(path);
+            _certs.Remove("recipient");
+
+            Assert.ThrowsAsync<IxdeTroException>(() => Receive(path));
+
+            CollectionAssert.AreEqual(original, File.ReadAllBytes(path));
+            Assert.IsNull(await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<CyrovelDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId)));
+        }
+
+        [Test]
+        public async Task LetterWhoseSignatureDoesNotCheckIsStoredWithTheFailedSignature()
+        {
+            _changedAfterSigning = ("letter.txt", "Письмо, изменённое после подписи");
+            var (path, docFlowId) = await CyrovelLetter();
+
+            await Receive(path);
+
+            // The signature's check is recorded with the document; the letter is stored all the same.
+            var document = await _host.InScope(async p =>
+            {
+                var transactions = p.GetRequiredService<ITransactionsRepo<CyrovelDocFlow, CyrovelTransInfo>>();
+                var docFlow = await p.GetRequiredService<IDocFlowsRepo<CyrovelDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId);
+                return await transactions.GetMainDocument((await transactions.GetFirstWhereAsync(q => q.DocFlowId == docFlow.Id)).Id);
+            });
+            Assert.AreEqual((false, _certs.SenderThumb), (document.SignInfos.Single().SignOk, document.SignInfos.Single().CertThumb));
+        }
+
+        /// <summary>
+        /// A letter of the statistics agency to the box's respondent, with its direction in the main database.
+        /// </summary>
+        private async Task<(string Path, string DocFlowId)> CyrovelLetter()
+        {
+            await Seed(StatDirection);
+            var docFlowId = Guid.NewGuid().ToString();
+            var path = await Incoming(Departments.CYROVEL.DocFlow.LetterAgencyFSGS.TransactionType.Letter, docFlowId,
+                new Subject { Type = "ТОГС", Id = "4500" }, new Subject { Type = "респондент", Id = "1.12345678" },
+                (Departments.CYROVEL.DocFlow.LetterAgencyFSGS.DocumentType.Letter, "letter.txt", "Письмо респонденту"),
+                (Departments.CYROVEL.DocFlow.LetterAgencyFSGS.DocumentType.LetterDescription, "desc.xml", "<описание><тема>Тема</тема></описание>"));
+            return (path, docFlowId);
         }
 
         private async Task Seed(Func<IServiceProvider, Task> more)
@@ -408,6 +510,8 @@ namespace WebModule.Tests
                     document.Content = new MemoryStream(Encoding.UTF8.GetBytes(text));
                     if (transaction.TryGetCheckSignStrategy(type, out var check))
                         Assert.IsTrue(await p.GetRequiredService<ISignFactory>().Create(new Chooser<SignType, ISign>(check.Type), request).Sign(transaction, document));
+                    if (_changedAfterSigning.Name == name)
+                        document.Content = new MemoryStream(Encoding.UTF8.GetBytes(_changedAfterSigning.Text));
                     if (transaction.TryGetDecryptStrategy(type, out var decrypt))
                     {
                         Assert.IsTrue(await p.GetRequiredService<IEncryptFactory>().Create(new Chooser<EncryptionType, IEncrypt>(decrypt.Type), request).Encrypt(document));
