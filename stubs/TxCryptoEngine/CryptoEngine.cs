@@ -19,6 +19,8 @@ using NativeLibs.Interfaces.CommonObject.Enums;
 using NativeLibs.Interfaces.Enums;
 using NativeLibs.Interfaces.Handles;
 using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Crypto.Signers;
 using Org.BouncyCastle.Security;
 
 namespace TxCryptoEngine
@@ -200,13 +202,18 @@ namespace TxCryptoEngine
         {
             public IDigest Digest { get; init; }
 
+            /// <summary>
+            /// The private key of the provider that made the hash, if it has one.
+            /// </summary>
+            public AsymmetricKeyParameter Key { get; init; }
+
             public byte[] Value { get; set; }
         }
 
         public bool CryptCreateHash(SafeCryptProvHandle hProv, int algId, SafeKeyHandle hKey, CryptCreateHashFlags flags, out SafeHashHandle hHash)
         {
             var digest = GostCms.Digest(algId);
-            hHash = digest == null ? new SafeHashHandle() : new SafeHashHandle(NewHandle(new Hash { Digest = digest }));
+            hHash = digest == null ? new SafeHashHandle() : new SafeHashHandle(NewHandle(new Hash { Digest = digest, Key = Target<Provider>(hProv.DangerousGetHandle())?.Key }));
             return digest != null || Fail(NTE_BAD_ALGID);
         }
 
@@ -235,7 +242,32 @@ namespace TxCryptoEngine
 
         public bool CryptDestroyHash(IntPtr hHash) => FreeHandle(hHash);
 
-        public bool CryptSignHash(SafeHashHandle hHash, CryptKeySpec keySpec, string description, CryptSignAndVerifyHashFlags flags, byte[] signature, ref int signatureLen) => NotSupported();
+        /// <summary>
+        /// Signs the hash value with the key of the provider that made the hash: s and r, each of the key's size, in
+        /// the engine's little-endian order.
+        /// </summary>
+        public bool CryptSignHash(SafeHashHandle hHash, CryptKeySpec keySpec, string description, CryptSignAndVerifyHashFlags flags, byte[] signature, ref int signatureLen)
+        {
+            var hash = Target<Hash>(hHash.DangerousGetHandle());
+            if (hash?.Key is not ECPrivateKeyParameters key)
+                return Fail(NTE_NO_KEY);
+            var size = (key.Parameters.N.BitLength + 7) / 8;
+            var sr = new byte[2 * size];
+            if (signature != null)
+            {
+                var value = new byte[hash.Digest.GetDigestSize()];
+                var valueLen = value.Length;
+                CryptGetHashParam(hHash, 2, value, ref valueLen, 0);
+                var signer = new ECGost3410Signer();
+                signer.Init(true, key);
+                var rs = signer.GenerateSignature(value);
+                rs[1].ToByteArrayUnsigned().CopyTo(sr, size - rs[1].ToByteArrayUnsigned().Length);
+                rs[0].ToByteArrayUnsigned().CopyTo(sr, 2 * size - rs[0].ToByteArrayUnsigned().Length);
+                Array.Reverse(sr);
+            }
+            return CopyOut(sr, signature, ref signatureLen);
+        }
+
         public bool CryptVerifySignature(SafeHashHandle hHash, byte[] signature, int signatureLen, SafeKeyHandle hPubKey, string description, CryptSignAndVerifyHashFlags flags) => NotSupported();
 
         public byte[] GetEncodedDateTime(DateTime dateTime) =>

@@ -13,9 +13,11 @@ using Db.Interfaces.Entities.MainDb.DocFlows.Cyrovel;
 using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
 using Db.Interfaces.Entities.MainDb.DocFlows.Rpn;
 using Db.Interfaces.Entities.MainDb.DocFlows.SocFund;
+using Db.Interfaces.Entities.MainDb.Fss;
 using Db.Interfaces.MainDb.Base;
 using Db.Interfaces.MainDb.Repo.Common;
 using Db.Interfaces.MainDb.Repo.Directions;
+using Db.Interfaces.MainDb.Repo.Fss;
 using EdoHandler.MessageHandler.Exceptions;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.Container.ContainerHandler;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.Reindexation;
@@ -24,7 +26,9 @@ using EdoHandler.MessageHandler.Interface.Models.Unformal;
 using EdoHandler.MessageHandler.Models;
 using EdoHandler.MessageHandler.Models.Unformal;
 using EdoHandler.MessageHandlerFacade.Interface;
+using FssXmlDecl.Pvso.PvsoSoapSedo;
 using EdoHandler.Regulations.Interfaces.Factories.Handlers;
+using EdoHandler.Regulations.Interfaces.Handlers;
 using EdoHandler.Regulations.Interfaces.Handlers.PackageNameParser;
 using EdoHandler.Regulations.Models.DbDocFlowsAdapter;
 using EdoHandler.Regulations.Models.DbDocFlowsAdapter.Departments;
@@ -276,6 +280,58 @@ namespace WebModule.Tests
         }
 
         [Test]
+        public async Task FssNoticeIsConvertedAndItsReadingConfirmedThroughTheHostsSender()
+        {
+            await Seed(FssDirection);
+            var docFlowId = Guid.NewGuid().ToString("N");
+            var message = new SoapEnvelopePvsoSedo
+            {
+                Body = new SoapBodyPvsoSedo
+                {
+                    SedoMessage = new SedoMessage
+                    {
+                        Result = new SedoMessageResult
+                        {
+                            Uuid = "5e7a0c1e-0000-4000-8000-000000000001", MessageType = 1, MessageDate = DateTime.Now, RecipientId = "7701000001", NeedConfirm = true,
+                            Message = Convert.ToBase64String(Encoding.UTF8.GetBytes("<извещение>о страховом случае</извещение>"))
+                        }
+                    }
+                }
+            };
+            var envelope = new MemoryStream();
+            new System.Xml.Serialization.XmlSerializer(typeof(SoapEnvelopePvsoSedo)).Serialize(envelope, message);
+            var path = await Incoming(Departments.FSS.DocFlow.Notification.TransactionType.NoticeFSS, docFlowId,
+                new Subject { Type = "фсс", Id = "fss" }, new Subject { Type = "страхователь", Id = "tax.7701000001" },
+                (Departments.FSS.DocFlow.Notification.DocumentType.NoticeFSS, "notice.xml", Encoding.UTF8.GetString(envelope.ToArray())));
+            // The host's mail receiver keeps the notice in its tables for the conversion.
+            await _host.InScope(async p =>
+            {
+                await p.GetRequiredService<IFssTableRepo>().InsertAsync(new FssTable { DocFlowId = docFlowId, BoxName = Box, Date = DateTime.Now, Rns = "7701000001" });
+                await p.GetRequiredService<IEmailsRepo>().InsertAsync(new Emails { Id = "mail-1", MId = "mid-1", DocFlowId = docFlowId, DocType = 1, DateOf = DateTime.Now });
+                await p.GetRequiredService<IEmailFilesRepo>().InsertAsync(new EmailFile { EmailId = "mail-1", FileName = Path.GetFileName(path), Content = File.ReadAllBytes(path) });
+            });
+
+            await _host.InScope(p => p.GetRequiredService<IFssResponseSender>().SendResponse(docFlowId, Box));
+
+            // The notice was converted into its doc flow, and the reading confirmation went to the host's transport.
+            Assert.IsNotNull(await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<FssDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId)));
+            var sent = _host.Sent.FssResponses.Single();
+            Assert.AreEqual((Box, docFlowId, "2"), (sent.BoxName, Header(sent.Headers, "X-DocFlow-Id"), Header(sent.Headers, "X-Tran-Code")));
+            await _host.InScope(async p =>
+            {
+                var container = await p.GetRequiredService<IContainerLoader>().LoadContainer(Header(sent.Headers, "FileName"), new MemoryStream(sent.Content), LoadContainerDirection.Out);
+                Assert.AreSame(Departments.FSS.DocFlow.Notification.TransactionType.ReadingConfirmation, container.Package.TransactionType);
+                var envelope = System.Xml.Linq.XDocument.Load(container.Documents.Single().Content);
+                // Signed in its SOAP header with the subscriber's certificate, confirming the notice's message.
+                var subscriber = p.GetRequiredService<IIxdeTro>().IxdeTroCertificateOperations.OpenStore(StoreLocation.CurrentUser).FindByThumb(_certs.RecipientThumb);
+                Assert.AreEqual(Convert.ToBase64String(subscriber.RawData), envelope.Descendants().Single(q => q.Name.LocalName == "BinarySecurityToken").Value);
+                Assert.IsNotNull(envelope.Descendants().SingleOrDefault(q => q.Name.LocalName == "SignatureValue"));
+                var confirmation = Encoding.UTF8.GetString(Convert.FromBase64String(envelope.Descendants().Single(q => q.Name.LocalName == "message").Value));
+                StringAssert.Contains("<uuid>5e7a0c1e-0000-4000-8000-000000000001</uuid>", confirmation);
+            });
+        }
+
+        [Test]
         public async Task FssDocFlowsHaveNoReindexation()
         {
             var (result, saved) = await SendFssReport();
@@ -292,15 +348,7 @@ namespace WebModule.Tests
         /// </summary>
         private async Task<(IOutputHandlerResult Result, string Saved)> SendFssReport()
         {
-            await Seed(async p =>
-            {
-                await p.GetRequiredService<IDirectionsFssRepo>().InsertAsync(new FssDirection
-                {
-                    BoxName = Box, Rns = "7701000001", AbonentCertificateThumb = _certs.RecipientThumb, FssRegNo = "fss",
-                    FssCertificateThumb = _certs.SenderThumb, OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(1)
-                });
-                await DepartmentCertificate(p);
-            });
+            await Seed(FssDirection);
             var form = Path.Combine(_host.Root, "report.xml");
             File.WriteAllText(form, "<?xml version=\"1.0\" encoding=\"utf-8\"?><Файл><Документ КНД=\"1110018\"/></Файл>");
             var saved = Path.Combine(_host.Root, "out.zip");
@@ -384,6 +432,19 @@ namespace WebModule.Tests
             var copy = Path.Combine(_host.Root, name);
             File.Copy(path, copy);
             return (await Receive(copy)).DocFlowId;
+        }
+
+        /// <summary>
+        /// The box's exchange with the fund as insurer 7701000001, with the fund's certificate.
+        /// </summary>
+        private async Task FssDirection(IServiceProvider p)
+        {
+            await p.GetRequiredService<IDirectionsFssRepo>().InsertAsync(new Db.Interfaces.Entities.MainDb.Directions.FssDirection
+            {
+                BoxName = Box, Rns = "7701000001", AbonentCertificateThumb = _certs.RecipientThumb, FssRegNo = "fss",
+                FssCertificateThumb = _certs.SenderThumb, OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(1)
+            });
+            await DepartmentCertificate(p);
         }
 
         /// <summary>
@@ -508,7 +569,8 @@ namespace WebModule.Tests
                     document.IdDoc = Guid.NewGuid().ToString();
                     document.OriginalFileName = name;
                     document.Content = new MemoryStream(Encoding.UTF8.GetBytes(text));
-                    if (transaction.TryGetCheckSignStrategy(type, out var check))
+                    // The fund's SOAP envelopes are left unsigned here.
+                    if (transaction.TryGetCheckSignStrategy(type, out var check) && check.Type != SignType.Soap)
                         Assert.IsTrue(await p.GetRequiredService<ISignFactory>().Create(new Chooser<SignType, ISign>(check.Type), request).Sign(transaction, document));
                     if (_changedAfterSigning.Name == name)
                         document.Content = new MemoryStream(Encoding.UTF8.GetBytes(_changedAfterSigning.Text));

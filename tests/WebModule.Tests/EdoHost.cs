@@ -23,6 +23,10 @@ using IxdeTro.Interface.Base;
 using Microsoft.Extensions.DependencyInjection;
 using MK;
 using MK.Interface;
+using MK.Interface.Models;
+using MK.Interface.Models.Enums;
+using MK.Interface.Models.Impl;
+using MK.Interface.Models.Result;
 using SenderIdentification.Interfaces.Models;
 using StreamProvider.NetImpl;
 using TempFldOperator.Di;
@@ -55,7 +59,7 @@ namespace WebModule.Tests
                 .AddSingleton<Helper.Module.Interfaces.IGzipModuleOperator, ZipNetHelper.GzipOperator>()
                 .AddSingleton<Helper.Module.Interfaces.IZipModuleOperator, ZipNetHelper.ZipModuleOperator>()
                 .AddStreamNetProvider().AddMkHandler().AddProgressEdoFactory()
-                .AddSingleton<IMkProvider, MkOnlineTests.NoDesktopMk>()
+                .AddSingleton<IMkProvider, HostMk>()
                 .AddSingleton<IDocumentSenderService>(Sent)
                 .AddSingleton<ICertificateChooseService, FirstCertificate>()
                 .AddSingleton<ICertificateCacheService<FssDocFlow>, FssCertificateCache>(), config =>
@@ -124,6 +128,28 @@ namespace WebModule.Tests
 
             public void SendFssResponse(string containerPath, string headers, string boxname) =>
                 FssResponses.Add((containerPath, File.ReadAllBytes(containerPath), headers, boxname));
+        }
+
+        /// <summary>
+        /// The desktop checker that the host hands in; as the host's test application does, it has MK-Online extract.
+        /// </summary>
+        private sealed class HostMk : IMkProvider
+        {
+            private readonly IMkOnline _online;
+
+            public HostMk(IMkOnline online) => _online = online;
+
+            public MkType TypeOf => MkType.Desktop;
+            public bool IsMkInit => true;
+            public Task Init() => Task.CompletedTask;
+
+            public Task<IResult> Extract(IDocumentBatch documentBatch) => _online.Extract(documentBatch);
+
+            public Task<IResult> Validate(IDocumentBatch documentBatch) => None();
+            public Task<IResult> ExtractWithValidate(IDocumentBatch documentBatch) => None();
+            public Task<IResult> GetDocCircInfo(string fileName) => None();
+            public Task<IResult> Visualize(IDocumentBatch documentBatch, IVisualizationParams visualizationParams) => None();
+            private static Task<IResult> None() => Task.FromResult(Result.BadResult("No desktop checker on this machine"));
         }
 
         private sealed class FirstCertificate : ICertificateChooseService
