@@ -38,13 +38,12 @@ namespace WebModule.Tests
     /// The services of the web module's start (082's DiExtensions) that 110's jobs run through: the main and PoA
     /// databases (fresh ones on the PostgreSQL stand-in), AddEdoHandler, the MK check on the MK-Online stand-in, the
     /// file store, the crypto service on the crypto engine's stand-in and the temp folder; with what the host hands in:
-    /// the operator's transport (a sender that keeps what it is given), the certificate choice (the first one) and the
-    /// FSS sender certificates' cache that 145 registers.
+    /// the operator's transport (a sender that keeps what it is given), the desktop checker, the certificate choice (the
+    /// first one) and the FSS sender certificates' cache that 145 registers.
     /// </summary>
     internal sealed class EdoHost : IDisposable
     {
         private readonly MkOnlineServer.MkOnlineServer _mk = new();
-
         private readonly TestDatabases _db;
 
         public EdoHost()
