@@ -15,6 +15,9 @@ using Router.Interfaces.Results;
 using Db.Interfaces.MainDb.Base;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.ExportFolder;
 using Microsoft.Extensions.DependencyInjection;
+using ZalneTro.Abstractions.Extensions.Regulations;
+using FssDocFlowType = ZalneTro.Departments.FSS.DocFlow.DocFlowType;
+using Notification = ZalneTro.Departments.FSS.DocFlow.Notification;
 
 namespace Fss.View
 {
@@ -89,7 +92,7 @@ namespace Fss.View
                 }
                 
                 // A type other than Fss is only logged; the import still goes ahead.
-                if (docFlow.DocFlowType != DocFlowType.Fss)
+                if (docFlow.DocFlowType != FssDocFlowType.Notification.GetCode())
                 {
                     _logger.LogWarning($"Не поддерживается для ЭДО {docFlow.DocFlowType}");
                 }
@@ -139,8 +142,8 @@ namespace Fss.View
                         // copied.
                         var prefixNameFile = docFlow.MainDocumentType switch
                         {
-                            AckMainDocumentType.KVI => "responseDocKp_",
-                            AckMainDocumentType.VI => "responseDocVp_",
+                            var t when t == Notification.DocumentType.RequirementDocumentsDeskAudit.GetCode() => "responseDocKp_",
+                            var t when t == Notification.DocumentType.RequirementDocumentsOnSiteInspection.GetCode() => "responseDocVp_",
                             _ => throw new Exception($"Не поддерживается тип документа {docFlow.MainDocumentType}")
                         };
 

@@ -62,6 +62,7 @@ namespace Config
             // Each step writes its own property. Only the DB steps depend on _dataDbConnection
             // having been read above.
             BuildView2Settings();
+            BuildAspNetServiceSettings();
             BuildProxySettings();
             BuildOsIntegrationSettings();
             BuildMkOnlineSettings();
@@ -84,6 +85,15 @@ namespace Config
                 UserFolder = _webAppConfig.FoldersSettings.IsNetWorkFolder ? null : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Referent", "WebReferent", "WebApp"),
                 FlutterWebFolder = GetIniData("WebModule", "UIDir", Path.Combine(_webAppConfig.FoldersSettings.PathToRootRefDir, "WebModuleSystem", "Web")),
             };
+        }
+
+        /// <summary>
+        /// The module's HTTP service runs only where a port is given. Example: AspNetServicePort=8081.
+        /// </summary>
+        void BuildAspNetServiceSettings()
+        {
+            var port = GetIniData("WebModule", "AspNetServicePort", 0);
+            _webAppConfig.AspNetServiceSettings = new AspNetServiceSettings { IsServiceEnabled = port > 0, Port = port };
         }
 
         /// <summary>

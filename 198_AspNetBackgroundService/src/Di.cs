@@ -43,9 +43,24 @@ namespace AspNetBackgroundService
             var known = manager.ApplicationParts.OfType<AssemblyPart>().Select(q => q.Assembly).ToList();
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies()
                          .Where(q => !q.IsDynamic && !known.Contains(q))
-                         .Where(q => q.GetTypes().Any(t => t.IsClass && !t.IsAbstract && typeof(ControllerBase).IsAssignableFrom(t))))
+                         .Where(q => LoadableTypes(q).Any(t => t.IsClass && !t.IsAbstract && typeof(ControllerBase).IsAssignableFrom(t))))
             {
                 manager.ApplicationParts.Add(new AssemblyPart(assembly));
+            }
+        }
+
+        /// <summary>
+        /// Where some types of an assembly use a framework that this machine lacks (the WPF views off Windows), the others.
+        /// </summary>
+        private static Type[] LoadableTypes(System.Reflection.Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null).ToArray();
             }
         }
     }

@@ -110,7 +110,7 @@ namespace WebModule.Tests
             if (Directory.Exists(Root)) Directory.Delete(Root, true);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -16,7 +16,22 @@ namespace Router.Shared.Assembly
         public static IEnumerable<Type> FindControllerTypes() =>
             AppDomain.CurrentDomain.GetAssemblies()
                 .Where(assembly => !assembly.IsDynamic)
-                .SelectMany(assembly => assembly.GetTypes())
+                .SelectMany(LoadableTypes)
                 .Where(type => type.IsClass && !type.IsAbstract && typeof(IRouteHandler).IsAssignableFrom(type));
+
+        /// <summary>
+        /// Where some types of an assembly use a framework that this machine lacks (the WPF views off Windows), the others.
+        /// </summary>
+        private static IEnumerable<Type> LoadableTypes(System.Reflection.Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(type => type != null);
+            }
+        }
     }
 }

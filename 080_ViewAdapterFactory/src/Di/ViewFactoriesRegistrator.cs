@@ -12,7 +12,9 @@ namespace View.Adapter.Factory.Di
         {
             return serviceCollection
                 .AddSingleton<View.Factory.Interfaces.IViewFactory, Factory.ViewFactory>()
-                .AddSingleton<View.Factory.Interfaces.IViewModelFactory, Factory.ViewModelFactory>();
+                // Made on first use: its class loads the WPF types of the view models, which a machine without WPF
+                // lacks, so the module starts there while its windows do not open.
+                .AddSingleton<View.Factory.Interfaces.IViewModelFactory>(provider => new Factory.ViewModelFactory(provider));
         }
     }
 }
