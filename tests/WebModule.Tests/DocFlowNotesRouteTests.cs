@@ -11,12 +11,13 @@ using Db.Interfaces.MainDb.Base;
 using Microsoft.Extensions.DependencyInjection;
 using NUnit.Framework;
 using Router.Base;
+using Router.Fss;
 using Router.Interfaces;
 
 namespace WebModule.Tests
 {
     /// <summary>
-    /// The notes routes of 025's NotesControllerBase (as FSS's screen declares them) through 092's router, over a doc
+    /// The notes routes of 025's NotesControllerBase (FSS's NotesController of 018) through 092's router, over a doc
     /// flow stored in the main database.
     /// </summary>
     public class DocFlowNotesRouteTests
@@ -28,7 +29,7 @@ namespace WebModule.Tests
         [SetUp]
         public async Task SetUp()
         {
-            _db = new TestDatabases(s => s.AddRouter()
+            _db = new TestDatabases(s => s.AddRouter().AddFssRouter()
                 .AddScoped<ICommentsRepo<FssComment>, FssCommentsRepo<MainDbContext>>()
                 .AddScoped<IDocFlowsRepo<FssDocFlow>, FssDocFlowsRepo<MainDbContext>>());
             _docFlow = (await _db.Get<IDocFlowsRepo<FssDocFlow>>().InsertAsync(new FssDocFlow { DocFlowId = "A", SendDate = DateTime.Now })).Id;
@@ -40,7 +41,7 @@ namespace WebModule.Tests
         public void TearDown() => _db.Dispose();
 
         private async Task<JsonElement> Dispatch(string route) =>
-            JsonDocument.Parse(MessageJson.Serialize(await _router.DispatchAsync(SharedLayerHost.PageMessage("api/test/fss/" + route, "")))).RootElement;
+            JsonDocument.Parse(MessageJson.Serialize(await _router.DispatchAsync(SharedLayerHost.PageMessage("api/fss/" + route, "")))).RootElement;
 
         private async Task<string[]> Notes() =>
             (await Dispatch($"getNotes?idDocFlow={_docFlow}")).GetProperty("result").EnumerateArray().Select(q => q.GetProperty("comment").GetString()).ToArray();

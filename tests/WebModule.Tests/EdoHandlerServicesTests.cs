@@ -72,7 +72,7 @@ namespace WebModule.Tests
             .AddTempFldOperator(new TempFldSettings { TempFolderPath = Path.Combine(_root, "Temp") })
             .AddStreamNetProvider().AddFileProvider().AddMkHandler().AddProgressEdoFactory()
             .AddSingleton<IDocumentSenderService, HostDocumentSender>()
-            .AddSingleton<ICertificateCacheService<FssDocFlow>, CertificateCache>();
+            .AddSingleton<ICertificateCacheService<FssDocFlow>, Fss.Services.CertificateCacheService>();
 
         [Test]
         public void EveryServiceThatTheEdoHandlerAndConverterRegisterResolvesInAScope()
@@ -116,14 +116,6 @@ namespace WebModule.Tests
                 throw new NotSupportedException();
 
             public void SendFssResponse(string containerPath, string headers, string boxname) => Sent.Add((containerPath, headers, boxname));
-        }
-
-        /// <summary>
-        /// The fund services' thumbprint cache (145), which is not in the build yet.
-        /// </summary>
-        private sealed class CertificateCache : ICertificateCacheService<FssDocFlow>
-        {
-            public IDictionary<string, string> Thumbprints { get; } = new Dictionary<string, string>();
         }
     }
 }

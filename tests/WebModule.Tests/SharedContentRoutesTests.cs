@@ -13,6 +13,7 @@ using Db.Interfaces.MainDb.Repo.Common;
 using Helper.Static.Common.Serialization;
 using Microsoft.Extensions.DependencyInjection;
 using NUnit.Framework;
+using Router.Fss.Controllers;
 using TempFldOperator.Interfaces;
 
 namespace WebModule.Tests
@@ -68,7 +69,7 @@ namespace WebModule.Tests
         {
             var transId = await StoreRequestTransaction();
 
-            var answer = await _host.Dispatch($"api/test/fss/preLoadContent?transId={transId}&idIntoContainer={RequestId}");
+            var answer = await _host.Dispatch($"api/fss/preLoadContent?transId={transId}&idIntoContainer={RequestId}");
 
             Assert.AreEqual(200, answer.GetProperty("statusCode").GetInt32());
             var result = answer.GetProperty("result");
@@ -91,14 +92,14 @@ namespace WebModule.Tests
             await File.WriteAllTextAsync(Path.Combine(session, "..", "secret.der"), "secret");
             Directory.CreateDirectory(Path.Combine(session, "cer_.."));
 
-            var answer = await _host.Dispatch("api/test/fss/preLoadCert?certId=ab12");
+            var answer = await _host.Dispatch("api/fss/preLoadCert?certId=ab12");
 
             Assert.AreEqual("api/fss/cert/ab12", answer.GetProperty("result").GetProperty("loadedUrlPart").GetString());
             Assert.AreEqual("certificate", await _http.GetStringAsync("api/fss/cert/ab12"));
             // A route segment holds no "/" on this system, so the id that leads out of the folder goes to the action
             // as MVC would hand it over from a route that holds one.
             using var request = _host.Host.Services.CreateScope();
-            var controller = ActivatorUtilities.CreateInstance<FssContentLoadingController>(request.ServiceProvider);
+            var controller = ActivatorUtilities.CreateInstance<ContentLoadingController>(request.ServiceProvider);
             Assert.Throws<FileNotFoundException>(() => controller.LoadCert("../../../secret"));
         }
 
@@ -108,7 +109,7 @@ namespace WebModule.Tests
             await using var host = new SharedLayerHost(false);
             await host.Host.StartAsync();
 
-            var answer = await host.Dispatch("api/test/fss/notesCount?idDocFlow=7");
+            var answer = await host.Dispatch("api/fss/notesCount?idDocFlow=7");
 
             Assert.AreEqual(200, answer.GetProperty("statusCode").GetInt32());
             Assert.AreEqual(0, answer.GetProperty("result").GetProperty("count").GetInt32());

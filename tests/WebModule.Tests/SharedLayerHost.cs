@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using AspNetBackgroundService;
@@ -15,6 +16,8 @@ using Config.Parts.MkSetting;
 using Db.Firebird.Contexts;
 using Db.Firebird.Di;
 using EdoHandler;
+using Common.MkHandler;
+using ExternalService.Services.Di;
 using Fss.Services;
 using Helper.Zip.DepInj;
 using IxdeTro;
@@ -24,6 +27,7 @@ using Microsoft.Extensions.Hosting;
 using MK;
 using MK.Interface;
 using Router.Base;
+using Router.Fss;
 using Router.Interfaces;
 using Router.Shared.Support.WebView;
 using Services.Shared;
@@ -43,6 +47,7 @@ namespace WebModule.Tests
     {
         public SharedLayerHost(bool aspNetServiceEnabled)
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             var name = Guid.NewGuid().ToString("N");
             Root = Path.Combine(Path.GetTempPath(), "shared-" + name);
             Config = new WebAppConfig
@@ -50,13 +55,14 @@ namespace WebModule.Tests
                 MainRefDbSettings = TestDatabases.Settings("Main" + name + ".fdb"),
                 DoverDbSettings = TestDatabases.Settings("dover" + name + ".fdb"),
                 AspNetServiceSettings = new AspNetServiceSettings { IsServiceEnabled = aspNetServiceEnabled, Port = FreePort() },
-                FoldersSettings = new FolderSettings { PathToRootRefDir = Root, PathToTempFolder = Path.Combine(Root, "Temp") },
+                FoldersSettings = new FolderSettings { PathToRootRefDir = AppContext.BaseDirectory, PathToTempFolder = Path.Combine(Root, "Temp") },
                 MkOnlineSettings = new MkOnlineSettings { CloudStorageSettings = new MitaTroSettings(), CacheSettings = new CacheSettings() }
             };
             Host = Microsoft.Extensions.Hosting.Host.CreateDefaultBuilder()
                 .ConfigureServices(s => s
                     .AddSingleton<IWebAppConfig>(Config).AddRouter().AddMainDb().AddPoAdb().AddEdoHandler()
                     .AddSharedService().AddCommonHandler().AddFssService()
+                    .AddFssRouter().AddServiceIntegration().AddMkHandler()
                     .AddMkProxy(Config).AddSingleton<IMkProvider, MkOnlineTests.NoDesktopMk>()
                     .AddSingleton<IIxdeTro>(IxdeTroFactory.Create(null, null, null))
                     .AddTempFldOperator(new TempFldSettings { TempFolderPath = Config.FoldersSettings.PathToTempFolder })

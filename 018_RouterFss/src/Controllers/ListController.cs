@@ -191,15 +191,15 @@ namespace Router.Fss.Controllers
 
                 var responses = new List<FssResponse>();
                 var docFlowResponses = children
-                    .Where(x => (DocFlowTypeEnum)x.DocFlowType == DocFlowTypeEnum.Response &&
-                                (FssResponseEnum)x.MainDocumentType == FssResponseEnum.FssResponse)
+                    .Where(x => x.DocFlowType == (int)ZalneTro.Departments.FSS.DocFlow.DocFlowType.Notification &&
+                                x.MainDocumentType == (int)ZalneTro.Departments.FSS.DocFlow.Notification.DocumentType.RequestCheckData)
                     .Select(x => x.DocFlowId).ToList();
 
                 if (docFlowResponses.Any())
                 {
                     responses = await _responseRepo.DbSet
                         .Where(x => docFlowResponses.Contains(x.DocFlowId) &&
-                                    x.State == FssResponseStateEnum.NotValid)
+                                    x.State == Db.Interfaces.Entities.MainDb.DocFlows.DocFlowResponseState.Created)
                         .ToListAsync();
                 }
 

@@ -214,7 +214,7 @@ public class RequirementsWindowController : RouteHandlerBase
         
         var temp = _tempManager.CreateTempFile();
         {
-            await using var file = File.OpenWrite(temp);
+            await using var file = System.IO.File.OpenWrite(temp);
             // CopyToAsync starts at the current position, so a seekable stream is rewound to copy
             // the whole XML. A non-seekable stream is copied from wherever it stands.
             if (xml.CanSeek)
@@ -244,7 +244,7 @@ public class RequirementsWindowController : RouteHandlerBase
                 throw new InvalidOperationException("Недопустимое имя файла заявки");
             }
 
-            File.Copy(temp, exportPath, true);
+            System.IO.File.Copy(temp, exportPath, true);
         }
     }
     

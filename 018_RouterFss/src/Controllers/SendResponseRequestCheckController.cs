@@ -1,5 +1,4 @@
 using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
-using Db.Interfaces.MainDb.Repo.DocFlows.Fss;
 using Router.Interfaces.ErrorProcessing;
 using Router.Shared.Attributes;
 

@@ -2,7 +2,6 @@ namespace Router.Fss.Controllers;
 
 using Controller.Shared;
 using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
-using Db.Interfaces.MainDb.Repo.DocFlows.Fss;
 using Router.Interfaces.ErrorProcessing;
 using Router.Shared.Attributes;
 using Services.Shared.Interfaces;

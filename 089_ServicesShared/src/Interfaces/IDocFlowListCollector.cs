@@ -12,5 +12,7 @@ namespace Services.Shared.Interfaces
         where TDocFlowItem : DocFlowItem
     {
         Task<DocFlows<TDocFlowItem>> FetchDocFlows(DocFlowFetchParams param);
+
+        Task<TDocFlowItem> Convert(TDocFlow docFlow);
     }
 }

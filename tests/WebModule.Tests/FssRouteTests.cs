@@ -1,0 +1,195 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Common.Interfaces.Enums;
+using Config.Parts;
+using Db.Interfaces.Entities.MainDb.Common;
+using Db.Interfaces.Entities.MainDb.DocFlows;
+using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
+using Db.Interfaces.Entities.MainDb.Response;
+using Db.Interfaces.MainDb.Base;
+using Db.Interfaces.MainDb.Repo.Common;
+using Fss.Services.Interfaces;
+using Microsoft.Extensions.DependencyInjection;
+using NUnit.Framework;
+using NotificationDocumentType = ZalneTro.Departments.FSS.DocFlow.Notification.DocumentType;
+
+namespace WebModule.Tests
+{
+    /// <summary>
+    /// The FSS screen's routes (018) over FSS's services (145) in the web module's host, with doc flows, transactions
+    /// and answers stored in the main database, and the online service's settings pointed at the OS stand-in.
+    /// </summary>
+    public class FssRouteTests
+    {
+        private SharedLayerHost _host;
+        private OsServer.OsServer _os;
+
+        [SetUp]
+        public void SetUp()
+        {
+            _os = new OsServer.OsServer();
+            _host = new SharedLayerHost(false);
+            _host.Config.OsIntegrationSettings = new OsIntegrationSettings { ApiServiceUrl = _os.Uri.ToString(), RedirectServiceUrl = _os.Uri.ToString().TrimEnd('/') };
+        }
+
+        [TearDown]
+        public async Task TearDown()
+        {
+            await _host.DisposeAsync();
+            _os.Dispose();
+        }
+
+        private async Task<T> Store<T>(Func<IServiceProvider, Task<T>> insert)
+        {
+            using var scope = _host.Host.Services.CreateScope();
+            return await insert(scope.ServiceProvider);
+        }
+
+        private Task<FssDocFlow> Flow(string box, int group, string name = null, bool isRead = false, Action<FssDocFlow> more = null) =>
+            Store(s =>
+            {
+                var docFlow = new FssDocFlow { DocFlowId = Guid.NewGuid().ToString("N"), BoxName = box, GroupId = group, DocFlowName = name, IsRead = isRead, SendDate = DateTime.Now };
+                more?.Invoke(docFlow);
+                return s.GetRequiredService<IDocFlowsRepo<FssDocFlow>>().InsertAsync(docFlow);
+            });
+
+        private static string[] Strings(JsonElement array, string name) => array.EnumerateArray().Select(q => q.GetProperty(name).ToString()).ToArray();
+
+        [Test]
+        public async Task GroupsAreTheFundsFourWithTheBoxsUnreadCounts()
+        {
+            await Flow("box1", 1);
+            await Flow("box1", 4);
+            await Flow("box1", 4);
+            await Flow("box1", 4, isRead: true);
+            await Flow("box2", 2);
+
+            var groups = (await _host.Dispatch("api/fss/groups?boxName=box1")).GetProperty("result").GetProperty("groups");
+
+            Assert.AreEqual(new[] { "1", "2", "3", "4" }, Strings(groups, "id"));
+            Assert.AreEqual(new[] { "Больничные", "Отчеты", "Извещения", "Требования" }, Strings(groups, "name"));
+            Assert.AreEqual(new[] { "1", "0", "0", "2" }, Strings(groups, "unreadCount"));
+        }
+
+        [Test]
+        public async Task RequirementsMatchingTheSearchComeInTheAskedOrder()
+        {
+            await Flow("box1", 4, "Требование 1", more: q => q.Rns = "7701000001");
+            await Flow("box1", 4, "Требование 2", more: q => q.Rns = "7701000002");
+            await Flow("box1", 4, "Требование 3", more: q => q.Rns = "5500000003");
+            await Flow("box2", 4, "Требование 4", more: q => q.Rns = "7701000004");
+
+            var answer = await _host.Dispatch("api/fss/docFlows?boxName=box1&idGroup=4&sortColumnName=rns&descending=true", "{\"commonSearchString\":\"770100\"}");
+
+            var result = answer.GetProperty("result");
+            Assert.AreEqual(2, result.GetProperty("allCount").GetInt32());
+            Assert.AreEqual(new[] { "7701000002", "7701000001" }, Strings(result.GetProperty("data"), "rns"));
+        }
+
+        [Test]
+        public async Task ShortInfoAndTransactionsOfAReportComeWithTheirStoredStates()
+        {
+            var report = await Flow("box1", 2, "Отчет 4-ФСС", more: q =>
+            {
+                q.DocFlowType = 1;
+                q.Progress = "{\"version\":2,\"departmentType\":\"Fss\",\"docFlowType\":1,\"docFlowCommonState\":\"Processing\"," +
+                             "\"transStates\":[{\"transCode\":1,\"transactionState\":\"Success\"},{\"transCode\":2,\"transactionState\":\"Processing\"}]}";
+            });
+            await Store(s => s.GetRequiredService<ITransactionsRepo<FssDocFlow, FssTransInfo>>().InsertAsync(new FssTransInfo
+                { DocFlowId = report.Id, TransCode = 1, IsVisible = true, State = DocFlowState.Error, TransCommonInfo = "{}" }));
+            await Store(s => s.GetRequiredService<ITransactionsRepo<FssDocFlow, FssTransInfo>>().InsertAsync(new FssTransInfo
+                { DocFlowId = report.Id, TransCode = 2, IsVisible = true, TransCommonInfo = "{}" }));
+
+            var info = (await _host.Dispatch($"api/fss/shortDocFlowInfo?docFlowId={report.Id}")).GetProperty("result");
+            var transactions = (await _host.Dispatch($"api/fss/transactions?docFlowId={report.Id}")).GetProperty("result");
+
+            Assert.AreEqual("Отчеты", info.GetProperty("documentType").GetString());
+            Assert.AreEqual("processing", info.GetProperty("docFlowCommonState").GetString());
+            Assert.AreEqual(new[] { "success", "processing", "init", "init" }, Strings(info.GetProperty("transStates"), "transactionState"));
+            // A state stored on the transaction wins over the flow's progress.
+            Assert.AreEqual(new[] { "error", "processing" }, Strings(transactions.GetProperty("transactionCommonInfo"), "state"));
+        }
+
+        [Test]
+        public async Task ChildrenOfAGroupComeNewestFirstWithTheOpenRequestsDeadline()
+        {
+            var request = await Flow("box1", 1, "Запрос сведений", more: q =>
+            {
+                (q.GroupGuid, q.DocFlowType, q.MainDocumentType, q.LastUpdateDate) = ("g1", 7, (int)NotificationDocumentType.RequestCheckData, new DateTime(2024, 5, 2));
+            });
+            var sickLeave = await Flow("box1", 1, "Больничный", more: q => (q.GroupGuid, q.DocFlowType, q.LastUpdateDate) = ("g1", 4, new DateTime(2024, 5, 3)));
+            await Flow("box1", 1, "Другой", more: q => q.GroupGuid = "g2");
+            await Store(s => s.GetRequiredService<IDocFlowResponseRepo<FssResponse>>().InsertAsync(new FssResponse
+                { DocFlowId = request.DocFlowId, IdDocFlow = request.Id, BoxName = "box1", State = DocFlowResponseState.Created, ExpireDate = new DateTime(2024, 5, 7) }));
+
+            var children = (await _host.Dispatch("api/fss/children", "{\"groupGuid\":\"g1\"}")).GetProperty("result");
+
+            Assert.AreEqual(new[] { sickLeave.Id.ToString(), request.Id.ToString() }, Strings(children, "id"));
+            Assert.IsFalse(children[0].TryGetProperty("answerTill", out _));
+            Assert.AreEqual("2024-05-07T00:00:00", children[1].GetProperty("answerTill").GetString());
+        }
+
+        [Test]
+        public async Task RequirementsAttachmentIsDecodedByTheTc300Loader()
+        {
+            var xml = "<requirement xmlns=\"urn:fss\"><doc><attachment><name>Вложение_303</name><ext>zip</ext>" +
+                      $"<content>{Convert.ToBase64String(Encoding.UTF8.GetBytes("архив"))}</content></attachment></doc></requirement>";
+            using var scope = _host.Host.Services.CreateScope();
+            var loader = _host.Get<IFssTC300ContentLoader>(scope);
+
+            var (fileName, content) = await loader.GetContent(new MemoryStream(Encoding.UTF8.GetBytes(xml)), NotificationDocumentType.RequirementDocumentsDeskAudit);
+
+            Assert.IsTrue(loader.IsSupported(NotificationDocumentType.RequirementDocumentsDeskAudit));
+            Assert.IsFalse(loader.IsSupported(NotificationDocumentType.NoticeFSS));
+            StringAssert.EndsWith("-Вложение_303.zip", fileName);
+            Assert.AreEqual("архив", new StreamReader(content).ReadToEnd());
+        }
+
+        [Test]
+        public async Task AnswerToADeskAuditRequirementIsOpenedInTheOnlineServicesEditor()
+        {
+            await Store(s => s.GetRequiredService<IBoxesRepo>().InsertAsync(new Boxes { Id = "box1", Email = "user@os", Password = "secret" }));
+            var requirement = await Flow("box1", 4, "Требование", more: q =>
+                (q.DocFlowType, q.MainDocumentType) = (7, (int)NotificationDocumentType.RequirementDocumentsDeskAudit));
+
+            var link = (await _host.Dispatch($"api/fss/createFssRequirementAnswer?docFlowId={requirement.Id}")).GetProperty("result").GetString();
+
+            using var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, UseProxy = false });
+            using var editor = await client.GetAsync(link);
+            Assert.AreEqual(HttpStatusCode.Redirect, editor.StatusCode);
+            Assert.AreEqual("/create?knd=FSS_OTVET_ZAPRDOC_KP", editor.Headers.Location.ToString());
+        }
+
+        [Test]
+        public async Task AnswerToAnUnknownFlowOrToAFlowThatIsNoRequirementIsRefused()
+        {
+            var report = await Flow("box1", 2, "Отчет", more: q => q.DocFlowType = 1);
+
+            var unknown = await _host.Dispatch("api/fss/createFssRequirementAnswer?docFlowId=999");
+            var notRequirement = await _host.Dispatch($"api/fss/createFssRequirementAnswer?docFlowId={report.Id}");
+
+            Assert.AreEqual(500, unknown.GetProperty("statusCode").GetInt32());
+            Assert.AreEqual("При попытке отправки ответа, произошла неожиданная ошибка. Текст ошибки:\nПо переданному id не найдено ДО [999]!",
+                unknown.GetProperty("result").GetProperty("errorText").GetString());
+            Assert.AreEqual(500, notRequirement.GetProperty("statusCode").GetInt32());
+            Assert.AreEqual($"Документооборот [{report.Id}] не является требованием документов", notRequirement.GetProperty("result").GetProperty("errorText").GetString());
+        }
+
+        [Test]
+        public async Task SpdulIsGivenWholeOrByTheNamesThatHoldTheSearchText()
+        {
+            var all = (await _host.Dispatch("api/fss/requirements/spdul")).GetProperty("result");
+            var found = (await _host.Dispatch("api/fss/requirements/spdul?searchText=паспорт")).GetProperty("result");
+
+            Assert.AreEqual(31, all.GetArrayLength());
+            Assert.AreEqual("Паспорт гражданина Российской Федерации", all.EnumerateArray().Single(q => q.GetProperty("code").GetInt32() == 21).GetProperty("name").GetString());
+            Assert.AreEqual(new[] { "2", "9", "22", "28" }, Strings(found, "code"));
+        }
+    }
+}
