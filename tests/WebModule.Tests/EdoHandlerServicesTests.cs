@@ -108,7 +108,7 @@ namespace WebModule.Tests
         /// <summary>
         /// The operator's transport that the host hands in; it keeps what it is given.
         /// </summary>
-        private sealed class HostDocumentSender : IDocumentSenderService
+        internal sealed class HostDocumentSender : IDocumentSenderService
         {
             public List<(string Container, string Headers, string Box)> Sent { get; } = new();
 

@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Common.Interfaces.Enums;
+using Common.Interfaces.Models.DocFlowTrans;
 using Config.Parts;
 using Db.Interfaces.Entities.MainDb.Common;
 using Db.Interfaces.Entities.MainDb.DocFlows;
@@ -15,8 +16,10 @@ using Db.Interfaces.Entities.MainDb.Response;
 using Db.Interfaces.MainDb.Base;
 using Db.Interfaces.MainDb.Repo.Common;
 using Fss.Services.Interfaces;
+using Helper.Static.Common.Serialization;
 using Microsoft.Extensions.DependencyInjection;
 using NUnit.Framework;
+using TempFldOperator.Interfaces;
 using NotificationDocumentType = ZalneTro.Departments.FSS.DocFlow.Notification.DocumentType;
 
 namespace WebModule.Tests
@@ -136,6 +139,22 @@ namespace WebModule.Tests
         }
 
         [Test]
+        public async Task FlowGivenTheSnilsAndSickLeaveOfAnotherJoinsItsGroup()
+        {
+            var first = await Flow("box1", 1, more: q => (q.PersonSnils, q.SickLeaveNumber, q.GroupGuid, q.LastUpdateDate) = ("11122233344", "900000000001", "g1", new DateTime(2024, 5, 2)));
+            var second = await Flow("box1", 1, more: q => (q.GroupGuid, q.LastUpdateDate) = ("g2", new DateTime(2024, 5, 3)));
+
+            await _host.Dispatch("api/fss/snils", $"{{\"docFlowId\":{second.Id},\"value\":\"11122233344\"}}");
+            await _host.Dispatch("api/fss/sickLeave", $"{{\"docFlowId\":{second.Id},\"value\":\"900000000001\"}}");
+            var empty = await _host.Dispatch("api/fss/sickLeave", $"{{\"docFlowId\":{second.Id},\"value\":\"\"}}");
+
+            var children = (await _host.Dispatch("api/fss/children", "{\"groupGuid\":\"g1\"}")).GetProperty("result");
+            Assert.AreEqual(new[] { second.Id.ToString(), first.Id.ToString() }, Strings(children, "id"));
+            Assert.AreEqual(400, empty.GetProperty("statusCode").GetInt32());
+            Assert.AreEqual("Передан пустой больничный!", empty.GetProperty("result").GetProperty("errorText").GetString());
+        }
+
+        [Test]
         public async Task RequirementsAttachmentIsDecodedByTheTc300Loader()
         {
             var xml = "<requirement xmlns=\"urn:fss\"><doc><attachment><name>Вложение_303</name><ext>zip</ext>" +
@@ -167,18 +186,21 @@ namespace WebModule.Tests
         }
 
         [Test]
-        public async Task AnswerToAnUnknownFlowOrToAFlowThatIsNoRequirementIsRefused()
+        public async Task AnswersToAnUnknownFlowOrToAFlowThatIsNoRequirementAreRefused()
         {
             var report = await Flow("box1", 2, "Отчет", more: q => q.DocFlowType = 1);
 
             var unknown = await _host.Dispatch("api/fss/createFssRequirementAnswer?docFlowId=999");
             var notRequirement = await _host.Dispatch($"api/fss/createFssRequirementAnswer?docFlowId={report.Id}");
+            var noConfirmation = await _host.Dispatch("api/fss/sendConfirmationNoticeFss?docFlowId=999");
 
             Assert.AreEqual(500, unknown.GetProperty("statusCode").GetInt32());
             Assert.AreEqual("При попытке отправки ответа, произошла неожиданная ошибка. Текст ошибки:\nПо переданному id не найдено ДО [999]!",
                 unknown.GetProperty("result").GetProperty("errorText").GetString());
             Assert.AreEqual(500, notRequirement.GetProperty("statusCode").GetInt32());
             Assert.AreEqual($"Документооборот [{report.Id}] не является требованием документов", notRequirement.GetProperty("result").GetProperty("errorText").GetString());
+            Assert.AreEqual(500, noConfirmation.GetProperty("statusCode").GetInt32());
+            Assert.AreEqual("Не найден документооборот по id 999", noConfirmation.GetProperty("result").GetProperty("errorText").GetString());
         }
 
         [Test]
@@ -190,6 +212,39 @@ namespace WebModule.Tests
             Assert.AreEqual(31, all.GetArrayLength());
             Assert.AreEqual("Паспорт гражданина Российской Федерации", all.EnumerateArray().Single(q => q.GetProperty("code").GetInt32() == 21).GetProperty("name").GetString());
             Assert.AreEqual(new[] { "2", "9", "22", "28" }, Strings(found, "code"));
+        }
+
+        /// <summary>
+        /// The fund's message as its SEDO service hands it over: the message's content in Base64 inside a SOAP answer.
+        /// </summary>
+        private static string Envelope(string message) =>
+            "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:t=\"http://www.fss.ru/integration/types/sedo/v01\"><s:Body>" +
+            "<t:getMessageResponse><t:result><t:uuid>req-uuid</t:uuid><t:messageType>8</t:messageType><t:recipientId>7701000001</t:recipientId>" +
+            $"<t:needConfirm>false</t:needConfirm><t:message>{Convert.ToBase64String(Encoding.UTF8.GetBytes(message))}</t:message></t:result>" +
+            "</t:getMessageResponse></s:Body></s:Envelope>";
+
+        [Test]
+        public async Task ApprovalOfARequestToCheckDataIsADraftInTheOnlineServiceAndARefusalAFile()
+        {
+            const string requestId = "5d2c7e1a9b3f4c6d8e0a1b2c3d4e5f60";
+            await Store(s => s.GetRequiredService<IBoxesRepo>().InsertAsync(new Boxes { Id = "box1", Email = "user@os", Password = "secret" }));
+            var request = await Flow("box1", 1, "Запрос", more: q => (q.DocFlowType, q.MainDocumentType) = (7, (int)NotificationDocumentType.RequestCheckData));
+            var info = new DocFlowTransInfo { TransactionInfo = new TransactionInfo { MainDocumentInfo = new DocumentInfo { IdIntoContainer = requestId, FileName = "request.xml", Code = (int)NotificationDocumentType.RequestCheckData } } };
+            var transaction = await Store(s => s.GetRequiredService<ITransactionsRepo<FssDocFlow, FssTransInfo>>().InsertAsync(new FssTransInfo
+                { DocFlowId = request.Id, MessageId = "msg-2", TransCode = 1, IsVisible = true, TransCommonInfo = JsonSerializerHelper.JsonSerialize(info) }));
+            var container = (MemoryStream)new ContainerLoadTests.ContainerBuilder("пакет", "ФСС:1.0", "ИзвещениеФСС", "ИзвещениеФСС")
+                .Doc("ЗапросНаПроверкуСведений", "request.bin", Envelope("<запрос>2</запрос>"), id: requestId).Build();
+            await Store(s => s.GetRequiredService<IEmailFilesRepo>().InsertAsync(new EmailFile { EmailId = "msg-2", FileName = "fss.zip", Content = container.ToArray() }));
+
+            var approve = (await _host.Dispatch($"api/fss/sendFssApproveCheckData?idDocFlow={request.Id}&transactionId={transaction.Id}")).GetProperty("result");
+            var refuse = await _host.Dispatch($"api/fss/sendFssRefuseCheckData?idDocFlow={request.Id}&textRefuse=Сведения неверны&transactionId={transaction.Id}");
+
+            using var client = new HttpClient();
+            Assert.AreEqual("Редактор документа request.xml", await client.GetStringAsync(approve.GetProperty("url").GetString()));
+            Assert.AreNotEqual(Guid.Empty.ToString(), approve.GetProperty("packageId").GetString());
+            Assert.IsTrue(refuse.GetProperty("result").GetBoolean());
+            var session = _host.Host.Services.GetRequiredService<ITempFldOperator>().CurrentSessionTempFolder;
+            Assert.AreEqual("Сведения неверны", File.ReadAllText(Path.Combine(session, $"refuse_{request.DocFlowId}_{transaction.Id}.txt")));
         }
     }
 }

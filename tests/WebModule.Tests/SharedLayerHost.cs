@@ -15,6 +15,7 @@ using Config.Parts;
 using Config.Parts.MkSetting;
 using Db.Firebird.Contexts;
 using Db.Firebird.Di;
+using DocumentSenderService.Interfaces;
 using EdoHandler;
 using Common.MkHandler;
 using ExternalService.Services.Di;
@@ -39,9 +40,10 @@ namespace WebModule.Tests
 {
     /// <summary>
     /// The web module's host as 082's AppBuilder makes it, with the parts of the department screens' shared layer and
-    /// FSS's services: 082's registrations that these parts use (fresh main and PoA databases on the PostgreSQL
-    /// stand-in, the EDO handler, the MK check, the crypto service on the crypto engine's stand-in, the session temp
-    /// folder) and AddAspNetService on a free port of this machine.
+    /// FSS's services and routes: 082's registrations that these parts use (fresh main and PoA databases on the
+    /// PostgreSQL stand-in, the EDO handler with the host's sender, the MK check and dictionaries, the online service's
+    /// client, the crypto service on the crypto engine's stand-in, the session temp folder) and AddAspNetService on a
+    /// free port of this machine.
     /// </summary>
     internal sealed class SharedLayerHost : IAsyncDisposable
     {
@@ -63,6 +65,7 @@ namespace WebModule.Tests
                     .AddSingleton<IWebAppConfig>(Config).AddRouter().AddMainDb().AddPoAdb().AddEdoHandler()
                     .AddSharedService().AddCommonHandler().AddFssService()
                     .AddFssRouter().AddServiceIntegration().AddMkHandler()
+                    .AddSingleton<IDocumentSenderService, EdoHandlerServicesTests.HostDocumentSender>()
                     .AddMkProxy(Config).AddSingleton<IMkProvider, MkOnlineTests.NoDesktopMk>()
                     .AddSingleton<IIxdeTro>(IxdeTroFactory.Create(null, null, null))
                     .AddTempFldOperator(new TempFldSettings { TempFolderPath = Config.FoldersSettings.PathToTempFolder })
