@@ -6,19 +6,25 @@ using System.Net.Http;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Common.Interfaces.Enums;
 using Common.Interfaces.Models.DocFlowTrans;
 using Config.Parts;
+using Db.Interfaces.Entities.DoverDb;
 using Db.Interfaces.Entities.MainDb.Common;
+using Db.Interfaces.Entities.MainDb.Directions;
 using Db.Interfaces.Entities.MainDb.DocFlows;
 using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
 using Db.Interfaces.Entities.MainDb.Response;
 using Db.Interfaces.MainDb.Base;
 using Db.Interfaces.MainDb.Repo.Common;
+using Db.Interfaces.MainDb.Repo.Directions;
+using Db.Interfaces.PoADb.Repo;
 using Fss.Services.Interfaces;
 using Helper.Static.Common.Serialization;
 using Microsoft.Extensions.DependencyInjection;
 using NUnit.Framework;
+using Services.Shared.Interfaces;
 using TempFldOperator.Interfaces;
 using NotificationDocumentType = ZalneTro.Departments.FSS.DocFlow.Notification.DocumentType;
 
@@ -245,6 +251,38 @@ namespace WebModule.Tests
             Assert.IsTrue(refuse.GetProperty("result").GetBoolean());
             var session = _host.Host.Services.GetRequiredService<ITempFldOperator>().CurrentSessionTempFolder;
             Assert.AreEqual("Сведения неверны", File.ReadAllText(Path.Combine(session, $"refuse_{request.DocFlowId}_{transaction.Id}.txt")));
+        }
+
+        [Test]
+        public async Task RequirementsWindowListsTheBoxsOpenRnsAndWritesTheApplicationToItsExportFolder()
+        {
+            // The box that 082's Window.ShowWithBoxname keeps for the requirements window.
+            _host.Host.Services.GetRequiredService<IKeyValueCache>().Set("fss_req_boxname", "box1234");
+            foreach (var (rns, regNo, openTo) in new[] { ("7701000001", "eln", 1), ("7701000001", "eln", 2), ("7701000002", "eln", -1), ("7701000003", "fss", 1) })
+            {
+                await Store(s => s.GetRequiredService<IDirectionsFssRepo>().InsertAsync(new FssDirection { BoxName = "box1234", Rns = rns, FssRegNo = regNo, OpenTo = DateTime.Now.AddDays(openTo) }));
+            }
+            await Store(s => s.GetRequiredService<ILegalPersonRepo>().InsertAsync(new LegalPerson { Id = "LP1", Inn = "7701000001", Rns = "old" }));
+            var export = Path.Combine(AppContext.BaseDirectory, "EXPTbox1.234");
+
+            try
+            {
+                var list = (await _host.Dispatch("api/fss/requirements/rns")).GetProperty("result");
+                await _host.Dispatch("api/fss/requirements/application",
+                    "{\"id\":\"LP1\",\"isLegal\":true,\"rns\":\"7701000001\",\"kpsFss\":\"12\",\"inn\":\"7701000001\",\"kpp\":\"770101001\",\"name\":\"ООО Ромашка\"}");
+
+                Assert.AreEqual(new[] { "7701000001" }, list.EnumerateArray().Select(q => q.GetString()).ToArray());
+                var application = XDocument.Load(Directory.GetFiles(export, "Application_7701000001_*_request.xml").Single());
+                XNamespace ls = "http://www.fss.ru/integration/types/ls/v01";
+                Assert.AreEqual("ООО Ромашка", application.Root.Element(ls + "SvedSostRaschJurRequest").Element(ls + "fullName").Value);
+                Assert.AreEqual("12", application.Root.Element(ls + "CommonDataType").Element(ls + "kpsNum").Value);
+                var person = await Store(s => s.GetRequiredService<ILegalPersonRepo>().GetFirstWhereId("LP1"));
+                Assert.AreEqual(("7701000001", "12"), (person.Rns, person.KpsFss));
+            }
+            finally
+            {
+                if (Directory.Exists(export)) Directory.Delete(export, true);
+            }
         }
     }
 }
