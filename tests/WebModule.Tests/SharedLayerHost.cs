@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using AspNetBackgroundService;
@@ -16,7 +17,9 @@ using Config.Parts.MkSetting;
 using Cyrovel.Services;
 using Db.Firebird.Contexts;
 using Db.Firebird.Di;
+using DocumentSenderService.Interfaces;
 using EdoHandler;
+using ExternalService.Services.Di;
 using Fss.Services;
 using Helper.Zip.DepInj;
 using IxdeTro;
@@ -27,6 +30,7 @@ using MK;
 using MK.Interface;
 using Router.Base;
 using Router.Cyrovel;
+using Router.Fss;
 using Router.Interfaces;
 using Router.Rpn;
 using Rpn.Services;
@@ -43,13 +47,15 @@ namespace WebModule.Tests
     /// <summary>
     /// The web module's host as 082's AppBuilder makes it, with the parts of the department screens' shared layer and
     /// the departments' services and routers: 082's registrations that these parts use (fresh main and PoA databases on
-    /// the PostgreSQL stand-in, the EDO handler, the MK check and dictionaries, the crypto service on the crypto engine's
-    /// stand-in, the session temp folder) and AddAspNetService on a free port of this machine.
+    /// the PostgreSQL stand-in, the EDO handler with the host's sender, the MK check and dictionaries, the online
+    /// service's client, the crypto service on the crypto engine's stand-in, the session temp folder) and
+    /// AddAspNetService on a free port of this machine.
     /// </summary>
     internal sealed class SharedLayerHost : IAsyncDisposable
     {
         public SharedLayerHost(bool aspNetServiceEnabled)
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             var name = Guid.NewGuid().ToString("N");
             Root = Path.Combine(Path.GetTempPath(), "shared-" + name);
             Config = new WebAppConfig
@@ -57,14 +63,16 @@ namespace WebModule.Tests
                 MainRefDbSettings = TestDatabases.Settings("Main" + name + ".fdb"),
                 DoverDbSettings = TestDatabases.Settings("dover" + name + ".fdb"),
                 AspNetServiceSettings = new AspNetServiceSettings { IsServiceEnabled = aspNetServiceEnabled, Port = FreePort() },
-                FoldersSettings = new FolderSettings { PathToRootRefDir = Root, PathToTempFolder = Path.Combine(Root, "Temp") },
+                FoldersSettings = new FolderSettings { PathToRootRefDir = AppContext.BaseDirectory, PathToTempFolder = Path.Combine(Root, "Temp") },
                 MkOnlineSettings = new MkOnlineSettings { CloudStorageSettings = new MitaTroSettings(), CacheSettings = new CacheSettings() }
             };
             Host = Microsoft.Extensions.Hosting.Host.CreateDefaultBuilder()
                 .ConfigureServices(s => s
                     .AddSingleton<IWebAppConfig>(Config).AddRouter().AddMainDb().AddPoAdb().AddEdoHandler()
                     .AddSharedService().AddCommonHandler().AddFssService()
-                    .AddRpnService().AddRpnRouter().AddMkHandler()
+                    .AddFssRouter().AddServiceIntegration().AddMkHandler()
+                    .AddSingleton<IDocumentSenderService, EdoHandlerServicesTests.HostDocumentSender>()
+                    .AddRpnService().AddRpnRouter()
                     .AddCyrovelService().AddCyrovelRouter()
                     .AddSocFundService().AddSocFundRouter()
                     .AddMkProxy(Config).AddSingleton<IMkProvider, MkOnlineTests.NoDesktopMk>()
