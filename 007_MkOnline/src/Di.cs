@@ -9,7 +9,7 @@ using Config.Interfaces;
 
 namespace Mk.Online
 {
-    public static class Di
+    public static class OnlineWorkerExtensions
     {
         public static IServiceCollection AddMkOnlineProxy(this IServiceCollection serviceCollection, IWebAppConfig webAppConfig)
         {

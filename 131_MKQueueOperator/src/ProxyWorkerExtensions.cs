@@ -11,7 +11,7 @@ namespace MK.Queue.Operator
         /// </summary>
         public static IServiceCollection AddMkProxyWorker(this IServiceCollection serviceCollection)
         {
-            return Mk.Online.Di.AddMkOnlineWorker(serviceCollection)
+            return Mk.Online.OnlineWorkerExtensions.AddMkOnlineWorker(serviceCollection)
                               .AddHostedService<MkQueueService>();
         }
     }

@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 using System;
 using System.Threading.Tasks;
 using WebModuleSystem.Cons.TestApp.ImplNativeService;
-using WebModuleSystem.UnitTests.Base.InstallerProvider;
 
 namespace WebModuleSystem.UnitTests.Base
 {

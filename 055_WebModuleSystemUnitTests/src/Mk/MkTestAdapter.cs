@@ -74,12 +74,12 @@ namespace WebModuleSystem.UnitTests.Mk
 
             // Order matters: the doc flow type is resolved against the department, and the three
             // lookups below are resolved against that doc flow type.
-            Assert.IsTrue( RegulationsEnum<DocFlowType, DepartmentType>.TryGetFromIntValue( int.Parse( docFlowTypeCodes[0] ), departmentType, ref docFlowType ), "не удалось получить docFlowType" );
-            Assert.IsTrue( RegulationsEnum<DocumentType, DocFlowType>.TryGetFromIntValue( int.Parse( documentTypeCodes[0] ), docFlowType, ref documentType ), "не удалось получить documentType" );
+            Assert.IsTrue( RegulationsEnum<DocFlowType, DepartmentType>.TryGetFromIntValue( int.Parse( docFlowTypeCodes[0] ), departmentType, out docFlowType ), "не удалось получить docFlowType" );
+            Assert.IsTrue( RegulationsEnum<DocumentType, DocFlowType>.TryGetFromIntValue( int.Parse( documentTypeCodes[0] ), docFlowType, out documentType ), "не удалось получить documentType" );
             // Code 3 is the type given to every attachment below. Transaction code 1 is the type
             // the container is built for and later searched for in the transactions table.
-            Assert.IsTrue( RegulationsEnum<DocumentType, DocFlowType>.TryGetFromIntValue( 3, docFlowType, ref documentTypeCode3 ), "не удалось получить  documentTypeCode" );
-            Assert.IsTrue( RegulationsEnum<TransactionType, DocFlowType>.TryGetFromIntValue( 1, docFlowType, ref transactionType1 ), "не удалось получить transactionType" );
+            Assert.IsTrue( RegulationsEnum<DocumentType, DocFlowType>.TryGetFromIntValue( 3, docFlowType, out documentTypeCode3 ), "не удалось получить  documentTypeCode" );
+            Assert.IsTrue( RegulationsEnum<TransactionType, DocFlowType>.TryGetFromIntValue( 1, docFlowType, out transactionType1 ), "не удалось получить transactionType" );
 
             // The facade and both repositories come from the same scope, so the rows read back are
             // seen through that scope's services.

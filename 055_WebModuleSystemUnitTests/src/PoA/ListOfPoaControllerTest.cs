@@ -30,9 +30,9 @@ namespace WebModuleSystem.UnitTests.PoA
             Assert.IsNotNull(result);
             // Fails unless the database holds at least one warning power of attorney. The returned
             // count must also match the number of items returned.
-            Assert.AreNotEqual(result.count,0);
-            Assert.AreEqual(result.count, result.items.Count);
-            Assert.AreEqual(result.items.Count, result.count);
+            Assert.AreNotEqual(result.total,0);
+            Assert.AreEqual(result.total, result.data.Count);
+            Assert.AreEqual(result.data.Count, result.total);
         }
     }
 }

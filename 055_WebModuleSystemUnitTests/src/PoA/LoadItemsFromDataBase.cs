@@ -32,7 +32,7 @@ namespace WebModuleSystem.UnitTests.PoA
             var powerOfAttorneyRepo = AppProvider.GetService<IPowerOfAttorneyRepo>();
             // This fixed id must exist in the test database.
             var powerOfAttorneyId = "3DF54341-74B3-F84E-01BC-484F97DBB3CC";
-            var powerOfAttorney = await powerOfAttorneyRepo.SelectById(id: Guid.Parse(powerOfAttorneyId));
+            var powerOfAttorney = await powerOfAttorneyRepo.SelectById(id: powerOfAttorneyId);
             
             Assert.IsNotNull(powerOfAttorney);
         }
@@ -85,7 +85,7 @@ namespace WebModuleSystem.UnitTests.PoA
             ListOfPoaCount count = await svc.CountOfPoA(null);
 
             Assert.AreEqual(count.ByType.Count, 3);
-            Assert.AreNotEqual(count.ByType[global::PoA.Common.BaseTypes.Enums.PoAType.Normal],0);
+            Assert.AreNotEqual(count.ByType[global::PoA.Common.BaseTypes.Enums.PoAType.Allow],0);
         }
         
         /// <summary>

@@ -37,7 +37,7 @@ namespace WebModuleSystem.UnitTests.RecovertyTests
             var mk = AppProvider.GetService<MK.Interface.IMk>();
             if (!mk.IsMkInit)
                 await mk.Init();
-            var mkAutorize = AppProvider.GetService<Mk.Online.MkOnlineAuthParamsWorker>();
+            var mkAutorize = AppProvider.GetService<global::Mk.Online.MkOnlineAuthParamsWorker>();
             // The worker is resolved as its concrete type and cast to BackgroundService so
             // StartAsync can be called directly.
             await ((Microsoft.Extensions.Hosting.BackgroundService)mkAutorize).StartAsync(CancellationToken.None);

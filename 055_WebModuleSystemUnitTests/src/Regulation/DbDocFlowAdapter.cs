@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using EdoHandler.Regulations.Enums.Departments.CYROVEL.Group;
 using EdoHandler.Regulations.Enums.Departments.RPN;
 using EdoHandler.Regulations.Interfaces.Factories.Handlers;
 using EdoHandler.Regulations.Models.Common;

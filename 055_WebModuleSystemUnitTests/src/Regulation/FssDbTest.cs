@@ -12,7 +12,6 @@ using EdoHandler.Regulations.Models.DbDocFlowsAdapter;
 using EdoHandler.Regulations.Models.DbDocFlowsAdapter.Departments;
 using EdoHandler.Regulations.Models.DbTransAdapterInfo;
 using EdoHandler.Regulations.Models.DirectionsInfo;
-using EdoHandler.Regulations.Models.Extensions;
 using NUnit.Framework;
 using OnlineMK.Models.Out.Dict;
 using ZalneTro;

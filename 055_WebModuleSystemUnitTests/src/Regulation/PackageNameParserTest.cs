@@ -1,4 +1,3 @@
-using EdoHandler.Regulations.Handlers.SubjectGenerator.CyroVel;
 using EdoHandler.Regulations.Interfaces.Handlers.PackageNameParser;
 using WebModuleSystem.UnitTests.Base;
 using EdoHandler.Regulations.Interfaces.Factories.Handlers;
@@ -7,7 +6,6 @@ using NUnit.Framework;
 using ZalneTro;
 using ZalneTro.Abstractions.Container.PackageDescription;
 using ZalneTro.Departments;
-using ZalneTro.Departments.RPN.DocFlow.Legal;
 using ZalneTro.Departments.RPN.DocFlow.Report;
 using ReportTransactionType = ZalneTro.Departments.RPN.DocFlow.Report.TransactionType;
 

@@ -7,7 +7,6 @@ using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using WebModuleSystem.UnitTests.Base;
-using WebModuleSystem.UnitTests.TestHelpers;
 
 namespace WebModuleSystem.UnitTests.Services
 {

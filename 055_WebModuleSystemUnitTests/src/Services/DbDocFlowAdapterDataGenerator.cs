@@ -7,7 +7,6 @@ using EdoHandler.Regulations.Interfaces.Handlers.MkResult;
 using ZalneTro.Abstractions.Abstract;
 using OnlineMK.Models.Out.Dict;
 using EdoHandler.Regulations.Models.DirectionsInfo;
-using WebModuleSystem.UnitTests.TestHelpers;
 
 namespace WebModuleSystem.UnitTests.Services
 {
@@ -41,7 +40,7 @@ namespace WebModuleSystem.UnitTests.Services
 
                 // Both converted documents and dictionaries are requested, because Generate reads
                 // mkResult.MainDocumentDictionary.
-                var mkResult = await mkResultBuilder.BuildAsync(container, isConvertedDocumentsNeeded: true, isDictsNeeded: true);
+                var mkResult = await mkResultBuilder.BuildAsync(container, true, true);
 
                 var dbDocFlowAdapterDataGeneratorFactory = provider.GetService<IDbDocFlowAdapterDataGeneratorFactory>();
 

@@ -8,7 +8,6 @@ using OnlineMK.Models.Out.Dict;
 using System;
 using System.Threading.Tasks;
 using ZalneTro.Abstractions.Container;
-using ZalneTro.Abstractions.Extensions.Boxes;
 using ZalneTro.Abstractions.Extensions.Regulations;
 using WebModuleSystem.UnitTests.Base;
 
@@ -85,7 +84,7 @@ namespace WebModuleSystem.UnitTests.Services
 
             var mkResultBuilder = provider.GetService<EdoHandler.Regulations.Interfaces.Handlers.MkResult.IMkResultBuilder>();
 
-            var mkResult = await mkResultBuilder.BuildAsync(container, isConvertedDocumentsNeeded: true, isDictsNeeded: false);
+            var mkResult = await mkResultBuilder.BuildAsync(container, true, false);
 
             // These two keys are appended rather than loaded from the package, so the manager
             // always sees responseOn "123456" and response type "refuse" for every test case.

@@ -30,7 +30,7 @@ namespace WebModuleSystem.UnitTests.Services
 
                 var mkResultBuilder = provider.GetService<IMkResultBuilder>();
 
-                var mkResultAdapter = await mkResultBuilder.BuildAsync(container, isConvertedDocumentsNeeded: true, isDictsNeeded: true);
+                var mkResultAdapter = await mkResultBuilder.BuildAsync(container, true, true);
 
                 var dbTransInfoGeneratorFactory = provider.GetService<IDbTransInfoGeneratorFactory>();
 

@@ -9,12 +9,9 @@ using Microsoft.Extensions.DependencyInjection;
 using NUnit.Framework;
 using OnlineMK.Models.Out.Dict;
 using ZalneTro.Abstractions.Container;
-using ZalneTro.Formats.Header;
 using ZalneTro.Departments.RPN;
 using WebModuleSystem.UnitTests.Base;
 using ZalneTro.Departments;
-using ZalneTro.Departments.CYROVEL.Container.Preparer;
-using ZalneTro.Departments.CYROVEL.Container;
 
 namespace WebModuleSystem.UnitTests.Services;
 

@@ -11,7 +11,6 @@ using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Enums;
 using ZalneTro.Abstractions.Managers;
-using ZalneTro.Utils;
 using WebModuleSystem.UnitTests.Base;
 using Microsoft.Extensions.DependencyInjection;
 using Common.Interfaces.Models.Common;
