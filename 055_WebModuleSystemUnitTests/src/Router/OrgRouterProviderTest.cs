@@ -27,7 +27,7 @@ public class OrgRouterProviderTest : BaseInitSystem
   {
     // Only a non-null result is required here; the status code is not checked.
     var result = await _router.RedirectToActionResultAsync<OrgListResponseMessage>(
-                   "organizations",
+                   "api/organizations",
                    string.Empty,
                    null,
                    null);
@@ -39,7 +39,7 @@ public class OrgRouterProviderTest : BaseInitSystem
   public async Task LoadAllOrg()
   {
     var result = await _router.RedirectToActionResultAsync<OrgListResponseMessage>(
-                   "organizations",
+                   "api/organizations",
                    string.Empty,
                    null,
                    null);
@@ -58,7 +58,7 @@ public class OrgRouterProviderTest : BaseInitSystem
     // "allowSend" is a separate action on the same organizations route and must also return 200
     // with a body.
     var result = await _router.RedirectToActionResultAsync<OrgListResponseMessage>(
-                   "organizations",
+                   "api/organizations",
                    "allowSend",
                    null,
                    null);
@@ -73,7 +73,7 @@ public class OrgRouterProviderTest : BaseInitSystem
     // The ifns action gets the box name through the named-parameter dictionary and returns a list
     // of strings.
     var result = await _router.RedirectToActionResultAsync<List<string>>(
-                   "organizations",
+                   "api/organizations",
                    "ifns",
                    null,
                    new Dictionary<string, string> { { "boxName", "999abon1" } });
