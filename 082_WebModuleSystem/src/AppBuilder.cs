@@ -76,7 +76,9 @@ namespace WebModuleSystem
                 {
                     AddServices(services, webAppConfig);
                 })
-                .AddAspNetService(webAppConfig);
+                .AddAspNetService(webAppConfig)
+                // A worker stopped on its own (StopConverter) or ended by an error leaves the host running, as on .NET 5.
+                .ConfigureHostOptions(options => options.BackgroundServiceExceptionBehavior = BackgroundServiceExceptionBehavior.Ignore);
             try
             {
                 // ConfigureServices runs inside Build, so the IIxdeTro instance is created

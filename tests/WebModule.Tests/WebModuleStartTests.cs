@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 using Browser.Shared.Json;
 using Config.Parts;
@@ -18,7 +19,6 @@ using Db.Interfaces.MainDb.Repo.Common;
 using Db.Interfaces.PoADb.Repo;
 using DocumentSenderService.Interfaces;
 using EdoConverter.BackgroundService;
-using EdoHandler.Regulations.Handlers.UserRequests.Departments.Base.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using MK.Interface;
@@ -50,6 +50,9 @@ namespace WebModule.Tests
             _root = Path.Combine(Path.GetTempPath(), "wm-" + Guid.NewGuid().ToString("N"));
             _port = SharedLayerHost.FreePort();
             Directory.CreateDirectory(_root);
+            // The host's reference files: the MK dictionaries that the department lists name periods from.
+            foreach (var file in Directory.GetFiles(Path.Combine(TestContext.CurrentContext.TestDirectory, "Dictionary")))
+                File.Copy(file, Path.Combine(Directory.CreateDirectory(Path.Combine(_root, "Dictionary")).FullName, Path.GetFileName(file)));
             // The builder reads PathToRootRefDir + @"\" + name; on Linux that names a file beside the root folder.
             File.WriteAllText(_root + @"\Referent.ini",
                 $"[WebModule]\nAspNetServicePort={_port}\nApiServiceUrl={_os.Uri}\nRedirectServiceUrl={_os.Uri}\n" +
@@ -78,6 +81,8 @@ namespace WebModule.Tests
             _stat.Dispose();
             _os.Dispose();
             Directory.Delete(_root, true);
+            File.Delete(_root + @"\Referent.ini");
+            File.Delete(_root + @"\Referent0.ini");
         }
 
         [SetUp]
@@ -98,6 +103,62 @@ namespace WebModule.Tests
             {
                 return false;
             }
+        }
+
+        private async Task<T> Store<T>(Func<IServiceProvider, Task<T>> insert)
+        {
+            using var scope = _app.GetService<IServiceProvider>().CreateScope();
+            return await insert(scope.ServiceProvider);
+        }
+
+        private async Task<JsonElement> Dispatch(string route, string body = "") =>
+            JsonDocument.Parse(MessageJson.Serialize(await _app.GetService<IRouter>().DispatchAsync(SharedLayerHost.PageMessage(route, body))))
+                .RootElement.GetProperty("result");
+
+        [Test]
+        public async Task RoutesOfTheStartedModuleGiveStoredRowsAndItsPortAStoredDocument()
+        {
+            var inn = "77" + DateTime.Now.Ticks % 10000000000;
+            var box = "box" + inn;
+            await Store(s => s.GetRequiredService<IBoxesRepo>().InsertAsync(new Boxes { Id = box, Inn = inn }));
+            var person = await Store(s => s.GetRequiredService<ILegalPersonRepo>().InsertAsync(new LegalPerson { Id = box, Inn = inn, Name = "ООО \"Лес\"" }));
+            var docFlow = await Store(s => s.GetRequiredService<IDocFlowsRepo<FssDocFlow>>().InsertAsync(new FssDocFlow
+                { DocFlowId = "df-1", BoxName = box, GroupId = 4, DocFlowName = "Требование", Rns = "7701000001", SendDate = DateTime.Now }));
+            var transaction = await Store(s => s.GetRequiredService<ITransactionsRepo<FssDocFlow, FssTransInfo>>().InsertAsync(new FssTransInfo
+            {
+                DocFlowId = docFlow.Id, MessageId = "msg-1", TransCode = 1,
+                TransCommonInfo = "{\"TransactionInfo\":{\"MainDocumentInfo\":{\"IdIntoContainer\":\"d1\",\"FileName\":\"request.xml\"}}}"
+            }));
+            var container = (MemoryStream)new ContainerLoadTests.ContainerBuilder("пакет", "ФСС:1.0", "ПОВЭД", "ЗапросПОВЭД")
+                .Doc("описание", "desc.bin", "<описание/>").Doc("ЗапросПОВЭД", "request.bin", "<запрос>1</запрос>", id: "d1").Build();
+            await Store(s => s.GetRequiredService<IEmailFilesRepo>().InsertAsync(new EmailFile { EmailId = "msg-1", FileName = "fss.zip", Content = container.ToArray() }));
+
+            var organizations = await Dispatch("api/organizations?searchText=" + inn);
+            var docFlows = await Dispatch($"api/fss/docFlows?boxName={box}&idGroup=4&sortColumnName=rns", "{}");
+            var link = (await Dispatch($"api/fss/preLoadContent?transId={transaction.Id}&idIntoContainer=d1")).GetProperty("loadedUrlPart").GetString();
+            using var http = new HttpClient { BaseAddress = new Uri($"http://localhost:{_port}/") };
+            var document = Encoding.UTF8.GetString(await http.GetByteArrayAsync(link));
+            await Store(s => { s.GetRequiredService<ILegalPersonRepo>().Delete(person); return Task.FromResult(0); });
+
+            Assert.AreEqual(new[] { "ООО \"Лес\"" }, organizations.GetProperty("data").EnumerateArray().Select(q => q.GetProperty("name").GetString()));
+            Assert.AreEqual(new[] { "7701000001" }, docFlows.GetProperty("data").EnumerateArray().Select(q => q.GetProperty("rns").GetString()));
+            Assert.AreEqual("<запрос>1</запрос>", document);
+        }
+
+        [Test]
+        public async Task StopConverterStopsBothConverterWorkersAndStartConverterStartsThem()
+        {
+            var workers = new EdoConverter.BackgroundService.Base.EdoConverterWorkerBase[]
+                { _app.GetHostedService<CyrovelEdoConverterWorker>(), _app.GetHostedService<FssEdoConverterWorker>() };
+
+            await _app.StopConverter();
+
+            Assert.IsFalse(_app.GetService<IHostApplicationLifetime>().ApplicationStopping.IsCancellationRequested);
+            Assert.IsTrue(SpinWait.SpinUntil(() => workers.All(q => q.ExecuteTask.IsCompleted), TimeSpan.FromSeconds(10)));
+
+            await _app.StartConverter();
+
+            Assert.IsTrue(workers.All(q => !q.ExecuteTask.IsCompleted));
         }
 
         [Test]
