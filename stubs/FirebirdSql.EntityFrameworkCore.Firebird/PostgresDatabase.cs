@@ -77,6 +77,13 @@ namespace FirebirdSql.EntityFrameworkCore.Firebird
                 if (Ready.Contains(connection.ConnectionString))
                     return;
                 Creating.Value = true;
+                // Test projects run side by side in processes of their own and may open one database file at once:
+                // a server-wide advisory lock keyed by the database name lets one process create it at a time.
+                using var server = new NpgsqlConnection(new NpgsqlConnectionStringBuilder(connection.ConnectionString) { Database = "postgres", Pooling = false }.ToString());
+                server.Open();
+                using var lockCommand = new NpgsqlCommand("SELECT pg_advisory_lock(hashtext(@name))", server);
+                lockCommand.Parameters.AddWithValue("name", connection.Database);
+                lockCommand.ExecuteNonQuery();
                 try
                 {
                     context.Database.EnsureCreated();
