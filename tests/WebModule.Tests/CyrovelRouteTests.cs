@@ -26,18 +26,9 @@ namespace WebModule.Tests
 
         private SharedLayerHost _host;
 
-        [OneTimeSetUp]
-        public void RegisterCodePages() => Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-
+        // The period names come from the MK dictionaries in the host's reference folder (the output folder).
         [SetUp]
-        public void SetUp()
-        {
-            _host = new SharedLayerHost(true);
-            // The period names come from the MK dictionaries in the reference folder, as the module's start finds them.
-            var dictionary = Directory.CreateDirectory(Path.Combine(_host.Root, "Dictionary")).FullName;
-            foreach (var file in Directory.GetFiles(Path.Combine(TestContext.CurrentContext.TestDirectory, "Dictionary")))
-                File.Copy(file, Path.Combine(dictionary, Path.GetFileName(file)));
-        }
+        public void SetUp() => _host = new SharedLayerHost(true);
 
         [TearDown]
         public async Task TearDown() => await _host.DisposeAsync();

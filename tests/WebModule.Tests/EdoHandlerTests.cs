@@ -150,26 +150,13 @@ namespace WebModule.Tests
         [Test]
         public async Task StatReportIsBuiltSignedAndEncryptedToTheTogs()
         {
-            await Seed(async p =>
-            {
-                await StatDirection(p);
-                await DepartmentCertificate(p);
-            });
-            var form = Path.Combine(_host.Root, "stat.xml");
-            File.WriteAllText(form, "<?xml version=\"1.0\" encoding=\"utf-8\"?><report><title><item name=\"okpo\" value=\"12345678\"/></title></report>");
-            var saved = Path.Combine(_host.Root, "stat-out.zip");
-
-            var result = await _host.InScope(p => p.GetRequiredService<IOutputHandlerFacade>().CreateOutputMessageFiles(new ContainerCreateParam
-            {
-                Info = new BaseCreateInfo { TransactionType = Departments.CYROVEL.DocFlow.Report.TransactionType.Report, BoxName = Box, SavePath = saved },
-                MainDocumentInfo = new RegulationDocumentInfo
+            var (result, saved) = await SendReport(async p =>
                 {
-                    Info = new EdoHandler.MessageHandler.Models.FileInfo { FilePath = form, OriginalFileName = "stat.xml" },
-                    Type = Departments.CYROVEL.DocFlow.Report.DocumentType.Report
-                },
-                AttachmentsInfo = new List<IRegulationDocumentInfo>(),
-                AdditionalData = new Dictionary<string, string> { ["fc_togs"] = "4500", ["fc_okpo"] = "12345678", ["fc_okud"] = "0601013", ["fc_form_name"] = "П-1" }
-            }));
+                    await StatDirection(p);
+                    await DepartmentCertificate(p);
+                }, Departments.CYROVEL.DocFlow.Report.TransactionType.Report, Departments.CYROVEL.DocFlow.Report.DocumentType.Report, "stat.xml",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><report><title><item name=\"okpo\" value=\"12345678\"/></title></report>",
+                new Dictionary<string, string> { ["fc_togs"] = "4500", ["fc_okpo"] = "12345678", ["fc_okud"] = "0601013", ["fc_form_name"] = "П-1" });
 
             var sent = File.ReadAllBytes(saved);
             var name = Header(result.MailHeader, "FileName");
@@ -346,23 +333,32 @@ namespace WebModule.Tests
         /// A 4-FSS report from its form file, as the host asks for it; the request gives the insurer's registration
         /// number.
         /// </summary>
-        private async Task<(IOutputHandlerResult Result, string Saved)> SendFssReport()
+        private Task<(IOutputHandlerResult Result, string Saved)> SendFssReport() =>
+            SendReport(FssDirection, Departments.FSS.DocFlow.Report.TransactionType.Report, Departments.FSS.DocFlow.Report.DocumentType.Report,
+                "report.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><Файл><Документ КНД=\"1110018\"/></Файл>",
+                new Dictionary<string, string> { ["fc_rns"] = "7701000001" });
+
+        /// <summary>
+        /// An outgoing report built by 110's output facade from its form file, over the seeded box and direction.
+        /// </summary>
+        private async Task<(IOutputHandlerResult Result, string Saved)> SendReport(Func<IServiceProvider, Task> seed, TransactionType transactionType,
+            DocumentType type, string fileName, string xml, Dictionary<string, string> additionalData)
         {
-            await Seed(FssDirection);
-            var form = Path.Combine(_host.Root, "report.xml");
-            File.WriteAllText(form, "<?xml version=\"1.0\" encoding=\"utf-8\"?><Файл><Документ КНД=\"1110018\"/></Файл>");
-            var saved = Path.Combine(_host.Root, "out.zip");
+            await Seed(seed);
+            var form = Path.Combine(_host.Root, fileName);
+            File.WriteAllText(form, xml);
+            var saved = Path.ChangeExtension(form, ".zip");
 
             var result = await _host.InScope(p => p.GetRequiredService<IOutputHandlerFacade>().CreateOutputMessageFiles(new ContainerCreateParam
             {
-                Info = new BaseCreateInfo { TransactionType = Departments.FSS.DocFlow.Report.TransactionType.Report, BoxName = Box, SavePath = saved },
+                Info = new BaseCreateInfo { TransactionType = transactionType, BoxName = Box, SavePath = saved },
                 MainDocumentInfo = new RegulationDocumentInfo
                 {
-                    Info = new EdoHandler.MessageHandler.Models.FileInfo { FilePath = form, OriginalFileName = "report.xml" },
-                    Type = Departments.FSS.DocFlow.Report.DocumentType.Report
+                    Info = new EdoHandler.MessageHandler.Models.FileInfo { FilePath = form, OriginalFileName = fileName },
+                    Type = type
                 },
                 AttachmentsInfo = new List<IRegulationDocumentInfo>(),
-                AdditionalData = new Dictionary<string, string> { ["fc_rns"] = "7701000001" }
+                AdditionalData = additionalData
             }));
             return (result, saved);
         }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Common.Interfaces.Models.DocFlowTrans;
@@ -27,13 +26,8 @@ namespace WebModule.Tests
         [SetUp]
         public async Task SetUp()
         {
-            // As 082's AppBuilder does; the period names of the list come from 083's dictionary files (cp1251) under
-            // the reference folder.
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            // The period names of the list come from 083's dictionary files (cp1251) in the host's reference folder.
             _host = new SharedLayerHost(true);
-            Directory.CreateDirectory(Path.Combine(_host.Root, "Dictionary"));
-            foreach (var file in Directory.GetFiles(Path.Combine(TestContext.CurrentContext.TestDirectory, "Dictionary")))
-                File.Copy(file, Path.Combine(_host.Root, "Dictionary", Path.GetFileName(file)));
             await _host.Host.StartAsync();
         }
 
