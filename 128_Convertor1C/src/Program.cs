@@ -19,6 +19,7 @@ namespace Convertor1C
 
 		public static int Main(string[] args)
 		{
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 			Console.OutputEncoding = Encoding.Default;
 			// Status line: file name, then status and either the output path or the error text,
 			// e.g. 1/1"in.xml" / Succeded:"out.xml".

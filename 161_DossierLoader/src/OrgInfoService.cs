@@ -128,6 +128,7 @@ namespace DossierLoader
                 var leaderJson = _webService.GetLeaderInfoJson(orgInfo.Ogrn);
                 var leaderInfoCollecton = (LeaderInfoCollection)JsonConvert.DeserializeObject(leaderJson, typeof(LeaderInfoCollection));
                 orgInfo.Leader = leaderInfoCollecton.GetLeader();
+                orgInfo.FullAddress = JsonConvert.DeserializeObject<FullAddress>(_webService.GetFullAddressJson(orgInfo.Ogrn));
             }
             else
             {

@@ -1,5 +1,5 @@
 // Stand-in for PdfGenerator of the HTML renderer HtmlRenderer.PdfSharp (not served). A renderer is not rebuilt here: the
-// HTML's text (tags dropped, block elements as line breaks, entities decoded) is set line by line, wrapped at the page's
+// HTML's text (tags dropped, block elements as line breaks, table cells apart, entities decoded) is set line by line, wrapped at the page's
 // width, on pages of the given size inside the given margin, in the Segoe WP font that PDFsharp ships.
 using System;
 using System.Collections.Generic;
@@ -60,6 +60,7 @@ namespace TheArtOfDev.HtmlRenderer.PdfSharp
             var text = Regex.Replace(html ?? "", @"<(script|style|head)\b.*?</\1\s*>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
             text = Regex.Replace(text, @"\s+", " ");
             text = Regex.Replace(text, @"<(br|/?(p|div|tr|li|h[1-6]|table|ul|ol))\b[^>]*>", "\n", RegexOptions.IgnoreCase);
+            text = Regex.Replace(text, @"</?t[dh]\b[^>]*>", " ", RegexOptions.IgnoreCase);
             text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", ""));
             return Regex.Replace(text, @" *\n[\s]*", "\n").Trim();
         }

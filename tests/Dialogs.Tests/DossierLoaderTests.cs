@@ -26,7 +26,8 @@ namespace Dialogs.Tests
                 new DossierOrganization
                 {
                     Inn = "7705000001", Kpp = "770501001", Ogrn = "1027700000002", ShortName = "ООО \"Ромашка\"", Address = "г. Москва, ул. Лесная, д. 1",
-                    Leaders = { new DossierLeader { Position = "Генеральный директор", LastName = "Петров", FirstName = "Пётр", MiddleName = "Петрович" } }
+                    Leaders = { new DossierLeader { Position = "Генеральный директор", LastName = "Петров", FirstName = "Пётр", MiddleName = "Петрович" } },
+                    AddressParts = { ["Index"] = "125009", ["CityType"] = "г", ["CityName"] = "Москва", ["StreetName"] = "Лесная", ["House"] = "1" }
                 },
                 new DossierOrganization { Inn = "770500000012", Ogrn = "304770000000012", FullName = "Иванов Иван Иванович" }
             });
@@ -36,7 +37,7 @@ namespace Dialogs.Tests
         public void TearDown() => _server.Dispose();
 
         [Test]
-        public async Task GetInfoByInnAsync_AfterSignIn_GivesTheCurrentOrganisationWithItsLeader()
+        public async Task GetInfoByInnAsync_AfterSignIn_GivesTheCurrentOrganisationWithItsLeaderAndAddress()
         {
             using var service = new OrgInfoService(_server.Uri.ToString());
             await service.AuthorizeAsync(new IAuthByLoginParam[] { new AuthByLoginParam("operator", "wrong"), new AuthByLoginParam("operator", "secret") });
@@ -48,6 +49,8 @@ namespace Dialogs.Tests
             Assert.That(org.Ogrn, Is.EqualTo("1027700000002"));
             Assert.That(org.Address, Is.EqualTo("г. Москва, ул. Лесная, д. 1"));
             Assert.That(org.Leader.Position + " " + org.Leader.LastName + " " + org.Leader.MiddleName, Is.EqualTo("Генеральный директор Петров Петрович"));
+            Assert.That(org.FullAddress.Index + " " + org.FullAddress.CityType + " " + org.FullAddress.CityName + " " + org.FullAddress.StreetName + " " + org.FullAddress.House,
+                Is.EqualTo("125009 г Москва Лесная 1"));
             Assert.That(ip.Leader.Position + " " + ip.Leader.LastName + " " + ip.Leader.FirstName + " " + ip.Leader.MiddleName,
                 Is.EqualTo("Индивидуальный предприниматель Иванов Иван Иванович"));
         }

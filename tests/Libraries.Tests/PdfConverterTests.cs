@@ -39,6 +39,8 @@ namespace Libraries.Tests
             using var document = PdfReader.Open(pdf, PdfDocumentOpenMode.Import);
             Assert.Greater(document.PageCount, 1);
             Assert.AreEqual(595, (int)document.Pages[0].Width.Point, "A4");
+            using var text = UglyToad.PdfPig.PdfDocument.Open(pdf);
+            StringAssert.Contains("Строка 1 сумма\u00a0100", text.GetPage(1).Text, "a row's cells stay apart");
         }
 
         [Test]

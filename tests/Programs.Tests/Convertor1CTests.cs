@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 using NUnit.Framework;
 
@@ -37,6 +38,26 @@ namespace Programs.Tests
             StringAssert.IsMatch("^" + outputName + "$", Path.GetFileName(written[0]));
             Assert.AreEqual($"1/1\"{sample}\"\r\nSucceded:\"{written[0]}\"", output.TrimEnd('\r', '\n'));
             StringAssert.Contains("Convertor1C", File.ReadAllText(written[0]), "the converter's software name is stamped");
+        }
+
+        [Test]
+        public void Windows1251RowsetWithTwoRowsIsConverted()
+        {
+            var input = ProgramRun.CopySample("ReestrLN_1234567890_2024-05-17_sample.xml", _folder);
+            var xml = File.ReadAllText(input);
+            var row = xml.Substring(xml.IndexOf("  <ROW>"), xml.IndexOf("</ROWSET>") - xml.IndexOf("  <ROW>"));
+            xml = xml.Replace("encoding=\"utf-8\"", "encoding=\"windows-1251\"")
+                .Replace("</ROWSET>", row.Replace("910123456789", "910987654321") + "</ROWSET>");
+            File.WriteAllText(input, xml, CodePagesEncodingProvider.Instance.GetEncoding(1251));
+            var outputDir = Directory.CreateDirectory(Path.Combine(_folder, "out")).FullName;
+
+            var (exitCode, output) = ProgramRun.RunMain("Convertor1C", input, outputDir, "0012");
+
+            Assert.AreEqual(0, exitCode, output);
+            var converted = File.ReadAllText(Directory.GetFiles(outputDir)[0]);
+            StringAssert.Contains("910123456789", converted);
+            StringAssert.Contains("910987654321", converted);
+            StringAssert.Contains("ООО \"Ромашка\"", converted);
         }
 
         [TestCase("ReestrLN_1234567890_2024-05-17_sample.xml", "<SNILS>11223344595</SNILS>", "<SNILS></SNILS>",

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.Loader;
@@ -69,13 +70,18 @@ namespace WebModule.Tests
             {
                 Unload(copy);
             }
-            for (var i = 0; copy.IsAlive && i < 10; i++)
+            // The unload ends on the finalizer's thread after the context is collected: wait until the copy has left.
+            for (var i = 0; (copy.IsAlive || LoadedCopies() > 1) && i < 100; i++)
             {
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
             }
-            Assert.IsFalse(copy.IsAlive);
+            Assert.AreEqual(1, LoadedCopies());
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int LoadedCopies() =>
+            AppDomain.CurrentDomain.GetAssemblies().Count(a => a.FullName == typeof(WindowController).Assembly.FullName);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void BuildRouter()
