@@ -6,10 +6,12 @@ using CommonModule.Interfaces.CalcInfo.RegInfo.Base;
 using CommonModule.Interfaces.PackageDesc.DocDesc;
 using CommonModule.Reglament.CalcDesc;
 using DepInj.Unity;
+using Helper.Static.Serialization;
 using Logger.NLog.DepInj;
 using MessageBroker.Messages.Dto.PackageDesc;
 using MessageBroker.Messages.Dto.PackageDesc.Common;
 using MessageBroker.Messages.Dto.PackageDesc.DocDesc;
+using MessageBroker.Messages.Dto.TransInfo;
 using NUnit.Framework;
 
 namespace ModuleSystem.Tests
@@ -35,6 +37,24 @@ namespace ModuleSystem.Tests
                 supRegInfo.GetPackageDesc(DepartmentType.Fss, Package(6, 1, 7, 5)));
             Assert.AreEqual("Извещение ПВСО", supRegInfo.GetPackageDesc(DepartmentType.Fss, Package(7, 1, 1)));
             Assert.Throws<Exception>(() => supRegInfo.GetPackageDesc(DepartmentType.Fss, Package(6, 1, 7)));
+        }
+
+        [Test]
+        public void DocFlowStaysInProgressUntilItsTransactionsAreDone()
+        {
+            var supRegInfo = RegAllAboutRegInfo.RegAllInfo(new ServiceCollection().AddLogger()).Resolve<ISupRegInfo>();
+            var notice = Package(7, 1);
+            notice.TransStatus = TransactionState.WAITING;
+            var flow = supRegInfo.GetFullTransInfo(DepartmentType.Fss, notice);
+            var started = flow;
+            DocFlowState Record(int transCode, TransactionState state) =>
+                (flow = supRegInfo.UpdateTransInfo(DepartmentType.Fss, 7, flow, transCode, state)).JsonDeserialize<DocFlowStates>().DocFlowCommonState;
+
+            Assert.AreEqual(DocFlowState.NotStaff, Record(2, TransactionState.WAITING));
+            Assert.AreEqual(DocFlowState.NotStaff, Record(3, TransactionState.Succes));
+            Assert.AreEqual(DocFlowState.Success, Record(4, TransactionState.Succes));
+            flow = started;
+            Assert.AreEqual(DocFlowState.Error, Record(2, TransactionState.Failed), "a refused transaction fails the flow");
         }
 
         private static PackageDesc Package(int docFlowType, int transType, params int[] docTypes)
