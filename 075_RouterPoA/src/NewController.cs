@@ -78,7 +78,7 @@ namespace Router.PoA
                         // used below.
                         var preparedToMapDoc = await _poACreation.PreparedPoADate(model);
 
-                        // The XML is built in the 5.02 format. The stream stays open until the
+                        // The XML is the electronic PoA (ON_DOVEL 5.01). The stream stays open until the
                         // handler ends, so its bytes can still be copied into FileXml.
                         await using var mappedObject = _formatProviderFactory.LoadProvider(FormatVersion.Ver502POA)
                                                                              .GetDocInfo(preparedToMapDoc);

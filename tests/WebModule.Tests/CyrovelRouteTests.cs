@@ -125,14 +125,14 @@ namespace WebModule.Tests
                 (info.GetProperty("from").GetString(), info.GetProperty("to").GetString(), info.GetProperty("documentType").GetString()));
             var states = info.GetProperty("transStates").EnumerateArray().ToArray();
             Assert.AreEqual(new[] { 1, 5, 2, 3 }, states.Select(q => q.GetProperty("transCode").GetInt32()));
-            Assert.AreEqual(new[] { "success", "success", "success", "error" }, states.Select(q => q.GetProperty("transactionState").ToString()));
+            Assert.AreEqual(new[] { "complete", "complete", "complete", "error" }, states.Select(q => q.GetProperty("transactionState").ToString()));
             using (var scope = _host.Host.Services.CreateScope())
                 Assert.IsTrue((await _host.Get<IDocFlowsRepo<CyrovelDocFlow>>(scope).GetFirstOrDefaultById(docFlow)).IsRead);
 
             Assert.AreEqual(4, transactions.GetProperty("transactionCount").GetInt32());
             var rows = transactions.GetProperty("transactionCommonInfo");
             Assert.AreEqual(new[] { 1, 5, 2, 3 }, Codes(rows));
-            Assert.AreEqual(new[] { "success", "success", "success", "error" }, rows.EnumerateArray().Select(q => q.GetProperty("state").ToString()));
+            Assert.AreEqual(new[] { "complete", "complete", "complete", "error" }, rows.EnumerateArray().Select(q => q.GetProperty("state").ToString()));
         }
 
         [Test]

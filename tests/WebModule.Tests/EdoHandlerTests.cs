@@ -35,8 +35,10 @@ using FssXmlDecl.Pvso.PvsoSoapSedo;
 using IxdeTro.Interface.Base;
 using IxdeTro.Interface.Data.InternalAbstract;
 using IxdeTro.Interface.Exceptions;
+using MK.Interface;
 using Microsoft.Extensions.DependencyInjection;
 using NUnit.Framework;
+using Services.Shared.Interfaces.Generics;
 using ZalneTro.Abstractions.Abstract;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Enums;
@@ -100,6 +102,26 @@ namespace WebModule.Tests
                 // The department's certificate is kept for the answers.
                 Assert.IsTrue(await p.GetRequiredService<ICertRepo>().CertExistByThumb(_certs.SenderThumb));
             });
+        }
+
+        /// <summary>
+        /// The movement of a letter that 110 stored (preLoadPackageDescVisualization): 134 describes the doc flow's
+        /// state as 110 recorded it and 089 hands the description to the host's desktop checker to visualize.
+        /// </summary>
+        [Test]
+        public async Task MovementOfAStoredLetterGoesToTheDesktopCheckerDescribed()
+        {
+            var (path, docFlowId) = await CyrovelLetter();
+            await Receive(path);
+
+            var error = await _host.InScope(async p =>
+            {
+                var docFlow = await p.GetRequiredService<IDocFlowsRepo<CyrovelDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId);
+                return Assert.ThrowsAsync<Exception>(() => p.GetRequiredService<IContentPreFetcher<CyrovelDocFlow>>().LoadPackageDescVisualization(docFlow.Id));
+            });
+
+            StringAssert.StartsWith("Не удалось построить визуализацию [No desktop checker on this machine]", error.Message);
+            StringAssert.Contains("Документооборот завершен успешно", _host.Provider.GetServices<IMkProvider>().OfType<EdoHost.HostMk>().Single().Visualized.Single());
         }
 
         [Test]

@@ -8,6 +8,8 @@ using Cache.InMemory;
 using Common.Interfaces.Enums;
 using Common.MkHandler;
 using Common.ProgressEdo;
+using CommonHandler.Service;
+using Cyrovel.Services;
 using Config;
 using Config.Parts;
 using Config.Parts.MkSetting;
@@ -28,6 +30,8 @@ using MK.Interface.Models.Enums;
 using MK.Interface.Models.Impl;
 using MK.Interface.Models.Result;
 using SenderIdentification.Interfaces.Models;
+using Services.Shared;
+using StreamProvider.Abstraction;
 using StreamProvider.NetImpl;
 using TempFldOperator.Di;
 using TempFldOperator.Interfaces.Settings.Impl;
@@ -58,7 +62,7 @@ namespace WebModule.Tests
                 .AddSingleton<Helper.Module.Interfaces.IGzipModuleOperator, ZipNetHelper.GzipOperator>()
                 .AddSingleton<Helper.Module.Interfaces.IZipModuleOperator, ZipNetHelper.ZipModuleOperator>()
                 .AddStreamNetProvider().AddMkHandler().AddProgressEdoFactory()
-                .AddSingleton<IMkProvider, HostMk>()
+                .AddSingleton<IMkProvider, HostMk>().AddCommonHandler().AddSharedService().AddCyrovelService()
                 .AddSingleton<IDocumentSenderService>(Sent)
                 .AddSingleton<ICertificateChooseService, FirstCertificate>()
                 .AddSingleton<ICertificateCacheService<FssDocFlow>, FssCertificateCache>(), config =>
@@ -130,13 +134,20 @@ namespace WebModule.Tests
         }
 
         /// <summary>
-        /// The desktop checker that the host hands in; as the host's test application does, it has MK-Online extract.
+        /// The desktop checker that the host hands in; as the host's test application does, it has MK-Online extract,
+        /// and no visualization: it keeps what it is asked to visualize.
         /// </summary>
-        private sealed class HostMk : IMkProvider
+        internal sealed class HostMk : IMkProvider
         {
             private readonly IMkOnline _online;
+            private readonly IStreamProvider _streams;
 
-            public HostMk(IMkOnline online) => _online = online;
+            public HostMk(IMkOnline online, IStreamProvider streams) => (_online, _streams) = (online, streams);
+
+            /// <summary>
+            /// The text of each document handed to Visualize.
+            /// </summary>
+            public List<string> Visualized { get; } = new();
 
             public MkType TypeOf => MkType.Desktop;
             public bool IsMkInit => true;
@@ -147,7 +158,11 @@ namespace WebModule.Tests
             public Task<IResult> Validate(IDocumentBatch documentBatch) => None();
             public Task<IResult> ExtractWithValidate(IDocumentBatch documentBatch) => None();
             public Task<IResult> GetDocCircInfo(string fileName) => None();
-            public Task<IResult> Visualize(IDocumentBatch documentBatch, IVisualizationParams visualizationParams) => None();
+            public Task<IResult> Visualize(IDocumentBatch documentBatch, IVisualizationParams visualizationParams)
+            {
+                Visualized.AddRange(documentBatch.DocsToValidate.Select(q => new StreamReader(_streams.Get(q.IdDocument)).ReadToEnd()));
+                return None();
+            }
             private static Task<IResult> None() => Task.FromResult(Result.BadResult("No desktop checker on this machine"));
         }
 

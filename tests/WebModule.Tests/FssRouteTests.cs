@@ -119,10 +119,10 @@ namespace WebModule.Tests
             var transactions = (await _host.Dispatch($"api/fss/transactions?docFlowId={report.Id}")).GetProperty("result");
 
             Assert.AreEqual("Отчеты", info.GetProperty("documentType").GetString());
-            Assert.AreEqual("processing", info.GetProperty("docFlowCommonState").GetString());
-            Assert.AreEqual(new[] { "success", "processing", "init", "init" }, Strings(info.GetProperty("transStates"), "transactionState"));
+            Assert.AreEqual("notSetted", info.GetProperty("docFlowCommonState").GetString());
+            Assert.AreEqual(new[] { "complete", "notSetted", "init", "init" }, Strings(info.GetProperty("transStates"), "transactionState"));
             // A state stored on the transaction wins over the flow's progress.
-            Assert.AreEqual(new[] { "error", "processing" }, Strings(transactions.GetProperty("transactionCommonInfo"), "state"));
+            Assert.AreEqual(new[] { "error", "notSetted" }, Strings(transactions.GetProperty("transactionCommonInfo"), "state"));
         }
 
         [Test]

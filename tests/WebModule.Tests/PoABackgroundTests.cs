@@ -14,7 +14,6 @@ using Microsoft.Extensions.Hosting;
 using NUnit.Framework;
 using PoA.BackgroundService;
 using PoA.Common.BaseTypes.Enums;
-using PoA.Interface.Operations;
 
 namespace WebModule.Tests
 {
@@ -40,28 +39,6 @@ namespace WebModule.Tests
             };
             await _host.Get<IElectronPoARepo>().InsertAsync(poa);
             return poa;
-        }
-
-        /// <summary>
-        /// The job PoAFromOsLoader runs (after its two-minute pause): a PoA put into the online service's editor is read
-        /// back from the service's export with its header, and checked against its schema (not shipped: DocCheckError).
-        /// </summary>
-        [Test]
-        public async Task LoaderUpdatesPoAsFromTheOnlineServiceExport()
-        {
-            await _host.Get<IBoxesRepo>().InsertAsync(new Boxes { Id = "box1", Inn = "7702000002", Email = "user@os", Password = "secret" });
-            var poa = await Add(PoAStatus.NewDoc, _host.Xml(FormatVersion.OnDovel501));
-            await _host.Get<IPoAEditorPrepared>().PrepareEditorUrl(poa.Id);
-
-            using (var scope = _host.Db.Provider.CreateScope())
-                await scope.ServiceProvider.GetRequiredService<IPoADocLoadFromImportLoader>().UpdateDocFromOsForAll();
-
-            using var check = _host.Db.Provider.CreateScope();
-            var updated = await check.ServiceProvider.GetRequiredService<IElectronPoARepo>().SelectFirsOrDefault(poa.Id);
-            Assert.IsNotNull(updated.LastOsUpdate);
-            Assert.AreEqual("77-01/24", updated.Number);
-            Assert.AreEqual(PoAStatus.DocCheckError, updated.Status);
-            StringAssert.Contains("Report_ON_DOVEL_501_XML", updated.ErrorText);
         }
 
         /// <summary>

@@ -25,6 +25,7 @@ using IxdeTro.Interface.Base;
 using Microsoft.Extensions.DependencyInjection;
 using NUnit.Framework;
 using PoA.Common.BaseTypes.Enums;
+using PoA.Interface.Operations;
 using Router.Base;
 using Router.Interfaces;
 using Router.PoA.Support;
@@ -157,14 +158,21 @@ namespace WebModule.Tests
             Assert.AreEqual("valid", items[0].GetProperty("status").GetString());
         }
 
-        [Test]
-        public async Task CreateStoresANewPoAAndDeleteRemovesIt()
+        /// <summary>
+        /// api/poa/create for the principal's organisation, whose head is Иванов, and the representative's.
+        /// </summary>
+        private async Task<JsonElement> Create()
         {
             await _host.Get<INaturalPersonRepo>().InsertAsync(new NaturalPerson { Id = "N1", Inn = "770100000011", LastName = "Иванов", FirstName = "Иван", Patronymic = "Иванович" });
             await _host.Get<ILegalPersonRepo>().InsertAsync(new LegalPerson { Id = "L1", Inn = "7701000001", Kpp = "770101001", Name = "ООО Доверитель", PostPersonId = "N1" });
             await _host.Get<ILegalPersonRepo>().InsertAsync(new LegalPerson { Id = "L2", Inn = "7702000002", Kpp = "770201001", Name = "ООО Представитель" });
+            return await Dispatch("/create", "{\"number\":\"77-02/24\",\"createdAt\":\"01.02.2024\",\"useBefore\":\"01.02.2025\",\"from\":\"L1\",\"to\":\"L2\",\"numberIFns\":\"7701\"}");
+        }
 
-            var created = await Dispatch("/create", "{\"number\":\"77-02/24\",\"createdAt\":\"01.02.2024\",\"useBefore\":\"01.02.2025\",\"from\":\"L1\",\"to\":\"L2\",\"numberIFns\":\"7701\"}");
+        [Test]
+        public async Task CreateStoresANewPoAAndDeleteRemovesIt()
+        {
+            var created = await Create();
             var id = Guid.Parse(created.GetProperty("result").GetProperty("id").GetString());
             var poa = await Stored(id);
             var deleted = await Dispatch("/delete?id=" + id);
@@ -187,6 +195,36 @@ namespace WebModule.Tests
             Assert.AreEqual((PoAStatus.UploadServiceGeneratedDocument, "box2", "ON-1"), (poa.Status, poa.BoxName, poa.Number));
             StringAssert.StartsWith("ON_DOVEL_", poa.FileName);
             StringAssert.Contains("КНД=\"1110310\"", Encoding.GetEncoding("windows-1251").GetString(poa.FileXml));
+        }
+
+        /// <summary>
+        /// A PoA made by create goes into the online service's editor and is read back by the import (the job that
+        /// PoAFromOsLoader runs) in the format create wrote, with its parties. The import checks it against its FNS
+        /// schema, which is not here: the PoA stays with the schema's error, which extendedInfo shows, and signing,
+        /// sending and the host's sender are not reached.
+        /// </summary>
+        [Test]
+        public async Task CreatedPoAIsReadBackFromTheOnlineServiceAndStopsAtItsSchemaCheck()
+        {
+            var id = Guid.Parse((await Create()).GetProperty("result").GetProperty("id").GetString());
+            var editor = await Dispatch("/generateEditorUrl?id=" + id);
+            using (var scope = _host.Db.Provider.CreateScope())
+                await scope.ServiceProvider.GetRequiredService<IPoADocLoadFromImportLoader>().UpdateDocFromOsForAll();
+
+            var imported = await Stored(id);
+            var info = (await Dispatch("/extendedInfo?id=" + id)).GetProperty("result").GetProperty("extendedInfo").GetString();
+            var sign = await Dispatch("/sign?id=" + id);
+            var send = await Dispatch("/send?id=" + id);
+
+            Assert.AreEqual(200, editor.GetProperty("statusCode").GetInt32());
+            Assert.IsNotNull(imported.LastOsUpdate);
+            Assert.AreEqual((PoAStatus.DocCheckError, "77-02/24", "7701000001", "7702000002", "ООО Представитель"),
+                (imported.Status, imported.Number, imported.PrincipalInn, imported.RepresentativeInn, imported.RepresentativeName));
+            StringAssert.StartsWith("При проверке по схеме были найдены следующие ошибки.\nНе найдена схема по пути", info);
+            StringAssert.Contains("Report_ON_DOVEL_501_XML", info);
+            Assert.AreEqual((500, 500), (sign.GetProperty("statusCode").GetInt32(), send.GetProperty("statusCode").GetInt32()));
+            StringAssert.EndsWith("не имеет статуса 'Ожидает локальной подписи'!", sign.GetProperty("result").GetProperty("errorText").GetString());
+            Assert.IsEmpty(_sender.Sent);
         }
 
         [Test]

@@ -114,13 +114,13 @@ namespace WebModule.Tests
 
             Assert.AreEqual(("РПН 077", "ООО Ромашка", "Письма"),
                 (info.GetProperty("from").GetString(), info.GetProperty("to").GetString(), info.GetProperty("documentType").GetString()));
-            Assert.AreEqual(new[] { (1, "success"), (2, "processing") }, info.GetProperty("transStates").EnumerateArray()
+            Assert.AreEqual(new[] { (1, "complete"), (2, "notSetted") }, info.GetProperty("transStates").EnumerateArray()
                 .Select(q => (q.GetProperty("transCode").GetInt32(), q.GetProperty("transactionState").ToString())));
             Assert.AreEqual(1, transactions.GetProperty("transactionCount").GetInt32());
             var row = transactions.GetProperty("transactionCommonInfo")[0];
-            Assert.AreEqual(("success", true, "letter.pdf"),
+            Assert.AreEqual(("complete", true, "letter.pdf"),
                 (row.GetProperty("state").ToString(), row.GetProperty("isIncoming").GetBoolean(), row.GetProperty("mainDocument").GetProperty("filename").GetString()));
-            Assert.AreEqual(("processing", false), (row.GetProperty("answerTransaction").GetProperty("state").ToString(), row.GetProperty("answerTransaction").GetProperty("isIncoming").GetBoolean()));
+            Assert.AreEqual(("notSetted", false), (row.GetProperty("answerTransaction").GetProperty("state").ToString(), row.GetProperty("answerTransaction").GetProperty("isIncoming").GetBoolean()));
             using var scope = _host.Host.Services.CreateScope();
             Assert.IsTrue((await _host.Get<IDocFlowsRepo<RpnDocFlow>>(scope).GetFirstOrDefaultById(letter.Id)).IsRead);
         }

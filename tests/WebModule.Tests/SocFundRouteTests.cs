@@ -121,8 +121,8 @@ namespace WebModule.Tests
             Assert.AreEqual("Соцфонд", shortInfo.GetProperty("to").GetString());
             Assert.AreEqual("1234501", shortInfo.GetProperty("rns").GetString());
             Assert.AreEqual(new[] { 1, 2, 3, 5 }, shortInfo.GetProperty("transStates").EnumerateArray().Select(q => q.GetProperty("transCode").GetInt32()).ToArray());
-            Assert.AreEqual(new[] { "success", "success", "processing", "notDefined" }, Names(shortInfo.GetProperty("transStates"), "transactionState"));
-            Assert.AreEqual(new[] { "success", "success", "processing" }, Names(rows, "state"));
+            Assert.AreEqual(new[] { "complete", "complete", "notSetted", "notSetted" }, Names(shortInfo.GetProperty("transStates"), "transactionState"));
+            Assert.AreEqual(new[] { "complete", "complete", "notSetted" }, Names(rows, "state"));
         }
 
         [Test]

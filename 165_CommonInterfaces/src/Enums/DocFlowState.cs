@@ -8,24 +8,26 @@ namespace Common.Interfaces.Enums
     {
         NotDefined = -1,
         INIT,
-        NotSetted,
         NotStaff,
         DocFlowCreated,
-        Processing,
-        Success,
-        OK,
         Approved,
-        Positive,
-        Complete,
-        Variety,
         Warning,
-        ProcessedWithSuccess,
-        ProcessedWithWarning,
-        ProcessedWithError,
         PackageRejected,
         InnerError,
         Error,
         ERROR,
-        NoActual
+        NoActual,
+
+        // Other names under which 110 stores or reads a state and 134 describes it: running, done, with a warning, with an error.
+        NotSetted = NotDefined,
+        Processing = NotDefined,
+        Success = Approved,
+        OK = Approved,
+        Positive = Approved,
+        Complete = Approved,
+        ProcessedWithSuccess = Approved,
+        Variety = Warning,
+        ProcessedWithWarning = Warning,
+        ProcessedWithError = Error
     }
 }

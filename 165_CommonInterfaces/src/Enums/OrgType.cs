@@ -7,8 +7,11 @@ namespace Common.Interfaces.Enums
     {
         Person,
         Company,
-        NaturalPerson,
-        LegalPerson,
-        UL
+        UL,
+
+        // The names under which 167's PoACreation and 086's OldFormatProvider set and read them; 086's ON_DOVEL mapper
+        // reads Person and Company.
+        NaturalPerson = Person,
+        LegalPerson = Company
     }
 }

@@ -7,26 +7,31 @@ namespace Common.Interfaces.Enums
     public enum PoAStatus
     {
         Created,
-        NewDoc,
-        DocCheckError,
         DocCheckSuccess,
-        DocNotifyReceiveWaitSign,
-        DocSignsAdded,
-        UploadServiceGeneratedDocument,
         WaitDocuments,
         WAIT_REP_SIGN,
         WAIT_PROVIDER_SIGN,
         ReadyToSend,
-        Error,
         ErrorOnProcessing,
         ErrorOnSend,
         OnSendError,
         Sent,
-        SentToBox,
         TakenFromBox,
         ConfirmedInFfms,
         Rejected,
         WarningAnnulled,
-        Annuled
+        Annuled,
+
+        // Other names of the same statuses: a new PoA to be edited in the online service (create, createBasedOn, the
+        // import), one that waits for the principal's local signature (the import, sign), one signed and waiting to
+        // be sent (the import, sign, send), a schema check error (the import, extendedInfo), a send error (send) and
+        // a sent one (send, changeStatus).
+        NewDoc = Created,
+        UploadServiceGeneratedDocument = Created,
+        DocNotifyReceiveWaitSign = WAIT_PROVIDER_SIGN,
+        DocSignsAdded = ReadyToSend,
+        DocCheckError = ErrorOnProcessing,
+        Error = OnSendError,
+        SentToBox = Sent
     }
 }

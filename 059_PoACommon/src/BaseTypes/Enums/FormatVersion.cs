@@ -25,11 +25,12 @@ namespace PoA.Common.BaseTypes.Enums
         NoDoverV503 = NoDover503RefType,
         ON_DOV502_XML = OnDov502,
         Схема_Doverster_502 = OnDov502,
-        Ver502POA = OnDov502,
-        // 167's import turns the main document (Dover5_09) into the ON_DOV copy it stores (Dovel5_10); signing (096)
-        // and sender identification (117) read the stored electronic PoA.
+        // 167's import reads the main document (Dover5_09), the electronic PoA that create (075, Ver502POA) writes under
+        // an ON_DOVEL name, and turns it into the ON_DOV copy it stores (Dovel5_10); signing (096) and sender
+        // identification (117) read the stored electronic PoA.
         Dovel5_10 = OnDov502,
         ON_DOVEL501_XML = OnDovel501,
+        Ver502POA = OnDovel501,
         Электронный_НотЗаверение = OnDovel501,
         Dover5_09 = OnDovel501,
         Format5_04 = OnDovel501,

@@ -11,8 +11,8 @@ using Microsoft.EntityFrameworkCore;
 namespace Db.Common.Repo.PoARepo
 {
     /// <summary>
-    /// Электронные доверенности. Требуют внимания те, что ещё не дошли до ошибки или отправки (статус до Error),
-    /// ошибочные - от Error до Sent.
+    /// Электронные доверенности. Требуют внимания те, что ещё не дошли до ошибки или отправки (статус до ErrorOnProcessing),
+    /// ошибочные - от ErrorOnProcessing до Sent.
     /// </summary>
     public class ElectronPoARepo<TContext> : RepositoryBase<TContext, ElectronPoA>, IElectronPoARepo where TContext : DbContext
     {
@@ -42,11 +42,11 @@ namespace Db.Common.Repo.PoARepo
 
         public Task<List<Guid>> SelectIdOfWarningWithSearchText(string searchText) =>
             Context.SelectFirstColumn<Guid>(string.Format(_rawQuery.ElectronPoAThatWarningWithSearchText,
-                RawSql.SearchText(searchText), (int)PoAStatus.Error));
+                RawSql.SearchText(searchText), (int)PoAStatus.ErrorOnProcessing));
 
         public Task<List<Guid>> SelectIdOfErrorWithSearchText(string searchText) =>
             Context.SelectFirstColumn<Guid>(string.Format(_rawQuery.ElectronPoAThatErrorWithSearchText,
-                RawSql.SearchText(searchText), (int)PoAStatus.Error, (int)PoAStatus.Sent));
+                RawSql.SearchText(searchText), (int)PoAStatus.ErrorOnProcessing, (int)PoAStatus.Sent));
 
         public Task SetElectronPoAWaitSendAndSave(ElectronPoA electronPoA)
         {
