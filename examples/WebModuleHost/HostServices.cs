@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Common.Interfaces.Enums;
 using Common.Interfaces.Interfaces;
 using Config.Interfaces;
@@ -13,20 +16,28 @@ using MK.Interface;
 using MK.Interface.Models;
 using MK.Interface.Models.Enums;
 using MK.Interface.Models.Impl;
+using MK.Interface.Models.Impl.VisualizationParams;
 using MK.Interface.Models.Result;
 using SenderIdentification.Interfaces.Models;
+using StreamProvider.Abstraction;
 
 namespace WebModuleHost
 {
     /// <summary>
     /// Stands in for the host's desktop format checker (MK), which is not on this machine: extraction goes to MK-Online
-    /// (as the host's test application does), every other check answers that there is no desktop checker.
+    /// (as the host's test application does); Visualize stands in for its renderer of documents (print forms): it writes
+    /// the batch's documents as one plain HTML page (an XML document's elements, attributes and values as indented text
+    /// lines, any other document as its text) into the temp folder and answers its path as the renderer's result; every
+    /// other check answers that there is no desktop checker.
     /// </summary>
     internal sealed class HostMk : IMkProvider
     {
         private readonly IMkOnline _online;
+        private readonly IStreamProvider _streams;
+        private readonly string _temp;
 
-        public HostMk(IMkOnline online) => _online = online;
+        public HostMk(IMkOnline online, IStreamProvider streams, IWebAppConfig config) =>
+            (_online, _streams, _temp) = (online, streams, Directory.CreateDirectory(config.FoldersSettings.PathToTempFolder).FullName);
 
         public MkType TypeOf => MkType.Desktop;
         public bool IsMkInit => true;
@@ -35,8 +46,44 @@ namespace WebModuleHost
         public Task<IResult> Validate(IDocumentBatch documentBatch) => None();
         public Task<IResult> ExtractWithValidate(IDocumentBatch documentBatch) => None();
         public Task<IResult> GetDocCircInfo(string fileName) => None();
-        public Task<IResult> Visualize(IDocumentBatch documentBatch, IVisualizationParams visualizationParams) => None();
         private static Task<IResult> None() => Task.FromResult(Result.BadResult("No desktop checker on this machine"));
+
+        public Task<IResult> Visualize(IDocumentBatch documentBatch, IVisualizationParams visualizationParams)
+        {
+            var page = new StringBuilder("<html><head><meta charset=\"utf-8\"/></head><body>");
+            foreach (var document in documentBatch.DocsToValidate)
+            {
+                var content = _streams.Get(document.IdDocument);
+                content.Position = 0;
+                string text;
+                try
+                {
+                    text = string.Join("\n", Lines(XDocument.Load(content).Root, 0));
+                }
+                catch (System.Xml.XmlException)
+                {
+                    // Not XML: the document's text as it is.
+                    content.Position = 0;
+                    text = new StreamReader(content, leaveOpen: true).ReadToEnd();
+                }
+
+                content.Position = 0;
+                page.Append($"<h3>{WebUtility.HtmlEncode(document.FileName)}</h3><pre>{WebUtility.HtmlEncode(text)}</pre>");
+            }
+
+            var path = Path.Combine(_temp, $"vis_{Guid.NewGuid():N}.html");
+            File.WriteAllText(path, page + "</body></html>");
+            return Task.FromResult<IResult>(new Result
+            {
+                IsValidSuccess = true, ValidResultDesc = ValidResultSrc.OriginalData,
+                MkResult = JsonSerializer.Serialize(new VisualizationResult { ResultPath = path, VisualizerName = nameof(HostMk) })
+            });
+        }
+
+        private static IEnumerable<string> Lines(XElement element, int depth) =>
+            new[] { new string(' ', depth * 2) + element.Name.LocalName + string.Concat(element.Attributes().Select(q => $" {q.Name.LocalName}=\"{q.Value}\""))
+                    + (element.HasElements ? "" : ": " + element.Value) }
+                .Concat(element.Elements().SelectMany(q => Lines(q, depth + 1)));
     }
 
     /// <summary>

@@ -13,16 +13,21 @@ using System.Threading.Tasks;
 using Browser.Shared.Json;
 using Common.Interfaces.Interfaces;
 using Config.Parts;
+using Db.Interfaces.Entities.DoverDb;
 using Db.Interfaces.Entities.MainDb.Common;
 using Db.Interfaces.Entities.MainDb.Directions;
 using Db.Interfaces.MainDb.Repo.Common;
 using Db.Interfaces.MainDb.Repo.Directions;
+using Db.Interfaces.PoADb.Repo;
 using DocumentSenderService.Interfaces;
 using EdoHandler.MessageHandler.Interface.Factories.Preparer.Container.ContainerHandler;
 using EdoHandler.MessageHandler.Interface.Models;
 using EdoHandler.MessageHandler.Models;
 using EdoHandler.MessageHandlerFacade.Interface;
 using EdoHandler.Regulations.Handlers.UserRequests.Departments.Base.Interfaces;
+using EdoHandler.Regulations.Interfaces.Factories.Handlers;
+using EdoHandler.Regulations.Models.DbDocFlowsAdapter;
+using EdoHandler.Regulations.Models.DbDocFlowsAdapter.Departments;
 using IniParser;
 using Microsoft.Extensions.DependencyInjection;
 using MK.Interface;
@@ -47,6 +52,11 @@ namespace WebModuleHost
         /// </summary>
         private const string Box = "box1";
 
+        /// <summary>
+        /// The doc flow of the box's ЕФС-1 report, which the SocFund sample answers.
+        /// </summary>
+        private const string EfsDocFlowId = "0e5f1a00-0000-4000-8000-000000000001";
+
         private static readonly JsonSerializerOptions Readable = new() { Encoder = JavaScriptEncoder.Create(UnicodeRanges.All) };
 
         private static async Task<int> Main(string[] args)
@@ -68,7 +78,7 @@ namespace WebModuleHost
             Install(root, new Dictionary<(string, string), string>
             {
                 [("WebModule", "AspNetServicePort")] = port.ToString(), [("WebModule", "ApiServiceUrl")] = os.Uri.ToString(),
-                [("WebModule", "RedirectServiceUrl")] = os.Uri.ToString(), [("MkOnlineProxy", "OnlineMainAddress")] = mk.Uri.ToString(),
+                [("WebModule", "RedirectServiceUrl")] = os.Uri.ToString().TrimEnd('/'), [("MkOnlineProxy", "OnlineMainAddress")] = mk.Uri.ToString(),
                 [("Referent", "SendInfoURL")] = stat.Uri.ToString()
             });
             // The host machine's certificate store: the sample subscriber's and department's certificates and keys.
@@ -131,31 +141,39 @@ namespace WebModuleHost
         }
 
         /// <summary>
-        /// A container that came in for the box: 110's input facade decrypts and checks it (written back to its path, so
-        /// a copy in the Inbox folder), then its container handler stores its doc flow.
+        /// A container that came in for the box (or one that the host has sent, under its mail's file name and Message-ID):
+        /// 110's input facade decrypts and checks it (written back to its path, so a copy in the Inbox folder), the host
+        /// keeps the mail in its tables (emails, emails_files: the decrypted container under the mail's id), then the
+        /// container handler stores its doc flow with that id as the transaction's message id.
         /// </summary>
-        private static async Task<string> Incoming(IAppProvider app, string root, string path)
+        private static async Task<string> Incoming(IAppProvider app, string root, string path, string name = null, string mid = null)
         {
-            var name = Path.GetFileName(path);
+            name ??= Path.GetFileName(path);
             var copy = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "Inbox")).FullName, name);
             File.Copy(path, copy, true);
+            var messageId = Guid.NewGuid().ToString();
+            mid ??= $"<{Guid.NewGuid():N}@{Box}>";
             var input = await app.GetService<IInputMessageHandlerFacade>().ProcessInputContainer(new InputContainerInfo
             {
-                Path = copy, Name = name, BoxName = Box, DateReceived = DateTime.Now, MessageId = Guid.NewGuid().ToString()
+                Path = copy, Name = name, BoxName = Box, DateReceived = DateTime.Now, MessageId = messageId
             });
             using var scope = app.GetService<IServiceProvider>().CreateScope();
+            await scope.ServiceProvider.GetRequiredService<IEmailsRepo>().InsertAsync(new Emails
+            {
+                Id = messageId, MId = mid, DocFlowId = input.DocFlowId, DocType = input.TransactionCode, DateOf = DateTime.Now
+            });
+            await scope.ServiceProvider.GetRequiredService<IEmailFilesRepo>().InsertAsync(new EmailFile { EmailId = messageId, FileName = name, Content = File.ReadAllBytes(copy) });
             var stored = await scope.ServiceProvider.GetRequiredService<IContainerHandlerFacade>().ProcessContainerAsync(new ContainerHandlerParams
             {
-                ContainerStreamPath = copy, ContainerName = name, BoxName = Box, SentDate = DateTime.Now, MessageId = input.DocFlowId,
-                MId = Guid.NewGuid().ToString()
+                ContainerStreamPath = copy, ContainerName = name, BoxName = Box, SentDate = DateTime.Now, MessageId = messageId, MId = mid
             });
-            return JsonSerializer.Serialize(new { input = (object)input, stored = (object)stored }, Readable);
+            return JsonSerializer.Serialize(new { input = (object)input, messageId, stored = (object)stored }, Readable);
         }
 
         /// <summary>
         /// A container built by 110's output facade from a request file (JSON: the transaction and the main document's
         /// type as ZalneTro.Departments' members, the form file beside the request, the additional data), saved into the
-        /// Outbox folder.
+        /// Outbox folder, where the operator's transport takes it; then the host keeps it as a sent mail (Incoming).
         /// </summary>
         private static async Task<string> Outgoing(IAppProvider app, string root, string path)
         {
@@ -174,7 +192,9 @@ namespace WebModuleHost
                 AttachmentsInfo = new List<IRegulationDocumentInfo>(),
                 AdditionalData = request.GetProperty("additionalData").Deserialize<Dictionary<string, string>>()
             });
-            return JsonSerializer.Serialize(new { saved, result.MailHeader }, Readable);
+            var header = result.MailHeader.Split('\n').Select(q => q.Trim().Split(": ", 2)).Where(q => q.Length == 2).ToDictionary(q => q[0], q => q[1]);
+            return JsonSerializer.Serialize(new { saved, result.MailHeader }, Readable) + Environment.NewLine +
+                   await Incoming(app, root, saved, header["FileName"], header["Message-ID"]);
         }
 
         private static T Regulation<T>(JsonElement member)
@@ -204,8 +224,10 @@ namespace WebModuleHost
         }
 
         /// <summary>
-        /// The box of the sample install with its exchange with the statistics agency (TOGS 4500, respondent 12345678) and
-        /// the fund (registration number 7701000001), and the department's certificate: the host's own rows.
+        /// The box of the sample install with its exchange with the statistics agency (TOGS 4500, respondent 12345678), the
+        /// fund (registration number 7701000001), the RPN (nature user 7701000001770101001), the SocFund (registration
+        /// number 087001000001, with the doc flow of an ЕФС-1 report sent earlier) and the tax office 7701, the
+        /// department's certificate, and the box's organisation with its leader (PoA database): the host's own rows.
         /// </summary>
         private static async Task SampleRows(IAppProvider app)
         {
@@ -219,7 +241,7 @@ namespace WebModuleHost
             await p.GetRequiredService<IBoxesRepo>().InsertAsync(new Boxes
             {
                 Id = Box, OrgName = "ООО Пример", Inn = "7701000001", Kpp = "770101001", Email = "box1@mail", Password = "secret", StatEmail = "stat@mail",
-                FssEmail = "fss@mail", StatKeyId = subscriber
+                FssEmail = "fss@mail", RpnEmail = "rpn@mail", PfrEmail = "pfr@mail", StatKeyId = subscriber, PfrKeyId = subscriber
             });
             await p.GetRequiredService<IDirectionsPfrRepo>().InsertAsync(new PfrDirections
             {
@@ -231,6 +253,35 @@ namespace WebModuleHost
                 BoxName = Box, Rns = "7701000001", AbonentCertificateThumb = subscriber, FssRegNo = "fss", FssCertificateThumb = departmentThumb,
                 OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(20)
             });
+            await p.GetRequiredService<IDirectionsRpnRepo>().InsertAsync(new RpnDirection
+            {
+                BoxName = Box, AbonentId = "7701000001770101001", AbonentCertificateThumb = subscriber, OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(20)
+            });
+            await p.GetRequiredService<IDirectionsPfrRepo>().InsertAsync(new PfrDirections
+            {
+                BoxName = Box, Type = 2, RegNo = "087001000001", Etk = 1, Destination = "PFR-001", OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(20)
+            });
+            await p.GetRequiredService<IOrgCertRepo>().InsertAsync(new OrgCert { BoxName = Box, Destination = "PFR-001", Thumb = departmentThumb });
+            await p.GetRequiredService<IDbDocFlowsAdapterFactory>().GetProvider(ZalneTro.Departments.DepartmentType.Pfr).SaveContentToDb(new DbDocFlowsAdapterData
+            {
+                BoxName = Box, DocFlowId = EfsDocFlowId, DocFlowType = ZalneTro.Departments.PFR.DocFlow.DocFlowType.ReportEfs, Description = "ЕФС-1",
+                FileName = "efs.xml", SendDate = DateTime.Now, SupportObject = new SocFundDocFlowAdapterData { Rns = "087001000001" }
+            });
+            await p.GetRequiredService<IDirectionsFnsRepo>().InsertAsync(new FnsDirection
+            {
+                BoxName = Box, CodeIFns = "7701", OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(20)
+            });
+            if (await p.GetRequiredService<ILegalPersonRepo>().GetFirstWhereAsync(q => q.Id == Box) == null)
+            {
+                await p.GetRequiredService<INaturalPersonRepo>().InsertAsync(new NaturalPerson
+                {
+                    Id = Box + "-leader", Inn = "770100000011", LastName = "Иванов", FirstName = "Иван", Patronymic = "Иванович", Employee = 1
+                });
+                await p.GetRequiredService<ILegalPersonRepo>().InsertAsync(new LegalPerson
+                {
+                    Id = Box, Inn = "7701000001", Kpp = "770101001", Name = "ООО Пример", PostPersonId = Box + "-leader"
+                });
+            }
             await p.GetRequiredService<ICertRepo>().InsertAsync(new Cert
             {
                 Thumb = departmentThumb.ToLower(), Cn = "department", Content = department.RawData, Before = department.NotBefore,

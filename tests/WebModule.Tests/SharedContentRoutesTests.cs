@@ -46,19 +46,19 @@ namespace WebModule.Tests
         }
 
         /// <summary>
-        /// An FSS flow of the main economic activity confirmation with its request transaction, whose container
-        /// (message msg-1) holds the signed request.
+        /// An FSS flow of the main economic activity confirmation (or of the given type) with its request transaction,
+        /// whose container (message msg-1) holds the signed request.
         /// </summary>
-        private async Task<long> StoreRequestTransaction()
+        private async Task<long> StoreRequestTransaction(string docFlowType = "ПОВЭД", string type = "ЗапросПОВЭД")
         {
             using var scope = _host.Host.Services.CreateScope();
             var docFlow = await _host.Get<IDocFlowsRepo<FssDocFlow>>(scope).InsertAsync(new FssDocFlow { DocFlowId = "df-1", BoxName = "box1", SendDate = DateTime.Now });
             var info = new DocFlowTransInfo { TransactionInfo = new TransactionInfo { MainDocumentInfo = new DocumentInfo { IdIntoContainer = RequestId, FileName = "request.xml" } } };
             var transaction = await _host.Get<ITransactionsRepo<FssDocFlow, FssTransInfo>>(scope).InsertAsync(
                 new FssTransInfo { DocFlowId = docFlow.Id, MessageId = "msg-1", TransCode = 1, TransCommonInfo = JsonSerializerHelper.JsonSerialize(info) });
-            var container = (MemoryStream)new ContainerLoadTests.ContainerBuilder("пакет", "ФСС:1.0", "ПОВЭД", "ЗапросПОВЭД")
+            var container = (MemoryStream)new ContainerLoadTests.ContainerBuilder("пакет", "ФСС:1.0", docFlowType, type)
                 .Doc("описание", "desc.bin", "<описание/>")
-                .Doc("ЗапросПОВЭД", "request.bin", "<запрос>1</запрос>", signature: "request.sig", id: RequestId)
+                .Doc(type, "request.bin", "<запрос>1</запрос>", signature: "request.sig", id: RequestId)
                 .Build();
             await _host.Get<IEmailFilesRepo>(scope).InsertAsync(new EmailFile { EmailId = "msg-1", FileName = "fss.zip", Content = container.ToArray() });
             return transaction.Id;
@@ -76,6 +76,21 @@ namespace WebModule.Tests
             Assert.AreEqual("request.xml", result.GetProperty("fileName").GetString());
             var link = result.GetProperty("loadedUrlPart").GetString();
             Assert.AreEqual($"api/fss/content/msg-1/{RequestId}", link);
+            Assert.AreEqual("<запрос>1</запрос>", Encoding.UTF8.GetString(await _http.GetByteArrayAsync(link)));
+        }
+
+        /// <summary>
+        /// The host's mail tables hold a container as the input handler left it, decrypted: a 4-FSS report, whose document
+        /// the fund's regulation encrypts, is read by its flags and its document downloaded.
+        /// </summary>
+        [Test]
+        public async Task DecryptedReportOfTheMailTablesIsDownloadedByItsLink()
+        {
+            var transId = await StoreRequestTransaction("отчетФСС", "отчет");
+
+            var answer = await _host.Dispatch($"api/fss/preLoadContent?transId={transId}&idIntoContainer={RequestId}");
+
+            var link = answer.GetProperty("result").GetProperty("loadedUrlPart").GetString();
             Assert.AreEqual("<запрос>1</запрос>", Encoding.UTF8.GetString(await _http.GetByteArrayAsync(link)));
         }
 

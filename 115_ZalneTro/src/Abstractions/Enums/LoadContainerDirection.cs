@@ -23,7 +23,7 @@ namespace ZalneTro.Abstractions.Enums
         FromSource = In,
         ReadSign = Input,
         Request = In,
-        OwnFormat = In,
+        OwnFormat = Input,
         Send = Out,
         ForSending = Out,
         Forward = Out
