@@ -201,6 +201,9 @@ namespace WebModuleHost
             foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Dictionary")))
                 File.Copy(file, Path.Combine(dictionary, Path.GetFileName(file)), true);
             File.Copy(Path.Combine(AppContext.BaseDirectory, "WorkCalendar.json"), Path.Combine(root, "WorkCalendar.json"), true);
+            var schema = Path.Combine(root, "FormatCheck\\Report_ON_DOVEL_501_XML\\dtd\\main.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(schema));
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "FormatCheck", "Report_ON_DOVEL_501_XML", "dtd", "main.xml"), schema, true);
         }
 
         /// <summary>

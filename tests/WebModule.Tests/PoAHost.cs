@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text;
 using Common.Interfaces.Enums;
 using Config;
@@ -55,6 +56,9 @@ namespace WebModule.Tests
             });
             var config = (WebAppConfig)Db.Get<IWebAppConfig>();
             config.FoldersSettings = new FolderSettings { PathToRootRefDir = AppContext.BaseDirectory };
+            // The schema that 167 ships, at the name that its provider combines with the root folder (off Windows one file name).
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "FormatCheck", "Report_ON_DOVEL_501_XML", "dtd", "main.xml"),
+                Path.Combine(AppContext.BaseDirectory, "FormatCheck\\Report_ON_DOVEL_501_XML\\dtd\\main.xml"), true);
             config.OsIntegrationSettings = new OsIntegrationSettings
             {
                 ApiServiceUrl = Os.Uri.ToString(),

@@ -159,14 +159,16 @@ namespace WebModule.Tests
         }
 
         /// <summary>
-        /// api/poa/create for the principal's organisation, whose head is Иванов, and the representative's.
+        /// api/poa/create for the principal's organisation, whose head is Иванов, and the representative (by default
+        /// another organisation; L3 is the principal's branch, of its INN).
         /// </summary>
-        private async Task<JsonElement> Create()
+        private async Task<JsonElement> Create(string to = "L2")
         {
             await _host.Get<INaturalPersonRepo>().InsertAsync(new NaturalPerson { Id = "N1", Inn = "770100000011", LastName = "Иванов", FirstName = "Иван", Patronymic = "Иванович" });
             await _host.Get<ILegalPersonRepo>().InsertAsync(new LegalPerson { Id = "L1", Inn = "7701000001", Kpp = "770101001", Name = "ООО Доверитель", PostPersonId = "N1" });
             await _host.Get<ILegalPersonRepo>().InsertAsync(new LegalPerson { Id = "L2", Inn = "7702000002", Kpp = "770201001", Name = "ООО Представитель" });
-            return await Dispatch("/create", "{\"number\":\"77-02/24\",\"createdAt\":\"01.02.2024\",\"useBefore\":\"01.02.2025\",\"from\":\"L1\",\"to\":\"L2\",\"numberIFns\":\"7701\"}");
+            await _host.Get<ILegalPersonRepo>().InsertAsync(new LegalPerson { Id = "L3", Inn = "7701000001", Kpp = "770102001", Name = "Филиал ООО Доверитель" });
+            return await Dispatch("/create", "{\"number\":\"77-02/24\",\"createdAt\":\"01.02.2024\",\"useBefore\":\"01.02.2025\",\"from\":\"L1\",\"to\":\"" + to + "\",\"numberIFns\":\"7701\"}");
         }
 
         [Test]
@@ -198,48 +200,40 @@ namespace WebModule.Tests
         }
 
         /// <summary>
-        /// A PoA made by create goes into the online service's editor and is read back by the import (the job that
-        /// PoAFromOsLoader runs) in the format create wrote, with its parties. The import checks it against its FNS
-        /// schema, which is not here: the PoA stays with the schema's error, which extendedInfo shows, and signing,
-        /// sending and the host's sender are not reached.
+        /// A PoA made by create for the principal's branch goes into the online service's editor and is read back by the
+        /// import (the job that PoAFromOsLoader runs) in the format create wrote: it passes the schema that 167 ships
+        /// and, unsigned with the principal's INN as the representative's, waits for the local signature; sign signs it
+        /// with its head's certificate, send hands it to the host's sender from the principal's box, and changeStatus
+        /// takes it on step by step to its last status.
         /// </summary>
         [Test]
-        public async Task CreatedPoAIsReadBackFromTheOnlineServiceAndStopsAtItsSchemaCheck()
+        public async Task CreatedPoAIsReadBackFromTheOnlineServiceSignedAndSent()
         {
-            var id = Guid.Parse((await Create()).GetProperty("result").GetProperty("id").GetString());
+            var id = Guid.Parse((await Create("L3")).GetProperty("result").GetProperty("id").GetString());
             var editor = await Dispatch("/generateEditorUrl?id=" + id);
             using (var scope = _host.Db.Provider.CreateScope())
                 await scope.ServiceProvider.GetRequiredService<IPoADocLoadFromImportLoader>().UpdateDocFromOsForAll();
-
             var imported = await Stored(id);
-            var info = (await Dispatch("/extendedInfo?id=" + id)).GetProperty("result").GetProperty("extendedInfo").GetString();
             var sign = await Dispatch("/sign?id=" + id);
+            var signed = await Stored(id);
             var send = await Dispatch("/send?id=" + id);
+            var sent = await Stored(id);
+            var changes = new[] { await Dispatch("/changeStatus?id=" + id), await Dispatch("/changeStatus?id=" + id), await Dispatch("/changeStatus?id=" + id) };
 
             Assert.AreEqual(200, editor.GetProperty("statusCode").GetInt32());
-            Assert.IsNotNull(imported.LastOsUpdate);
-            Assert.AreEqual((PoAStatus.DocCheckError, "77-02/24", "7701000001", "7702000002", "ООО Представитель"),
-                (imported.Status, imported.Number, imported.PrincipalInn, imported.RepresentativeInn, imported.RepresentativeName));
-            StringAssert.StartsWith("При проверке по схеме были найдены следующие ошибки.\nНе найдена схема по пути", info);
-            StringAssert.Contains("Report_ON_DOVEL_501_XML", info);
-            Assert.AreEqual((500, 500), (sign.GetProperty("statusCode").GetInt32(), send.GetProperty("statusCode").GetInt32()));
-            StringAssert.EndsWith("не имеет статуса 'Ожидает локальной подписи'!", sign.GetProperty("result").GetProperty("errorText").GetString());
-            Assert.IsEmpty(_sender.Sent);
-        }
-
-        [Test]
-        public async Task SignSignsAReadyPoAWithItsSignersCertificate()
-        {
-            var poa = await Add(PoAStatus.WAIT_PROVIDER_SIGN);
-
-            var answer = await Dispatch("/sign?id=" + poa.Id);
-
-            var signed = await Stored(poa.Id);
-            Assert.AreEqual(200, answer.GetProperty("statusCode").GetInt32());
-            Assert.AreEqual(PoAStatus.ReadyToSend, signed.Status);
+            Assert.AreEqual((PoAStatus.DocNotifyReceiveWaitSign, "", "7701000001", "770102001", "Филиал ООО Доверитель"),
+                (imported.Status, imported.ErrorText, imported.RepresentativeInn, imported.RepresentativeKpp, imported.RepresentativeName));
+            Assert.AreEqual((200, PoAStatus.ReadyToSend), (sign.GetProperty("statusCode").GetInt32(), signed.Status));
             var crypto = _host.Db.Provider.GetRequiredService<IIxdeTro>();
             var signers = crypto.VerifySign.Pkcs7.VerifyDetached(new System.IO.MemoryStream(signed.FileXml), new System.IO.MemoryStream(signed.SignFile), null).Signers;
             Assert.AreEqual("Иванов", signers.Single().SignerCert.Surname);
+            Assert.AreEqual(200, send.GetProperty("statusCode").GetInt32());
+            var (sentId, department, sender) = _sender.Sent.Single();
+            Assert.AreEqual((id.ToString(), DepartmentsType.Center, "box1", "Иванов Иван Иванович", false),
+                (sentId, department, sender.BoxName, sender.SignerOfContainer.GetFullName(), sender.NeedIncludeOnDov));
+            Assert.AreEqual((PoAStatus.Sent, "df-1"), (sent.Status, sent.DocFlowId));
+            Assert.AreEqual(new[] { 200, 200, 500 }, changes.Select(q => q.GetProperty("statusCode").GetInt32()).ToArray());
+            Assert.AreEqual(PoAStatus.ConfirmedInFfms, (await Stored(id)).Status);
         }
 
         [Test]
@@ -257,19 +251,6 @@ namespace WebModule.Tests
             StringAssert.StartsWith("Вставьте токен или установите сертификат", text);
             Assert.AreEqual(PoAStatus.ErrorOnSend, (await Stored(poa.Id)).Status);
             Assert.AreEqual(text, info.GetProperty("result").GetProperty("extendedInfo").GetString());
-        }
-
-        [Test]
-        public async Task ChangeStatusTakesAPoAOneStepOn()
-        {
-            var poa = await Add(PoAStatus.SentToBox);
-
-            var first = await Dispatch("/changeStatus?id=" + poa.Id);
-            var second = await Dispatch("/changeStatus?id=" + poa.Id);
-            var third = await Dispatch("/changeStatus?id=" + poa.Id);
-
-            Assert.AreEqual(new[] { 200, 200, 500 }, new[] { first, second, third }.Select(q => q.GetProperty("statusCode").GetInt32()).ToArray());
-            Assert.AreEqual(PoAStatus.ConfirmedInFfms, (await Stored(poa.Id)).Status);
         }
 
         [Test]
@@ -302,21 +283,6 @@ namespace WebModule.Tests
             StringAssert.Contains("При проверке адреса не удалось установить соединение! -->", text);
             Assert.IsNull((await Stored(poa.Id)).IdOs);
         }
-        [Test]
-        public async Task SendHandsTheSignedPoAToTheHostsSenderAndStoresItsDocFlowId()
-        {
-            var poa = await Add(PoAStatus.ReadyToSend);
-
-            var answer = await Dispatch("/send?id=" + poa.Id);
-
-            Assert.AreEqual(200, answer.GetProperty("statusCode").GetInt32());
-            var (id, department, sender) = _sender.Sent.Single();
-            Assert.AreEqual((poa.Id.ToString(), DepartmentsType.Fns, "box1", "Иванов Иван Иванович"),
-                (id, department, sender.BoxName, sender.SignerOfContainer.GetFullName()));
-            var sent = await Stored(poa.Id);
-            Assert.AreEqual((PoAStatus.Sent, "df-1"), (sent.Status, sent.DocFlowId));
-        }
-
         [Test]
         public async Task SendRefusesAPoANotReadyToSend()
         {
