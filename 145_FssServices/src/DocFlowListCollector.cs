@@ -124,6 +124,7 @@ namespace Fss.Services
                             Id = joined.docFlow.Id,
                             BoxName = joined.docFlow.BoxName,
                             DocFlowId = joined.docFlow.DocFlowId,
+                            Rns = joined.docFlow.Rns,
                             DocFlowType = joined.docFlow.DocFlowType,
                             GroupId = joined.docFlow.GroupId,
                             MainDocumentType = joined.docFlow.MainDocumentType,

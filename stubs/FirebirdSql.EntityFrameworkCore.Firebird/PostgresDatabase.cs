@@ -1,5 +1,6 @@
 // Stand-in part of the EF Core Firebird provider (package FirebirdSql.EntityFrameworkCore.Firebird): maps a Firebird
-// database file to a PostgreSQL database and creates that database with its schema when it is first opened.
+// database file to a PostgreSQL database and creates that database with its schema (and Firebird's MIN over a BOOLEAN)
+// when it is first opened.
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -87,6 +88,8 @@ namespace FirebirdSql.EntityFrameworkCore.Firebird
                 try
                 {
                     context.Database.EnsureCreated();
+                    // Firebird takes MIN over a BOOLEAN (false before true); PostgreSQL has it only as bool_and.
+                    context.Database.ExecuteSqlRaw("CREATE OR REPLACE AGGREGATE min(boolean) (SFUNC = booland_statefunc, STYPE = boolean)");
                 }
                 finally
                 {

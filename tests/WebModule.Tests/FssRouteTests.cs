@@ -102,6 +102,21 @@ namespace WebModule.Tests
         }
 
         [Test]
+        public async Task NoticesComeOneRowAGroupInTheAskedOrder()
+        {
+            await Flow("box1", 3, "Извещение 1", true, q => (q.Rns, q.GroupGuid, q.LastUpdateDate) = ("7701000002", "g1", new DateTime(2024, 5, 1)));
+            await Flow("box1", 3, "Извещение 2", more: q => (q.Rns, q.GroupGuid, q.LastUpdateDate) = ("7701000002", "g1", new DateTime(2024, 5, 2)));
+            await Flow("box1", 3, "Извещение 3", true, q => (q.Rns, q.GroupGuid, q.LastUpdateDate) = ("7701000001", "g2", new DateTime(2024, 5, 3)));
+
+            var result = (await _host.Dispatch("api/fss/docFlows?boxName=box1&idGroup=3&sortColumnName=rns", "{}")).GetProperty("result");
+
+            Assert.AreEqual(new[] { "7701000001", "7701000002" }, Strings(result.GetProperty("data"), "rns"));
+            // A group gives one row, unread while any of its notices is.
+            Assert.AreEqual(new[] { "True", "False" }, Strings(result.GetProperty("data"), "isRead"));
+            Assert.AreEqual(1, result.GetProperty("unreadCount").GetInt32());
+        }
+
+        [Test]
         public async Task ShortInfoAndTransactionsOfAReportComeWithTheirStoredStates()
         {
             var report = await Flow("box1", 2, "Отчет 4-ФСС", more: q =>
