@@ -323,7 +323,9 @@ namespace WebModule.Tests
             await _host.InScope(p => p.GetRequiredService<IFssResponseSender>().SendResponse(docFlowId, Box));
 
             // The notice was converted into its doc flow, and the reading confirmation went to the host's transport.
-            Assert.IsNotNull(await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<FssDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId)));
+            var notice = await _host.InScope(p => p.GetRequiredService<IDocFlowsRepo<FssDocFlow>>().GetFirstWhereAsync(q => q.DocFlowId == docFlowId));
+            // In the notices group, which lists one row a group guid.
+            Assert.AreEqual((3, 32), (notice.GroupId.Value, notice.GroupGuid?.Length ?? 0));
             var sent = _host.Sent.FssResponses.Single();
             Assert.AreEqual((Box, docFlowId, "2"), (sent.BoxName, Header(sent.Headers, "X-DocFlow-Id"), Header(sent.Headers, "X-Tran-Code")));
             await _host.InScope(async p =>

@@ -229,9 +229,9 @@ namespace EdoHandler.Regulations.Handlers.DbDocFlowsAdapter
 
             if (docFlow.GroupId.HasValue)
             {
-                // Any group other than sick leave keeps the group guid it already has. A record
-                // with no group id falls through and gets a new guid.
-                if (docFlow.GroupId.Value != FssGroups.SickLeave.Value)
+                // Any group other than sick leave and notices (listed one row a group guid) keeps the
+                // group guid it already has. A record with no group id falls through and gets a new guid.
+                if (docFlow.GroupId.Value != FssGroups.SickLeave.Value && docFlow.GroupId.Value != FssGroups.Notice.Value)
                 {
                     return;
                 }
