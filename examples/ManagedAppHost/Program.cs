@@ -44,10 +44,9 @@ namespace ManagedAppHost
 
         private static int Main(string[] args)
         {
-            var show = args.Length > 4 && args[3] == "unpack" && args[4] == "--showToUser";
-            if (args.Length < 5 + (show ? 1 : 0) || (args[3] != "unpack" && args[3] != "build" && args[3] != "mk"))
+            if (args.Length < 5 || (args[3] != "unpack" && args[3] != "build" && args[3] != "mk"))
             {
-                Console.Error.WriteLine("usage: ManagedAppHost <root> <temp> <db> unpack [--showToUser] <container>\n" +
+                Console.Error.WriteLine("usage: ManagedAppHost <root> <temp> <db> unpack <container>\n" +
                                         "       ManagedAppHost <root> <temp> <db> build <request.json> [<source document>...]\n" +
                                         "       ManagedAppHost <root> <temp> <db> mk <document>");
                 return 2;
@@ -78,7 +77,7 @@ namespace ManagedAppHost
                     return 0;
                 }
                 if (args[3] == "unpack")
-                    Send(broker, TopicsName.UnpackTopicName, Incoming(files, args[show ? 5 : 4], show));
+                    Send(broker, TopicsName.UnpackTopicName, Incoming(files, args[4]));
                 else
                     Send(broker, TopicsName.TransBuilderTopicName, BuildRequest(files, args[4], args.Skip(5)));
 
@@ -106,9 +105,9 @@ namespace ManagedAppHost
             }
         }
 
-        private static TransInfo Incoming(IFileProvider files, string container, bool showToUser) => new TransInfo
+        private static TransInfo Incoming(IFileProvider files, string container) => new TransInfo
         {
-            StrategyName = Strategy(container, showToUser),
+            StrategyName = Strategy(container),
             InputContainerInfo = new InputContainerInfo
             {
                 DepartamentName = DepartmentType.Fss, NameOfContainer = Path.GetFileName(container),
@@ -117,17 +116,22 @@ namespace ManagedAppHost
         };
 
         /// <summary>
-        /// The host's strategy for an FSS container (020_part's DetectFssStrategy), by the flow and transaction codes of
-        /// the container's description (packageDescription.xml, which the unpack module reads them from); "" where the
-        /// host has none.
+        /// The host's strategy for an incoming FSS container, by the flow and transaction codes of the container's
+        /// description (packageDescription.xml, which the unpack module reads them from); "" where the host has none.
         /// </summary>
-        private static string Strategy(string container, bool showToUser)
+        private static string Strategy(string container)
         {
             using var zip = ZipFile.OpenRead(container);
             var desc = zip.GetEntry("packageDescription.xml")?.Open().XmlDeserialize<FssXmlPackageDescription>();
-            if (desc == null)
-                return "";
-            int flow = Convert.ToInt32(desc.DocFlowTypeCode), tran = Convert.ToInt32(desc.TransactionCode);
+            return desc == null ? "" : Strategy(Convert.ToInt32(desc.DocFlowTypeCode), Convert.ToInt32(desc.TransactionCode), false);
+        }
+
+        /// <summary>
+        /// The host's FSS strategy (020_part's DetectFssStrategy): not shown to the user for an incoming container, shown
+        /// for the user's next transaction that the host builds; "" where the host has none.
+        /// </summary>
+        private static string Strategy(int flow, int tran, bool showToUser)
+        {
             switch (flow)
             {
                 case 2:
@@ -168,12 +172,14 @@ namespace ManagedAppHost
         }
 
         /// <summary>
-        /// The request as the transaction builder module reads it; the given files become the sources of its
-        /// documents in turn.
+        /// The request as the transaction builder module reads it, with the host's strategy where it names none; the
+        /// given files become the sources of its documents in turn.
         /// </summary>
         private static TransBuildInfo BuildRequest(IFileProvider files, string request, IEnumerable<string> sources)
         {
             var buildInfo = File.ReadAllText(request).JsonDeserialize<TransBuildInfo>();
+            if (string.IsNullOrEmpty(buildInfo.StrategyName))
+                buildInfo.StrategyName = Strategy(buildInfo.DocflowType, buildInfo.TransTypeForCreate, true);
             foreach (var (doc, source) in buildInfo.DocsTypeForCreate.Cast<DocsTypeForCreate>().Zip(sources))
                 doc.SourceContentInfo = Store(files, source);
             return buildInfo;
