@@ -24,6 +24,7 @@ using EdoHandler.MessageHandler.Interface.Factories.Preparer.Container.Container
 using EdoHandler.MessageHandler.Interface.Models;
 using EdoHandler.MessageHandler.Models;
 using EdoHandler.MessageHandlerFacade.Interface;
+using EdoHandler.Regulations.Enums.Departments.SocFund;
 using EdoHandler.Regulations.Handlers.UserRequests.Departments.Base.Interfaces;
 using EdoHandler.Regulations.Interfaces.Factories.Handlers;
 using EdoHandler.Regulations.Models.DbDocFlowsAdapter;
@@ -81,7 +82,7 @@ namespace WebModuleHost
                 [("WebModule", "RedirectServiceUrl")] = os.Uri.ToString().TrimEnd('/'), [("MkOnlineProxy", "OnlineMainAddress")] = mk.Uri.ToString(),
                 [("Referent", "SendInfoURL")] = stat.Uri.ToString()
             });
-            // The host machine's certificate store: the sample subscriber's and department's certificates and keys.
+            // The host machine's certificate store: the sample subscriber's, department's and leader's certificates and keys.
             Environment.SetEnvironmentVariable("TX_CRYPTO_STORE", Path.Combine(AppContext.BaseDirectory, "samples", "CryptoStore"));
 
             using var app = new AppBuilder()
@@ -97,6 +98,10 @@ namespace WebModuleHost
                 });
             await SampleRows(app);
             app.Start();
+            // MK-Online's login, which 007's worker fetches soon after the start, fetched once here, so that the first line
+            // is checked as the later ones are.
+            using (var scope = app.GetService<IServiceProvider>().CreateScope())
+                await app.GetService<IMkOnline>().UpdateAuthInfo(await scope.ServiceProvider.GetRequiredService<IBoxesRepo>().LoadAllLoginAndPassword());
             Console.WriteLine($"started, HTTP service at http://localhost:{port}/");
 
             string line;
@@ -229,8 +234,9 @@ namespace WebModuleHost
         /// <summary>
         /// The box of the sample install with its exchange with the statistics agency (TOGS 4500, respondent 12345678), the
         /// fund (registration number 7701000001), the RPN (nature user 7701000001770101001), the SocFund (registration
-        /// number 087001000001, with the doc flow of an ЕФС-1 report sent earlier) and the tax office 7701, the
-        /// department's certificate, and the box's organisation with its leader (PoA database): the host's own rows.
+        /// number 087001000001, with the doc flow of an ЕФС-1 report sent earlier) and the tax office 7701, the leader's
+        /// certificate among the box's own, the department's certificate, and the box's organisation with its leader (PoA
+        /// database): the host's own rows.
         /// </summary>
         private static async Task SampleRows(IAppProvider app)
         {
@@ -268,11 +274,15 @@ namespace WebModuleHost
             await p.GetRequiredService<IDbDocFlowsAdapterFactory>().GetProvider(ZalneTro.Departments.DepartmentType.Pfr).SaveContentToDb(new DbDocFlowsAdapterData
             {
                 BoxName = Box, DocFlowId = EfsDocFlowId, DocFlowType = ZalneTro.Departments.PFR.DocFlow.DocFlowType.ReportEfs, Description = "ЕФС-1",
-                FileName = "efs.xml", SendDate = DateTime.Now, SupportObject = new SocFundDocFlowAdapterData { Rns = "087001000001" }
+                FileName = "efs.xml", SendDate = DateTime.Now, SupportObject = new SocFundDocFlowAdapterData { Rns = "087001000001", Group = SocFundGroups.Efs1 }
             });
             await p.GetRequiredService<IDirectionsFnsRepo>().InsertAsync(new FnsDirection
             {
                 BoxName = Box, CodeIFns = "7701", OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(20)
+            });
+            await p.GetRequiredService<IPrivateCertsRepo>().InsertAsync(new PrivateCert
+            {
+                BoxName = Box, CertThumb = Thumb(Path.Combine(AppContext.BaseDirectory, "samples", "CryptoStore", "CurrentUser", "My", "leader.cer"))
             });
             if (await p.GetRequiredService<ILegalPersonRepo>().GetFirstWhereAsync(q => q.Id == Box) == null)
             {
