@@ -244,8 +244,9 @@ namespace WebModuleHost
             var p = scope.ServiceProvider;
             if (await p.GetRequiredService<IBoxesRepo>().GetFirstWhereAsync(q => q.Id == Box) != null)
                 return;
-            var department = X509CertificateLoader.LoadCertificateFromFile(Path.Combine(AppContext.BaseDirectory, "samples", "CryptoStore", "CurrentUser", "My", "department.cer"));
-            var subscriber = Thumb(Path.Combine(AppContext.BaseDirectory, "samples", "CryptoStore", "CurrentUser", "My", "subscriber.cer"));
+            var my = Path.Combine(AppContext.BaseDirectory, "samples", "CryptoStore", "CurrentUser", "My");
+            var department = X509CertificateLoader.LoadCertificateFromFile(Path.Combine(my, "department.cer"));
+            var subscriber = Thumb(Path.Combine(my, "subscriber.cer"));
             var departmentThumb = Convert.ToHexString(SHA1.HashData(department.RawData));
             await p.GetRequiredService<IBoxesRepo>().InsertAsync(new Boxes
             {
@@ -280,10 +281,7 @@ namespace WebModuleHost
             {
                 BoxName = Box, CodeIFns = "7701", OpenFrom = DateTime.Now.AddYears(-1), OpenTo = DateTime.Now.AddYears(20)
             });
-            await p.GetRequiredService<IPrivateCertsRepo>().InsertAsync(new PrivateCert
-            {
-                BoxName = Box, CertThumb = Thumb(Path.Combine(AppContext.BaseDirectory, "samples", "CryptoStore", "CurrentUser", "My", "leader.cer"))
-            });
+            await p.GetRequiredService<IPrivateCertsRepo>().InsertAsync(new PrivateCert { BoxName = Box, CertThumb = Thumb(Path.Combine(my, "leader.cer")) });
             if (await p.GetRequiredService<ILegalPersonRepo>().GetFirstWhereAsync(q => q.Id == Box) == null)
             {
                 await p.GetRequiredService<INaturalPersonRepo>().InsertAsync(new NaturalPerson
