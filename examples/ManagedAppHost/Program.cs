@@ -11,6 +11,7 @@ using Common.Interfaces.Enums;
 using CommonModule.Interfaces.Config;
 using CommonModule.Interfaces.MK;
 using DbAbstr.Interfaces;
+using DbAbstr.Interfaces.Exception;
 using FileProvider.Interfaces;
 using FssXmlDecl;
 using Helper.Static.Serialization;
@@ -220,9 +221,16 @@ namespace ManagedAppHost
             foreach (var row in db.GetDocFlowTranOperator.GetByParam(docFlowId))
                 Console.WriteLine($"doc_flow_transactions: cid {row.Cid}, {row.DepType}, doc flow type {row.DocFlowType}, " +
                                   $"transaction type {row.TransType}, state {row.TransStatus}, message {row.MsgId}");
-            db.GetFssStorageOperator.TryFindAndOperateWith(docFlowId, fss =>
-                Console.WriteLine($"fss: cid {fss.Cid}, {fss.Typedoc} ({fss.Circuit}), rns {fss.Rns}, {fss.Description}, " +
-                                  $"file {fss.Filename}, transactions {fss.TransStatus}"));
+            try
+            {
+                db.GetFssStorageOperator.TryFindAndOperateWith(docFlowId, fss =>
+                    Console.WriteLine($"fss: cid {fss.Cid}, {fss.Typedoc} ({fss.Circuit}), rns {fss.Rns}, {fss.Description}, " +
+                                      $"file {fss.Filename}, transactions {fss.TransStatus}"));
+            }
+            catch (EntryNotFoundException)
+            {
+                // A flow not shown to the user (flow 8) keeps no fss row.
+            }
         }
     }
 }
