@@ -32,7 +32,7 @@ namespace WebModule.Tests
             var poa = new ElectronPoA
             {
                 Id = Guid.NewGuid(), Status = status, FileXml = xml, FileName = "draft.xml", Number = "draft", BoxName = "box1",
-                DocFlowId = docFlowId, Department = DepartmentsType.Fns, DateOfAdd = DateTime.Now,
+                DocFlowId = docFlowId, Department = DepartmentsType.Center, DateOfAdd = DateTime.Now,
                 BeginDate = new DateTime(2024, 1, 10), ExpireDate = DateTime.Today.AddYears(1),
                 PrincipalInn = "7701000001", PrincipalKpp = "770101001", PrincipalName = "ООО Доверитель",
                 RepresentativeInn = "7702000002", RepresentativeKpp = "770201001", RepresentativeName = "ООО Представитель"

@@ -1,12 +1,13 @@
 namespace Common.Interfaces.Enums
 {
     /// <summary>
-    /// Ведомство, в которое направляется доверенность. FNS names the same department as Fns.
+    /// Ведомство, в которое направляется доверенность. Center (the tax office that 075's create sends to), Fns and FNS
+    /// name the same department.
     /// </summary>
     public enum DepartmentsType
     {
         Center,
-        Fns,
+        Fns = Center,
         FNS = Fns,
         Pfr,
         Fss,
