@@ -27,7 +27,7 @@ namespace Mk.Online
             // This makes the worker resolvable by its own type. The host starts the worker through
             // the hosted-service registration on the next line.
             serviceCollection.AddSingleton<MkOnlineAuthParamsWorker>();
-            return serviceCollection.AddHostedService<MkOnlineAuthParamsWorker>();
+            return serviceCollection.AddHostedService(s => s.GetRequiredService<MkOnlineAuthParamsWorker>());
         }
     }
 }
