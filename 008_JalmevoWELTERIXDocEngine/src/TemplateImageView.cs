@@ -240,7 +240,7 @@ namespace Jalmevo.WELTERIX.DocEngine
             // StreamReader still honours a byte order mark if one is present.
             var encoding = Encoding.UTF8;
 
-            using (var stringReader = new StreamReader(stream, encoding))
+            using (var stringReader = new StreamReader(stream, encoding, true, 1024, true))
             {
                 return stringReader.ReadToEnd();
             }
