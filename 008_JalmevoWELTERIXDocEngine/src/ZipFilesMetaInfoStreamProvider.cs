@@ -60,9 +60,10 @@ namespace Jalmevo.WELTERIX.DocEngine
 				throw new TemplateException(string.Format("Отсутствует каталог с формами '{0}'", TemplateFolder));
 			}
 
-			// A handle containing Path.PathSeparator, '/' or a dot is reported as not found, so
-			// the handle never carries its own extension.
-			if (templateHandle.Contains(Path.PathSeparator) ||
+			// A rooted handle or one containing a directory separator, '/' or a dot is reported as
+			// not found, so the handle never carries its own extension.
+			if (Path.IsPathRooted(templateHandle) ||
+				templateHandle.Contains(Path.DirectorySeparatorChar) ||
 				templateHandle.Contains(Path.AltDirectorySeparatorChar) ||
 				templateHandle.Contains("."))
 			{
