@@ -19,6 +19,11 @@ namespace RalleTro.WELTERIX.DocEngine.Transformation.PDF
         static PerformanceCounter Counter2;
         static PerformanceCounter Counter3;
 
+        static Profiler()
+        {
+            Initialize();
+        }
+
         [Conditional("PROFILER")]
         static void Initialize()
         {
