@@ -71,6 +71,7 @@ namespace ZipNetHelper
                 var tempStreamResult = GetTempFileInfo();
 
                 firstEntry.Extract(tempStreamResult.SourceStream);
+                tempStreamResult.SourceStream.Seek(0, SeekOrigin.Begin);
                 return tempStreamResult;
             });
         }
@@ -79,9 +80,9 @@ namespace ZipNetHelper
         {
             return CreateZipAction(zipFile =>
             {
-                // A non-seekable stream that is already past its start is only logged, and the
+                // A non-seekable stream cannot be rewound and is only logged, and the
                 // entry then holds just the remaining bytes.
-                if(sourceStream.Position != 0 && !sourceStream.CanSeek)
+                if(!sourceStream.CanSeek)
                     _logger.LogWarning("Нет возможности подвинуть корректу");
 
                 if(sourceStream.CanSeek)
@@ -92,6 +93,7 @@ namespace ZipNetHelper
                 // Save reads sourceStream, so it must stay open until after this call.
                 zipFile.AddEntry(fileName, sourceStream);
                 zipFile.Save(tempFolderResult.SourceStream);
+                tempFolderResult.SourceStream.Seek(0, SeekOrigin.Begin);
                 return tempFolderResult;
             });
         }
@@ -129,6 +131,7 @@ namespace ZipNetHelper
                 }
 
                 zipFile.Save(tempStreamResult.SourceStream);
+                tempStreamResult.SourceStream.Seek(0, SeekOrigin.Begin);
 
                 return tempStreamResult;
             });
@@ -181,7 +184,7 @@ namespace ZipNetHelper
             {
                 // Only seekable streams can be rewound. Otherwise reading starts from the current
                 // position, with just a warning.
-                if(sourceStream.Position != 0 && !sourceStream.CanSeek)
+                if(!sourceStream.CanSeek)
                     _logger.LogWarning("Переданные для распаковски могут быть не очень нормальны по причине того что поток данных не находится в начале пути!");
 
                 if(sourceStream.CanSeek)

@@ -192,9 +192,9 @@ namespace Helper.Zip
         {
             try
             {
-                // A non-seekable stream is read from its current position, so a warning is logged
-                // when that position is not 0.
-                if (sourceStream.Position != 0 && sourceStream.CanSeek == false)
+                // A non-seekable stream is read from its current position, which cannot be read,
+                // so a warning is logged.
+                if (sourceStream.CanSeek == false)
                 {
                     _logger.LogWarn("Переданные для распаковски могут быть не очень нормальны по причине того что поток данных не находится в начале пути!");
                 }
