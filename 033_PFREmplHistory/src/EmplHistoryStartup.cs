@@ -82,7 +82,7 @@ namespace PFR_EmplHistory
                         Insurant = new Insurant()
                         {
                             PolicyholderUl = org.Inn.Length == 10 ? new Ul() { ShortName = org.ShortCompanyName, Name = org.FullCompanyName, Inn = org.Inn, Email = org.MailingAddress, Kpp = org.Kpp, RegNumber = rn} : null,
-                            PolicyholderIp = org.Inn.Length == 12 ? new Ip() {Inn = org.Inn, Snils = org.Snils, Email = org.MailingAddress, RegNumber = rn, Fio = new Fio() { FirstName = org.Fio.FirstName, LastName = org.Fio.LastName, Patronymic = org.Fio.Patronymic} } : null
+                            PolicyholderIp = org.Inn.Length == 12 ? new Ip() {Inn = org.Inn, Snils = org.Snils, Email = org.MailingAddress, RegNumber = rn, Fio = new Fio() { FirstName = org.Fio?.FirstName ?? "", LastName = org.Fio?.LastName ?? "", Patronymic = org.Fio?.Patronymic ?? ""} } : null
 
                         },
                         Supervisor = new Supervisor { Fio = new Fio() { FirstName = org.Fio?.FirstName ?? "", LastName = org.Fio?.LastName ?? "", Patronymic = org.Fio?.Patronymic ?? ""} } ,

@@ -129,14 +129,14 @@ namespace PFR_EmplHistoryView.ViewModel.UsCon
             if (_policyholderIsIp)
             {
                 // устанавливаем поля для ИП
-                PolicyholderIpFirstName = ((IOrganizationParametrsBase)organizationParametrs).Fio.FirstName;
+                PolicyholderIpFirstName = ((IOrganizationParametrsBase)organizationParametrs).Fio?.FirstName;
                 // Going through the setters requires _valueCheckInfo to be filled and UpupDoc to
                 // be built, which is why both happen first. Each setter also marks its field
                 // visible, so errors in prefilled data show at once. The policyholder is taken as
                 // IP only when the trimmed INN has exactly 12 characters; a 10-character INN gives
                 // a UL policyholder.
-                PolicyholderIpLastName = ((IOrganizationParametrsBase)organizationParametrs).Fio.LastName;
-                PolicyholderIpPatronymic = ((IOrganizationParametrsBase)organizationParametrs).Fio.Patronymic;
+                PolicyholderIpLastName = ((IOrganizationParametrsBase)organizationParametrs).Fio?.LastName;
+                PolicyholderIpPatronymic = ((IOrganizationParametrsBase)organizationParametrs).Fio?.Patronymic;
                 PolicyholderIpSnils = ((IOrganizationParametrsBase)organizationParametrs).Snils;
             }
             else
