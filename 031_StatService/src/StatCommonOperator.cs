@@ -123,13 +123,21 @@ namespace StatService
                         if (convertedStreamOfCollectedStatInfo.CanSeek)
                             convertedStreamOfCollectedStatInfo.Seek(0, System.IO.SeekOrigin.Begin);
 
-                        _logger.LogTrace($"Результат отправки статистики {_txStatSendService.SendStat(convertedStreamOfCollectedStatInfo)} из источника {statCollectionResult.StatCollectableType}");
+                        // A send that reports failure throws, so the collector keeps the file for the
+                        // next pass.
+                        var sent = _txStatSendService.SendStat(convertedStreamOfCollectedStatInfo);
+                        _logger.LogTrace($"Результат отправки статистики {sent} из источника {statCollectionResult.StatCollectableType}");
+                        if (!sent)
+                        {
+                            throw new Exception($"Статистика из источника [{statCollectionResult.StatCollectableType}] не отправлена");
+                        }
                     }
                 }
             }
             catch (Exception exception)
             {
                 _logger.LogError(exception, $"Ошибка при отправке статистики из источника [{statCollectionResult.StatCollectableType}]");
+                throw;
             }
         }
 

@@ -108,14 +108,20 @@ namespace StatService.Net
                         preparedStatInfo.Seek(0, System.IO.SeekOrigin.Begin);
                     }
 
-                    // SendStat is called while the message string is built, so this line performs
-                    // the send even when trace logging is off.
-                    _logger.LogTrace($"Результат отправки статистики {_txStatSendService.SendStat(preparedStatInfo)} из источника {statCollectionResult.StatCollectableType}");
+                    // A send that reports failure throws, so the collector keeps the file for the
+                    // next pass.
+                    var sent = _txStatSendService.SendStat(preparedStatInfo);
+                    _logger.LogTrace($"Результат отправки статистики {sent} из источника {statCollectionResult.StatCollectableType}");
+                    if (!sent)
+                    {
+                        throw new Exception($"Статистика из источника [{statCollectionResult.StatCollectableType}] не отправлена");
+                    }
                 }
             }
             catch (Exception e)
             {
                 _logger.LogError(e, $"Ошибка при отправке статистики из источника [{statCollectionResult.StatCollectableType}]");
+                throw;
             }
         }
 
