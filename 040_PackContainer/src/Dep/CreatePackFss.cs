@@ -277,11 +277,11 @@ namespace PackContainer.Dep
                 // trailing bytes; the random names avoid that.
                 using (FileStream fileStreamForContent = new FileStream(Path.Combine(pathToTempFolder, content.OriginalFileName), FileMode.OpenOrCreate, FileAccess.Write))
                 {
-                    // A non-seekable stream that is not at its start is copied from where it
-                    // stands, and only a warning records it.
-                    if (!sourceStreamDoc.CanSeek && sourceStreamDoc.Position != 0)
+                    // A non-seekable stream is copied from where it stands, and only a warning
+                    // records it.
+                    if (!sourceStreamDoc.CanSeek)
                     {
-                        this._logger.LogWarn(string.Format("Для документа [{0}] нет возможности подвинуть каретку и она не в начальной позиции [{1}]", content.OriginalFileName, sourceStreamDoc.Position));
+                        this._logger.LogWarn(string.Format("Для документа [{0}] нет возможности подвинуть каретку", content.OriginalFileName));
                     }
 
                     if (sourceStreamDoc.CanSeek)
@@ -334,6 +334,7 @@ namespace PackContainer.Dep
             catch (Exception e)
             {
                 this._logger.LogError(e, "Ошибка при добавлении информации о документе");
+                throw;
             }
         }
 

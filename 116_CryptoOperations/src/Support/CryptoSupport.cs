@@ -32,9 +32,9 @@ namespace CryptoOperations.Support
                 // provider returns it.
                 using (var fileStream = _fileProvider.GetDocStream(contentInfo))
                 {
-                    // The read starts at the current position. If the stream has already been
-                    // advanced and cannot seek, the leading bytes are lost.
-                    if (fileStream.Position != 0 && !fileStream.CanSeek)
+                    // The read starts at the current position. A stream that cannot seek is read
+                    // from where it stands, so a warning is logged.
+                    if (!fileStream.CanSeek)
                         _logger.LogWarn("Данные для критографии не возможно считать полностью");
 
                     if (fileStream.CanSeek)
