@@ -125,7 +125,7 @@ namespace FCRenamer
 
                 // Only the presence of the NoRename key matters, and only mod rules whose value is
                 // %FILENAME% in any case are skipped.
-                if (Information.ContainsKey("NoRename") && funcAttr.Value == "mod" && valueAttr.Value.Equals("%FILENAME%", StringComparison.InvariantCultureIgnoreCase))
+                if (Information.ContainsKey("NoRename") && funcAttr.Value == "mod" && valueAttr != null && valueAttr.Value.Equals("%FILENAME%", StringComparison.InvariantCultureIgnoreCase))
                 {
                     Logger.Log(string.Format("Замену ключа [{0}] для пути [{1}] пропустим ибо переименовывать не надо!", valueAttr.Value, path.Value));
                     continue;
@@ -351,7 +351,7 @@ namespace FCRenamer
                             }
                             break;
                         }
-                        foreach (var p in coll)
+                        foreach (var p in coll.ToList())
                         {
                             if (sFirstValue == "")
                             {
@@ -619,7 +619,7 @@ namespace FCRenamer
                         {
                             // Only elements may be selected; an attribute result throws
                             // InvalidCastException.
-                            foreach (var p in ((IEnumerable)Document.Root.XPathEvaluate(pat.Value)).Cast<System.Xml.Linq.XElement>())
+                            foreach (var p in ((IEnumerable)Document.Root.XPathEvaluate(pat.Value)).Cast<System.Xml.Linq.XElement>().ToList())
                             {
                                 p.Remove();
                             }
