@@ -370,7 +370,7 @@ namespace FCRenamer
                 {
                     var item = condition._condition == XPathCondition.Condition.Equals
                                    ? new XElement(condition._xpath, new XAttribute(condition._attribute, condition._value))
-                                   : new XElement(firstToken);
+                                   : new XElement(condition._condition == XPathCondition.Condition.None ? firstToken : condition._xpath);
                     if (value != null)
                     {
                         item.SetValue(ProcessVariables(value.Value, information));
