@@ -365,9 +365,8 @@ namespace FCRenamer
             // digits + 2 word chars + 3 digits>_<8 digits>_<1–36 non-space chars>. ProcessNds
             // replaces the identifier segment.
             var regexDecl = new Regex(@"^NO_NDS\.\d{1,2}_\d{4}_\d{4}_(\d{12}|\d{14}\w{2}\d{3})_\d{8}_\S{1,36}$");
-            // Correction names use the same layout after a KO_ prefix from the listed set, and
-            // must end in ".xml".
-            var regexCorr = new Regex(@"^KO_(RRAVNNDS|RRAVPRVZNDS|RRDPRNDS|RRGAZNDS|RRGDPRVZNDS|RRGDTRNDS|RRMORNDS|RRNEFTNDS|RRNFTSNDS|RRPRVZNDS|RRTDNDS|RRTRDNDS|RRTRINNDS|RRZDNNDS)\.2_\d{4}_\d{4}_(\d{12}|\d{14}\w{2}\d{3})_\d{8}_\S{1,36}\.xml$");
+            // Correction names use the same layout after a KO_ prefix from the listed set.
+            var regexCorr = new Regex(@"^KO_(RRAVNNDS|RRAVPRVZNDS|RRDPRNDS|RRGAZNDS|RRGDPRVZNDS|RRGDTRNDS|RRMORNDS|RRNEFTNDS|RRNFTSNDS|RRPRVZNDS|RRTDNDS|RRTRDNDS|RRTRINNDS|RRZDNNDS)\.2_\d{4}_\d{4}_(\d{12}|\d{14}\w{2}\d{3})_\d{8}_\S{1,36}$");
             return regexDecl.Match(filename).Success || regexCorr.Match(filename).Success;
         }
 
