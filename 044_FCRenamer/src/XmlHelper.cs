@@ -7,12 +7,11 @@ namespace FCRenamer
     public class XmlHelper
     {
         /// <summary>
-        /// OpenOrCreate creates an empty file for a missing path. Loading that empty file then
-        /// throws.
+        /// Opens the existing file read-only; a missing path throws.
         /// </summary>
         public static XDocument LoadDocByPath(string pathToFile)
         {
-            using (var stream = File.Open(pathToFile, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+            using (var stream = File.Open(pathToFile, FileMode.Open, FileAccess.Read))
             {
                 return XDocument.Load(stream);
             }
@@ -20,7 +19,7 @@ namespace FCRenamer
 
         public static XmlDocument LoadXmlDocumentByPath(string pathToFile)
         {
-            using (var stream = File.Open(pathToFile, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+            using (var stream = File.Open(pathToFile, FileMode.Open, FileAccess.Read))
             {
                 XmlDocument doc = new XmlDocument();
                 doc.Load(stream);
