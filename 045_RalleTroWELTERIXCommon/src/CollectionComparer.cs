@@ -36,8 +36,8 @@ namespace RalleTro.WELTERIX.Common
             var leftAndRight = leftList.Intersect(rightList, IdComparer).ToList();
             // Passed in constructor order, so left items with no content match on the right end up
             // in Changed and matching ones in NotChanged.
-            var notChanges = leftAndRight.Except(rightAndLeft, ContentComparer).ToList();
-            var changes = leftAndRight.Intersect(rightAndLeft, ContentComparer).ToList();
+            var notChanges = leftAndRight.Where(l => !rightAndLeft.Any(r => IdComparer.Equals(l, r) && ContentComparer.Equals(l, r))).ToList();
+            var changes = leftAndRight.Where(l => rightAndLeft.Any(r => IdComparer.Equals(l, r) && ContentComparer.Equals(l, r))).ToList();
             return new CollectionComparsionResult<T>(
                 leftNotRight,
                 notChanges,
