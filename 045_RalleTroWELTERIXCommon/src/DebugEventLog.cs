@@ -61,8 +61,8 @@ namespace RalleTro.WELTERIX.Common
             // Values pair with declared parameters by position, and extra values are dropped.
             for (int i = 0; i < outCount; i++)
             {
-                // A null value throws here, outside the try below.
-                log.AppendLine(outParams[i] + " = " + parameters[i].ToString());
+                // A null value is written as an empty string.
+                log.AppendLine(outParams[i] + " = " + parameters[i]);
             }
 
             // для залоченного лога делаем в try
