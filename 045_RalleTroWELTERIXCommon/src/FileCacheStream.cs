@@ -66,9 +66,13 @@ namespace RalleTro.WELTERIX.Common
                 if (minFileLength > 1)
                 {
                     data = new byte[minFileLength];
-                    // A single Read decides: fewer bytes than minFileLength is taken as the end of
-                    // input.
-                    dataLength = input.Read(data, 0, minFileLength);
+                    // Reads until minFileLength bytes are collected or the input ends.
+                    int readCount;
+                    while (dataLength < minFileLength
+                           && (readCount = input.Read(data, dataLength, minFileLength - dataLength)) > 0)
+                    {
+                        dataLength += readCount;
+                    }
 
                     // если поток меньше установленной длины, значит не надо и файл создавать.
                     // все эти символы копим в памяти
