@@ -14,7 +14,12 @@ namespace RalleTro.WELTERIX.Common
         {
             // "I" followed by the hash and the length in hex; a 36-character GUID string adds
             // "24". Null data throws.
-            string id = Prefix + (data.GetHashCode().ToString("X") + data.Length.ToString("X")).Replace("-", "");
+            byte[] hash;
+            using (SHA256 sha = SHA256.Create())
+            {
+                hash = sha.ComputeHash(encoding.GetBytes(data));
+            }
+            string id = Prefix + (BitConverter.ToString(hash) + data.Length.ToString("X")).Replace("-", "");
 
             return id;
         }
