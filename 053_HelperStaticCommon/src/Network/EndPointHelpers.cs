@@ -14,9 +14,9 @@ public static class EndPointHelpers
         // same data.
         var enumerable = listOfHost as string[] ?? listOfHost.ToArray();
         if (!enumerable.Any()) throw new ArgumentException("Не передано данных о хостах для преобразования");
-        // Each endpoint is a Unix domain socket path built as "host:port".
+        // Each endpoint is a network endpoint built from the host name and port.
         return enumerable
-            .Select(host => new UnixDomainSocketEndPoint($"{host}:{port}"))
+            .Select(host => new DnsEndPoint(host, port))
             .Cast<EndPoint>()
             .ToList();
     }
