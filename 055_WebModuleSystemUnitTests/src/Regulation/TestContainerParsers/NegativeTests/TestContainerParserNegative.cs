@@ -365,7 +365,7 @@ namespace WebModuleSystem.UnitTests.Regulation.TestContainerParsers.NegativeTest
         {
             baseContInf.Name = "БезКодаТипаДокFNS_01_04_06.zip";
             ZalneTro.Abstractions.Container.IContainer container = await GetContainerAsync();
-            Assert.IsTrue(container.Package.TransactionType == TransactionType.AcceptanceResultDeclarationNO, "Не находит тип документа по имени");
+            Assert.IsTrue(container.Documents[1].DocumentType == DocumentType.AcceptanceQuittance, "Не находит тип документа по имени");
         }
         
         /// <summary>
