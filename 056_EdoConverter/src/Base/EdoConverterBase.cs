@@ -243,7 +243,6 @@ namespace EdoConverter.Base
 
                 await AfterConvertHandlerAsync(container, item, boxName);
 
-                await transactionManager.PostProcessContainerAsync(transInfo, emailId, boxName);
                 return ConvertedState.Success;
             }
             catch (Exception ex)
