@@ -70,6 +70,11 @@ namespace EdoConverter.FssEdoRemove
             {
                 _emailsRepo.DeleteRange(emails);
             }
+
+            if (transactions != null && transactions.Any())
+            {
+                _transactionsRepo.DeleteRange(transactions);
+            }
             
             _docFlowRepo.DeleteRange(docflows);
         } 
