@@ -90,8 +90,8 @@ namespace Helper.Zip
             return CreateZipAction(zipFile =>
                              {
                                  // A non-seekable stream that is not at 0 gets only its remaining
-                                 // bytes archived, so a warning is logged.
-                                 if (sourceStream.Position != 0 && sourceStream.CanSeek == false)
+                                 // bytes archived. Its position cannot be read, so a warning is logged.
+                                 if (sourceStream.CanSeek == false)
                                  {
                                      _logger.LogWarn($"Нет возможности подвинуть корректу");
                                  }
