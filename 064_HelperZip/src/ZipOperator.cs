@@ -152,7 +152,7 @@ namespace Helper.Zip
 
             await using FileStream sourceFilStream = new System.IO.FileStream(pathToFile,
                 FileMode.Open,
-                FileAccess.ReadWrite);
+                FileAccess.Read);
 
             await AddToZip(sourceOfZip, sourceFilStream, nameOfZipEntry);
         }
