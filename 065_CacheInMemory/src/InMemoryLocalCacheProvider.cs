@@ -13,6 +13,7 @@ namespace Cache.InMemory
     {
         private readonly IMemoryCache _memoryCache;
         private readonly ILogger<InMemoryLocalCacheProvider> _logger;
+        private readonly object _syncRoot = new object();
 
         public InMemoryLocalCacheProvider(IMemoryCache memoryCache, ILogger<InMemoryLocalCacheProvider> logger)
         {
@@ -28,7 +29,7 @@ namespace Cache.InMemory
                 throw new ArgumentException($"{nameof(key)}");
             }
 
-            // Null values are refused because the read methods treat null as "not found".
+            // Null values are refused because the OrDefault read methods return null for "not found".
             if (objectToSave == null)
             {
                 throw new ArgumentException($"{nameof(objectToSave)}");
@@ -36,14 +37,15 @@ namespace Cache.InMemory
             
             // Without settings the entry has no expiry and stays until removed or evicted.
             var entryOptions = MemoryCacheEntryOptionsExt.GetNewFromRemoteSettings(itemSettings);
-            _memoryCache.Set(key, objectToSave, entryOptions);
+            lock (_syncRoot)
+            {
+                _memoryCache.Set(key, objectToSave, entryOptions);
+            }
         }
 
         public TValue ReceiveDataFromCache<TValue>(string key)
         {
-            var entry = ReceiveDataFromCacheOrDefault<TValue>(key);
-
-            if (entry == null)
+            if (!TryReceive(key, out TValue entry))
             {
                 throw new ItemNotFoundException(key);
             }
@@ -66,9 +68,7 @@ namespace Cache.InMemory
 
         public TValue ReceiveDataFromCacheAndRemove<TValue>(string key)
         {
-            var entry = ReceiveDataFromCacheOrDefaultAndRemove<TValue>(key);
-
-            if (entry == null)
+            if (!TryReceiveAndRemove(key, out TValue entry))
             {
                 throw new ItemNotFoundException(key);
             }
@@ -78,11 +78,8 @@ namespace Cache.InMemory
 
         public TValue ReceiveDataFromCacheOrDefaultAndRemove<TValue>(string key)
         {
-            var data = ReceiveDataFromCacheOrDefault<TValue>(key);
-            
-            if (data != null)
+            if (TryReceiveAndRemove(key, out TValue data))
             {
-                RemoveEntryFromCache(key);
                 return data;
             }
 
@@ -92,6 +89,30 @@ namespace Cache.InMemory
         public void RemoveEntryFromCache(string key)
         {
             _memoryCache.Remove(key);
+        }
+
+        private bool TryReceive<TValue>(string key, out TValue value)
+        {
+            if (string.IsNullOrEmpty(key))
+            {
+                throw new ArgumentException($"{nameof(key)}");
+            }
+
+            return _memoryCache.TryGetValue(key, out value);
+        }
+
+        private bool TryReceiveAndRemove<TValue>(string key, out TValue value)
+        {
+            lock (_syncRoot)
+            {
+                if (!TryReceive(key, out value))
+                {
+                    return false;
+                }
+
+                RemoveEntryFromCache(key);
+                return true;
+            }
         }
 
         /// <summary>
@@ -114,8 +135,7 @@ namespace Cache.InMemory
             // EvaluateAsync bounds how long the caller waits.
             while (true)
             {
-                var data = ReceiveDataFromCacheOrDefault<TValue>(key);
-                if (data != null)
+                if (TryReceive(key, out TValue data))
                 {
                     return data;
                 }
@@ -134,8 +154,7 @@ namespace Cache.InMemory
             while (true)
             {
                 // Each pass removes the entry as soon as it is found.
-                var data = ReceiveDataFromCacheOrDefaultAndRemove<TValue>(key);
-                if (data != null)
+                if (TryReceiveAndRemove(key, out TValue data))
                 {
                     return data;
                 }
