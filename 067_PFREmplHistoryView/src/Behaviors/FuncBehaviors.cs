@@ -49,28 +49,25 @@ namespace PFR_EmplHistoryView.Behaviors
 			{
 				// Focus is taken on load and again each time the element becomes visible, so a
 				// panel that is hidden and shown again gets focus back.
-				element.Loaded += (sender, ea) => { element.Focus(); };
-				element.IsVisibleChanged += (sender, ea) =>
-				{
-					//если видно
-					if (ea.NewValue.Equals(true))
-					{
-						element.Focus();
-					}
-				};
+				element.Loaded += OnLoadedFocus;
+				element.IsVisibleChanged += OnVisibleFocus;
 			}
 			//если отключили
 			else
 			{
-				element.Loaded -= (sender, ea) => { element.Focus(); };
-				element.IsVisibleChanged -= (sender, ea) =>
-				{
-					//если видно
-					if (ea.NewValue.Equals(true))
-					{
-						element.Focus();
-					}
-				};
+				element.Loaded -= OnLoadedFocus;
+				element.IsVisibleChanged -= OnVisibleFocus;
+			}
+		}
+
+		private static void OnLoadedFocus(object sender, RoutedEventArgs ea) => ((UIElement) sender).Focus();
+
+		private static void OnVisibleFocus(object sender, DependencyPropertyChangedEventArgs ea)
+		{
+			//если видно
+			if (ea.NewValue.Equals(true))
+			{
+				((UIElement) sender).Focus();
 			}
 		}
 		/// <summary>
@@ -93,9 +90,9 @@ namespace PFR_EmplHistoryView.Behaviors
 		/// </summary>
 		/// <param name="element"></param>
 		/// <returns></returns>
-		public static bool GetFocusChanged(UIElement element)
+		public static ICommand GetFocusChanged(UIElement element)
 		{
-			return (bool) element.GetValue(FocusChangedProperty);
+			return (ICommand) element.GetValue(FocusChangedProperty);
 		}
 
 		/// <summary>
@@ -117,19 +114,18 @@ namespace PFR_EmplHistoryView.Behaviors
 				command = comm;
 				// The command receives the new IsKeyboardFocused value: true when keyboard focus
 				// is gained and false when it is lost. A null command is skipped.
-				element.IsKeyboardFocusedChanged += (sender, ea) =>
-
-				{
-					command?.Execute(ea.NewValue);
-				};
+				element.IsKeyboardFocusedChanged -= OnIsKeyboardFocusedChanged;
+				element.IsKeyboardFocusedChanged += OnIsKeyboardFocusedChanged;
 			}
 			else
-				element.IsKeyboardFocusedChanged -= (sender, ea) =>
+				element.IsKeyboardFocusedChanged -= OnIsKeyboardFocusedChanged;
 
-				{
-					command?.Execute(ea.NewValue);
-				};
+		}
 
+		private static void OnIsKeyboardFocusedChanged(object sender, DependencyPropertyChangedEventArgs ea)
+		{
+			var command = (sender as DependencyObject)?.GetValue(FocusChangedProperty) as ICommand;
+			command?.Execute(ea.NewValue);
 		}
 	}
 
