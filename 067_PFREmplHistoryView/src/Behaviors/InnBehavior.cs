@@ -50,7 +50,14 @@ namespace PFR_EmplHistoryView.Behaviors
 		   DependencyProperty.Register(nameof(IsIp),
 			typeof(bool),
 			typeof(InnBehavior),
-			new PropertyMetadata(false));
+			new PropertyMetadata(true, OnIsIpChanged));
+
+		public static readonly DependencyProperty IsIpProperty = StateProperty;
+
+		private static void OnIsIpChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			((InnBehavior)d).IsIp = (bool)e.NewValue;
+		}
 
 	}
 }
