@@ -301,19 +301,19 @@ namespace PFR_EmplHistoryView.Model.ControlsModel
 			switch (columnName)
 			{
 				case "RegNumberPfr":
-					if (Regex.IsMatch(_regNumberPfr, RegexMasks.MaskOfRegNumber) ||
+					if ((_regNumberPfr != null && Regex.IsMatch(_regNumberPfr, RegexMasks.MaskOfRegNumber)) ||
 						!_visibleIconSettings["RegNumberPfr"].Visible)
 						break;
 					result = "RegNumberPfr";
 					break;
 				case "Inn":
-					if (Regex.IsMatch(_inn, RegexMasks.MaskOfYrInn) ||
+					if ((_inn != null && Regex.IsMatch(_inn, RegexMasks.MaskOfYrInn)) ||
 						!_visibleIconSettings["Inn"].Visible)
 						break;
 					result = "Inn";
 					break;
 				case "Kpp":
-					if (Regex.IsMatch(_kpp, RegexMasks.MaskOfKpp) ||
+					if ((_kpp != null && Regex.IsMatch(_kpp, RegexMasks.MaskOfKpp)) ||
 						!_visibleIconSettings["Kpp"].Visible)
 						break;
 					result = "Kpp";

@@ -266,14 +266,14 @@ namespace PFR_EmplHistoryView.Model.ControlsModel
 			{
 				case "RegNomerPfr":
 					if (
-						Regex.IsMatch(_regNomerPfr, RegexMasks.MaskOfRegNumber)
+						(_regNomerPfr != null && Regex.IsMatch(_regNomerPfr, RegexMasks.MaskOfRegNumber))
 						|| !_visibleIconSettings["RegNomerPfr"].Visible)
 						break;
 					result = "RegNomerPfr";
 					break;
 				case "Inn":
 					if (
-						Regex.IsMatch(_inn, RegexMasks.MaskOfIpInn)
+						(_inn != null && Regex.IsMatch(_inn, RegexMasks.MaskOfIpInn))
 						|| !_visibleIconSettings["Inn"].Visible)
 						break;
 					result = "Inn";
