@@ -57,7 +57,8 @@ namespace PFR_EmplHistoryView.Model.DocProxy
 
                 // Запиь документа
 
-                CreateZpedDocument(document, resultPath, guidDocument);
+                if (!CreateZpedDocument(document, resultPath, guidDocument))
+                    throw new System.IO.IOException("Не удалось записать документ: " + resultPath);
                 return resultPath;
             }
             catch (Exception ex)
@@ -95,7 +96,8 @@ namespace PFR_EmplHistoryView.Model.DocProxy
 
                 // Записываем документ
 
-                CreateZpedDocument(document, resultPath, guidDocument);
+                if (!CreateZpedDocument(document, resultPath, guidDocument))
+                    throw new System.IO.IOException("Не удалось записать документ: " + resultPath);
                 return resultPath;
             }
             catch (Exception ex)
