@@ -1738,7 +1738,7 @@ namespace PFR_EmplHistoryView.ViewModel.UsCon
                             }
 
                             else if (
-                               !CheckSnils.SnilsChecker(PolicyholderIpSnils.Replace("_", "")) && _valueCheckInfo["PolicyholderIpSnils"].Visible)
+                               _valueCheckInfo["PolicyholderIpSnils"].Visible && !CheckSnils.SnilsChecker(PolicyholderIpSnils.Replace("_", "")))
                             {
                                 result = "PolicyholderIpSnils";
                             }
