@@ -138,14 +138,14 @@ namespace OnlineMkProxy.Db.SqlLite.Repo.Stat
 			{
 				_logger.LogError("Файл базы данных был удален! Создадим его заново!");
 				_statistikDbContext?.Dispose();
-				ReInitDbToNewDate();
+				ReInitDbToNewDate().GetAwaiter().GetResult();
 			}
 			else if (DateTime.Now.Date != _lastOperateDate.Date)
 			{
 				// Set before ReInitDbToNewDate so the new file name carries today's date.
 				_lastOperateDate = DateTime.Now;
 				_statistikDbContext?.Dispose();
-				ReInitDbToNewDate();
+				ReInitDbToNewDate().GetAwaiter().GetResult();
 			}
 		}
 
