@@ -11,6 +11,6 @@ namespace MessageBroker.Messages.Base
     {
         public System.Guid RequestId { get; set; }
 
-        [JsonIgnore]public string TypeName => "T";
+        [JsonIgnore]public string TypeName => typeof(T).Name;
     }
 }
