@@ -66,6 +66,7 @@ namespace WebModuleSystem
                 return;
             
             await _host.StopAsync(cancellationToken);
+            _host.Dispose();
             // Cleared so the next Get/Start call builds a new host.
             _host = null;
             // Releases pooled Firebird connections left open after the services stop.
