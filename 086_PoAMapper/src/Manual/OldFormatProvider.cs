@@ -165,12 +165,13 @@ namespace PoA.Mapper.Manual
                     return new TrustedPartDescription()
                     {
                         OrgInn = naturalPerson.InnFl,
-                        OrgKpp = naturalPerson.OgrnFl,
+                        Ogrn = naturalPerson.OgrnFl,
                         OrgType = OrgType.NaturalPerson,
                         OrgName = naturalPerson.Fio?.ToString(),
                         ResponsiblePerson = new TrustedResponsiblePerson
                         {
                             Inn = naturalPerson.InnFl,
+                            OgrnIp = naturalPerson.OgrnFl,
                             LastName = naturalPerson.Fio?.LastName,
                             Name = naturalPerson.Fio?.Name,
                             Patronymic = naturalPerson.Fio?.Patronymic,
