@@ -47,7 +47,7 @@ namespace PoA.Mapper.Manual.OnDov
 				BeginDate = ConvertToDateTime(onDovelDocument.PoACommonInfo.DateOfStart),
 				TrustDegree = new DegreeOfTrust
 				{
-					CodesOfDegree = onDovelDocument.SvYpPrest.TrustedSpecificEmpowered.ToList()
+					CodesOfDegree = onDovelDocument.SvYpPrest.TrustedSpecificEmpowered?.ToList()
 				},
 				From = LoadFromCompanyDescription(onDovelDocument.PredstInfo),
 				To = LoadToCompanyDescription(onDovelDocument.SvYpPrest)
