@@ -108,10 +108,11 @@ namespace Services.Shared
         public (string, Stream) GetVisualizationResult(long idTransaction, string idInContainer,
             string originalFileName)
         {
-            // Takes the first file matching "vis_{id}*". The result name keeps the original stem
+            // Takes the first file "vis_{id}.<ext>". The result name keeps the original stem
             // with the visualization's extension: "report.xml" plus "vis_7.html" gives
             // "report.html".
-            var files = Directory.GetFiles(TempFldOperator.CurrentSessionTempFolder, "vis_" + idInContainer + "*");
+            var files = Directory.GetFiles(TempFldOperator.CurrentSessionTempFolder, "vis_" + idInContainer + "*")
+                .Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), "vis_" + idInContainer, StringComparison.OrdinalIgnoreCase)).ToArray();
 
             if (files.Any() == false)
                 throw new WebModuleSystemException(
@@ -119,7 +120,7 @@ namespace Services.Shared
 
             var pathToVisualizationFile = files[0];
             return (Path.GetFileNameWithoutExtension(originalFileName) + Path.GetExtension(pathToVisualizationFile),
-                new FileStream(pathToVisualizationFile, FileMode.Open, FileAccess.ReadWrite));
+                new FileStream(pathToVisualizationFile, FileMode.Open, FileAccess.Read));
         }
 
         public async Task<Stream> GetContent(string messageId, string contentId)
@@ -145,7 +146,8 @@ namespace Services.Shared
 
         public Stream GetVisualizationResult(string tempId)
         {
-            var files = Directory.GetFiles(TempFldOperator.CurrentSessionTempFolder, "vis_" + tempId + "*");
+            var files = Directory.GetFiles(TempFldOperator.CurrentSessionTempFolder, "vis_" + tempId + "*")
+                .Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), "vis_" + tempId, StringComparison.OrdinalIgnoreCase)).ToArray();
 
             if (files.Any() == false)
                 throw new WebModuleSystemException("Не удалось построить визуализацию для контента с id [" + tempId +
@@ -165,7 +167,7 @@ namespace Services.Shared
                 throw new WebModuleSystemException("Не удалось найти контент по пути [" + pathToFile + "]");
             }
 
-            return new FileStream(pathToFile, FileMode.Open, FileAccess.ReadWrite);
+            return new FileStream(pathToFile, FileMode.Open, FileAccess.Read);
         }
 
         /// <summary>

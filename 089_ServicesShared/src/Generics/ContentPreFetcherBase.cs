@@ -307,7 +307,7 @@ namespace Services.Shared.Generics
             // Using declarations keep both streams open until the method returns. The copy is
             // awaited before that, so the target file is complete.
             await using var contentStream =
-                new FileStream(resultVisPath, FileMode.Open, FileAccess.ReadWrite);
+                new FileStream(resultVisPath, FileMode.Open, FileAccess.Read);
 
             await using var resFileStream = new FileStream(resPathOfVisualize, FileMode.OpenOrCreate,
                 FileAccess.ReadWrite);
@@ -388,7 +388,7 @@ namespace Services.Shared.Generics
                     $"vis_{guid}{Path.GetExtension(result.ResultPath)}");
 
             await using var contentStream =
-                new FileStream(result.ResultPath, FileMode.Open, FileAccess.ReadWrite);
+                new FileStream(result.ResultPath, FileMode.Open, FileAccess.Read);
 
             await using var resFileStream = new FileStream(resPathOfVisualize, FileMode.OpenOrCreate,
                 FileAccess.ReadWrite);
