@@ -226,7 +226,7 @@ namespace Services.Shared.Generics
             // FileMode.Open throws if the file was removed after the existence check.
             var res = new DocumentContentParams
             {
-                Stream = new FileStream(path, FileMode.Open),
+                Stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read),
                 TransactionType = transactionType,
                 DocumentType = documentType,
                 FileName = mainDoc.FileName,
