@@ -12,28 +12,30 @@ namespace Cyrovel.Services
         private readonly Dictionary<string, IDictionary<string, string>> _data =
             new Dictionary<string, IDictionary<string, string>>();
 
+        private readonly object _sync = new object();
+
         public IDictionary<string, string> this[string key]
         {
             // Throws KeyNotFoundException for an unknown key; check ContainsKey first.
-            get => _data[key];
+            get { lock (_sync) return _data[key]; }
             // Adds a missing key or replaces an existing one, unlike Add.
-            set => _data[key] = value;
+            set { lock (_sync) _data[key] = value; }
         }
 
         public void Add(string key, IDictionary<string, string> data)
         {
             // Throws ArgumentException if the key is already present.
-            _data.Add(key,data);
+            lock (_sync) _data.Add(key,data);
         }
 
         public bool Remove(string key)
         {
-            return _data.Remove(key);
+            lock (_sync) return _data.Remove(key);
         }
 
         public bool ContainsKey(string key)
         {
-            return _data.ContainsKey(key);
+            lock (_sync) return _data.ContainsKey(key);
         }
     }
 }
