@@ -87,6 +87,7 @@ public class SubNoticeFssFormatDetector : IFormatDetector<FssDocFlowType>
             case SubNotifyFssDocType.EdsMOSStart:
             case SubNotifyFssDocType.SubpoenaFromMOS:
             case SubNotifyFssDocType.SvedV:
+            case SubNotifyFssDocType.UvedMOS:
             case SubNotifyFssDocType.UvedTV:
             case SubNotifyFssDocType.UvedUNZ:
             case SubNotifyFssDocType.UvedW:
