@@ -21,12 +21,15 @@ namespace ZalneTro.Helpers.Xml
         /// </summary>
         public XmlSerializer GetOrGenerateXmlSerializer(Type typeOf)
         {
-            if (!_xmlSerializers.ContainsKey(typeOf))
+            lock (_xmlSerializers)
             {
-                _xmlSerializers.Add(typeOf, new XmlSerializer(typeOf));
-            }
+                if (!_xmlSerializers.ContainsKey(typeOf))
+                {
+                    _xmlSerializers.Add(typeOf, new XmlSerializer(typeOf));
+                }
 
-            return _xmlSerializers[typeOf];
+                return _xmlSerializers[typeOf];
+            }
         }
     }
 }

@@ -25,11 +25,14 @@ namespace Helper.Impl.Xml
         public XmlSerializer GetOrGenerateXmlSerializer(Type typeOf)
         {
             // A null type throws ArgumentNullException from the dictionary.
-            if (!_xmlSerializers.ContainsKey(typeOf))
+            lock (_xmlSerializers)
             {
-                _xmlSerializers.Add(typeOf, new XmlSerializer(typeOf));
+                if (!_xmlSerializers.ContainsKey(typeOf))
+                {
+                    _xmlSerializers.Add(typeOf, new XmlSerializer(typeOf));
+                }
+                return _xmlSerializers[typeOf]; 
             }
-            return _xmlSerializers[typeOf]; 
         }
     }
 }
