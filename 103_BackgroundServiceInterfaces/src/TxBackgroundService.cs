@@ -67,8 +67,8 @@ namespace BackgroundService.Interfaces
 
                 while (!token.IsCancellationRequested)
                 {
-                    // Once the token is cancelled, these checks end the task as cancelled instead
-                    // of starting another round.
+                    // Once the token is cancelled, these checks leave the loop and go on to OnClose
+                    // instead of starting another round.
                     token.ThrowIfCancellationRequested();
                     await Execute(token);
                     token.ThrowIfCancellationRequested();
@@ -76,6 +76,10 @@ namespace BackgroundService.Interfaces
                     token.ThrowIfCancellationRequested();
                 }
 
+                await OnClose();
+            }
+            catch (OperationCanceledException) when (token.IsCancellationRequested)
+            {
                 await OnClose();
             }
             catch (Exception e)
