@@ -44,11 +44,15 @@ namespace MsgErrorHandler
                     _logger.LogWarn($"Не найдено данных о транзакции для которой сообщение об ошибке может считаться дочерним. Данные о сообщении  xmid  [{inputErrorTransInfo.PackageDesc.DocFlowId}] и msgId [{inputErrorTransInfo.InputContainerInfo.MsgId}]");
                 }
 
-                // This runs even when no parent was found. The order is: update the stored parent
+                // The flow status is set even when no parent was found; the two linking steps run only
+                // when one was. The order is: update the stored parent
                 // record, give the notice its parent link, then set the flow status. A failure in
                 // the first step is logged inside it and does not stop the other two.
-                UnpadeExistByAddRelative(inputErrorTransInfo, parentRelativeData);
-                AddParentToErrorTrans(inputErrorTransInfo, parentRelativeData);
+                if (parentRelativeData != null)
+                {
+                    UnpadeExistByAddRelative(inputErrorTransInfo, parentRelativeData);
+                    AddParentToErrorTrans(inputErrorTransInfo, parentRelativeData);
+                }
                 _upadeTransStatus.UpdataTransStatus(inputErrorTransInfo.InputContainerInfo.DepartamentName, inputErrorTransInfo.PackageDesc.DocFlowId);
             }
             catch (Exception er)
