@@ -147,6 +147,11 @@ namespace EdoHandler.MessageHandler.DbDocFlowTransactionManagers.Managers.Fss.TC
             }
             var responsedResponse = await DocFlowResponseRepo
                 .GetFirstWhereAsync(r => r.IdDocFlow == fssDocFlow.Id && r.State == DocFlowResponseState.Wait);
+            if (responsedResponse == null)
+            {
+                Logger.LogWarning("Не найден ожидающий ответ потока, выходим");
+                return;
+            }
 
             // Demands for documents get a reply deadline. Any other flow 300 document has its
             // waiting response closed as of the receipt date.
