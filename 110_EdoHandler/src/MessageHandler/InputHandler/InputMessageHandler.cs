@@ -116,15 +116,18 @@ namespace EdoHandler.MessageHandler.InputHandler
                 
                 await _documentPreparer.PackDocumentsAsync(container.Documents);
 
-                // The processed container replaces the original file at the same path. If the save
-                // below fails, the original is already gone.
-                File.Delete(inputContainerInfo.Path);
+                // The processed container replaces the original file at the same path. It is first
+                // saved beside the original, so the original stays in place if the save fails.
+                var tempPath = inputContainerInfo.Path + ".tmp";
 
-                await using (var stream1 = File.Open(inputContainerInfo.Path, FileMode.OpenOrCreate,
+                await using (var stream1 = File.Open(tempPath, FileMode.Create,
                     FileAccess.ReadWrite))
                 {
                     await container.SaveAsAsync(stream1);
                 }
+
+                File.Delete(inputContainerInfo.Path);
+                File.Move(tempPath, inputContainerInfo.Path);
                 // Departments and doc flow types are returned as codes, not as objects.
                 var inputMessageHandlerResult = new InputMessageHandlerResult
                 {
