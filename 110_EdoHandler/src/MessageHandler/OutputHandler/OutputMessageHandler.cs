@@ -200,7 +200,7 @@ namespace EdoHandler.MessageHandler.OutputHandler
         /// </summary>
         private async Task SaveContainerAsync(string path, IContainer container)
         {
-            await using var envelopeFile = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            await using var envelopeFile = new FileStream(path, FileMode.Create, FileAccess.ReadWrite);
             await container.SaveAsAsync(envelopeFile);
         }
 
