@@ -71,7 +71,7 @@ namespace EdoHandler.MessageHandler.Preparer
             }
 
             await using (var s = new FileStream(Path.Combine(_webAppConfig.FoldersSettings.PathToRootRefDir, "OperatorInfo.xml"),
-                FileMode.OpenOrCreate))
+                FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 var pfrOperatorXml =
                     _xmlWithCacheSerializer.DeserializeToObject<OperatorInfo.PFROperator>(s);

@@ -33,7 +33,7 @@ namespace EdoHandler.MessageHandler.Preparer.SupportServices
                 throw new Exception("Не найден путь до корневого каталога Референта");
 
             var localPath = Path.Combine(pathToRootRefDir, "WorkCalendar.json");
-            var fileStream = new FileStream(localPath, FileMode.Open);
+            var fileStream = new FileStream(localPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
             ParseJson(fileStream);
         }
