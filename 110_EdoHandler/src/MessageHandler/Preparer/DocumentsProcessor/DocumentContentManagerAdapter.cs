@@ -91,7 +91,10 @@ namespace EdoHandler.MessageHandler.Preparer.DocumentsProcessor
 
             if (IsReportTransaction(transactionType, document.DocumentType))
             {
-                content = GetUnpackStream(content);
+                var unpackStream = GetUnpackStream(content);
+                if (unpackStream != content)
+                    await content.DisposeAsync();
+                content = unpackStream;
             }
             else if (IsDownloadResultTransaction(transactionType, document.DocumentType))
             {
@@ -120,15 +123,17 @@ namespace EdoHandler.MessageHandler.Preparer.DocumentsProcessor
         /// </summary>
         private Stream GetUnpackStream(Stream content)
         {
+            Stream unpackStream = null;
             try
             {
-                var unpackStream = _tempManager.CreateStream();
+                unpackStream = _tempManager.CreateStream();
                 _ixdeTro.VerifySign.Pkcs7.UnpackSignedFile(content, unpackStream);
                 unpackStream.SeekToBeginIfCan();
                 return unpackStream;
             }
             catch (Exception)
             {
+                unpackStream?.Dispose();
                 content.SeekToBeginIfCan();
                 return content;
             }
@@ -147,8 +152,24 @@ namespace EdoHandler.MessageHandler.Preparer.DocumentsProcessor
                 // wins. An entry with a null name never matches.
                 if (Path.GetExtension(data.Name) != ".htm") continue;
 
+                foreach (var other in allStreams)
+                {
+                    if (other != data && other.Stream != null && other.Stream != unpackStream && other.Stream != content)
+                        await other.Stream.DisposeAsync();
+                }
+                if (unpackStream != content)
+                    await unpackStream.DisposeAsync();
+                await content.DisposeAsync();
                 return data;
             }
+
+            foreach (var other in allStreams)
+            {
+                if (other.Stream != null && other.Stream != unpackStream && other.Stream != content)
+                    await other.Stream.DisposeAsync();
+            }
+            if (unpackStream != content)
+                await unpackStream.DisposeAsync();
 
             // With no HTML entry, the whole original content is returned without a name.
             return new StreamWithName
