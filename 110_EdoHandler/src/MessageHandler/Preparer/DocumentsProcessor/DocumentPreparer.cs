@@ -402,9 +402,11 @@ namespace EdoHandler.MessageHandler.Preparer.DocumentsProcessor
 
 				return encStrategy;
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
-				return null;
+				_logger.LogError(e, $"Ошибка при получении стратегии шифрования для документа типа {docType}!");
+				throw new DocumentPreparerException(
+					$"Ошибка при получении стратегии шифрования для документа типа {docType}!");
 			}
 		}
 
