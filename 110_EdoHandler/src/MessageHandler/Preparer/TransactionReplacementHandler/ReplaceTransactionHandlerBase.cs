@@ -111,8 +111,11 @@ namespace EdoHandler.MessageHandler.Preparer.TransactionReplacementHandler
                             // удаляем транзакцию, на которую отвечали
                             var answerTransInfo = await _transactionsRepo.GetFirstWhereAsync(r => r.Id == transInfo.AnswerId);
 
-                            _logger.LogInformation($"Удаляем запись из {SupportDepartmentType.Name}_transactions по id {answerTransInfo.Id}");
-                            _transactionsRepo.Delete(answerTransInfo);
+                            if (answerTransInfo != null)
+                            {
+                                _logger.LogInformation($"Удаляем запись из {SupportDepartmentType.Name}_transactions по id {answerTransInfo.Id}");
+                                _transactionsRepo.Delete(answerTransInfo);
+                            }
                         }
                     }
                 }
