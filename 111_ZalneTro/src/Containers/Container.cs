@@ -92,7 +92,7 @@ namespace ZalneTro.Containers
         }
 
         /// <summary>
-        /// Errors are logged and not rethrown.
+        /// Errors are logged and rethrown.
         /// </summary>
         public async Task SaveAsAsync(System.IO.Stream outStream)
         {
@@ -105,6 +105,7 @@ namespace ZalneTro.Containers
             catch (Exception exc)
             {
                 _logger.LogError(exc, "Ошибка при сохранении архива!");
+                throw;
             }
         }
 
