@@ -46,12 +46,12 @@ namespace ZalneTro.Cryptography.Factories
         }
 
         /// <summary>
-        /// The request is always passed as an explicit constructor argument, even when null.
+        /// The request is passed as an explicit constructor argument when it is not null.
         /// ActivatorUtilities matches it to a constructor parameter by type and fills the others
         /// from the provider.
         /// </summary>
         private IEncrypt Create<TCertificateRequest>(Type type, TCertificateRequest certRequest = null)
             where TCertificateRequest : class =>
-            (IEncrypt)ActivatorUtilities.CreateInstance(_provider, type, new object[] { certRequest });
+            (IEncrypt)ActivatorUtilities.CreateInstance(_provider, type, certRequest == null ? Array.Empty<object>() : new object[] { certRequest });
     }
 }
