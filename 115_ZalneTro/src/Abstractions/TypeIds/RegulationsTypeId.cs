@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace ZalneTro.Abstractions.TypeIds
 {
@@ -28,6 +29,11 @@ namespace ZalneTro.Abstractions.TypeIds
         public bool Equals(RegulationsTypeId<TBaseRegulationsTypeId> other)
         {
             return other.BaseType.Equals(BaseType) && other.Code.Equals(Code);
+        }
+
+        public override int GetHashCode()
+        {
+            return unchecked(EqualityComparer<TBaseRegulationsTypeId>.Default.GetHashCode(BaseType) * 31 + Code);
         }
     }
 }
