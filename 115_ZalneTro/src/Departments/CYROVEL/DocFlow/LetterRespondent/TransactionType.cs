@@ -116,11 +116,11 @@ namespace ZalneTro.Departments.CYROVEL.DocFlow.LetterRespondent
             RequiredDocs = new RequiredDocs(DocumentType.OperatorConfirmation),
             CheckSignDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<SignType, ICheckSign>>()
             {
-                { DocumentType.Letter, new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7) },
+                { DocumentType.OperatorConfirmation, new Chooser<SignType, ICheckSign>(SignType.DetachedPkcs7) },
             }),
             DecryptDocumentsStrategy = new ReadOnlyDictionary<Abstractions.Abstract.DocumentType, Chooser<EncryptionType, IDecrypt>>(new Dictionary<Abstractions.Abstract.DocumentType, Chooser<EncryptionType, IDecrypt>>()
             {
-                { DocumentType.Letter, new Chooser<EncryptionType, IDecrypt>(EncryptionType.Pkcs7Der) },
+                { DocumentType.OperatorConfirmation, new Chooser<EncryptionType, IDecrypt>(EncryptionType.Pkcs7Der) },
             }),
         };
     }
