@@ -82,7 +82,7 @@ namespace ZalneTro.Departments.RPN.DocFlow
                 return result;
             // A null other is never equal. The names are compared ordinally and case-sensitively,
             // so "отчетностьРПН" must match exactly.
-            return other is not null && TrueDocFlowName.Equals(other.TrueDocFlowName);
+            return other is not null && TrueDocFlowName.Equals(other.Name);
         }
     }
 }
