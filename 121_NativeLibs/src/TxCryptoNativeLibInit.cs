@@ -16,6 +16,8 @@ namespace NativeLibs
         /// </summary>
         private readonly CryptoNativeDelegate.WriteLogCallback _funcWriteLog;
 
+        private bool _initialized;
+
         public TxCryptoNativeLibInit(ICrossCryptoInit cryptoInit)
         {
             _funcWriteLog = (_, nLogLevel, message) => cryptoInit?.Logger?.Log((LogLevel)nLogLevel, PtrToStringUtf8(message));
@@ -24,9 +26,12 @@ namespace NativeLibs
             if (CryptoApi.Tx_CryptoInitialized()) return;
             if (!CryptoApi.Tx_InitializeCrypto(null, IntPtr.Zero, _funcWriteLog, IntPtr.Zero))
                 throw new DllNotFoundException();
+            _initialized = true;
         }
         public void Dispose()
         {
+            if (!_initialized) return;
+            _initialized = false;
             CryptoApi.Tx_DeinitializeCrypto();
         }
 
