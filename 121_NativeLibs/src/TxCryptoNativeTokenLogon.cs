@@ -45,9 +45,9 @@ namespace NativeLibs
                 var result = crossCryptoLogon.OnPinCodeRequest(p);
                 if (result.InputSuccess)
                 {
-                    // A PIN longer than the engine's limit is rejected by throwing, not truncated.
+                    // A PIN longer than the engine's limit is rejected, not truncated.
                     if (result.PinCode.Length > p.MaxPinLen)
-                        throw new ArgumentOutOfRangeException();
+                        return false;
                     psPin.Insert(0, result.PinCode);
                 }
                 // The PIN is written only on success, and the same flag is reported back to the
