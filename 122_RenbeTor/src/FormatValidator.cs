@@ -119,7 +119,7 @@ namespace RenbeTor
                         int textLenght = (_formatParameters != null && _formatParameters.Length == 1)
                                              ? System.Convert.ToInt32(_formatParameters[0])
                                              : 0;
-                        if (textLenght > 0 && value.Length > textLenght)
+                        if (textLenght > 0 && value != null && value.Length > textLenght)
                             return LengthExcess;
                         break;
 
