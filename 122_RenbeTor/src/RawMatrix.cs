@@ -236,7 +236,7 @@ namespace RenbeTor {
         // This sets ConvolutionSpecific on this matrix itself, before any of the early returns.
         ConvolutionSpecific = 1;
         // A single-part row key has no specific to group by, so this is a plain column sum.
-        if (Rows[0].Length <= 1) return ColConvolution(op);
+        if (RowCount > 0 && Rows[0].Length <= 1) return ColConvolution(op);
         if (WithoutRows)
         {
             // With no rows there is nothing to sum, so only the filter counters of this instance
@@ -262,7 +262,7 @@ namespace RenbeTor {
         {
             // Groups are runs of adjacent rows with the same key 0 and key 1. Rows
             // (A,x),(A,x),(B,x),(A,x) give three result rows: (A,x),(B,x),(A,x).
-            if (Rows[row][0] != lastFirstString || Rows[row][1] != lastEndString)
+            if (Rows[row][0] != lastFirstString || (Rows[row].Length > 1 ? Rows[row][1] : string.Empty) != lastEndString)
             {
                 lastFirstString = Rows[row][0];
                 lastEndString = Rows[row].Length > 1 ? Rows[row][1] : string.Empty;
@@ -281,7 +281,7 @@ namespace RenbeTor {
             int rowNum = 0;
             for (int row = 0; row < rowLength; row++)
             {
-                if (Rows[row][0] != lastFirstString2 || Rows[row][1] != lastEndString2)
+                if (Rows[row][0] != lastFirstString2 || (Rows[row].Length > 1 ? Rows[row][1] : string.Empty) != lastEndString2)
                 {
                     // While the previous key 0 is still empty, the sum is not stored, so it
                     // carries into the next group.
@@ -310,7 +310,7 @@ namespace RenbeTor {
     public RawMatrix<T> ColSpecNConvolution(ValueOp op, int n)
     {
         ConvolutionSpecific = n;
-        if (Rows[0].Length <= 1) return ColConvolution(op);
+        if (RowCount > 0 && Rows[0].Length <= 1) return ColConvolution(op);
         if (WithoutRows)
         {
             if (SpecificFilterCount > 1)
@@ -332,11 +332,12 @@ namespace RenbeTor {
         List<string[]> resultRows = new List<string[]>();
         for (int row = 0; row < rowLength; row++)
         {
-            if (Rows[row][0] != lastFirstString || Rows[row][n] != lastEndString)
+            if (Rows[row][0] != lastFirstString || (Rows[row].Length > n ? Rows[row][n] : string.Empty) != lastEndString)
             {
                 lastFirstString = Rows[row][0];
                 lastEndString = Rows[row].Length > n ? Rows[row][n] : string.Empty;
-                resultRows.Add(new string[] { lastFirstString, lastEndString });
+                if (resultRows.FindIndex(x => x[0] == lastFirstString && x[1] == lastEndString) == -1)
+                    resultRows.Add(new string[] { lastFirstString, lastEndString });
             }
         }
         bool[] sf = new[] {true, false, false};
@@ -351,8 +352,9 @@ namespace RenbeTor {
             {
                 // Each source row goes to the first result row with the same pair, so equal pairs
                 // merge even when they are not adjacent. This search runs once per cell.
-                int newRow = resultRows.FindIndex(x => string.CompareOrdinal(x[0], Rows[row][0]) == 0 && string.CompareOrdinal(x[1], Rows[row][n]) == 0);
-                if(newRow == -1) throw new Exception(string.Format("ColSpecNConvolution: Не удалось найти строку {0}, {1}",Rows[row][0],Rows[row][n]));
+                string endString = Rows[row].Length > n ? Rows[row][n] : string.Empty;
+                int newRow = resultRows.FindIndex(x => string.CompareOrdinal(x[0], Rows[row][0]) == 0 && string.CompareOrdinal(x[1], endString) == 0);
+                if(newRow == -1) throw new Exception(string.Format("ColSpecNConvolution: Не удалось найти строку {0}, {1}",Rows[row][0],endString));
                 // Result cells start as null, so op receives null on the first add.
                 result[newRow, one ? 0 : col] = op(result[newRow, one ? 0 : col], Values[row][col]);
             }
