@@ -1220,7 +1220,11 @@ namespace RenbeTor
                 if (condRowCodes.Count == realRowCodes.Count)
                 {
                     for (int i = 0; i < conditionalRows.Count; i++)
-                        conditionalRows[i][0] = realRowCodes[condRowCodes.IndexOf(conditionalRows[i][0])];
+                    {
+                        var condIndex = condRowCodes.IndexOf(conditionalRows[i][0]);
+                        if (condIndex >= 0)
+                            conditionalRows[i][0] = realRowCodes[condIndex];
+                    }
                     SpecificComparer sc = new SpecificComparer() { Length = specificFilterCount + 1, SpecificFilter = specificsFilter };
                     var mergedSet = CollectionHelper.DistinctMerge(rawSet, conditionalRows, sc);
                     var tSet = new List<string[]>();
