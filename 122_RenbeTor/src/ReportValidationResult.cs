@@ -160,9 +160,9 @@ namespace RenbeTor
                 writer.WriteAttributeString("section", error.Section.ToString());
                 // A null row is written as an empty attribute.
                 writer.WriteAttributeString("row", error.Row.ToString());
-                // Specifics must be set here. Empty values show as "-", e.g. values 01, empty, 3
+                // Null specifics are written as an empty attribute. Empty values show as "-", e.g. values 01, empty, 3
                 // give "01/-/3".
-                writer.WriteAttributeString("specifics", string.Join("/", error.Specifics.Select(a => (!string.IsNullOrEmpty(a.Value) ? a.Value : "-")).ToArray()));
+                writer.WriteAttributeString("specifics", error.Specifics == null ? string.Empty : string.Join("/", error.Specifics.Select(a => (!string.IsNullOrEmpty(a.Value) ? a.Value : "-")).ToArray()));
                 writer.WriteAttributeString("column", error.Column);
                 writer.WriteAttributeString("left", error.Left.ToString());
                 writer.WriteAttributeString("right", error.Right.ToString());
