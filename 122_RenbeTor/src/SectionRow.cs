@@ -126,7 +126,7 @@ namespace RenbeTor
                 // formatting.
                 tryCode.Append(_code.ToString(CultureInfo.InvariantCulture));
 
-                if (TemplateRow.RowType == TemplateSectionRowType.SingleInput)
+                if (TemplateRow != null && TemplateRow.RowType == TemplateSectionRowType.SingleInput)
                 {
                     // в обычных строках - только уточнения специфик в том порядке, в котором они следуют в отчёте
 
@@ -476,7 +476,7 @@ namespace RenbeTor
         public string GetCaptionForMultiLine()
         {
             // Only multiple-input rows get a caption. Other rows return an empty string.
-            if (TemplateRow.RowType != TemplateSectionRowType.MultipleInput)
+            if (TemplateRow == null || TemplateRow.RowType != TemplateSectionRowType.MultipleInput)
                 return String.Empty;
 
             StringBuilder caption = new StringBuilder();
