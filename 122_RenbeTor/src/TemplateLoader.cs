@@ -100,7 +100,10 @@ namespace RenbeTor
                 {
                     // Only errors mark the template invalid. Warnings leave it valid.
                     if (args.Severity == XmlSeverityType.Error)
+                    {
                         isValid = false;
+                        errors += args.Message + Environment.NewLine;
+                    }
                 });
             XmlNamespaceManager nsmgr = new XmlNamespaceManager(new NameTable());
             nsmgr.AddNamespace(string.Empty, NAMESPACE_URI);
