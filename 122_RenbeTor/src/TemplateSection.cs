@@ -120,7 +120,7 @@ namespace RenbeTor
 				{
 					if (_valueRows == null)
 					{
-						_valueRows = new List<TermId>();
+						var valueRows = new List<TermId>();
 						foreach (TemplateSectionRow row in Rows)
 						{
 							// Rows with the default row type, or with no code, are not value rows.
@@ -128,10 +128,11 @@ namespace RenbeTor
 								!row.Code.HasValue)
 								continue;
 
-							_valueRows.Add(new TermId(row.Code.ToString()));
+							valueRows.Add(new TermId(row.Code.ToString()));
 						}
 
-						_valueRows.Sort();
+						valueRows.Sort();
+						_valueRows = valueRows;
 					}
 				}
 			}
@@ -164,16 +165,17 @@ namespace RenbeTor
 				{
 					if (_valueColumns == null)
 					{
-						_valueColumns = new List<TermId>();
+						var valueColumns = new List<TermId>();
 						foreach (TemplateSectionColumn column in Columns)
 						{
 							if (column.ColumnType != TemplateSectionColumnType.Value)
 								continue;
 
-							_valueColumns.Add(new TermId(column.Code));
+							valueColumns.Add(new TermId(column.Code));
 						}
 
-						_valueColumns.Sort();
+						valueColumns.Sort();
+						_valueColumns = valueColumns;
 					}
 				}
 			}
@@ -200,16 +202,17 @@ namespace RenbeTor
 		/// <returns></returns>
 		public List<String> GetSpecificCodes(int specificNumber, string from, string to)
 		{
-			// This lock only registers a null placeholder. The build happens below under the same
-			// lock, with a second check.
+			// This lock registers a null placeholder and reads the current entry. The build happens
+			// below under the same lock, with a second check.
+			List<TermId> values;
 			lock (_registerSpecificSyncObj)
 			{
 				if (!_specificCodes.ContainsKey(specificNumber))
 					_specificCodes.Add(specificNumber, null);
+				_specificCodes.TryGetValue(specificNumber, out values);
 			}
 
-			List<TermId> values;
-			if (_specificCodes.TryGetValue(specificNumber, out values) && values == null)
+			if (values == null)
 			{
 				lock (_registerSpecificSyncObj)
 				{
@@ -282,7 +285,8 @@ namespace RenbeTor
 				{
 					if (iFrom < 0 && list[i].CompareTo(cFrom) >= 0)
 						iFrom = i;
-					if (iTo < 0 && list[i].CompareTo(cTo) <= 0)
+					if (iTo < 0 && list[i].CompareTo(cTo) <= 0 &&
+						(i + 1 == list.Count || list[i + 1].CompareTo(cTo) > 0))
 						iTo = i;
 
 					if (iFrom >= 0 && iTo >= 0)
