@@ -28,7 +28,8 @@ namespace RenbeTor
         {
 
             var temp = Math.Pow(10, place);
-            return Math.Truncate(num * temp) / temp;
+            var nearest = Math.Round(num * temp);
+            return nearest / temp == num ? nearest / temp : Math.Truncate(num * temp) / temp;
         }
     }
 }
