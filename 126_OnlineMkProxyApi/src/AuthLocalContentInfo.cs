@@ -86,11 +86,12 @@ namespace OnlineMkProxy.Api
             if (string.IsNullOrEmpty(_lastLoginHash))
             {
                 NeedSaveAuthInfoToStat = true;
+                _lastLoginHash = LocalLoginHash;
                 return;
             }
 
+            NeedSaveAuthInfoToStat = !_lastLoginHash.Equals(LocalLoginHash);
             _lastLoginHash = LocalLoginHash;
-            NeedSaveAuthInfoToStat = _lastLoginHash.Equals(LocalLoginHash);
         }
 
         /// <summary>
