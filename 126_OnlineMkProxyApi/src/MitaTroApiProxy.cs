@@ -118,7 +118,7 @@ namespace OnlineMkProxy.Api
 
             // Length throws NotSupportedException on a non-seekable stream. For example, 1000
             // bytes compressed to 300 gives OriginalSize=1000&CompressSize=300.
-            var link = $"{ApiPartConstants.TxFileUpload}?Name={nameOfFile}&Hash={hash}&OriginalSize={dataToLoad.Length}&CompressSize={tempGzipStream.Length}&SourceOf={_mkProxyCommonConfig.InitiatorInfo.IntiatorName}:{_mkProxyCommonConfig.InitiatorInfo.InitiatorVerion}";
+            var link = $"{ApiPartConstants.TxFileUpload}?Name={Uri.EscapeDataString(nameOfFile)}&Hash={hash}&OriginalSize={dataToLoad.Length}&CompressSize={tempGzipStream.Length}&SourceOf={_mkProxyCommonConfig.InitiatorInfo.IntiatorName}:{_mkProxyCommonConfig.InitiatorInfo.InitiatorVerion}";
 
             var reqRes = await client.PostHttpWithStringResultAsync(link, sContent);
             return reqRes;
@@ -150,7 +150,7 @@ namespace OnlineMkProxy.Api
             => _apiCommonOperator.CollectOrRethrowException("Ошибка при загрузке документа",
                 async () =>
                 {
-                    var link = $"{ApiPartConstants.CheckContentExist}?contentName={name}&contentHash={hash}";
+                    var link = $"{ApiPartConstants.CheckContentExist}?contentName={Uri.EscapeDataString(name)}&contentHash={hash}";
 
                     var reqRes = await _onlineMkAuthService.OperateServerWithAuthRetry(client
                         => client.GetHttpStringResultAsync(link));
