@@ -210,11 +210,14 @@ namespace OnlineMkProxy.Api
         {
             return _apiCommonOperator.CollectOrRethrowException("Неожиданная ошибка при получении данных из OnlineMK", async () =>
             {
-                // The stream is rewound when it supports seeking, so the body is sent from its
-                // first byte even if it was read before.
-                dateAboutBatch.SeekToBeginIfCan();
-                var res = await _onlineMkAuthService.OperateServerWithAuthRetry(client => client.PostHttpWithStringResult(GenerateValidateRequestString(batchSize, batchHash),
-                                                                new StreamContent(dateAboutBatch)));
+                // The stream is rewound before each attempt when it supports seeking, so the body is
+                // sent from its first byte even if it was read before.
+                var res = await _onlineMkAuthService.OperateServerWithAuthRetry(client =>
+                {
+                    dateAboutBatch.SeekToBeginIfCan();
+                    return client.PostHttpWithStringResult(GenerateValidateRequestString(batchSize, batchHash),
+                                                                new StreamContent(dateAboutBatch));
+                });
                 if (res.StatusCode.IsGoodHttpCode())
                 {
                     var contentString = res.StringOfResult;
