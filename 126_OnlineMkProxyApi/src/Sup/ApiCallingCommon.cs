@@ -96,11 +96,11 @@ namespace OnlineMkProxy.Api.Sup
             }
         }
 
-        public Task<T> CollectOrRethrowException<T>(string notExpectedExceptionText, Func<Task<T>> func)
+        public async Task<T> CollectOrRethrowException<T>(string notExpectedExceptionText, Func<Task<T>> func)
         {
             try
             {
-                return func.Invoke();
+                return await func.Invoke();
             }
             catch (HttpRequestException e)
             {
