@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using Helper.Static.Common.Network;
 using Microsoft.Extensions.Logging;
@@ -20,6 +21,7 @@ namespace OnlineMkProxy.Api.Sup
         private readonly ILogger<HttpClientResolver> _logger;
         private readonly IOnlineMkProxyCommonConfig _onlineMkProxyCommonConfig;
         private HttpClient _httpClient;
+        private readonly SemaphoreSlim _clientLock = new SemaphoreSlim(1, 1);
         /// <summary>
         /// Total wait budget for the probe requests, shared by the first wait and the wait for the
         /// second client. It is separate from the per-client Timeout taken from config.
@@ -37,22 +39,30 @@ namespace OnlineMkProxy.Api.Sup
         /// <inheritdoc />
         public async Task<HttpClient> GetActualHttpClient(string authToken = null)
         {
-            // The client is resolved once and cached. If resolving throws, the field stays null
-            // and the next call probes again.
-            if (_httpClient == null)
+            await _clientLock.WaitAsync();
+            try
             {
-                _httpClient = await GetActualHttpClientInternal();
-            }
+                // The client is resolved once and cached. If resolving throws, the field stays null
+                // and the next call probes again.
+                if (_httpClient == null)
+                {
+                    _httpClient = await GetActualHttpClientInternal();
+                }
 
-            // The header sits on the shared client's defaults, so each call replaces the previous
-            // token. A null or empty token clears it.
-            if (string.IsNullOrEmpty(authToken))
-            {
-                _httpClient.DefaultRequestHeaders.Authorization = null;
+                // The header sits on the shared client's defaults, so each call replaces the previous
+                // token. A null or empty token clears it.
+                if (string.IsNullOrEmpty(authToken))
+                {
+                    _httpClient.DefaultRequestHeaders.Authorization = null;
+                    return _httpClient;
+                }
+                _httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", authToken);
                 return _httpClient;
             }
-            _httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", authToken);
-            return _httpClient;
+            finally
+            {
+                _clientLock.Release();
+            }
         }
 
         /// <inheritdoc />

@@ -28,13 +28,16 @@ namespace ExternalService.Services.Base
     {
       // A resolver failure throws before Add, so nothing is cached and the next call retries.
       // Later pingParts for a cached address are ignored.
-      if (!_httpClients.ContainsKey(requestBaseUri))
+      lock (_httpClients)
       {
-        var client = _httpClientResolver.ResolveClientToAddress(requestBaseUri, pingParts);
-        _httpClients.Add(requestBaseUri, client);
-      }
+        if (!_httpClients.ContainsKey(requestBaseUri))
+        {
+          var client = _httpClientResolver.ResolveClientToAddress(requestBaseUri, pingParts);
+          _httpClients.Add(requestBaseUri, client);
+        }
 
-      return _httpClients[requestBaseUri];
+        return _httpClients[requestBaseUri];
+      }
     }
 
     public void Dispose()
