@@ -50,6 +50,7 @@ namespace Convertor1C.Handlers
                 AddToBody(rootNode);
                 ReplaceSoftInfo(insurerRegNumber, rootNode);
 
+                fs.SetLength(0);
                 xmlDocument.Save(fs);
             }
         }
