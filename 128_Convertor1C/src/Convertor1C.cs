@@ -46,7 +46,7 @@ namespace Convertor1C
 				$"версия - {outputFileInfo.FileVersion}; " +
 				$"новое имя - {outputFileInfo.NewFilename}");
 
-			using (var stream = File.Open(inputFilePath, FileMode.Open, FileAccess.ReadWrite))
+			using (var stream = System.IO.File.Open(inputFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, FileShare.Read))
 			{
 				switch (outputFileInfo.FileType)
 				{

@@ -264,10 +264,10 @@ namespace Convertor1C.Helpers
             // With no resolver, external DTDs and entities are not fetched while the file loads.
             xmlDocument.XmlResolver = null;
 
-            // The stream is opened with ReadWrite access, so a read-only or locked file throws
-            // here even though the file is only read. The stream is closed before the document is
-            // returned.
-            using (System.IO.FileStream fs = File.Open(pathToFile, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+            // The stream is opened for reading only and lets other readers share the file, so a
+            // read-only file loads and a missing one throws. The stream is closed before the
+            // document is returned.
+            using (System.IO.FileStream fs = System.IO.File.Open(pathToFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
             {
                 xmlDocument.Load(fs);
             }
