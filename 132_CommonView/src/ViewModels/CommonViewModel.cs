@@ -258,7 +258,7 @@ namespace Common.View.ViewModels
                     {
                         _environment = await CoreWebView2Environment
                             .CreateAsync(_webAppConfig.WebView2Settings.ExecutableFolder
-                                , userFolder, new CoreWebView2EnvironmentOptions("--disable-web-security --no-sandbox"));
+                                , userFolder, new CoreWebView2EnvironmentOptions());
                     }
                 }
                 catch (Exception e)
@@ -424,6 +424,8 @@ namespace Common.View.ViewModels
 
                 await WebView.Dispatcher.BeginInvoke(new Action(async () =>
                 {
+                  try
+                  {
                     if (contentInfo.Exception != null)
                     {
                         _logger.LogError(contentInfo.Exception, contentInfo.Exception.Message);
@@ -485,6 +487,11 @@ namespace Common.View.ViewModels
                     }
 
                     OpenWithDefaultProgram(savePathResult);
+                  }
+                  catch (Exception exception)
+                  {
+                      _logger.LogError(exception, $"Ошибка при сохранении контента из ссылки [{e.DownloadOperation.Uri}]");
+                  }
                 }));
             }
             catch (Exception exception)
