@@ -36,9 +36,9 @@ namespace CommonHandler.Service.ContentLoader
         public async Task<string> ExtractPackage(string messageId)
         {
             var actualPath = _commonPackageExtractor.GetPathToActualFolder(messageId);
-            // An existing folder is returned without checking its contents. Only a missing folder
-            // goes through the check-and-unpack path.
-            return Directory.Exists(actualPath) ? actualPath : await ExtractPackage(messageId, actualPath);
+            // The folder always goes through the check-and-unpack path, so an existing but empty
+            // folder is unpacked again.
+            return await ExtractPackage(messageId, actualPath);
         }
 
         public async Task<string> ExtractPackage(string messageId, string pathToFolder)
