@@ -18,7 +18,7 @@ namespace CommonHandler.Service.DocCircInfo.InternalModel
     public partial class ParticipantType
     {
         /// <summary>Дополнительные атрибуты участника.</summary>
-        [XmlElement("additionalData", Form = XmlSchemaForm.Unqualified, ElementName = "")]
+        [XmlElement("additionalData", Form = XmlSchemaForm.Unqualified, ElementName = "additionalData")]
         public List<AdditionalDataType> AdditionalData;
 
         /// <summary>Наименование.</summary>
