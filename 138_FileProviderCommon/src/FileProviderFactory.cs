@@ -43,7 +43,7 @@ namespace FileProvider.Common
 
             // Tracks the smallest registered key. Only a backend with exactly this key is served
             // without copying.
-            if (_minimalPriorityType > weight)
+            if (_fileProviders.Count == 1 || _minimalPriorityType > weight)
                 _minimalPriorityType = weight;
         }
 
