@@ -85,10 +85,15 @@ namespace MessageBroker.ZeroMq
                 return sub;
             });
 
-            // Send writes two frames, topic then payload; the topic frame is read and discarded
-            // here so the payload comes next.
-            sb.ReceiveFrameString();
-            var message = sb.ReceiveFrameString(Encoding.UTF8);
+            // Send writes two frames, topic then payload; messages whose topic frame is not
+            // exactly this topic are read and skipped here.
+            string message;
+            while (true)
+            {
+                var frameTopic = sb.ReceiveFrameString();
+                message = sb.ReceiveFrameString(Encoding.UTF8);
+                if (frameTopic == topic) break;
+            }
             _logger.LogTrace($"Полученны данные из топика [{topic}]:[{message}]");
             ThrowCloseModuleException(message);
             return message;
