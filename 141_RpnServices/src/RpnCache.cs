@@ -14,8 +14,8 @@ namespace Rpn.Services
         {
             // Throws KeyNotFoundException for an absent key; check with ContainsKey first. The
             // setter adds or overwrites without error.
-            get => _data[key];
-            set => _data[key] = value;
+            get { lock (_data) return _data[key]; }
+            set { lock (_data) _data[key] = value; }
         }
 
         /// <summary>
@@ -24,17 +24,17 @@ namespace Rpn.Services
         /// </summary>
         public void Add(string key, IDictionary<string, string> data)
         {
-            _data.Add(key, data);
+            lock (_data) _data.Add(key, data);
         }
 
         public bool Remove(string key)
         {
-            return _data.Remove(key);
+            lock (_data) return _data.Remove(key);
         }
 
         public bool ContainsKey(string key)
         {
-            return _data.ContainsKey(key);
+            lock (_data) return _data.ContainsKey(key);
         }
 
         private readonly Dictionary<string, IDictionary<string, string>> _data = new Dictionary<string, IDictionary<string, string>>();
