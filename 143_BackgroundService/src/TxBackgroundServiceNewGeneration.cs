@@ -74,6 +74,7 @@ namespace BackgroundService {
     /// <returns></returns>
     protected override async Task ExecuteAsync(CancellationToken token) {
       try {
+        await Task.Yield();
         await OnInitialize();
         await Task.Delay(PauseBeforeStart, token);
         while (!token.IsCancellationRequested) {
