@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Db.Interfaces.Entities.MainDb.DocFlows.Fss;
 using EdoHandler.Regulations.Handlers.UserRequests.Departments.Base.Interfaces;
@@ -10,7 +11,7 @@ namespace Fss.Services
         /// Singleton, so thumbprints persist across requests. Callers mutate this dictionary
         /// directly through Thumbprints.
         /// </summary>
-        private readonly Dictionary<string, string> _thumbprints = new();
+        private readonly ConcurrentDictionary<string, string> _thumbprints = new();
 
         public IDictionary<string, string> Thumbprints => _thumbprints;
     }
