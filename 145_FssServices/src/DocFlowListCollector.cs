@@ -182,7 +182,7 @@ namespace Fss.Services
                 return DocFlows<FssDocFlowItem>.GetBaseEmptyObject();
 
             var fssDocFlows = await query.Skip(param.Offset).Take(param.Take).ToListAsync();
-            var unreadCount = await query.CountAsync();
+            var unreadCount = await query.Where(x => x.IsRead == false).CountAsync();
 
             var distinctSnils = fssDocFlows.Where(x => !string.IsNullOrEmpty(x.PersonSnils)).Select(x => x.PersonSnils).Distinct().ToList();
             var persons = await _personRepo.SelectAllBySnils(distinctSnils);
@@ -396,6 +396,7 @@ namespace Fss.Services
                     case OrderBy.Filename:
                         return query.OrderByDescending(q => q.Filename.ToLower());
 
+                    case OrderBy.None:
                     case OrderBy.Default:
                         return query
                             .OrderByDescending(q => q.DocFlowVisibleState)
@@ -437,6 +438,7 @@ namespace Fss.Services
                     case OrderBy.Filename:
                         return query.OrderBy(q => q.Filename.ToLower());
 
+                    case OrderBy.None:
                     case OrderBy.Default:
                         return query
                             .OrderBy(q => q.DocFlowVisibleState)
