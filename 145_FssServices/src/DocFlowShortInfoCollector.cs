@@ -208,7 +208,7 @@ namespace Fss.Services
                     
                     if (docFlows.Any())
                     {
-                        children.AddRange(docFlows);
+                        children.AddRange(docFlows.Where(df => children.All(c => c.Id != df.Id)).ToList());
                     }
                 }
                 else if (docFlow.GroupId == FssGroups.SickLeave.Value)
@@ -220,7 +220,7 @@ namespace Fss.Services
 
                     if (docFlows.Any())
                     {
-                        children.AddRange(docFlows);
+                        children.AddRange(docFlows.Where(df => children.All(c => c.Id != df.Id)).ToList());
                     }
                 }
                 
