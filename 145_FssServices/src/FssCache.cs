@@ -16,15 +16,19 @@ namespace Fss.Services
         /// The getter throws KeyNotFoundException for a missing key. The setter adds the key or
         /// overwrites it.
         /// </summary>
-        public IDictionary<string, string> this[string key] { get => _data[key]; set => _data[key] = value; }
+        public IDictionary<string, string> this[string key]
+        {
+            get { lock (_data) { return _data[key]; } }
+            set { lock (_data) { _data[key] = value; } }
+        }
 
         /// <summary>
         /// Throws ArgumentException on a duplicate key. Use the indexer to overwrite.
         /// </summary>
-        public void Add(string key, IDictionary<string, string> data) => _data.Add(key, data);
+        public void Add(string key, IDictionary<string, string> data) { lock (_data) { _data.Add(key, data); } }
 
-        public bool Remove(string key) => _data.Remove(key);
+        public bool Remove(string key) { lock (_data) { return _data.Remove(key); } }
 
-        public bool ContainsKey(string key) => _data.ContainsKey(key);
+        public bool ContainsKey(string key) { lock (_data) { return _data.ContainsKey(key); } }
     }
 }
