@@ -166,7 +166,7 @@ namespace ExternalService.Services.OsIntegration
                     FileAccess.ReadWrite);
                 // Entry names are decoded as cp866 and matched case-insensitively. On .NET 5 this
                 // code page needs CodePagesEncodingProvider to be registered; otherwise
-                // GetEncoding throws, which is caught below and yields an empty string.
+                // GetEncoding throws, which is caught below and yields null.
                 await using var zipStreamInternal = zip
                     .WithEncoding(Encoding.GetEncoding("cp866"))
                     .ZipArchiveInfo.Entries
@@ -176,7 +176,7 @@ namespace ExternalService.Services.OsIntegration
                 if (zipStreamInternal == null)
                 {
                     _logger.LogTrace("Не найдено ничего по имени [" + entryName + "]");
-                    return String.Empty;
+                    return null;
                 }
 
                 zipStreamInternal.SeekToBeginIfCan();
@@ -191,7 +191,7 @@ namespace ExternalService.Services.OsIntegration
             {
                 _logger.LogError(ex, @$"Ошибка при преобразовании файла из контейнера [{entryName}]");
 
-                return String.Empty;
+                return null;
             }
         }
 
