@@ -20,7 +20,7 @@ namespace FileProvider.FileSystem
                 throw new ArgumentException($@"По переданному идентификатору не найдено файл в провайдере [{contentId}]");
 
             // The caller owns the returned stream and must dispose it to release the file.
-            return new FileStream(GetFileToOperate(contentId), FileMode.Open, FileAccess.ReadWrite);
+            return new FileStream(GetFileToOperate(contentId), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
         }
 
         public bool CheckThatExist(Guid contentId)
