@@ -43,7 +43,7 @@ namespace FileProvider.FileSystem
         {
             // A stream that cannot seek is copied from its current position, so only the bytes
             // after that point reach the file.
-            if (stream.Position != 0 && !stream.CanSeek)
+            if (!stream.CanSeek)
             {
                 this._logger.LogWarn("Переданный поток данный не находится в нулевой позиции и не может быть передвинут.");
             }
@@ -84,7 +84,7 @@ namespace FileProvider.FileSystem
 
             // The caller owns this stream and must dispose it; until then, a Store to the same id
             // fails because the file is shared for reading only.
-            var localStream = new FileStream(localFile, FileMode.Open, FileAccess.ReadWrite);
+            var localStream = new FileStream(localFile, FileMode.Open, FileAccess.Read, FileShare.Read);
 
             return localStream;
         }
