@@ -126,9 +126,8 @@ namespace IxdeTro.CryptoProviders.CryptOperations
                                 _cryptoNativeApi.GetLastError),
                             _logger);
 
-                    // The index advances only after a recipient's info has been read. A failed
-                    // read keeps the same index, so that recipient is retried after more data is
-                    // fed.
+                    // A failed read keeps the same index while more data can be fed, so that
+                    // recipient is retried; once no data is left, the index moves on.
                     int currretCertDecrIndex = 0;
                     // The count is read once and then cached. While it is null, the exit test
                     // below treats the loop as finished.
@@ -232,6 +231,9 @@ namespace IxdeTro.CryptoProviders.CryptOperations
                         // Exit once every recipient index has been tried. For example, with a
                         // count of 3 the loop stops after index 3 is reached. A null count also
                         // makes this comparison false, so the loop exits.
+                        if (!recipientInfoReceived)
+                            currretCertDecrIndex++;
+
                         if (!(currretCertDecrIndex < recipientCount))
                             break;
                     }
@@ -274,6 +276,8 @@ namespace IxdeTro.CryptoProviders.CryptOperations
                         _cryptHelper.ProcessAllStreamByCryptMsgUpdate(hMsg, encrData);
                     }
                 }
+                // The native side holds only a function pointer to the output callback.
+                GC.KeepAlive(fStreamInfo.pfnStreamOutput);
 
                 #endregion
                 
