@@ -654,6 +654,7 @@ namespace IxdeTro.CryptoProviders.ReenroleManager
             rslt.containerNameFQCN = name.ToString();
             // Length is cleared first because Capacity cannot be set below the current Length.
             name.Length = 0;
+            cnt = 1000;
             name.Capacity = cnt;
 
             if (_cryptoNativeApi.CryptGetProvParam(rslt.provider, CryptProvParam.PP_UNIQUE_CONTAINER, name, ref cnt, 0))
