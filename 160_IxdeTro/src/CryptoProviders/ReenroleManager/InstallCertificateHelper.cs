@@ -88,7 +88,7 @@ namespace IxdeTro.CryptoProviders.ReenroleManager
                     throw new Interface.Exceptions.IxdeTroException(Interface.Exceptions.ErrorCodes.InstallCertError, $"Не удалось установить ссылку на закрытый ключ в сертификат", _cryptoNativeApi.GetLastError).LogException(_logger);
                 // The store scope follows StoreLocation, just like the key set.
                 var storeLocation = (uint)(installParams.StoreLocation == System.Security.Cryptography.X509Certificates.StoreLocation.LocalMachine ? CommonConst.CERT_SYSTEM_STORE_LOCAL_MACHINE : CommonConst.CERT_SYSTEM_STORE_CURRENT_USER);
-                var storeHandlePtr = _cryptoNativeApi.CertOpenStore(CommonConst.CERT_STORE_PROV_SYSTEM, 0, provider.DangerousGetHandle(), storeLocation, "My");
+                var storeHandlePtr = _cryptoNativeApi.CertOpenStore(CommonConst.CERT_STORE_PROV_SYSTEM, 0, IntPtr.Zero, storeLocation, "My");
                 if (storeHandlePtr.Equals(IntPtr.Zero))
                     throw new Interface.Exceptions.OpenCertStoreException(_cryptoNativeApi.GetLastError).LogException(_logger);
                 using (var storeHandle = new StoreHandle(storeHandlePtr))
