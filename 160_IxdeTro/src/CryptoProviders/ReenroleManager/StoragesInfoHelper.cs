@@ -22,6 +22,7 @@ namespace IxdeTro.CryptoProviders.ReenroleManager
     internal class StoragesInfoHelper
     {
         private const uint CryptNewKeyset = 0x8;
+        private const uint CryptDeleteKeyset = 0x10;
         private const uint CryptSilent = 0x40;
         /// <summary>
         /// Returned when a new container cannot be created because the storage is full; that
@@ -155,6 +156,16 @@ namespace IxdeTro.CryptoProviders.ReenroleManager
                     }
                     listStorages.Add(temporaryStorage);
                 }
+                if (temporaryStorage.HasSpace)
+                {
+                    _cryptoNativeApi.CryptAcquireContext(out SafeCryptProvHandle hDelete,
+                        storageName,
+                        providerName,
+                        providerType,
+                        CryptSilent | CryptDeleteKeyset,
+                        _tokenLogon);
+                    hDelete?.Dispose();
+                }
             }
         }
 
@@ -213,6 +224,7 @@ namespace IxdeTro.CryptoProviders.ReenroleManager
                     // Clearing stops bytes of a longer earlier name from running into a shorter
                     // later one.
                     Array.Clear(msz, 0, msz.Length);
+                    dwReaderLen = msz.Length;
                     reader = nextReaderFlags;
                 }
                 return daReaders;
