@@ -131,7 +131,11 @@ namespace IxdeTro.CryptoProviders.SignOperations
                         // The whole content is held in memory: 100 MB of content allocates a 100
                         // MB array.
                         byte[] source = new byte[contentToSign.Length];
-                        int count = contentToSign.Read(source, 0, source.Length);
+                        int count = 0;
+                        int read;
+                        while (count < source.Length &&
+                               (read = contentToSign.Read(source, count, source.Length - count)) > 0)
+                            count += read;
 
                         if (!_cryptoNativeApi.CryptHashData(pHash, source, count, 0))
                         {
@@ -143,7 +147,7 @@ namespace IxdeTro.CryptoProviders.SignOperations
                         // The first call passes a null buffer to get the signature size in
                         // pbSignature. The second call fills a buffer of that size.
                         if (!_cryptoNativeApi.CryptSignHash(
-                                pHash, NativeLibs.Interfaces.Enums.CryptKeySpec.AT_KEYEXCHANGE, null,
+                                pHash, cki, null,
                                 NativeLibs.Interfaces.Enums.CryptSignAndVerifyHashFlags.None, null, ref pbSignature))
                         {
                             throw LoggerHelper.LogException(
@@ -155,7 +159,7 @@ namespace IxdeTro.CryptoProviders.SignOperations
 
                         var binarData = new byte[pbSignature];
                         if (!_cryptoNativeApi.CryptSignHash(
-                                pHash, NativeLibs.Interfaces.Enums.CryptKeySpec.AT_KEYEXCHANGE, null,
+                                pHash, cki, null,
                                 NativeLibs.Interfaces.Enums.CryptSignAndVerifyHashFlags.None, binarData, ref pbSignature))
                         {
                             throw LoggerHelper.LogException(
