@@ -200,10 +200,18 @@ internal class IxdeTroVerifySignSoap : IIxdeTroVerifySignSoap
                         }
 
                         var xmlSignInfoDoc = new XmlDocument { PreserveWhitespace = true };
-                        var xmlSignInfoNode = xmlSignInfoDoc.ImportNode(signNode, true);
+                        var xmlSignInfoNode = (XmlElement)xmlSignInfoDoc.ImportNode(signNode, true);
+                        // The ancestors' namespace declarations are in scope of SignedInfo where it was signed.
+                        for (var p = signNode.ParentNode; p is XmlElement pe; p = p.ParentNode)
+                            foreach (XmlAttribute a in pe.Attributes)
+                                if (a.NamespaceURI == "http://www.w3.org/2000/xmlns/" && !xmlSignInfoNode.HasAttribute(a.Name))
+                                    xmlSignInfoNode.SetAttributeNode((XmlAttribute)xmlSignInfoDoc.ImportNode(a, true));
                         xmlSignInfoDoc.AppendChild(xmlSignInfoNode);
 
-                        var t = new XmlDsigC14NTransform();
+                        // The canonicalization named in SignedInfo: exclusive drops the unused ancestor
+                        // declarations copied above, inclusive keeps them.
+                        Transform t = signNode.SelectSingleNode("xmldsig:CanonicalizationMethod/@Algorithm", nsmgr)?.Value == "http://www.w3.org/2001/10/xml-exc-c14n#"
+                            ? new XmlDsigExcC14NTransform() : new XmlDsigC14NTransform();
                         t.LoadInput(xmlSignInfoDoc);
 
                         using var output = (MemoryStream)t.GetOutput();
@@ -298,7 +306,7 @@ internal class IxdeTroVerifySignSoap : IIxdeTroVerifySignSoap
                     $"Некорректный документ xml [{ex}]"), _logger);
         }
 
-        XmlNodeList nl = doc.GetElementsByTagName("Header", doc.FirstChild.NamespaceURI);
+        XmlNodeList nl = doc.GetElementsByTagName("Header", doc.DocumentElement.NamespaceURI);
         if (nl.Count > 0)
         {
             XmlNode node = nl[0];
