@@ -157,8 +157,9 @@ internal class IxdeTroVerifySignXml : IIxdeTroVerifySignXml
                     // Создаем пустой документ и заполняем его дубликатом bodyNode.
                     var recreatedDoc = new XmlDocument { PreserveWhitespace = true };
                     recreatedDoc.LoadXml(bodyNode.OuterXml);
-                    recreatedDoc.DocumentElement?.RemoveChild(recreatedDoc.SelectSingleNode("//xmldsig:Signature", nsmgr) ??
-                        throw LogException(new TxArgumentException("SelectSingleNode"), _logger));
+                    var recreatedSign = recreatedDoc.SelectSingleNode("//xmldsig:Signature", nsmgr) ??
+                        throw LogException(new TxArgumentException("SelectSingleNode"), _logger);
+                    recreatedSign.ParentNode?.RemoveChild(recreatedSign);
 
                     var xmlSignHelper = new XmlSignHelper(_cryptoNativeApi, _tokenLogon, _logger);
                     var bodyHash = Convert.ToBase64String(
@@ -172,9 +173,23 @@ internal class IxdeTroVerifySignXml : IIxdeTroVerifySignXml
 
                     var xmlSignInfoDoc = new XmlDocument { PreserveWhitespace = true };
                     var xmlSignInfoNode = xmlSignInfoDoc.ImportNode(signInfo, true);
+                    var xmlSignInfoElem = (XmlElement) xmlSignInfoNode;
+                    for (var p = signInfo.ParentNode; p is XmlElement pe; p = p.ParentNode)
+                    {
+                        foreach (XmlAttribute a in pe.Attributes)
+                        {
+                            if (a.NamespaceURI == "http://www.w3.org/2000/xmlns/" && !xmlSignInfoElem.HasAttribute(a.Name))
+                            {
+                                xmlSignInfoElem.SetAttributeNode((XmlAttribute) xmlSignInfoDoc.ImportNode(a, true));
+                            }
+                        }
+                    }
                     xmlSignInfoDoc.AppendChild(xmlSignInfoNode);
 
-                    var t = new XmlDsigC14NTransform();
+                    // The canonicalization named in SignedInfo: exclusive drops the unused ancestor
+                    // declarations copied above, inclusive keeps them.
+                    Transform t = signInfo.SelectSingleNode("xmldsig:CanonicalizationMethod/@Algorithm", nsmgr)?.Value == "http://www.w3.org/2001/10/xml-exc-c14n#"
+                        ? new XmlDsigExcC14NTransform() : new XmlDsigC14NTransform();
                     t.LoadInput(xmlSignInfoDoc);
 
                     using var output = (MemoryStream) t.GetOutput();
@@ -270,7 +285,7 @@ internal class IxdeTroVerifySignXml : IIxdeTroVerifySignXml
                     $"Некорректный документ xml [{ex}]"), _logger);
         }
 
-        XmlNodeList nl = doc.GetElementsByTagName("Signature");
+        XmlNodeList nl = doc.GetElementsByTagName("Signature", "http://www.w3.org/2000/09/xmldsig#");
         if (nl.Count > 0)
         {
             XmlNode node = nl[0];
