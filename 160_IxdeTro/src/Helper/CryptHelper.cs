@@ -86,6 +86,10 @@ namespace IxdeTro.Helper
                 {
                     ProcessAllStreamByCryptMsgUpdate(msgSafeKeyHandle, source);
                 }
+
+                // The native side holds only a function pointer, so the callback delegate is
+                // kept reachable until the message handle has been closed.
+                GC.KeepAlive(sinfo.pfnStreamOutput);
             }
             finally
             {
