@@ -220,6 +220,8 @@ namespace IxdeTro.Helper
         private void WriteEncryptResultLikeXml(Stream destenyStream, EncryptedData dataToSerialize)
         {
             destenyStream.Flush();
+            destenyStream.Position = 0;
+            destenyStream.SetLength(0);
             var specNamespaces = new XmlSerializerNamespaces();
             // Maps the XML-Encryption namespace to the empty prefix so its elements are written
             // without a prefix.
@@ -231,6 +233,8 @@ namespace IxdeTro.Helper
         private void WriteEncryptResultLikeSoap(Stream destinationStream, EncryptedData dataToSerialize)
         {
             destinationStream.Flush();
+            destinationStream.Position = 0;
+            destinationStream.SetLength(0);
             var serializer = new System.Xml.Serialization.XmlSerializer(typeof(EncryptedData));
             var specNamespaces = new XmlSerializerNamespaces();
             specNamespaces.Add("", "http://www.w3.org/2001/04/xmlenc#");
