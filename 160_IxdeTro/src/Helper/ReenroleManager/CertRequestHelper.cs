@@ -152,7 +152,7 @@ namespace IxdeTro.Helper.ReenroleManager
                 case Interface.Enums.CspType.Gost2001:
                 case Interface.Enums.CspType.__PROV_GOST_94_DH:
                 case Interface.Enums.CspType.__PROV_DH_SF:
-                    return "1.2.643.2.2.21";  //	szOID_CP_GOST_R3411_R3410EL : ГОСТ Р 34.11-94 с  ГОСТ Р 34.10-2001 Signature
+                    return "1.2.643.2.2.9";  //	szOID_CP_GOST_R3411 : ГОСТ Р 34.11-94 Hash
                 case Interface.Enums.CspType.Gost2012_256:
                 case Interface.Enums.CspType.__PROV_GOST_2001_DH:
                     return "1.2.643.7.1.1.2.2";  //	szOID_CP_GOST_R3411_12_256 : ГОСТ Р 34.11-2012 Hash
