@@ -81,13 +81,13 @@ namespace IxdeTro.Helper
 
 
             SafeCryptProvHandle hCryptProv = new SafeCryptProvHandle();
+            uint dwKeySpec = 1u;
 
             // With no provider parameters, or the TxCryptoCSP provider, the key is found through
             // the certificate itself. Any other provider is opened by the container name stored on
             // the certificate.
             if (cspParams == null || (int)cspParams.LocalProvider == (int) UcstCryptoProviderTypes.TxCryptoCSP)
             {
-                uint dwKeySpec = 0;
                 bool pfCallerFreeProv = true;
 
                 // Получить описатель и тип ключа сертификата.
@@ -100,6 +100,10 @@ namespace IxdeTro.Helper
                     ref pfCallerFreeProv,
                     _tokenLogon))
                     throw LoggerHelper.LogException(new PrivateKeyNotFoundException(_cryptoNativeApi.GetLastError), _logger);
+
+                // The provider is owned by the certificate and must not be released here.
+                if (!pfCallerFreeProv)
+                    hCryptProv.SetHandleAsInvalid();
             }
             else
             {
@@ -163,8 +167,8 @@ namespace IxdeTro.Helper
                 }
             }
 
-            // Both branches above fill hCryptProv, and it is released only after the message has
-            // been encoded.
+            // Both branches above fill hCryptProv, and it is released, unless the certificate owns
+            // it, only after the message has been encoded.
             using (hCryptProv)
             {
                 // This is handed to CreateSignerInfo and disposed only after signFunc has run, so
@@ -212,12 +216,14 @@ namespace IxdeTro.Helper
                     // in them.
                     signerInfo.pCertInfo = certContext.pCertInfo;
                     signerInfo.hCryptProv = hCryptProv.DangerousGetHandle();
-                    // The digest algorithm is the certificate's own signature algorithm OID.
-                    signerInfo.HashAlgorithm = new CRYPT_ALGORITHM_IDENTIFIER(certInfoData.SignatureAlgorithm.pszObjId);
+                    // The digest algorithm is the hash algorithm matching the certificate's key parameters.
+                    var cryptParamSelector = new CryptParamSelector();
+                    cryptParamSelector.InitializeCryptParams(certInfo.GetCertInfo());
+                    signerInfo.HashAlgorithm = new CRYPT_ALGORITHM_IDENTIFIER(cryptParamSelector.OidHashAlgorithm);
                     // IntPtr.Zero when signing a stream, or a pointer to the length-prefixed hash
                     // when signing a precomputed hash.
                     signerInfo.pvHashAuxInfo = ContentHash;
-                    signerInfo.dwKeySpec = 1u;
+                    signerInfo.dwKeySpec = dwKeySpec;
 
                     // формируем сертификат для подписи
                     var certBlob = new CRYPTOAPI_BLOB(certContext);
@@ -293,6 +299,8 @@ namespace IxdeTro.Helper
                     // through the stream info.
                     _cryptHelper.ProcessAllStreamByCryptMsgUpdate(hMsg, contentToSign);
                 }
+                // The native side holds only a function pointer to the output callback.
+                GC.KeepAlive(stmInfo.pfnStreamOutput);
             });
         }
 
