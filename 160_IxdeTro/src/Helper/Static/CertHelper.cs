@@ -119,7 +119,7 @@ namespace IxdeTro.Helper.Static
             {
                 var extension = x509ExtensionEnumerator.Current;
 
-                if (extension.Oid.FriendlyName == "Enhanced Key Usage")
+                if (extension.Oid.Value == "2.5.29.37")
                 {
                     var oidEnumerator = ((X509EnhancedKeyUsageExtension)extension).EnhancedKeyUsages.GetEnumerator();
 
@@ -449,7 +449,7 @@ namespace IxdeTro.Helper.Static
             {
                 var certInStore = x509Enum.Current;
 
-                bool isCertFoundInCotract = certData.Any(q => q.Certificate.PublicKey.Equals(certInStore.PublicKey));
+                bool isCertFoundInCotract = certData.Any(q => q.Certificate.PublicKey.EncodedKeyValue.RawData.SequenceEqual(certInStore.PublicKey.EncodedKeyValue.RawData));
                 if (isCertFoundInCotract)
                 {
                     countOfOriginal++;
