@@ -62,7 +62,10 @@ class XmlSignHelper : IXmlSignHelper
             throw new PrivateKeyNotFoundException(_cryptoNativeApi.GetLastError)
                   .LogException(_logger);
 
-        using (hCryptProv)
+        // A cached handle stays owned by the certificate context and must not be released here.
+        if (!callerFree) GC.SuppressFinalize(hCryptProv);
+
+        using (callerFree ? hCryptProv : null)
         {
             // PtrToStructure copies the native context. The pointer stays owned by the caller and
             // is not released here.
