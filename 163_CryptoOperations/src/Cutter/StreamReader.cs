@@ -23,8 +23,8 @@ namespace Cutter
     public int read(IntPtr buffer, int offset, int count)
     {
       byte[] array = new byte[count];
-      int res = this._stream.Read(array, offset, count);
-      Marshal.Copy(array, 0, buffer, array.Length);
+      int res = this._stream.Read(array, 0, count);
+      Marshal.Copy(array, 0, new IntPtr(buffer.ToInt64() + offset), array.Length);
       return res;
     }
 
