@@ -185,8 +185,7 @@ namespace PoA.Services.Impl.Operations
             }
             catch (Exception e)
             {
-                // Any other failure, including a missing RepresentativeInn in OperateWithSign, is
-                // logged and the record is not saved in this pass.
+                // Any other failure is logged and the record is not saved in this pass.
                 _logger.LogError(e, "Неожиданная ошибка при работе с данными");
             }
         }
@@ -354,7 +353,7 @@ namespace PoA.Services.Impl.Operations
                     _logger.LogCritical($"Файл не соответсвует схеме поэтом подпись сохранена не будет [{fileSign.FileName}]");
                 }
             }
-            else if (electronPoA.Status == PoAStatus.DocCheckSuccess && electronPoA.RepresentativeInn.Equals(electronPoA.PrincipalInn))
+            else if (electronPoA.Status == PoAStatus.DocCheckSuccess && electronPoA.RepresentativeInn?.Equals(electronPoA.PrincipalInn) == true)
             {
                 _logger.LogTrace("Доверенность требует подписи локально ибо инн совпадает ! [" + electronPoA.PrincipalInn + "]");
                 electronPoA.ErrorText = "";
