@@ -8,11 +8,11 @@ namespace CryptoOperations.Models.Sup
         /// <summary>
         /// Необходимость проверки сертификата на корректность цепочки
         /// </summary>
-        public bool? CheckChain { get => null; set { } }
+        public bool? CheckChain { get; set; }
         /// <summary>
         /// Необходимость проверки сертификата подписанта по CRL-листу
         /// </summary>
-        public bool? CheckCrl { get => null; set { } }
+        public bool? CheckCrl { get; set; }
         /// <summary>
         /// Наименование хранилища справочника сертификатов (если '' или null, то переходить в CurrentUser)
         /// </summary>
@@ -28,6 +28,6 @@ namespace CryptoOperations.Models.Sup
         /// <summary>
         /// Необходимость проверки сертификата подписанта на признак самоподписанного
         /// </summary>
-        public bool? CheckSelfSign { get => null; set { } }
+        public bool? CheckSelfSign { get; set; }
     }
 }
