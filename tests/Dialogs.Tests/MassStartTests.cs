@@ -60,5 +60,25 @@ namespace Dialogs.Tests
                 sent.ForEach(q => File.Delete(q.Path));
             }
         }
+
+        [Test]
+        public void MassStart_BuildsARequestForAnIpWithoutAPersonName()
+        {
+            var operatorFile = OperatorFile.Write(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName));
+            try
+            {
+                var ip = new Organization { Inn = "770500000012", Snils = "112-233-445 95", MailingAddress = "ip@example.ru", Password = "p2", RnsList = new[] { "087-006-000003" } };
+                var parametrs = new StartupParametrs { OrganizationsParametrs = new[] { ip }, Callback = (path, auth) => { } };
+
+                var build = typeof(EmplHistoryStartup).GetMethod("GetConstructedZpedModel", BindingFlags.NonPublic | BindingFlags.Instance);
+                var model = (IZpedModel)build.Invoke(new EmplHistoryStartup(IntPtr.Zero), new object[] { parametrs });
+
+                Assert.That(model.Items.Single().Zped.Insurant.PolicyholderIp.Fio.LastName, Is.EqualTo(""));
+            }
+            finally
+            {
+                File.Delete(operatorFile);
+            }
+        }
     }
 }

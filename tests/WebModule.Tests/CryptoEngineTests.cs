@@ -131,5 +131,20 @@ namespace WebModule.Tests
             encrypted.Position = 0;
             Assert.Throws<IxdeTroException>(() => _crypto.Decrypt.Pkcs7.Decrypt(encrypted, new MemoryStream()));
         }
+
+        [Test]
+        public void DetachingASoapSignatureRemovesTheHeaderAfterAnXmlDeclaration()
+        {
+            const string soap = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
+                "<S:Envelope xmlns:S=\"http://schemas.xmlsoap.org/soap/envelope/\"><S:Header><Security>x</Security></S:Header>" +
+                "<S:Body><data>notice 1</data></S:Body></S:Envelope>";
+            var detached = new MemoryStream();
+
+            _crypto.VerifySign.Soap.DetachSignSoap(new MemoryStream(Encoding.UTF8.GetBytes(soap)), detached);
+
+            var text = Encoding.UTF8.GetString(detached.ToArray());
+            StringAssert.DoesNotContain("Header", text);
+            StringAssert.Contains("notice 1", text);
+        }
     }
 }

@@ -170,6 +170,16 @@ namespace WebModule.Tests
         }
 
         [Test]
+        public async Task FssReportSavedOverAnOlderLargerFileIsAWholeContainer()
+        {
+            File.WriteAllBytes(Path.Combine(_host.Root, "report.zip"), new byte[1 << 20]);
+
+            var (result, saved) = await SendFssReport();
+
+            await SentToTheDepartment(File.ReadAllBytes(saved), Header(result.MailHeader, "FileName"), Departments.FSS.DocFlow.Report.DocumentType.Report);
+        }
+
+        [Test]
         public async Task StatReportIsBuiltSignedAndEncryptedToTheTogs()
         {
             var (result, saved) = await SendReport(async p =>

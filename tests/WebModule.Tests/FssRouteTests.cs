@@ -102,6 +102,20 @@ namespace WebModule.Tests
         }
 
         [Test]
+        public async Task RequirementsWithoutASortColumnComeWithTheirUnreadCount()
+        {
+            await Flow("box1", 4, "Требование 1");
+            await Flow("box1", 4, "Требование 2", isRead: true);
+
+            var answer = await _host.Dispatch("api/fss/docFlows?boxName=box1&idGroup=4", "{}");
+
+            Assert.AreEqual(200, answer.GetProperty("statusCode").GetInt32());
+            var result = answer.GetProperty("result");
+            Assert.AreEqual(2, result.GetProperty("allCount").GetInt32());
+            Assert.AreEqual(1, result.GetProperty("unreadCount").GetInt32());
+        }
+
+        [Test]
         public async Task NoticesComeOneRowAGroupInTheAskedOrder()
         {
             await Flow("box1", 3, "Извещение 1", true, q => (q.Rns, q.GroupGuid, q.LastUpdateDate) = ("7701000002", "g1", new DateTime(2024, 5, 1)));

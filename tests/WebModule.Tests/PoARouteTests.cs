@@ -20,12 +20,15 @@ using Db.Interfaces.Entities.MainDb.Directions;
 using Db.Interfaces.MainDb.Repo.Common;
 using Db.Interfaces.MainDb.Repo.Directions;
 using Db.Interfaces.PoADb.Repo;
+using Helper.Static.Common.Stream;
 using IxdeTro;
 using IxdeTro.Interface.Base;
 using Microsoft.Extensions.DependencyInjection;
 using NUnit.Framework;
 using PoA.Common.BaseTypes.Enums;
 using PoA.Interface.Operations;
+using PoA.Interface.StorageAdapter;
+using PoA.Mapper.Models.Impl;
 using Router.Base;
 using Router.Interfaces;
 using Router.PoA.Support;
@@ -310,6 +313,31 @@ namespace WebModule.Tests
                 (answer.GetProperty("result").GetProperty("header").GetString(), answer.GetProperty("result").GetProperty("errorText").GetString()));
             Assert.IsEmpty(_sender.Sent);
             StringAssert.StartsWith("Для документа " + poa.Id + " не удалось определить отправителя", (await Stored(poa.Id)).ErrorText);
+        }
+
+        [Test]
+        public void OnDov502OfAnEntrepreneurWithoutCodesReadsBackItsOgrnip()
+        {
+            var provider = _host.Get<IFormatProviderFactory>().LoadProvider(FormatVersion.OnDov502);
+            var xml = provider.GetDocInfo(new PoADocInfo
+            {
+                Number = "ON-5", BeginDate = new DateTime(2024, 1, 10), ExpireDate = DateTime.Today.AddYears(1), CodeIFns = "7701",
+                From = new TrustedPartDescription
+                {
+                    OrgType = OrgType.NaturalPerson, OrgInn = "770100000011",
+                    ResponsiblePerson = new TrustedResponsiblePerson { LastName = "Иванов", Name = "Иван", Inn = "770100000011", OgrnIp = "304770000000011" }
+                },
+                To = new TrustedPartDescription
+                {
+                    OrgType = OrgType.LegalPerson, OrgInn = "7702000002", OrgKpp = "770201001", OrgName = "ООО Представитель", Ogrn = "1027700000002",
+                    ResponsiblePerson = new TrustedResponsiblePerson { LastName = "Петров", Name = "Пётр", Inn = "770200000022" }
+                }
+            }).GetBytesFromStream();
+
+            var info = provider.GetDocInfoFromFormat(xml);
+
+            Assert.AreEqual(("304770000000011", (string)null), (info.From.Ogrn, info.From.OrgKpp));
+            Assert.IsNull(info.TrustDegree.CodesOfDegree);
         }
     }
 }
