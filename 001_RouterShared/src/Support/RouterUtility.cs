@@ -17,18 +17,18 @@ namespace Router.Shared.Support
         {
             var uri = new Uri(query);
 
-            var query1 = HttpUtility.ParseQueryString(uri.Query);
+            var queryParameters = HttpUtility.ParseQueryString(uri.Query);
 
             foreach (var pair in pairs)
             {
                 // The indexer replaces an existing value for the key rather than adding a second
                 // one.
-                query1[pair.Key] = pair.Value;
+                queryParameters[pair.Key] = pair.Value;
             }
 
             // GetLeftPart drops the old query and any fragment; the collection's ToString
             // re-encodes all pairs.
-            return string.Format("{0}?{1}", uri.GetLeftPart(UriPartial.Path), query1);
+            return string.Format("{0}?{1}", uri.GetLeftPart(UriPartial.Path), queryParameters);
         }
     }
 }
