@@ -82,9 +82,9 @@ namespace Jalmevo.WELTERIX.KndVersionIdentification
         {
             for (int i = 0; i + 1 < bytes.Length; i++)
             {
-                var x1 = (bytes[i] & 0xC0) == 0xC0;
-                var x2 = (bytes[i + 1] & 0xC0) == 0xC0;
-                if (x1 & x2)
+                var isLeadByte = (bytes[i] & 0xC0) == 0xC0;
+                var isNextLeadByte = (bytes[i + 1] & 0xC0) == 0xC0;
+                if (isLeadByte & isNextLeadByte)
                 {
                     return false;
                 }

@@ -243,7 +243,7 @@ namespace Jalmevo.WELTERIX.KndVersionIdentification
                         {
                             // The line is turned back into bytes via 866 and decoded as 1251, so
                             // CSV lines written in 1251 come out readable.
-                            String[] parts = Encoding.GetEncoding(1251).GetString(Encoding.GetEncoding(866).GetBytes(line)).Split(',');
+                            String[] parts = Encoding1251.GetString(Encoding.GetEncoding(866).GetBytes(line)).Split(',');
                             foreach (String part in parts)
                             {
                                 if (part.Contains("="))
