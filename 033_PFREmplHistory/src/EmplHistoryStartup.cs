@@ -64,8 +64,8 @@ namespace PFR_EmplHistory
 
             // The operator file is looked up next to the running executable, so the current
             // working directory does not matter.
-            var fn = Process.GetCurrentProcess().MainModule.FileName;
-            string fullFileName = Path.Combine(Path.GetDirectoryName(fn), "OperatorInfo.xml");
+            var executablePath = Process.GetCurrentProcess().MainModule.FileName;
+            string fullFileName = Path.Combine(Path.GetDirectoryName(executablePath), "OperatorInfo.xml");
             // Read once, and the same operator object is assigned to every request built below.
             var fioOperator = ZpedDocProxy.CreteInfoAboutOperator(fullFileName);
 
