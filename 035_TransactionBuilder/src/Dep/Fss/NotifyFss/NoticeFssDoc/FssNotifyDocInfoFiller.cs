@@ -100,7 +100,7 @@ namespace TransactionBuilder.Dep.Fss.NotifyFss.NoticeFssDoc
 
         private string GetDocInBase64(List<string> uuids, IDoc docInfo)
         {
-            var docInfo1 = new ReadRequestDto()
+            var readRequest = new ReadRequestDto()
             {
                 Uuids = uuids.ToArray()
             };
@@ -109,7 +109,7 @@ namespace TransactionBuilder.Dep.Fss.NotifyFss.NoticeFssDoc
             // Binds the "fss" prefix to the SEDO types namespace in the serialized request.
             namespaces.Add("fss", "http://www.fss.ru/integration/types/sedo/arm/v01");
 
-            using (var doc = XmlSerializerSupport.SerializeWithOutXmlDecl(docInfo1, namespaces))
+            using (var doc = XmlSerializerSupport.SerializeWithOutXmlDecl(readRequest, namespaces))
             {
                 var visualizeContent = new Content()
                 {

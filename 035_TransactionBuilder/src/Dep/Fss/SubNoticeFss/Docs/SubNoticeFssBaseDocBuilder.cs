@@ -97,8 +97,8 @@ namespace TransactionBuilder.Dep.Fss.SubNoticeFss.Docs
                 // current position.
                 if (docContext.CanSeek)
                     docContext.Seek(0, SeekOrigin.Begin);
-                var df = docContext.ConvertStreamToByte();
-                return Convert.ToBase64String(df);
+                var docBytes = docContext.ConvertStreamToByte();
+                return Convert.ToBase64String(docBytes);
             }
         }
         
