@@ -218,7 +218,7 @@ namespace PackContainer.Dep
                 XmlWriterSettings outputFmtDescription = new XmlWriterSettings();
                 outputFmtDescription.Indent = true;
 
-                using (XmlWriter writer10 = XmlWriter.Create(textWriter, outputFmtDescription))
+                using (XmlWriter xmlWriter = XmlWriter.Create(textWriter, outputFmtDescription))
                 {
                     XmlSerializerNamespaces xmlNamesp = new XmlSerializerNamespaces();
                     // Mapping an empty prefix to an empty namespace keeps XmlSerializer from
@@ -226,7 +226,7 @@ namespace PackContainer.Dep
                     xmlNamesp.Add("", "");
 
                     XmlSerializer xmlSer = new XmlSerializer(typeof(FssXmlPackageDescription));
-                    xmlSer.Serialize(writer10, fssXmlPackage, xmlNamesp);
+                    xmlSer.Serialize(xmlWriter, fssXmlPackage, xmlNamesp);
                 }
             }
         }
