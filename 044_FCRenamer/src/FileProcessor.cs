@@ -52,7 +52,7 @@ namespace FCRenamer
         /// Always throws. Single fails only when the message attribute is absent, because XML
         /// forbids duplicate attribute names.
         /// </summary>
-        private static void TakeMessageAndThrowFmNotS(XElement docNode)
+        private static void ThrowFormNotSupported(XElement docNode)
         {
             string message;
             try
@@ -91,7 +91,7 @@ namespace FCRenamer
                 if (operationAttr.Value == "exclude" ||
                     operationAttr.Value == "excludePIP" && bIsFizik)
                 {
-                    TakeMessageAndThrowFmNotS(requiredDoc);
+                    ThrowFormNotSupported(requiredDoc);
                 }
 
             }
@@ -449,14 +449,14 @@ namespace FCRenamer
         private static string AddSuffixFromString(string s, string OldString)
         {
             // достанем суффикс из строки и подставим вместо нужного тега
-            int ind_t = s.IndexOf("%SUFFIX%");
-            if (ind_t == -1) return s;
+            int suffixIndex = s.IndexOf("%SUFFIX%");
+            if (suffixIndex == -1) return s;
             // An old value shorter than that offset leaves the marker in place; an equal length
             // removes it.
-            if (OldString.Length < ind_t) return s;
+            if (OldString.Length < suffixIndex) return s;
             // The marker's index in the new string is used as an offset into the old one. Example:
             // "AB%SUFFIX%" with old "XYZ123" gives "ABZ123".
-            return s.Replace("%SUFFIX%", OldString.Substring(ind_t));
+            return s.Replace("%SUFFIX%", OldString.Substring(suffixIndex));
         }
 
         private static string ProcessSmartExpression(string v, IDictionary<string, string> Information)
@@ -467,22 +467,22 @@ namespace FCRenamer
             string[] vars = s.Split('|');
             // XOR filter: with empty KPP keep options without %KPP%, otherwise keep only options
             // containing it. Example: "[%KPP%A|B|C]" with empty KPP keeps B and C.
-            var var_wValues = vars.Where(vx => string.IsNullOrEmpty(Information["KPP"]) ^ vx.Contains("%KPP%"));
-            if (!var_wValues.Any())
+            var matchingOptions = vars.Where(vx => string.IsNullOrEmpty(Information["KPP"]) ^ vx.Contains("%KPP%"));
+            if (!matchingOptions.Any())
             {
                 // скорее всего инн фл
-                var_wValues = vars;
+                matchingOptions = vars;
             }
             string toReplace = "";
             // With several left, empty KPP picks the second, so the example yields C; otherwise
             // the first is taken.
-            if (var_wValues.Count() > 1)
+            if (matchingOptions.Count() > 1)
             {
-                toReplace = string.IsNullOrEmpty(Information["KPP"]) ? var_wValues.Skip(1).First() : var_wValues.First();
+                toReplace = string.IsNullOrEmpty(Information["KPP"]) ? matchingOptions.Skip(1).First() : matchingOptions.First();
             }
             else
             {
-                toReplace = var_wValues.Single();
+                toReplace = matchingOptions.Single();
             }
             return v.Replace("[" + s + "]", toReplace);
         }
@@ -691,7 +691,7 @@ namespace FCRenamer
                 if (operationAttr.Value == "exclude" ||
                     operationAttr.Value == "excludePIP" && bIsFizik)
                 {
-                    TakeMessageAndThrowFmNotS(requiredNode);
+                    ThrowFormNotSupported(requiredNode);
                 }
             }
 

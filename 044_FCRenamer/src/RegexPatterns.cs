@@ -149,17 +149,17 @@ namespace FCRenamer
                     .Cast<XAttribute>()
                     .Select(vx => vx.Value)
                     .SingleOrDefault();
-            int i;
-            if (!int.TryParse(nodeString, out i))
+            int modifyContent;
+            if (!int.TryParse(nodeString, out modifyContent))
             {
-                i = 1;
+                modifyContent = 1;
             }
-            int y;
-            if (!int.TryParse(checkGuidString, out y))
+            int checkGuid;
+            if (!int.TryParse(checkGuidString, out checkGuid))
             {
-                y = 1;
+                checkGuid = 1;
             }
-            return new ModParams { Modify = i != 0, CheckGuid = y != 0 };
+            return new ModParams { Modify = modifyContent != 0, CheckGuid = checkGuid != 0 };
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace FCRenamer
             // Parentheses are stripped from each [a|b] alternative. With an empty KPP only
             // alternatives without %KPP% remain; otherwise only those with it. Exactly one must
             // remain or Single throws, and information must contain a KPP key.
-            var temp =
+            var expandedReplacement =
                 replacement.Split('|')
                     .Select(vx => vx.Replace("(", "")
                         .Replace(")", ""))
@@ -213,13 +213,13 @@ namespace FCRenamer
             TXTFileLastIndex++;
             // If the expanded value already equals the matched text, ignoring case, the file keeps
             // its name.
-            if (replaceGroup.Value.Equals(temp, StringComparison.InvariantCultureIgnoreCase))
+            if (replaceGroup.Value.Equals(expandedReplacement, StringComparison.InvariantCultureIgnoreCase))
             {
                 Logger.Log("Переименование для файла проводиться не будет [" + originFileName + "]");
                 return originFileName;
             }
 
-            return replaceStart + temp + replaceEnd + TXTFileLastIndex.ToString("00000000");
+            return replaceStart + expandedReplacement + replaceEnd + TXTFileLastIndex.ToString("00000000");
         }
 
         /// <summary>
@@ -228,12 +228,12 @@ namespace FCRenamer
         public static string CalcNewFileNonTxt(IDictionary<string, string> information, string fileName, string usedPattern, Match match, bool refreshGuid)
         {
             // Формирование выходного имени файла.
-            var _ = Regex.Match(usedPattern, @"\[(?<replacement>[^\]]*)\]", RegexOptions.IgnoreCase);
+            var replacementMatch = Regex.Match(usedPattern, @"\[(?<replacement>[^\]]*)\]", RegexOptions.IgnoreCase);
 
-            var replacement = _.Groups["replacement"].Value;
+            var replacement = replacementMatch.Groups["replacement"].Value;
             // Same KPP filtering as the TXT case, but First takes the first surviving alternative
             // and throws only when none survive.
-            var temp =
+            var expandedReplacement =
                 replacement.Split('|')
                     .Select(vx => vx.Replace("(", "")
                         .Replace(")", ""))
@@ -243,29 +243,29 @@ namespace FCRenamer
 
             // Переносим всю часть имени, которая совпадает в заменяемом паттерном фрагментом
             // в выходное имя.
-            var idgroup = match.Groups["replace"];
+            var replaceGroup = match.Groups["replace"];
 
             // Если флаг перегенерации GUID установлен, то проверяем, что имя файла
             // завершается GUID, и формируем его, если его нет.
-            string temp2;
-            // temp is already expanded at this point, so a GUID stored here reaches only later
+            string newFileName;
+            // expandedReplacement is already set at this point, so a GUID stored here reaches only later
             // readers of information and not this replacement. The caller's dictionary is
             // modified.
             if (refreshGuid)
             {
                 Guid outGuid;
-                temp2 = CheckEndGuid(fileName, out outGuid);
+                newFileName = CheckEndGuid(fileName, out outGuid);
                 information["GUID"] = outGuid.ToString();
             }
             else
             {
-                temp2 = fileName;
+                newFileName = fileName;
             }
 
             // String.Replace swaps every occurrence of the matched text, not just the matched
             // position. An empty match value makes Replace throw.
-            temp2 = temp2.Replace(idgroup.Value, temp);
-            return temp2;
+            newFileName = newFileName.Replace(replaceGroup.Value, expandedReplacement);
+            return newFileName;
         }
 
         /// <summary>

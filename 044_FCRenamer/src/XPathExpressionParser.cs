@@ -41,15 +41,13 @@ namespace FCRenamer
         {
             var start = expression.IndexOf('[');
             var end = expression.LastIndexOf(']');
-            var result = expression.Substring(start + 1, end - start - 1);
-            return result;
+            return expression.Substring(start + 1, end - start - 1);
         }
 
         private static string ExpressionBeforeBracket(string expression)
         {
             var index = expression.IndexOf('[');
-            var result = expression.Substring(0, index);
-            return result;
+            return expression.Substring(0, index);
         }
         /// <summary>
         /// Метод Разделения xpath на составляющие отвечающие за условие и нужно ли условие.
