@@ -86,11 +86,11 @@ namespace RalleTro.WELTERIX.Common
                         else
                         {
                             // если меньше minFileLength, то создаем поток из этих символов
-                            var d2 = new byte[dataLength];
+                            var exactData = new byte[dataLength];
                             // Copied to an exact-size array because a MemoryStream over the full
                             // buffer would report minFileLength as its length.
-                            System.Array.Copy(data, d2, dataLength);
-                            outputStream = new MemoryStream(d2);
+                            System.Array.Copy(data, exactData, dataLength);
+                            outputStream = new MemoryStream(exactData);
                         }
                         // A null Path marks memory mode, and Dispose then deletes nothing.
                         Path = null; // выводим признак, что файл пуст
@@ -116,10 +116,10 @@ namespace RalleTro.WELTERIX.Common
 
                     // читаем остальное и пишем в файл
                     var copyBuffer = new byte[CopyBufferSize];
-                    int rl;
-                    while ((rl = input.Read(copyBuffer, 0, CopyBufferSize)) > 0)
+                    int readLength;
+                    while ((readLength = input.Read(copyBuffer, 0, CopyBufferSize)) > 0)
                     {
-                        outFile.Write(copyBuffer, 0, rl);
+                        outFile.Write(copyBuffer, 0, readLength);
                     }
                 }
                 finally
