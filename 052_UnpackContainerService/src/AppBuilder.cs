@@ -44,8 +44,7 @@ namespace UnpackContainer.Service
             serviceCollection = AddDepartments(serviceCollection);
             // Resolve with the same key that was used in the AddSingleton call above. A different
             // key would not find this registration.
-            var provider = serviceCollection.Resolve<IManagedApp>(Name);
-            return provider;
+            return serviceCollection.Resolve<IManagedApp>(Name);
         }
         private static IServiceCollection AddSupport(this IServiceCollection serviceCollection)
         {
