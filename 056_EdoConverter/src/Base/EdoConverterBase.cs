@@ -290,8 +290,7 @@ namespace EdoConverter.Base
             }
 
             _logger.LogInformation("Получаем результат от МК");
-            var mkResult = await _mkResultBuilder.BuildAsync(replaceResult ?? container, false, true);
-            return mkResult;
+            return await _mkResultBuilder.BuildAsync(replaceResult ?? container, false, true);
         }
 
         /// <summary>

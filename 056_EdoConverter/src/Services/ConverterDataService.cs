@@ -29,16 +29,14 @@ namespace EdoConverter.Services
         {
             // The LIKE pattern "%id%" matches any DocFlowId containing the id.
             // SingleOrDefaultAsync throws if more than one row matches.
-            var result = await _context.Set<T>().SingleOrDefaultAsync(PredicateBuilder.Create<T>(q => EF.Functions.Like(q.DocFlowId, string.Format("%{0}%", docFlowId))));
-            return result;
+            return await _context.Set<T>().SingleOrDefaultAsync(PredicateBuilder.Create<T>(q => EF.Functions.Like(q.DocFlowId, string.Format("%{0}%", docFlowId))));
         }
 
         public async Task<ICollection<T>> GetDataAsync<T>() where T : class, IConverted
         {
             // Returns at most ConvertDataCount rows still in state New. With no ordering, the
             // database decides which rows make up the batch.
-            var result = await _context.Set<T>().Where(x => x.Converted == ConvertedState.New.Value()).Take(_converterSettings.ConvertDataCount).ToListAsync();
-            return result;
+            return await _context.Set<T>().Where(x => x.Converted == ConvertedState.New.Value()).Take(_converterSettings.ConvertDataCount).ToListAsync();
         }
 
         public async Task<ICollection<Emails>> GetEmailAsync(string docFlowId)
