@@ -16,17 +16,17 @@ namespace CryptoOperations.CryptoAxPlugin.Support
         {
             // The request is passed as UTF-8 bytes with an explicit length, not as a terminated
             // string.
-            var pin = Encoding.UTF8.GetBytes(universalJson);
+            var requestBytes = Encoding.UTF8.GetBytes(universalJson);
             byte* buffer = null;
             int len = 0;
 
-            CryptoAxImport.UniversalMethod(pin, pin.Length, &buffer, &len);
+            CryptoAxImport.UniversalMethod(requestBytes, requestBytes.Length, &buffer, &len);
 
             // The native library owns the reply buffer. It is copied to managed memory before
             // free_buffer releases it.
-            byte[] buffer2 = new byte[len];
-            Marshal.Copy((IntPtr)buffer, buffer2, 0, len);
-            var result = Encoding.UTF8.GetString(buffer2);
+            byte[] replyBytes = new byte[len];
+            Marshal.Copy((IntPtr)buffer, replyBytes, 0, len);
+            var result = Encoding.UTF8.GetString(replyBytes);
             CryptoAxImport.FreeBuffer(buffer);
             return result;
         }
