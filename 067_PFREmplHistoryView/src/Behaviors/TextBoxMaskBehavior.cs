@@ -162,17 +162,16 @@ namespace PFR_EmplHistoryView.Behaviors
 				case Key.Delete:
 					//Отменяет обработку комбинации преддействия
 					e.Handled = true;
-					var deletedIndex1 = position;
 					if (position < AssociatedObject.Text.Length)
 					{
 						//Отключем SelectionChanged
 						AssociatedObject.SelectionChanged -= AssociatedObject_SelectionChanged;
 						//Убирает символ вправо от курсора и заменяет его на стартовый
-						AssociatedObject.Text = AssociatedObject.Text.Remove(deletedIndex1, 1).Insert(deletedIndex1, _removedSymbol);
+						AssociatedObject.Text = AssociatedObject.Text.Remove(position, 1).Insert(position, _removedSymbol);
 						//Если не последний символ
-						var a = position >= AssociatedObject.Text.Length - 1 ? position : position + 1;
+						var nextStart = position >= AssociatedObject.Text.Length - 1 ? position : position + 1;
 						//Сдвигает курсор на одну символ. Функции указывают идти в соответствии с правилами
-						SetSelection(a, i => i + 1, i => i - 1);
+						SetSelection(nextStart, i => i + 1, i => i - 1);
 					}
 					break;
 			}
@@ -221,19 +220,19 @@ namespace PFR_EmplHistoryView.Behaviors
 		/// Установить позицию выделения
 		/// </summary>
 		/// <param name="start">Стартовая позиция выделения</param>
-		/// <param name="func1">Ф-ция обработки выделения строки</param>
-		/// <param name="func2">Ф-ция обработки выделения строки</param>
-		private void SetSelection(int start, Func<int, int> func1, Func<int, int> func2)
+		/// <param name="step">Ф-ция обработки выделения строки</param>
+		/// <param name="fallbackStep">Ф-ция обработки выделения строки</param>
+		private void SetSelection(int start, Func<int, int> step, Func<int, int> fallbackStep)
 		{
 			//отрубаем обработку выделения
 			AssociatedObject.SelectionChanged -= AssociatedObject_SelectionChanged;
 			//Если не получилось установить позицию выделения, то применяем вторую
-			if (!SetSelection(start, func1))
+			if (!SetSelection(start, step))
 			{
 				// Example: with text "(1_)", SkipSymbols "()" and start 3, the forward search
 				// finds nothing, so the backward search selects index 2. A one-character selection
 				// is then forced.
-				SetSelection(start, func2);
+				SetSelection(start, fallbackStep);
 			}
 
 			//если длинна выделения не равно один

@@ -160,16 +160,16 @@ namespace PFR_EmplHistoryView.Model.ControlsModel
 
         public bool CheckDataForCorrect()
         {
-            var r = true;
+            var isCorrect = true;
             // Making every field visible first forces untouched empty fields to count as errors.
             // The change notifications make bindings re-query the indexer.
             SetVisibleAll();
-            if (!string.IsNullOrEmpty(this[nameof(NameOfDocAuthority)])) r = false;
-            if (!string.IsNullOrEmpty(this[nameof(NumberOfDocAuthority)])) r = false;
-            if (!string.IsNullOrEmpty(this[nameof(DateStartDocAuthority)])) r = false;
-            if (!string.IsNullOrEmpty(this[nameof(DateEndDocAuthority)])) r = false;
-            if (!string.IsNullOrEmpty(this[nameof(TypeOfAuthorizedRepresentative)])) r = false;
-            return r;
+            if (!string.IsNullOrEmpty(this[nameof(NameOfDocAuthority)])) isCorrect = false;
+            if (!string.IsNullOrEmpty(this[nameof(NumberOfDocAuthority)])) isCorrect = false;
+            if (!string.IsNullOrEmpty(this[nameof(DateStartDocAuthority)])) isCorrect = false;
+            if (!string.IsNullOrEmpty(this[nameof(DateEndDocAuthority)])) isCorrect = false;
+            if (!string.IsNullOrEmpty(this[nameof(TypeOfAuthorizedRepresentative)])) isCorrect = false;
+            return isCorrect;
         }
       
 

@@ -38,16 +38,13 @@ namespace PFR_EmplHistoryView.Model.DataDesc
             _MainWindowView = mainWindow;
             Rns = startupParametrs.OrganizationParametrs.Rns;
             Ypfr = HelperService.CreateUpfr(startupParametrs.OrganizationParametrs.Rns);
-            // OrganizationParametrs must implement IOrganizationParametrsBase, and
-            // startupParametrs must implement IParamentrs, or these casts throw
-            // InvalidCastException.
-            FinInfo = ((IOrganizationParametrsBase) startupParametrs.OrganizationParametrs).Fio;
-            Inn = ((IOrganizationParametrsBase)startupParametrs.OrganizationParametrs).Inn;
-            KppOrSnils = ((IOrganizationParametrsBase)startupParametrs.OrganizationParametrs).Kpp;
-            ShortCompanyName = ((IOrganizationParametrsBase)startupParametrs.OrganizationParametrs).ShortCompanyName;
-            FullCompanyName = ((IOrganizationParametrsBase)startupParametrs.OrganizationParametrs).FullCompanyName;
-            MailingAddr = ((IOrganizationParametrsBase)startupParametrs.OrganizationParametrs).MailingAddress;
-            InputParametrs.PathToFileToSave = ((IParamentrs)startupParametrs).PathToExportDirectory;
+            FinInfo = startupParametrs.OrganizationParametrs.Fio;
+            Inn = startupParametrs.OrganizationParametrs.Inn;
+            KppOrSnils = startupParametrs.OrganizationParametrs.Kpp;
+            ShortCompanyName = startupParametrs.OrganizationParametrs.ShortCompanyName;
+            FullCompanyName = startupParametrs.OrganizationParametrs.FullCompanyName;
+            MailingAddr = startupParametrs.OrganizationParametrs.MailingAddress;
+            InputParametrs.PathToFileToSave = startupParametrs.PathToExportDirectory;
         }
 
         /// <summary>

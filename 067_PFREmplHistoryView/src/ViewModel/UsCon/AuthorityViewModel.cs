@@ -123,35 +123,35 @@ namespace PFR_EmplHistoryView.ViewModel.UsCon
                 };
 
             // определение типа правообладателя по длине ИНН
-            _policyholderIsIp = ((IOrganizationParametrsBase)organizationParametrs).Inn.Trim().Length == 12;
+            _policyholderIsIp = organizationParametrs.Inn.Trim().Length == 12;
 
             // если ИП
             if (_policyholderIsIp)
             {
                 // устанавливаем поля для ИП
-                PolicyholderIpFirstName = ((IOrganizationParametrsBase)organizationParametrs).Fio?.FirstName;
+                PolicyholderIpFirstName = organizationParametrs.Fio?.FirstName;
                 // Going through the setters requires _valueCheckInfo to be filled and UpupDoc to
                 // be built, which is why both happen first. Each setter also marks its field
                 // visible, so errors in prefilled data show at once. The policyholder is taken as
                 // IP only when the trimmed INN has exactly 12 characters; a 10-character INN gives
                 // a UL policyholder.
-                PolicyholderIpLastName = ((IOrganizationParametrsBase)organizationParametrs).Fio?.LastName;
-                PolicyholderIpPatronymic = ((IOrganizationParametrsBase)organizationParametrs).Fio?.Patronymic;
-                PolicyholderIpSnils = ((IOrganizationParametrsBase)organizationParametrs).Snils;
+                PolicyholderIpLastName = organizationParametrs.Fio?.LastName;
+                PolicyholderIpPatronymic = organizationParametrs.Fio?.Patronymic;
+                PolicyholderIpSnils = organizationParametrs.Snils;
             }
             else
             {
                 // устанавливаем полы для ЮР Лица
-                PolicyholderUlKpp = ((IOrganizationParametrsBase)organizationParametrs).Kpp;
-                PolicyholderUlShortName = ((IOrganizationParametrsBase)organizationParametrs).ShortCompanyName;
-                PolicyholderUlName = ((IOrganizationParametrsBase)organizationParametrs).FullCompanyName;
+                PolicyholderUlKpp = organizationParametrs.Kpp;
+                PolicyholderUlShortName = organizationParametrs.ShortCompanyName;
+                PolicyholderUlName = organizationParametrs.FullCompanyName;
             }
 
             // устанавливаем адрес электронной почты
-            PolicyholderEmail = ((IOrganizationParametrsBase)organizationParametrs).MailingAddress;
+            PolicyholderEmail = organizationParametrs.MailingAddress;
 
             // Устанавливаем Инн
-            PolicyholderInn = ((IOrganizationParametrsBase)organizationParametrs).Inn;
+            PolicyholderInn = organizationParametrs.Inn;
 
             // Устанавливает регистрационный номер
             PolicyholderRegNumber = organizationParametrs.Rns;
