@@ -53,12 +53,12 @@ namespace DbAbstr.Firebird.DbOperation
             {
                 // Duplicate uuids are not rejected. With no ordering, any one matching row may be
                 // returned.
-                var da = _referenDbContext.Documents.FirstOrDefault(q => q.Uuid == uuid);
-                if (da == null)
+                var document = _referenDbContext.Documents.FirstOrDefault(q => q.Uuid == uuid);
+                if (document == null)
                 {
                     throw new EntryNotFoundException("Данные с id [" + uuid + "] не найдены!");
                 }
-                return da;
+                return document;
             });
         }
 
