@@ -48,8 +48,8 @@ namespace XmlToPdfNds2015
                 GetNextOutputFilename nextOutputFilename = ((page, limit2, fileNumber, totalFiles) =>
                 {
                     var drive = Path.GetPathRoot(outputFile);
-                    var didx = System.IO.DriveInfo.GetDrives();
-                    foreach (var driveInfo in didx)
+                    var drives = System.IO.DriveInfo.GetDrives();
+                    foreach (var driveInfo in drives)
                     {
                         // 104857600 is 100 × 1024 × 1024 bytes. The drive's Name must equal the
                         // path root exactly for this check to apply.
