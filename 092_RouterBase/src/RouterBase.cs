@@ -102,7 +102,7 @@ namespace Router.Base
                 _logger.LogError(ex, "При обработке рута произошла ошибка: " + ex.Message);
                 // Every failure, including an unknown route, becomes a 500 result carrying the
                 // exception message; nothing is rethrown.
-                return new RouterResult(500, message.RequestId, ex.Message);
+                return new RouterResult(HandlerExecuteStatus.InternalServerError, message.RequestId, ex.Message);
             }
         }
 
@@ -167,8 +167,8 @@ namespace Router.Base
                 result.Add(methodAttribute.Template);
             }
 
-            var temp = result.Where(x => !string.IsNullOrEmpty(x));
-            return string.Join("/", temp).ToLower().Trim('/');
+            var nonEmptyTemplates = result.Where(x => !string.IsNullOrEmpty(x));
+            return string.Join("/", nonEmptyTemplates).ToLower().Trim('/');
         }
 
         private bool IsHandleExists(Type type)

@@ -46,7 +46,7 @@ namespace Router.PoA.Support
             var errorMessage = string.Empty;
             string errorHeader = null;
             var isCustomError = false;
-            var errorCode = 500;
+            var errorCode = HandlerExecuteStatus.InternalServerError;
 
             // The first matching case wins. Order matters only where exception types derive from
             // one another.
@@ -56,7 +56,7 @@ namespace Router.PoA.Support
                 // FailedToResolveHttpClientException give code 400; every other matched type keeps
                 // 500.
                 case PoANotFoundException poaEx:
-                    errorCode = 400;
+                    errorCode = HandlerExecuteStatus.BadRequest;
                     errorMessage = string.Format(PoAErrorTextConst.PoANotFoundException, operationName, poaEx.Id);
                     break;
                 // Auth, signing and sender failures set a header and CustomError. Auth and sender
@@ -78,11 +78,11 @@ namespace Router.PoA.Support
                     errorMessage = string.Format(PoAErrorTextConst.SendError, sendEx.Message);
                     break;
                 case ArgumentOfPoAException argumentsEx:
-                    errorCode = 400;
+                    errorCode = HandlerExecuteStatus.BadRequest;
                     errorMessage = argumentsEx.Message;
                     break;
                 case FailedToResolveHttpClientException failEx:
-                    errorCode = 400;
+                    errorCode = HandlerExecuteStatus.BadRequest;
                     errorMessage = string.Format(PoAErrorTextConst.PingFailedException, operationName, failEx.FailedToResolveUri, failEx.GetAllInnerExceptionMessage());
                     break;
                 case SenderNotFoundException:

@@ -3,6 +3,7 @@ using Router.Interfaces.Const;
 using Router.Interfaces.ErrorProcessing;
 using Router.Interfaces.Results;
 using Router.Shared.Models;
+using Router.Shared.Support;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -40,7 +41,7 @@ namespace Router.Base.ErrorHandler
             _logger.LogError(ex, "Ошибка при работе над [" + operationName + "]");
             
             // The exception message goes into the error text the caller receives.
-            return new HandlerResultBase(500,
+            return new HandlerResultBase(HandlerExecuteStatus.InternalServerError,
                 new ErrorDesc { ErrorText = string.Format(ErrorTextConst.BaseTechnicalError, operationName, ex.Message) }
             );
         }
