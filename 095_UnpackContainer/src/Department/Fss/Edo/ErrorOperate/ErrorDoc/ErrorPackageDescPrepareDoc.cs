@@ -22,11 +22,11 @@ namespace UnpackContainer.Department.Fss.Edo.ErrorOperate.ErrorDoc
         /// конструктор подготовки Форма Ф
         /// </summary>
         /// <param name="unpackSupport">поддержка распаковки (для проверки путей)</param>
-        /// <param name="logger1">логгер</param>
-        public ErrorPackageDescPrepareDoc(IUnpackSupport unpackSupport, ILogger<ErrorPackageDescPrepareDoc> logger1)
+        /// <param name="logger">логгер</param>
+        public ErrorPackageDescPrepareDoc(IUnpackSupport unpackSupport, ILogger<ErrorPackageDescPrepareDoc> logger)
         {
             _unpackSupport = unpackSupport;
-            _logger = logger1;
+            _logger = logger;
         }
 
         /// <inheritdoc cref="IPrepareDoc{T}.PrepareDocInfo"/>

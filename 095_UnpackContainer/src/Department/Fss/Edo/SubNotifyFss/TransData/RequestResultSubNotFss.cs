@@ -28,10 +28,10 @@ namespace UnpackContainer.Department.Fss.Edo.SubNotifyFss.TransData
     /// </summary>
     public class RequestResultSubNotFss : IPrepareTrans<SubNotifyFssTransType>, IPrepare
     {
-        public RequestResultSubNotFss(IUnpackSupport unpackSupport, ILogger<RequestResultSubNotFss> logger1, IFileProvider fileProvider)
+        public RequestResultSubNotFss(IUnpackSupport unpackSupport, ILogger<RequestResultSubNotFss> logger, IFileProvider fileProvider)
         {
             _unpackSupport = unpackSupport;
-            _logger = logger1;
+            _logger = logger;
             _fileProvider = fileProvider;
         }
 
