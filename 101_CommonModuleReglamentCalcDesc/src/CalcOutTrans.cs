@@ -26,9 +26,7 @@ namespace CommonModule.Reglament.CalcDesc
         {
             Type transType = _edoTypeInfo.GetTranType(depType,docFlowType);
 
-            int outTrans = CalcOutTransSup.GetOuTransByType(transType);
-
-            return outTrans;
+            return CalcOutTransSup.GetOuTransByType(transType);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace CommonModule.Reglament.CalcDesc.Support
             var answr = -1;
 
             //Флаг о том что ry стоит true был обнаружено в начале true или ложь
-            var isTrue = false;
+            var isOutTransFound = false;
 
             // Needs exactly one flagged member. Example: A=1 flagged and B=2 not gives 1. A and B
             // both flagged gives -1, and no flagged member also gives -1.
@@ -38,11 +38,11 @@ namespace CommonModule.Reglament.CalcDesc.Support
                 if (isOutTrans.IsOutTrans)
                 {
                     //Если ry true сразу то ryходом есть -1
-                    if (isTrue)
+                    if (isOutTransFound)
                         return -1;
 
                     //Все нормально сменяем флаг
-                    isTrue = true;
+                    isOutTransFound = true;
                     
                     //Потому что нам нужно знать числовой код нежели дескриптор
                     answr = Convert.ToInt32(value);
@@ -61,7 +61,7 @@ namespace CommonModule.Reglament.CalcDesc.Support
             var answr = -1;
 
             //Флаг о том что ry стоит true был обнаружено в начале true или ложь
-            var isTrue = false;
+            var isOutTransFound = false;
 
             // The (int) cast unboxes the parsed value, so enumType must have int as its underlying
             // type.
@@ -74,11 +74,11 @@ namespace CommonModule.Reglament.CalcDesc.Support
                 if (!(isOutTrans is null) && isOutTrans.IsOutTrans)
                 {
                     //Если ry true сразу то ryходом есть -1
-                    if (isTrue)
+                    if (isOutTransFound)
                         return -1;
 
                     //Все нормально сменяем флаг
-                    isTrue = true;
+                    isOutTransFound = true;
 
                     //Потому что нам нужно знать числовой код нежели дескриптор
                     answr = (int)Enum.Parse(enumType, value);

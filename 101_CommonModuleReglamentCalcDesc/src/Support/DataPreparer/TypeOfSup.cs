@@ -23,7 +23,7 @@ namespace CommonModule.Reglament.CalcDesc.Support.DataPreparer
         {
             // A code of 0 counts as absent. With both the name and the code present, both are used
             // as given.
-            if (!string.IsNullOrEmpty(stringValue) && ((int)codeValue!=0))
+            if (!string.IsNullOrEmpty(stringValue) && (codeValue!=0))
             {
                 return new TypeOf()
                 {
