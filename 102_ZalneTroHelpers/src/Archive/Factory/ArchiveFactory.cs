@@ -97,9 +97,7 @@ namespace ZalneTro.Helpers.Archive.Factory
 
 		private IArchiveCreator ResolveArchiveManagerInterface()
 		{
-			var archiveService = new ArchiveCreator(_tempManager);
-
-			return archiveService;
+			return new ArchiveCreator(_tempManager);
 		}
 	}
 }
