@@ -57,8 +57,7 @@ namespace EdoHandler.MessageHandler.Preparer
         public async Task<IDocumentWithContent> GenerateDescFileInfo(IContainer container, Dictionary mainDictionary)
         {
             var generator = _descGeneratorFactories.GetGenerator(container.Package.TransactionType);
-            var result = await generator.GenerateDescFileInfo(_commonDescFileInfoGenerator.Get(container, mainDictionary));
-            return result;
+            return await generator.GenerateDescFileInfo(_commonDescFileInfoGenerator.Get(container, mainDictionary));
         }
 
         public async Task AddSecondDescriptionDocPfRSocFundOnlyNeedRefactoring(IContainer container, Dictionary mainDictionary,

@@ -152,9 +152,7 @@ internal class DbDocFlowAdapterDataGenerator : UnformalProcessor, IDbDocFlowAdap
         var batchNumber = mainDocDict.FirstOrDefaultTx(MkFlagsConst.BatchNumber);
         var notificationExt = mainDocDict.FirstOrDefaultTx(MkFlagsConst.NotificationExt);
 
-        var notificationName = $"{batchNumber}.{notificationExt}";
-
-        return notificationName;
+        return $"{batchNumber}.{notificationExt}";
     }
 
     /// <summary>

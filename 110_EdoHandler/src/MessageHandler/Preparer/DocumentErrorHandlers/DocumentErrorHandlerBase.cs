@@ -40,10 +40,10 @@ namespace EdoHandler.MessageHandler.Preparer.DocumentErrorHandlers
         /// <summary>
         /// Констрктор
         /// </summary>
-        /// <param name="documentContentManager1">Менеджер контента документов</param>
-        public DocumentErrorHandlerBase(IDocumentContentManager documentContentManager1)
+        /// <param name="documentContentManager">Менеджер контента документов</param>
+        public DocumentErrorHandlerBase(IDocumentContentManager documentContentManager)
         {
-            _documentContentManager = documentContentManager1;
+            _documentContentManager = documentContentManager;
         }
 
         /// <summary>

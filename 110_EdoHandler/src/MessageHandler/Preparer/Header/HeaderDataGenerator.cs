@@ -15,9 +15,9 @@ namespace EdoHandler.MessageHandler.Preparer.Header
         private readonly ISupportMessageHeaderDataGeneratorFactory _supMessageHeaderDataGenFactory;
 
         /// <inheritdoc />
-        public HeaderDataGenerator(ISupportMessageHeaderDataGeneratorFactory srv)
+        public HeaderDataGenerator(ISupportMessageHeaderDataGeneratorFactory supMessageHeaderDataGenFactory)
         {
-            _supMessageHeaderDataGenFactory = srv;
+            _supMessageHeaderDataGenFactory = supMessageHeaderDataGenFactory;
         }
 
         /// <inheritdoc />

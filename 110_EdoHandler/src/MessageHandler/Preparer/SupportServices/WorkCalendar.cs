@@ -61,8 +61,7 @@ namespace EdoHandler.MessageHandler.Preparer.SupportServices
             if (!(dateTime.Year == currentDateTime.Year || dateTime.Year == currentDateTime.Year - 1))
                 return null;
 
-            var result = AddWorkingDays(dateTime, days);
-            return result;
+            return AddWorkingDays(dateTime, days);
         }
 
         /// <summary>

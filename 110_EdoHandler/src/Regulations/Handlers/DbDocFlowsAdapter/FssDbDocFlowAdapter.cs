@@ -137,13 +137,13 @@ namespace EdoHandler.Regulations.Handlers.DbDocFlowsAdapter
                 dataTransState.Date = DateTime.Now;
             }
 
-            var flag1 = container.Package.DocFlowType.Equals(FssDocFlowType.Notification);
-            var flag2 = container.Package.TransactionType.GetCode() == 1;
+            var isNotification = container.Package.DocFlowType.Equals(FssDocFlowType.Notification);
+            var isFirstTransaction = container.Package.TransactionType.GetCode() == 1;
 
             // Only notifications on transaction code 1 whose document type is not in
             // _fullTransactionDocuments take the collapsing path below. Everything else is
             // serialized as updated above.
-            if (!(flag1 && flag2 && !_fullTransactionDocuments.Contains(documentType)))
+            if (!(isNotification && isFirstTransaction && !_fullTransactionDocuments.Contains(documentType)))
             {
                 return JsonConvert.SerializeObject(progressInfo);
             }

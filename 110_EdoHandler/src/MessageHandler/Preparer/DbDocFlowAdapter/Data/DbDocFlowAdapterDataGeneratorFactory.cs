@@ -34,16 +34,16 @@ public class DbDocFlowAdapterDataGeneratorFactory : IDbDocFlowAdapterDataGenerat
     private void InitFactory(IEnumerable<IDbDepDocFlowAdapterDataGeneratorDep>
         dbDepDocFlowAdapterDataGeneratorDep)
     {
-        foreach (var keyValueTmpItem in dbDepDocFlowAdapterDataGeneratorDep)
+        foreach (var dataGeneratorDep in dbDepDocFlowAdapterDataGeneratorDep)
         {
             // Two registrations for one department fail construction, so such a configuration
             // surfaces when the factory is first resolved rather than on a later lookup.
-            if (_dbDocFlowAdapterItems.ContainsKey(keyValueTmpItem.SupportDepartmentType))
+            if (_dbDocFlowAdapterItems.ContainsKey(dataGeneratorDep.SupportDepartmentType))
             {
                 throw new System.
-                    NotSupportedException($"При инициализации фабрики [ITransactionSupportDescGenerator] произошло дублирование по департамента с именем [{keyValueTmpItem.SupportDepartmentType.Name}]");
+                    NotSupportedException($"При инициализации фабрики [ITransactionSupportDescGenerator] произошло дублирование по департамента с именем [{dataGeneratorDep.SupportDepartmentType.Name}]");
             }
-            _dbDocFlowAdapterItems.Add(keyValueTmpItem.SupportDepartmentType, keyValueTmpItem);
+            _dbDocFlowAdapterItems.Add(dataGeneratorDep.SupportDepartmentType, dataGeneratorDep);
         }
     }
 }

@@ -291,34 +291,34 @@ namespace EdoHandler.MessageHandler.DbDocFlowTransactionManagers.Managers.Fss.TC
 
             // РОПО получен
             // найдем все требования к ответу
-            var box = await _reqInfoRepo.FindAllByWhereAsync(q => q.IdMessage == idMessage);
+            var requirements = await _reqInfoRepo.FindAllByWhereAsync(q => q.IdMessage == idMessage);
 
             // Marks the demand answered only when both the demanded and the accepted rows exist
             // and the accepted total covers the demanded total. E.g. demanded 3 + 2 = 5, accepted
             // 5: answered; accepted 4: unchanged.
-            if (box.Any() && allReceivedByRequirement.Any())
+            if (requirements.Any() && allReceivedByRequirement.Any())
             {
                 // всего кол-во требуемое
-                var summReq = box.Select(q => q.DocumentsCount).Sum();
+                var summReq = requirements.Select(q => q.DocumentsCount).Sum();
                 
                 // всего кол-во принимаемое по требованиям
                 var summOk = allReceivedByRequirement.Select(q => q.DocumentsCount).Sum();
 
                 // Rows from one message are written from one flow, so the first row's box and flow
                 // identify the flow for all of them.
-                var req = box.First();
+                var req = requirements.First();
 
                 // поток по требованиям
-                var by = await FssDocFlowsRepo.GetFirstWhereAsync(
+                var requirementDocFlow = await FssDocFlowsRepo.GetFirstWhereAsync(
                     x => x.BoxName == req.BoxName && x.DocFlowId == req.DocFlowId && x.DocFlowType == 7);
 
                 // совпало все требуемое с полученым
-                if (by != null && summReq <= summOk)
+                if (requirementDocFlow != null && summReq <= summOk)
                 {
-                    by.DocFlowStateDescription = "Ответ принят";
-                    by.DocFlowVisibleState = global::Common.Interfaces.Enums.DocFlowVisibleState.InProgress;
+                    requirementDocFlow.DocFlowStateDescription = "Ответ принят";
+                    requirementDocFlow.DocFlowVisibleState = global::Common.Interfaces.Enums.DocFlowVisibleState.InProgress;
                     
-                    await FssDocFlowsRepo.UpdateAsync(by);
+                    await FssDocFlowsRepo.UpdateAsync(requirementDocFlow);
 
                     // найдем ответ и переведем его в состояние Answered
                     var responsedResponse = await DocFlowResponseRepo
