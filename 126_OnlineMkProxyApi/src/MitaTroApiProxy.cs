@@ -120,8 +120,7 @@ namespace OnlineMkProxy.Api
             // bytes compressed to 300 gives OriginalSize=1000&CompressSize=300.
             var link = $"{ApiPartConstants.TxFileUpload}?Name={Uri.EscapeDataString(nameOfFile)}&Hash={hash}&OriginalSize={dataToLoad.Length}&CompressSize={tempGzipStream.Length}&SourceOf={_mkProxyCommonConfig.InitiatorInfo.IntiatorName}:{_mkProxyCommonConfig.InitiatorInfo.InitiatorVerion}";
 
-            var reqRes = await client.PostHttpWithStringResultAsync(link, sContent);
-            return reqRes;
+            return await client.PostHttpWithStringResultAsync(link, sContent);
         }
 
         private TxFileUploadResult OperateWithGoodResult(HttpResult reqRes)
