@@ -92,14 +92,12 @@ namespace ExternalService.Services.OsIntegration
             
             var importDraftResultStream= await JsonSerializerHelper.JsonDeserialize<List<ImportDraftResult>>(await response.Content.ReadAsStreamAsync());
 
-            var toList = importDraftResultStream.Select(importDraftResult => new ImportToDraftContentInfo
+            return importDraftResultStream.Select(importDraftResult => new ImportToDraftContentInfo
             {
                 DocumentId = importDraftResult.DocumentId,
                 PackageChainId = importDraftResult.PackageChainId,
                 RedirectUrl = importDraftResult.RedirectUrl,
             }).Cast<IImportToDraftContentInfo>().ToList();
-            
-            return toList;
         }
     }
 }

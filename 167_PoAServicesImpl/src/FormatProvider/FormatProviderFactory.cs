@@ -44,9 +44,7 @@ namespace PoA.Services.Impl.FormatProvider
             {
                 if (!_factory.ContainsKey(provider.FormatType))
                 {
-                    // Every registered provider must also implement IFormatProviderBase, or
-                    // construction fails with InvalidCastException.
-                    _factory.Add(provider.FormatType, (IFormatProviderBase)provider);
+                    _factory.Add(provider.FormatType, provider);
                 }
                 else
                 {
