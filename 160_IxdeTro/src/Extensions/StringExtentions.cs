@@ -23,48 +23,48 @@ namespace IxdeTro.Extensions
         /// </summary>
         public static byte[] DecodeHexString(this string hexString)
         {
-            int num = 0;
+            int whitespaceCount = 0;
 
-            string hexString2 = hexString;
+            string hex = hexString;
             // A single leading character with code 8206 is dropped before decoding.
-            if (hexString2.Length > 0 && hexString2[0] == 8206)
+            if (hex.Length > 0 && hex[0] == 8206)
             {
-                hexString2 = hexString2.Substring(1);
+                hex = hex.Substring(1);
             }
 
-            for (int i = 0; i < hexString2.Length; i++)
+            for (int i = 0; i < hex.Length; i++)
             {
-                if (char.IsWhiteSpace(hexString2[i]))
+                if (char.IsWhiteSpace(hex[i]))
                 {
-                    num++;
+                    whitespaceCount++;
                 }
             }
 
-            byte[] numArray = new byte[(hexString2.Length - num) / 2];
-            byte num3 = 0;
-            bool flag = false;
+            byte[] bytes = new byte[(hex.Length - whitespaceCount) / 2];
+            byte currentByte = 0;
+            bool nibblePending = false;
             int index = 0;
 
-            for (int j = 0; j < hexString2.Length; j++)
+            for (int j = 0; j < hex.Length; j++)
             {
-                char c = hexString2[j];
+                char c = hex[j];
                 if (char.IsWhiteSpace(c))
                 {
                     continue;
                 }
 
                 // Shift in one nibble. Every second nibble completes a byte, which is then stored.
-                num3 = (byte)(num3 << 4);
-                num3 = (byte)(num3 | HexToByte(c));
-                flag = !flag;
-                if (!flag)
+                currentByte = (byte)(currentByte << 4);
+                currentByte = (byte)(currentByte | HexToByte(c));
+                nibblePending = !nibblePending;
+                if (!nibblePending)
                 {
-                    numArray[index] = num3;
+                    bytes[index] = currentByte;
                     index++;
                 }
             }
 
-            return numArray;
+            return bytes;
         }
 
         private static byte HexToByte(char val)

@@ -242,8 +242,8 @@ namespace IxdeTro.Helper
 
                         // Duplicating adds a reference to the context, so the created wrapper
                         // stays valid after the caller disposes its own certificate.
-                        var ptr1 = _cryptoNativeApi.CertDuplicateCertificateContext(((X509CertificateTx)certForCheck2).InnerHandle.DangerousGetHandle());
-                        certForCheck = _certFactory.Create(ptr1);
+                        var duplicatedContextPtr = _cryptoNativeApi.CertDuplicateCertificateContext(((X509CertificateTx)certForCheck2).InnerHandle.DangerousGetHandle());
+                        certForCheck = _certFactory.Create(duplicatedContextPtr);
                     }
                     else
                     {

@@ -198,7 +198,7 @@ namespace IxdeTro.Helper
                             _cryptHelper.CryptSetKeyParamSupport(
                                 hEphimeralPubKey,
                                 CryptGetKeyParamFlags.get_mode_bits | CryptGetKeyParamFlags.set_mode_bits,
-                                BitConverter.GetBytes(26143),
+                                BitConverter.GetBytes(KeyExportAlgId),
                                 0,
                                 "режим блочного шифрования");
 
@@ -226,7 +226,7 @@ namespace IxdeTro.Helper
                                 _cryptHelper.CryptSetKeyParamSupport(
                                                 hSessionKeyHandle,
                                                 CryptGetKeyParamFlags.set_cipher_mode,
-                                                BitConverter.GetBytes(1),
+                                                BitConverter.GetBytes((int)GostCipherMode.CRYPT_MODE_CBC),
                                                 0,
                                                 "режима шифрования");
                                 _cryptHelper.CryptSetKeyParamSupport(

@@ -133,12 +133,11 @@ namespace IxdeTro.Helper
                                     // through InitializeVector.
                                     _cryptHelper.CryptEncryptProcessForStream(hEfemerKey, sourceOf, destination);
 
-                                    var result = new RawEncryptorParams
+                                    return new RawEncryptorParams
                                     {
                                         InitializeVector = vectorIni,
                                         SessionKey = encryptedKey
                                     };
-                                    return result;
                                 }
                             }
                         }
@@ -302,8 +301,8 @@ namespace IxdeTro.Helper
         {
             int len = 2;
 
-            byte[] tmp = pDataPtr.GetByteFromPtr(len);
-            byte size = tmp[1];
+            byte[] headBytes = pDataPtr.GetByteFromPtr(len);
+            byte size = headBytes[1];
 
             // ReSharper disable once SuggestVarOrType_BuiltInTypes
             if ((size & 0x80) != 0)
@@ -312,19 +311,19 @@ namespace IxdeTro.Helper
                 // big-endian.
                 size &= 0x7F;
                 len += size;
-                tmp = pDataPtr.GetByteFromPtr(len);
+                headBytes = pDataPtr.GetByteFromPtr(len);
 
-                int header = 0;
+                int contentLength = 0;
                 for (int i = 0; i < size; ++i)
                 {
-                    header <<= 8;
-                    header |= tmp[i + 2];
+                    contentLength <<= 8;
+                    contentLength |= headBytes[i + 2];
                 }
 
-                len += header;
+                len += contentLength;
             }
             else
-                len += (int)tmp[1];
+                len += (int)headBytes[1];
 
             return len;
         }
@@ -386,8 +385,7 @@ namespace IxdeTro.Helper
 
             writer.PopSequence();
 
-            var derKey = Convert.ToBase64String(writer.Encode());
-            return derKey;
+            return Convert.ToBase64String(writer.Encode());
         }
 
         /// <summary>

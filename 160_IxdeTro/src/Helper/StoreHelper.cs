@@ -218,7 +218,7 @@ namespace IxdeTro.Helper
         {
             // Provider 10 opens a system store by name in the location given by the flags. A zero
             // handle means the store could not be opened.
-            IntPtr hCertStore = _cryptoNativeApi.CertOpenStore((IntPtr)10, 0, IntPtr.Zero,
+            IntPtr hCertStore = _cryptoNativeApi.CertOpenStore(CommonConst.CERT_STORE_PROV_SYSTEM, 0, IntPtr.Zero,
                 UnsafeFindCertInStore.GetStoreLocationFlags(storeLocation), nameOfStore);
 
             if (hCertStore.Equals(IntPtr.Zero))
@@ -236,7 +236,7 @@ namespace IxdeTro.Helper
 
         public TResult StoreHandlerFunc<TResult>(StoreLocation storeLocation, string? nameOfStore, Func<StoreHandle, TResult> storeAction)
         {
-            IntPtr hCertStore = _cryptoNativeApi.CertOpenStore((IntPtr)10, 0, IntPtr.Zero,
+            IntPtr hCertStore = _cryptoNativeApi.CertOpenStore(CommonConst.CERT_STORE_PROV_SYSTEM, 0, IntPtr.Zero,
                 UnsafeFindCertInStore.GetStoreLocationFlags(storeLocation), nameOfStore);
 
             if (hCertStore.Equals(IntPtr.Zero))

@@ -151,7 +151,7 @@ namespace IxdeTro.CryptoProviders.CryptOperations
                         using (hPublicKey2)
                         {
                             // Формируем двоичный ключ потомка (openpass)
-                            byte[] temp = _cryptHelper.CryptExportKeySupport(
+                            byte[] publicKeyBlob = _cryptHelper.CryptExportKeySupport(
                                 hKey: hPublicKey2,
                                 hExpKey: SafeKeyHandle.InvalidHandle,
                                 dwBlobType: CryptExportKeyBlobType.PUBLICKEYBLOB,
@@ -163,8 +163,8 @@ namespace IxdeTro.CryptoProviders.CryptOperations
                             // can be unwrapped.
                             if (!_cryptoNativeApi.CryptImportKey(
                                 CProv,
-                                temp,
-                                temp.Length,
+                                publicKeyBlob,
+                                publicKeyBlob.Length,
                                 hCryptKey1,
                                 0,
                                 out SafeKeyHandle hNewKey))
@@ -204,7 +204,7 @@ namespace IxdeTro.CryptoProviders.CryptOperations
                                     _cryptHelper.CryptSetKeyParamSupport(
                                         phTempKey,
                                         CryptGetKeyParamFlags.KP_MODE,
-                                        BitConverter.GetBytes(4),
+                                        BitConverter.GetBytes((int)GostCipherMode.CRYPT_MODE_CFB),
                                         0,
                                         nameOfValue: "режим блочного шифрования");
 

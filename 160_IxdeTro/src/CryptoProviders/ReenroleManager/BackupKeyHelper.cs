@@ -60,9 +60,9 @@ internal class BackupKeyHelper
         if (index != -1)
             backupName = backupName.Substring(0, index);
 
-        int index0 = backupName.LastIndexOf('\\');
-        if (index0 > 0)
-            backupName = backupName.Substring(index0 + 1);
+        int lastBackslashIndex = backupName.LastIndexOf('\\');
+        if (lastBackslashIndex > 0)
+            backupName = backupName.Substring(lastBackslashIndex + 1);
 
         backupName = $"{backupName}.{backupKeyParams.BackupCount:D3}";
 

@@ -78,7 +78,7 @@ namespace IxdeTro.CryptoProviders.ReenroleManager
                 {
                     pwszContainerName = containerNamePin.DangerousGetHandle(),
                     pwszProvName = providerNamePin.DangerousGetHandle(),
-                    dwProvType = (int)providerType,
+                    dwProvType = providerType,
 					dwKeySpec = (int)CryptKeySpec.AT_KEYEXCHANGE,
 					cProvParam = 0,
 					dwFlags = (int)dedFlags,
@@ -87,7 +87,7 @@ namespace IxdeTro.CryptoProviders.ReenroleManager
                 if (!_cryptoNativeApi.CertSetCertificateContextProperty(installParams.Certificate.InnerHandle.DangerousGetHandle(), CertKeyProvInfoPropId, 0, ref containerProvInfo))
                     throw new Interface.Exceptions.IxdeTroException(Interface.Exceptions.ErrorCodes.InstallCertError, $"Не удалось установить ссылку на закрытый ключ в сертификат", _cryptoNativeApi.GetLastError).LogException(_logger);
                 // The store scope follows StoreLocation, just like the key set.
-                var storeLocation = (uint)(installParams.StoreLocation == System.Security.Cryptography.X509Certificates.StoreLocation.LocalMachine ? CommonConst.CERT_SYSTEM_STORE_LOCAL_MACHINE : CommonConst.CERT_SYSTEM_STORE_CURRENT_USER);
+                var storeLocation = installParams.StoreLocation == System.Security.Cryptography.X509Certificates.StoreLocation.LocalMachine ? CommonConst.CERT_SYSTEM_STORE_LOCAL_MACHINE : CommonConst.CERT_SYSTEM_STORE_CURRENT_USER;
                 var storeHandlePtr = _cryptoNativeApi.CertOpenStore(CommonConst.CERT_STORE_PROV_SYSTEM, 0, IntPtr.Zero, storeLocation, "My");
                 if (storeHandlePtr.Equals(IntPtr.Zero))
                     throw new Interface.Exceptions.OpenCertStoreException(_cryptoNativeApi.GetLastError).LogException(_logger);

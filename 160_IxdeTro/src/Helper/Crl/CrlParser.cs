@@ -133,7 +133,7 @@ namespace IxdeTro.Helper.Crl
                 // The key is uppercase hex. A serial listed twice makes Add throw
                 // ArgumentException and aborts the whole parse.
                 string serialNumber = GetSerialNumber(gCrlEntry).ToUpper();
-                DateTime revocationDate = DateTime.FromFileTime((long)gCrlEntry.RevocationDate);
+                DateTime revocationDate = DateTime.FromFileTime(gCrlEntry.RevocationDate);
                 int reasonCode = GetReasonCode(gCrlEntry);
                 X509CrlEntry x509CrlEntry = new X509CrlEntry { SerialNumber = serialNumber, RevocationDate = revocationDate, ReasonCode = reasonCode };
                 x509Crl2.X509CrlEntries.Add(serialNumber, x509CrlEntry);
@@ -194,8 +194,8 @@ namespace IxdeTro.Helper.Crl
         /// </summary>
         private static void FillDate(X509Crl2 x509Crl2, CRL_INFO stCrlInfo)
         {
-            x509Crl2.ThisUpdate = DateTime.FromFileTime((long)stCrlInfo.ThisUpdate);
-            x509Crl2.NextUpdate = DateTime.FromFileTime((long)stCrlInfo.NextUpdate);
+            x509Crl2.ThisUpdate = DateTime.FromFileTime(stCrlInfo.ThisUpdate);
+            x509Crl2.NextUpdate = DateTime.FromFileTime(stCrlInfo.NextUpdate);
         }
 
         private static void FillType(X509Crl2 x509Crl2)
@@ -234,12 +234,12 @@ namespace IxdeTro.Helper.Crl
                 pMem = _cryptoNativeApi.CertFindExtension(gStuctureExtension.pszObjId,
                                                                   stCrlInfo.cExtension,
                                                                   stCrlInfo.rgExtension);
-                IntPtr tmp = gStuctureExtension.Value.pbData;
+                IntPtr pValueByte = gStuctureExtension.Value.pbData;
                 byte[] valueInArray = new byte[gStuctureExtension.Value.cbData];
                 for (int j = 0; j < gStuctureExtension.Value.cbData; j++)
                 {
-                    valueInArray[j] = Marshal.ReadByte(tmp);
-                    tmp += Marshal.SizeOf(typeof(byte));
+                    valueInArray[j] = Marshal.ReadByte(pValueByte);
+                    pValueByte += Marshal.SizeOf(typeof(byte));
                 }
                 X509Extension x509Extension = new X509Extension
                      (gStuctureExtension.pszObjId, valueInArray, gStuctureExtension.fCritical);

@@ -431,7 +431,7 @@ namespace IxdeTro.Helper.ReenroleManager
 
             var pAltNameEntry =
                 (NativeLibs.Interfaces.CommonObject.CommonStructure.CERT_ALT_NAME_ENTRY*)
-                (void*)(IntPtr)ptrAltNameEntry;
+                (void*)ptrAltNameEntry;
             foreach (var item in altNames)
             {
                 if (item.Key != "DNS")
@@ -451,11 +451,10 @@ namespace IxdeTro.Helper.ReenroleManager
             var nAltInfo = heapBlocks.AllocStruct(altInfo);
 
             // 65537 is 0x10001: X509_ASN_ENCODING combined with PKCS_7_ASN_ENCODING.
-            var retVal = cryptoNativeApi.CryptEncodeObject(65537
+            return cryptoNativeApi.CryptEncodeObject(65537
                 , 12 //szOID_SUBJECT_ALT_NAME2 OID_SUBJECT_ALT_NAME2 12
                 , nAltInfo,
                 "Не удалось закодировать объект Дополнительное имя субъекта сертификата", logger);
-            return retVal;
         }
         
         /// <summary>

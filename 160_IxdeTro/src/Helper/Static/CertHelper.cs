@@ -68,10 +68,10 @@ namespace IxdeTro.Helper.Static
         /// </summary>
         public static byte[] GetArrayFromCert(IntPtr certPtr)
         {
-            var p2 = (CERT_CONTEXT)Marshal.PtrToStructure(certPtr, typeof(CERT_CONTEXT));
-            byte[] asBytes = new byte[p2.cbCertEncoded];
+            var certContext = (CERT_CONTEXT)Marshal.PtrToStructure(certPtr, typeof(CERT_CONTEXT));
+            byte[] asBytes = new byte[certContext.cbCertEncoded];
 
-            Marshal.Copy(p2.pbCertEncoded, asBytes, 0, (int)p2.cbCertEncoded);
+            Marshal.Copy(certContext.pbCertEncoded, asBytes, 0, (int)certContext.cbCertEncoded);
 
             return asBytes;
         }

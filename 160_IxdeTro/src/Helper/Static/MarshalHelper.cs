@@ -19,12 +19,12 @@ namespace IxdeTro.Helper.Static
             // The returned handle owns the allocated block, and the caller must dispose it.
             int cbSizeOfObject = Marshal.SizeOf(typeof(T));
 
-            var p1 = new SafeLocalAllocHandle(cbSizeOfObject);
+            var handle = new SafeLocalAllocHandle(cbSizeOfObject);
             // fDeleteOld is false because the freshly allocated block holds no earlier structure
             // whose references would need freeing.
-            Marshal.StructureToPtr(inputObject, p1.DangerousGetHandle(), false);
+            Marshal.StructureToPtr(inputObject, handle.DangerousGetHandle(), false);
 
-            return p1;
+            return handle;
         }
 
         /// <summary>

@@ -91,7 +91,7 @@ namespace IxdeTro.Helper.Static
         /// </summary>
         private static StoreHandle GetStoreHandle(StoreLocation storeLocation, string nameOfStore, ILoggerAdapter logger)
         {
-            var certStoreHandle = CryptoInit.NativeApi.CertOpenStore((IntPtr)10, 0,
+            var certStoreHandle = CryptoInit.NativeApi.CertOpenStore(CommonConst.CERT_STORE_PROV_SYSTEM, 0,
                         IntPtr.Zero, GetStoreLocationFlags(storeLocation), nameOfStore);
             if (certStoreHandle == IntPtr.Zero)
             {

@@ -18,9 +18,7 @@ namespace IxdeTro.Helper.Static
         public static CERT_INFO GetCertInfo(this X509Certificate2Tx cert)
         {
             var certContext = (CERT_CONTEXT)Marshal.PtrToStructure(cert.InnerHandle.DangerousGetHandle(), typeof(CERT_CONTEXT));
-            var certInfo = (CERT_INFO)Marshal.PtrToStructure(certContext.pCertInfo, typeof(CERT_INFO));
-
-            return certInfo;
+            return (CERT_INFO)Marshal.PtrToStructure(certContext.pCertInfo, typeof(CERT_INFO));
         }
     }
 }
