@@ -410,6 +410,29 @@ class XmlSignHelper : IXmlSignHelper
     /// Maps a provider hash id to XML algorithm URIs. For example 0x8021 gives the 2012-256 pair.
     /// Any unlisted id falls back to the 34.10-2001 / 34.11 pair.
     /// </summary>
+    /// <summary>
+    /// The canonical bytes of a SignedInfo element as they were signed: the namespace declarations
+    /// of its ancestors are in its scope there, and the canonicalization is the one it names
+    /// (exclusive drops the unused declarations, inclusive keeps them).
+    /// </summary>
+    internal static byte[] CanonicalizeSignedInfo(XmlNode signedInfo, XmlNamespaceManager nsmgr)
+    {
+        var signedInfoDoc = new XmlDocument { PreserveWhitespace = true };
+        var signedInfoElem = (XmlElement)signedInfoDoc.ImportNode(signedInfo, true);
+        for (var p = signedInfo.ParentNode; p is XmlElement pe; p = p.ParentNode)
+            foreach (XmlAttribute a in pe.Attributes)
+                if (a.NamespaceURI == "http://www.w3.org/2000/xmlns/" && !signedInfoElem.HasAttribute(a.Name))
+                    signedInfoElem.SetAttributeNode((XmlAttribute)signedInfoDoc.ImportNode(a, true));
+        signedInfoDoc.AppendChild(signedInfoElem);
+
+        Transform t = signedInfo.SelectSingleNode("xmldsig:CanonicalizationMethod/@Algorithm", nsmgr)?.Value == "http://www.w3.org/2001/10/xml-exc-c14n#"
+            ? new XmlDsigExcC14NTransform() : new XmlDsigC14NTransform();
+        t.LoadInput(signedInfoDoc);
+
+        using var output = (MemoryStream)t.GetOutput();
+        return output.ToArray();
+    }
+
     private static (string signatureMethodAlg, string digestMethod) GetAlgoMethod(int hashAlgorithm)
     {
         string signatureMethodAlg;

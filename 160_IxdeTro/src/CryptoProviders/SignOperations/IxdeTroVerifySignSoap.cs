@@ -199,23 +199,7 @@ internal class IxdeTroVerifySignSoap : IIxdeTroVerifySignSoap
                             throw LogException(new TxArgumentException("Хэши не совпадают"), _logger);
                         }
 
-                        var xmlSignInfoDoc = new XmlDocument { PreserveWhitespace = true };
-                        var xmlSignInfoNode = (XmlElement)xmlSignInfoDoc.ImportNode(signNode, true);
-                        // The ancestors' namespace declarations are in scope of SignedInfo where it was signed.
-                        for (var p = signNode.ParentNode; p is XmlElement pe; p = p.ParentNode)
-                            foreach (XmlAttribute a in pe.Attributes)
-                                if (a.NamespaceURI == "http://www.w3.org/2000/xmlns/" && !xmlSignInfoNode.HasAttribute(a.Name))
-                                    xmlSignInfoNode.SetAttributeNode((XmlAttribute)xmlSignInfoDoc.ImportNode(a, true));
-                        xmlSignInfoDoc.AppendChild(xmlSignInfoNode);
-
-                        // The canonicalization named in SignedInfo: exclusive drops the unused ancestor
-                        // declarations copied above, inclusive keeps them.
-                        Transform t = signNode.SelectSingleNode("xmldsig:CanonicalizationMethod/@Algorithm", nsmgr)?.Value == "http://www.w3.org/2001/10/xml-exc-c14n#"
-                            ? new XmlDsigExcC14NTransform() : new XmlDsigC14NTransform();
-                        t.LoadInput(xmlSignInfoDoc);
-
-                        using var output = (MemoryStream)t.GetOutput();
-                        var signInfo = output.ToArray();
+                        var signInfo = XmlSignHelper.CanonicalizeSignedInfo(signNode, nsmgr);
 
                         if (
                         _cryptoNativeApi.CryptCreateHash(hProv,

@@ -171,29 +171,7 @@ internal class IxdeTroVerifySignXml : IIxdeTroVerifySignXml
                         throw LogException(new TxArgumentException("Хэши не совпадают"), _logger);
                     }
 
-                    var xmlSignInfoDoc = new XmlDocument { PreserveWhitespace = true };
-                    var xmlSignInfoNode = xmlSignInfoDoc.ImportNode(signInfo, true);
-                    var xmlSignInfoElem = (XmlElement) xmlSignInfoNode;
-                    for (var p = signInfo.ParentNode; p is XmlElement pe; p = p.ParentNode)
-                    {
-                        foreach (XmlAttribute a in pe.Attributes)
-                        {
-                            if (a.NamespaceURI == "http://www.w3.org/2000/xmlns/" && !xmlSignInfoElem.HasAttribute(a.Name))
-                            {
-                                xmlSignInfoElem.SetAttributeNode((XmlAttribute) xmlSignInfoDoc.ImportNode(a, true));
-                            }
-                        }
-                    }
-                    xmlSignInfoDoc.AppendChild(xmlSignInfoNode);
-
-                    // The canonicalization named in SignedInfo: exclusive drops the unused ancestor
-                    // declarations copied above, inclusive keeps them.
-                    Transform t = signInfo.SelectSingleNode("xmldsig:CanonicalizationMethod/@Algorithm", nsmgr)?.Value == "http://www.w3.org/2001/10/xml-exc-c14n#"
-                        ? new XmlDsigExcC14NTransform() : new XmlDsigC14NTransform();
-                    t.LoadInput(xmlSignInfoDoc);
-
-                    using var output = (MemoryStream) t.GetOutput();
-                    var xmlSignedInfo = output.ToArray();
+                    var xmlSignedInfo = XmlSignHelper.CanonicalizeSignedInfo(signInfo, nsmgr);
 
                     if (
                     _cryptoNativeApi.CryptCreateHash(hProv,
