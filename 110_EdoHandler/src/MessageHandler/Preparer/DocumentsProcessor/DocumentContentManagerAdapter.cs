@@ -16,6 +16,7 @@ using IxdeTro.Interface;
 using IxdeTro.Interface.Base;
 using System;
 using System.IO;
+using System.Linq;
 using ZalneTro.Helpers.Abstractions.Choosers;
 using ZalneTro.Abstractions.Enums;
 using ZalneTro.Abstractions.Strategy.CheckSign;
@@ -146,30 +147,24 @@ namespace EdoHandler.MessageHandler.Preparer.DocumentsProcessor
             var allStreams = await GetAllStreamsFromZipAsync(unpackStream);
             // Rewound so it can be returned whole if no receipt is found.
             content.SeekToBeginIfCan();
-            foreach (var data in allStreams)
-            {
-                // Only an exact lower-case ".htm" extension matches, and the first such entry
-                // wins. An entry with a null name never matches.
-                if (Path.GetExtension(data.Name) != ".htm") continue;
+            // Only an exact lower-case ".htm" extension matches, and the first such entry wins.
+            // An entry with a null name never matches.
+            var receipt = allStreams.FirstOrDefault(data => Path.GetExtension(data.Name) == ".htm");
 
-                foreach (var other in allStreams)
-                {
-                    if (other != data && other.Stream != null && other.Stream != unpackStream && other.Stream != content)
-                        await other.Stream.DisposeAsync();
-                }
-                if (unpackStream != content)
-                    await unpackStream.DisposeAsync();
-                await content.DisposeAsync();
-                return data;
-            }
-
+            // Every other entry and the unwrapped stream are released.
             foreach (var other in allStreams)
             {
-                if (other.Stream != null && other.Stream != unpackStream && other.Stream != content)
+                if (other != receipt && other.Stream != null && other.Stream != unpackStream && other.Stream != content)
                     await other.Stream.DisposeAsync();
             }
             if (unpackStream != content)
                 await unpackStream.DisposeAsync();
+
+            if (receipt != null)
+            {
+                await content.DisposeAsync();
+                return receipt;
+            }
 
             // With no HTML entry, the whole original content is returned without a name.
             return new StreamWithName
