@@ -111,8 +111,7 @@ namespace Services.Shared
             // Takes the first file "vis_{id}.<ext>". The result name keeps the original stem
             // with the visualization's extension: "report.xml" plus "vis_7.html" gives
             // "report.html".
-            var files = Directory.GetFiles(TempFldOperator.CurrentSessionTempFolder, "vis_" + idInContainer + "*")
-                .Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), "vis_" + idInContainer, StringComparison.OrdinalIgnoreCase)).ToArray();
+            var files = FindVisualizationFiles(idInContainer);
 
             if (files.Any() == false)
                 throw new WebModuleSystemException(
@@ -146,8 +145,7 @@ namespace Services.Shared
 
         public Stream GetVisualizationResult(string tempId)
         {
-            var files = Directory.GetFiles(TempFldOperator.CurrentSessionTempFolder, "vis_" + tempId + "*")
-                .Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), "vis_" + tempId, StringComparison.OrdinalIgnoreCase)).ToArray();
+            var files = FindVisualizationFiles(tempId);
 
             if (files.Any() == false)
                 throw new WebModuleSystemException("Не удалось построить визуализацию для контента с id [" + tempId +
@@ -155,6 +153,13 @@ namespace Services.Shared
 
             return GetContentWithName(files[0]);
         }
+
+        /// <summary>
+        /// The session's files named "vis_{id}" with any extension; ids are matched ignoring case.
+        /// </summary>
+        private string[] FindVisualizationFiles(string id)
+            => Directory.GetFiles(TempFldOperator.CurrentSessionTempFolder, "vis_" + id + "*")
+                .Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), "vis_" + id, StringComparison.OrdinalIgnoreCase)).ToArray();
 
         public Stream GetCerInfo(string certId)
             => GetContentWithName(Path.Combine(TempFldOperator.CurrentSessionTempFolder, "cer_" + certId + ".der"));
