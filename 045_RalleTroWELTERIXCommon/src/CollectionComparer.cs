@@ -36,8 +36,9 @@ namespace RalleTro.WELTERIX.Common
             var leftAndRight = leftList.Intersect(rightList, IdComparer).ToList();
             // Passed in constructor order, so left items with no content match on the right end up
             // in Changed and matching ones in NotChanged.
-            var notChanges = leftAndRight.Where(l => !rightAndLeft.Any(r => IdComparer.Equals(l, r) && ContentComparer.Equals(l, r))).ToList();
-            var changes = leftAndRight.Where(l => rightAndLeft.Any(r => IdComparer.Equals(l, r) && ContentComparer.Equals(l, r))).ToList();
+            bool HasSameOnRight(T l) => rightAndLeft.Any(r => IdComparer.Equals(l, r) && ContentComparer.Equals(l, r));
+            var notChanges = leftAndRight.Where(l => !HasSameOnRight(l)).ToList();
+            var changes = leftAndRight.Where(HasSameOnRight).ToList();
             return new CollectionComparsionResult<T>(
                 leftNotRight,
                 notChanges,

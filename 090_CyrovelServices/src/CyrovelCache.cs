@@ -12,30 +12,28 @@ namespace Cyrovel.Services
         private readonly Dictionary<string, IDictionary<string, string>> _data =
             new Dictionary<string, IDictionary<string, string>>();
 
-        private readonly object _sync = new object();
-
         public IDictionary<string, string> this[string key]
         {
             // Throws KeyNotFoundException for an unknown key; check ContainsKey first.
-            get { lock (_sync) return _data[key]; }
+            get { lock (_data) return _data[key]; }
             // Adds a missing key or replaces an existing one, unlike Add.
-            set { lock (_sync) _data[key] = value; }
+            set { lock (_data) _data[key] = value; }
         }
 
         public void Add(string key, IDictionary<string, string> data)
         {
             // Throws ArgumentException if the key is already present.
-            lock (_sync) _data.Add(key,data);
+            lock (_data) _data.Add(key,data);
         }
 
         public bool Remove(string key)
         {
-            lock (_sync) return _data.Remove(key);
+            lock (_data) return _data.Remove(key);
         }
 
         public bool ContainsKey(string key)
         {
-            lock (_sync) return _data.ContainsKey(key);
+            lock (_data) return _data.ContainsKey(key);
         }
     }
 }
