@@ -139,21 +139,6 @@ namespace WebModule.Tests
         [Test]
         public void ConfiguredProxyIsTheOnlyRouteTried()
         {
-            WriteDayFile(DateTime.Now.AddDays(-1), "вчера");
-            var closed = new TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
-            var closedPort = ((IPEndPoint)closed.LocalEndpoint).Port;
-            closed.Stop();
-
-            using (var provider = Build(SendToReceiver(), new ProxySettings { Login = "", Password = "", Url = $"http://127.0.0.1:{closedPort}/" }))
-                provider.GetRequiredService<IStatCommonOperator>().CollectAllStat();
-
-            Assert.IsEmpty(_receiver.Files, "no direct send once a proxy is set");
-        }
-
-        [Test]
-        public void DayFileIsKeptWhenItsSendFails()
-        {
             var old = WriteDayFile(DateTime.Now.AddDays(-1), "вчера");
             var closed = new TcpListener(IPAddress.Loopback, 0);
             closed.Start();
@@ -163,6 +148,7 @@ namespace WebModule.Tests
             using (var provider = Build(SendToReceiver(), new ProxySettings { Login = "", Password = "", Url = $"http://127.0.0.1:{closedPort}/" }))
                 provider.GetRequiredService<IStatCommonOperator>().CollectAllStat();
 
+            Assert.IsEmpty(_receiver.Files, "no direct send once a proxy is set");
             Assert.IsTrue(File.Exists(old), "the unsent day's file stays for the next pass");
         }
     }
