@@ -1,5 +1,7 @@
 using System;
 using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
 using ExternalService.Interface;
 
 namespace ExternalService.Services
@@ -21,11 +23,31 @@ namespace ExternalService.Services
         public HttpClient GetBaseHttpClient(Uri requestBaseUri, string pingParts, string sessionToken)
         {
             var clientToAddress = _httpClientFactory.ResolveClientToAddress(requestBaseUri, pingParts);
-            // Existing default headers are cleared first, so this client carries only the
-            // Session-token header. Any header set earlier on the resolved client is dropped.
-            clientToAddress.DefaultRequestHeaders.Clear();
-            clientToAddress.DefaultRequestHeaders.Add("Session-token", sessionToken);
-            return clientToAddress;
+            // The resolved client is shared by every caller of the address, so the token goes on
+            // a client of this caller's own, which sends through the shared one.
+            var sessionClient = new HttpClient(new SharedClientHandler(clientToAddress)) { BaseAddress = clientToAddress.BaseAddress };
+            sessionClient.DefaultRequestHeaders.Add("Session-token", sessionToken);
+            return sessionClient;
+        }
+
+        private class SharedClientHandler : HttpMessageHandler
+        {
+            private readonly HttpClient _sharedClient;
+
+            public SharedClientHandler(HttpClient sharedClient)
+            {
+                _sharedClient = sharedClient;
+            }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                // A request is sent only once, so the shared client sends a copy with the same
+                // headers (this client's Session-token among them) and content.
+                var copy = new HttpRequestMessage(request.Method, request.RequestUri) { Content = request.Content };
+                foreach (var header in request.Headers)
+                    copy.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                return _sharedClient.SendAsync(copy, cancellationToken);
+            }
         }
     }
 }

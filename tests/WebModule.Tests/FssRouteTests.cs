@@ -20,6 +20,8 @@ using Db.Interfaces.MainDb.Base;
 using Db.Interfaces.MainDb.Repo.Common;
 using Db.Interfaces.MainDb.Repo.Directions;
 using Db.Interfaces.PoADb.Repo;
+using ExternalService.Interface;
+using ExternalService.Interface.OsIntegration;
 using Fss.Services.Interfaces;
 using Helper.Static.Common.Serialization;
 using Microsoft.Extensions.DependencyInjection;
@@ -218,6 +220,26 @@ namespace WebModule.Tests
             using var editor = await client.GetAsync(link);
             Assert.AreEqual(HttpStatusCode.Redirect, editor.StatusCode);
             Assert.AreEqual("/create?knd=FSS_OTVET_ZAPRDOC_KP", editor.Headers.Location.ToString());
+        }
+
+        /// <summary>
+        /// Two users of the online service share its address: the client taken with one user's session token still
+        /// sends that token after another client is taken with another's.
+        /// </summary>
+        [Test]
+        public async Task AClientKeepsItsSessionTokenWhenAnotherUserTakesAClient()
+        {
+            using var scope = _host.Host.Services.CreateScope();
+            var token = await _host.Get<IOsAuthService>(scope).AuthByLoginAndPassword("user@os", "secret");
+            var support = _host.Get<IIntegrationSupport>(scope);
+            var address = new Uri(_host.Config.OsIntegrationSettings.ApiServiceUrl);
+            var own = support.GetBaseHttpClient(address, "swagger", token);
+            var other = support.GetBaseHttpClient(address, "swagger", "expired");
+
+            using var ownAnswer = await own.PostAsync("api/v1/desktop/authCode", null);
+            using var otherAnswer = await other.PostAsync("api/v1/desktop/authCode", null);
+
+            Assert.AreEqual((HttpStatusCode.OK, HttpStatusCode.Unauthorized), (ownAnswer.StatusCode, otherAnswer.StatusCode));
         }
 
         [Test]
