@@ -57,6 +57,8 @@ namespace WebModule.Tests
             Assert.AreEqual(_store.SenderThumb, sender.Thumbprint);
             Assert.AreEqual("CN=sender", sender.Subject);
             Assert.Throws<IxdeTroException>(() => store.FindByThumb(_store.ExpiredThumb, validator));
+            var expired = Convert.ToBase64String(File.ReadAllBytes(Path.Combine(_store.Root, "CurrentUser", "My", "expired.cer")));
+            Assert.Throws<IxdeTroException>(() => _crypto.CreateCertByPublicKeyBase64(expired, validator));
         }
 
         [Test]

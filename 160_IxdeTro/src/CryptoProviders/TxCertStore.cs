@@ -118,7 +118,7 @@ namespace IxdeTro.CryptoProviders
 
         public X509Certificate2Tx FindByPublicKeyBase64(string value, IX509CertificateTx2Validator validator = null)
         {
-            return _storeHelper.GetX509Certificate2(value);
+            return _storeHelper.GetX509Certificate2(value, validator);
         }
 
         /// <summary>

@@ -140,9 +140,19 @@ namespace IxdeTro.Helper
 
         /// <summary>
         /// Convert.FromBase64String throws FormatException for invalid text and
-        /// ArgumentNullException for null. Both pass through unwrapped.
+        /// ArgumentNullException for null. Both pass through unwrapped. A certificate that the
+        /// validator rejects is released, and the call throws.
         /// </summary>
-        public X509CertificateTx GetX509Certificate2(string base64str) => GetX509Certificate2(Convert.FromBase64String(base64str));
+        public X509CertificateTx GetX509Certificate2(string base64str, IX509CertificateTx2Validator? validator = null)
+        {
+            var cert = GetX509Certificate2(Convert.FromBase64String(base64str));
+            if (validator == null || validator.TryValidate(cert, out string msg))
+                return cert;
+
+            cert.Dispose();
+            throw LoggerHelper.LogException(new IxdeTroException(ErrorCodes.StoreHelper_GetX509CertificateTx2_,
+                $"Ошибка при проверке сертификата: {msg}", _cryptoNativeApi.GetLastError), _logger);
+        }
 
         /// <summary>
         /// The store is opened and closed around the walk, so certAction must not keep the store

@@ -19,7 +19,7 @@ namespace IxdeTro.InternalInterfaces
 
         X509CertificateTx GetX509Certificate2(byte[] byteArray);
 
-        X509CertificateTx GetX509Certificate2(string base64str);
+        X509CertificateTx GetX509Certificate2(string base64str, IX509CertificateTx2Validator validator = null);
 
         void MakeIteratorX509CertByCert(AdditionalCertParams additionalCertParams, System.Action<X509CertificateTx> certAction, IX509CertificateTx2Validator validator = null);
 
