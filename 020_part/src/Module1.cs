@@ -1067,7 +1067,7 @@ internal partial class Module1
                         }
                         catch (OutOfMemoryException)
                         {
-                            IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4 + 8)));
+                            IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4 + 16)));
                             // end is rebased here while begin still holds the old block address,
                             // so the subtraction gives the used byte count.
                             end = (delegate*<void>*)((byte*)block.ToPointer() + ((byte*)end - (byte*)begin));
