@@ -54,7 +54,7 @@ namespace View.Adapter.Factory
                     {
                         ViewModelType.CommonRpn => GetViewModel<RpnCommonViewModelPage>(),
                         ViewModelType.CommonCyrovel => GetViewModel<CyrovelCommonViewModelPage>(),
-                        ViewModelType.CommonFss => GetViewModel<FssCommonViewModelWindow>(),
+                        ViewModelType.CommonFss => GetViewModel<FssCommonViewModelPage>(),
                         ViewModelType.CommonSocFund => GetViewModel<SocFundCommonViewModelPage>(),
                         ViewModelType.CommonPoA => throw new NotSupportedException($"Не поддерживается создание {type} для {category}"),
                         _ => throw new NotImplementedException($"{type}"),
