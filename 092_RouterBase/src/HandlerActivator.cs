@@ -4,7 +4,6 @@ using Router.Interfaces.Results;
 using Router.Shared.Support;
 using System.Reflection;
 using System.Threading.Tasks;
-using System.Web;
 
 namespace Router.Base
 {
@@ -76,14 +75,8 @@ namespace Router.Base
                 throw new RouteHandlerInvalidParameterType($"Ошибка вызова обработчика. Неизвестный тип '{parameterInfo.ParameterType.Name}'");
             }
 
-            // Only string results are URL-decoded; numbers and other types are returned as the
-            // converter produced them.
+            // The value was URL-decoded when the query was parsed, so it is converted as it stands.
             var result = converter.Invoke(null, new[] { value });
-
-            if (result is string str)
-            {
-                result = HttpUtility.UrlDecode(str);
-            }
 
             return result;
         }

@@ -57,10 +57,10 @@ namespace WebModule.Tests
             await Dispatch($"addNote?idDocFlow={_docFlow}&note=third&dateTime=2024-05-19T10:00:00");
             var first = _db.Get<ICommentsRepo<FssComment>>().DbSet.Single(q => q.Comment == "first").Id;
 
-            var edited = await Dispatch($"editNote?id={first}&note=changed");
+            var edited = await Dispatch($"editNote?id={first}&note={Uri.EscapeDataString("1+1 = 2, 100%")}");
 
             Assert.AreEqual(200, edited.GetProperty("statusCode").GetInt32());
-            Assert.AreEqual(new[] { "third", "second", "changed" }, await Notes());
+            Assert.AreEqual(new[] { "third", "second", "1+1 = 2, 100%" }, await Notes());
             Assert.AreEqual(3, await Count());
 
             await Dispatch($"deleteNote?id={first}");
