@@ -15,6 +15,7 @@ using TempFldOperator.Interfaces.Settings.Impl;
 using ZalneTro;
 using ZalneTro.Abstractions.Container;
 using ZalneTro.Abstractions.Enums;
+using ZalneTro.Abstractions.Factories.Container;
 using ZalneTro.Abstractions.Managers;
 using Departments = ZalneTro.Departments;
 
@@ -93,6 +94,23 @@ namespace WebModule.Tests
             Assert.AreSame(Departments.PFR.DocFlow.ReportEfs.DocumentType.DeliveryNotification, doc.DocumentType);
             Assert.IsFalse(doc.IsDocCompress);
             Assert.AreEqual("<уведомление/>", Read(doc.Content));
+        }
+
+        /// <summary>
+        /// An RPN report's description travels zipped; it is unpacked from a stream that the reader may not write to.
+        /// </summary>
+        [Test]
+        public async Task ZippedRpnDescriptionIsUnpackedFromAReadOnlyStream()
+        {
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            using (var entry = archive.CreateEntry("desc.xml").Open())
+                entry.Write(Encoding.UTF8.GetBytes("<описание/>"));
+            var document = Get<IDocumentFactory>().CreateWithContent(Departments.RPN.DocFlow.Report.DocumentType.Description);
+            document.IsDocCompress = true;
+            document.Content = new MemoryStream(zip.ToArray(), false);
+
+            Assert.AreEqual("<описание/>", Read(await Get<IDocumentContentManager>().UnpackDocument(document)));
         }
 
         [Test]

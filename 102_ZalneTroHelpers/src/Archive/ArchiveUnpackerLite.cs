@@ -78,7 +78,7 @@ namespace ZalneTro.Helpers.Archive
 		{
 			// The wrapper is built over the caller's stream, so disposing it leaves existArchive
 			// open.
-			await using var zip = await _archiveFactory.Create(existArchive);
+			await using var zip = await _archiveFactory.Create(existArchive, readOnly: true);
 			// Exactly one entry is required; an empty archive throws here too.
 			if (zip.GetEntryCount() != 1)
 				throw new ArgumentException($"В переданном архиве найдено больше 1 единицы данных!");
@@ -88,7 +88,7 @@ namespace ZalneTro.Helpers.Archive
 
 		private void GetZipStream(Stream existArchive, Stream resStream)
 		{
-			using var zip = _archiveFactory.CreateSync(existArchive);
+			using var zip = _archiveFactory.CreateSync(existArchive, readOnly: true);
 			if (zip.GetEntryCount() != 1)
 				throw new ArgumentException($"В переданном архиве найдено больше 1 единицы данных!");
 
