@@ -71,6 +71,7 @@ namespace WebModule.Tests
             container.Package.DocFlowType = Departments.FSS.DocFlow.DocFlowType.Report;
             container.Package.TransactionType = transaction;
             container.Package.Sender = new Subject { Type = "страхователь", Id = "123" };
+            container.Package.SpecialOperator = new Subject { Type = "спецоператор", Id = "1AL" };
             var document = Get<IDocumentFactory>().CreateWithContent(Departments.FSS.DocFlow.Report.DocumentType.Report);
             document.IdDoc = Guid.NewGuid().ToString();
             document.OriginalFileName = "report.xml";
@@ -89,6 +90,7 @@ namespace WebModule.Tests
             var loaded = await Get<IContainerLoader>().LoadContainer("fss.zip", saved, LoadContainerDirection.In);
             var checks = await Get<ICheckSignManager>().CheckSign(loaded);
 
+            Assert.AreEqual("1AL", loaded.Package.SpecialOperator.Id);
             var loadedDocument = loaded.Documents.Single();
             Assert.IsFalse(loadedDocument.IsDocEncrypted);
             var signer = checks.Single().Signs.Single().VerifyResult.Signers.Single();

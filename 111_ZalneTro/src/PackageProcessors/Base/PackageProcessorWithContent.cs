@@ -146,6 +146,7 @@ namespace ZalneTro.PackageProcessors.Base
                 Sender = ParseSubject(package.Sender),
                 SystemReceiver = ParseSubject(package.SystemReceiver),
                 SystemSender = ParseSubject(package.SystemSender),
+                SpecialOperator = ParseSubject(package.SpecialOperator),
                 VersionFormat = package.DocFlowType.FormatVersion,
                 //Specifical
                 DocFlowType = packageDocFlowParse.name,
