@@ -125,10 +125,10 @@ namespace RenbeTor
         /// </summary>
         public bool NE(double? a, double? b, double fault, bool strong)
         {
-            // Strong is not used here. Two nulls give true, and otherwise a null counts as 0, so
-            // NE(null, 0) is false and NE(null, 5) is true when fault < 5.
+            // Strong is not used here. A null counts as 0, so two nulls and NE(null, 0) are false,
+            // as LT and GT are for two nulls, and NE(null, 5) is true when fault < 5.
             if (a == null && b == null)
-                return true;
+                return false;
             if (a.GetValueOrDefault() == 0d && b.GetValueOrDefault() == 0d)
                 return false;
             return Math.Abs(a.GetValueOrDefault() - b.GetValueOrDefault()) > fault;
