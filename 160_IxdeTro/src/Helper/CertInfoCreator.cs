@@ -172,9 +172,11 @@ namespace IxdeTro.Helper
                 fixed (byte* ptr = &pvData[0])
                 {
                     prov = (CRYPT_KEY_PROV_INFO)Marshal.PtrToStructure((IntPtr)ptr, typeof(CRYPT_KEY_PROV_INFO));
+                    // The name's pointer points into pvData, so it is read while the buffer is
+                    // pinned.
+                    return MarshalHelper.ReadWideString(prov.pwszProvName);
                 }
             }
-            return MarshalHelper.ReadWideString(prov.pwszProvName);
         }
     }
 }
