@@ -11,8 +11,8 @@ namespace CryptoOperations.Proxy.Impl
   public partial class CryptoOperationsImpl : ICryptoOperations
   {
     /// <summary>
-    /// Takes the provider as an IntPtr so managed callers need no unsafe code. The sign, check-sign
-    /// and certificate wrappers built here all share this one pointer, so it has to stay valid
+    /// Takes the provider as an IntPtr so managed callers need no unsafe code. The operation wrappers
+    /// built here all share this one pointer, so it has to stay valid
     /// while they are in use.
     /// </summary>
     public virtual unsafe void InitializeByPointer(IntPtr pCpCrypto)
@@ -22,6 +22,10 @@ namespace CryptoOperations.Proxy.Impl
       this._signOperation = new CryptoOperationsSignImpl((ICPCrypto*)pointer);
       this._checkSignOperation = new CryptoOperationsCheckSignImpl(this._pCpCrypto);
       this._certOperation = new CryptoOperationsCertImpl(this._pCpCrypto);
+      this._encryptOperation = new CryptoOperationsEncryptImpl(this._pCpCrypto);
+      this._decryptOperation = new CryptoOperationsDecryptImpl(this._pCpCrypto);
+      this._hashOperation = new CryptoOperationsHashImpl(this._pCpCrypto);
+      this._supportMethods = new CryptoOperationsSupportImpl(this._pCpCrypto);
     }
 
     public virtual ICryptoOperationsSign SignOperation
