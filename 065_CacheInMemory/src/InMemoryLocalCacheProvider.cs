@@ -129,11 +129,10 @@ namespace Cache.InMemory
             return FuncExt.EvaluateAsync<TValue>(TryGetDataWithRemove<TValue>, key, maxTimeToRetry);
         }
 
-        private TValue TryGetData<TValue>(string key)
+        private TValue TryGetData<TValue>(string key, CancellationToken cancellationToken)
         {
-            // This loop has no exit of its own. It ends only when a value appears, and the wait in
-            // EvaluateAsync bounds how long the caller waits.
-            while (true)
+            // The loop ends when a value appears or when EvaluateAsync's wait has timed out.
+            while (!cancellationToken.IsCancellationRequested)
             {
                 if (TryReceive(key, out TValue data))
                 {
@@ -147,11 +146,13 @@ namespace Cache.InMemory
                     Thread.Sleep(TimeSpan.FromMilliseconds(10));
                 }
             }
+
+            return default;
         }
         
-        private TValue TryGetDataWithRemove<TValue>(string key)
+        private TValue TryGetDataWithRemove<TValue>(string key, CancellationToken cancellationToken)
         {
-            while (true)
+            while (!cancellationToken.IsCancellationRequested)
             {
                 // Each pass removes the entry as soon as it is found.
                 if (TryReceiveAndRemove(key, out TValue data))
@@ -164,6 +165,8 @@ namespace Cache.InMemory
                     Thread.Sleep(TimeSpan.FromMilliseconds(10));
                 }
             }
+
+            return default;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Cache.InMemory;
 using Cache.Interfaces;
@@ -43,6 +44,9 @@ namespace WebModule.Tests
             Assert.Throws<ArgumentException>(() => _cache.ReceiveDataFromCacheOrDefault<string>(null));
         }
 
+        /// <summary>
+        /// A read that timed out stops waiting: a value saved after it stays in the cache.
+        /// </summary>
         [Test]
         public void WaitingReadGetsAValueSavedLaterOrTimesOut()
         {
@@ -51,7 +55,10 @@ namespace WebModule.Tests
             later.Wait();
             Assert.IsNull(_cache.ReceiveDataFromCacheOrDefault<string>("result"));
 
-            Assert.Throws<TimeoutException>(() => _cache.GetFromCacheWithRetryInTime<string>("never", TimeSpan.FromMilliseconds(200)));
+            Assert.Throws<TimeoutException>(() => _cache.GetFromCacheWithRetryInTimeAndRemove<string>("late", TimeSpan.FromMilliseconds(200)));
+            _cache.SaveDataToCache("late", "kept");
+            Thread.Sleep(200);
+            Assert.AreEqual("kept", _cache.ReceiveDataFromCacheOrDefault<string>("late"));
         }
     }
 }
