@@ -32,8 +32,6 @@ namespace RenbeTor
             var doc = new XmlDocument();
             // With no resolver, loading the header does not fetch any external resources.
             doc.XmlResolver = null;
-            // The stream is returned on success, and the caller owns it and must dispose it.
-            var readStream = File.OpenRead(path);
             doc.LoadXml(File.ReadAllText(path));
             if (doc.DocumentElement != null)
             {
@@ -62,7 +60,8 @@ namespace RenbeTor
                 throw new FindTemplateException("Проверка отчета не производилась. Не найден подходящий xml-шаблон.");
             }
 
-            return readStream;
+            // The stream is opened only on success, and the caller owns it and must dispose it.
+            return File.OpenRead(path);
         }
         
         /// <summary>
