@@ -15,6 +15,7 @@ using EdoConverter;
 using EdoConverter.Converters;
 using EdoConverter.Interfaces;
 using EdoHandler;
+using EdoHandler.MessageHandler.Interface.Factories.Preparer.SupportServices;
 using EdoHandler.Regulations.Handlers.UserRequests.Departments.Base.Interfaces;
 using FileProvider.FileSystem;
 using IxdeTro;
@@ -86,6 +87,24 @@ namespace WebModule.Tests
                 Assert.AreEqual(service.Count(), resolved.Count(q => q != null), service.Key.FullName);
             }
             Assert.Greater(registered.Count, 150);
+        }
+
+        /// <summary>
+        /// The working calendar that dates an FSS requirement's answer is read once its file is there: a call made
+        /// before that fails, and the next one counts the file's holiday.
+        /// </summary>
+        [Test]
+        public void WorkingCalendarIsReadOnceItsFileIsThere()
+        {
+            _config.FoldersSettings = new FolderSettings { PathToRootRefDir = _root };
+            var calendar = _db.Get<IWorkCalendar>();
+            var friday = new DateTime(2026, 12, 11);
+
+            Assert.Catch<IOException>(() => calendar.AddWorkingDays(friday, 1));
+            Directory.CreateDirectory(_root);
+            File.WriteAllText(Path.Combine(_root, "WorkCalendar.json"), "{\"Holidays\": [\"2026-12-14\"]}");
+
+            Assert.AreEqual(new DateTime(2026, 12, 15), calendar.AddWorkingDays(friday, 1));
         }
 
         [Test]

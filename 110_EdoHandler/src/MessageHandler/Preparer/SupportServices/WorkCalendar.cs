@@ -25,15 +25,15 @@ namespace EdoHandler.MessageHandler.Preparer.SupportServices
         /// </summary>
         private void FillProperties()
         {
-            Holidays = new List<DateTime>();
-            WorkWeekEnd = new List<DateTime>();
-
             var pathToRootRefDir = _webAppConfig?.FoldersSettings?.PathToRootRefDir;
             if (string.IsNullOrEmpty(pathToRootRefDir))
                 throw new Exception("Не найден путь до корневого каталога Референта");
 
             var localPath = Path.Combine(pathToRootRefDir, "WorkCalendar.json");
             var fileStream = new FileStream(localPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            // Set only once the file is open, so a call that failed above loads again next time.
+            Holidays = new List<DateTime>();
+            WorkWeekEnd = new List<DateTime>();
 
             ParseJson(fileStream);
         }
