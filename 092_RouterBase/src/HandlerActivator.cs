@@ -76,9 +76,7 @@ namespace Router.Base
             }
 
             // The value was URL-decoded when the query was parsed, so it is converted as it stands.
-            var result = converter.Invoke(null, new[] { value });
-
-            return result;
+            return converter.Invoke(null, new[] { value });
         }
 
         private MethodInfo? GetTypeConverter(System.Type type)
