@@ -55,6 +55,7 @@ namespace WebModule.Tests
             later.Wait();
             Assert.IsNull(_cache.ReceiveDataFromCacheOrDefault<string>("result"));
 
+            Assert.Throws<TimeoutException>(() => _cache.GetFromCacheWithRetryInTime<string>("never", TimeSpan.FromMilliseconds(200)));
             Assert.Throws<TimeoutException>(() => _cache.GetFromCacheWithRetryInTimeAndRemove<string>("late", TimeSpan.FromMilliseconds(200)));
             _cache.SaveDataToCache("late", "kept");
             Thread.Sleep(200);
